@@ -1,0 +1,18 @@
+namespace DRAVEVIO.PCM.CP.Core.Enums
+{
+    /// <summary>
+    /// These enums are used to determine if the class overriding IFunctionNavigator is using File or Network Share 
+    /// for accessing structure\setting data
+    /// </summary>
+    public enum DataAccessEnum
+    {
+        /// <summary>
+        /// Starts at 1, so 0 is not a valid access mode.
+        /// </summary>
+        TextReader = 1,
+        XPathNav = 2,
+        ODBC = 3,
+        ParameterReader = 4,
+        SLDReader = 5,
+    }
+}

@@ -1,0 +1,21 @@
+namespace DRAVEVIO.PCM.CP.Core.Enums
+{
+    public enum NodeTypeEnum
+    {
+        /// <summary>
+        /// Starts at 0, unlike the other enums here, so default(NodeTypeEnum) is FunctionGroup.
+        /// </summary>
+        FunctionGroup = 0,
+        Function = 1,
+        ParameterGroup = 2,
+        Parameter = 3,
+        Menu = 4,
+        Root = 5,
+        Element = 6,
+        MenuGroup = 7,
+        Case = 8,
+        SLDDatabase = 9,
+        SLDTable = 10,
+        SLDDATA = 11,
+    }
+}

@@ -1,0 +1,10 @@
+namespace DRAVEVIO.PCM.CP.Core.Interfaces
+{
+    /// <summary>
+    /// Hands out the change semantic service.
+    /// </summary>
+    public interface ICPChangeSemanticServiceBroker
+    {
+        ICPChangeSemanticService GetSemanticService();
+    }
+}
