@@ -5,6 +5,7 @@ using DRAVEVIO.PCM.CP.Core.Interfaces;
 using System.Xml;
 using System.IO;
 using DRAVEVIO.PCM.CP.Core;
+using Constants = DRAVEVIO.PCM.CP.Core.Constants;
 using DRAVEVIO.PCM.CP.CommonResources;
 using DRAVEVIO.PCM.CP.Core.NodeElements;
 

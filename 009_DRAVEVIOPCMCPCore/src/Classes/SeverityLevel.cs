@@ -11,5 +11,21 @@ namespace DRAVEVIO.PCM.CP.Core.Classes
         Error = 1,
         Warning = 2,
         Info = 3,
+        /// <summary>
+        /// More detailed than Info: logged only at log level 4 or higher.
+        /// </summary>
+        Debug = 4,
+        /// <summary>
+        /// The most detailed level: logged only at log level 5.
+        /// </summary>
+        Verbose = 5,
+
+        // Other names the callers use for the same levels.
+        ERROR = Error, error = Error, ErrMsg = Error, Exception = Error, Failure = Error, Problem = Error,
+        Critical = Error, CRITICAL = Error, HIGH = Error, Major = Error,
+        WARNING = Warning, WARN = Warning, Warn = Warning, warn = Warning, MEDIUM = Warning, Minor = Warning,
+        INFO = Info, info = Info, Information = Info, Low = Info, PCMCP = Info,
+        DebugInfo = Debug, Detailed = Debug, Data = Debug, Measurement = Debug,
+        Trace = Verbose,
     }
 }

@@ -14,5 +14,12 @@ namespace DRAVEVIO.PCM.CP.Core.Enums
         ODBC = 3,
         ParameterReader = 4,
         SLDReader = 5,
+        // Names the callers use for the same readers.
+        XMLTexrReader = TextReader,
+        XPathNavigator = XPathNav,
+        XPathNavigatorDataAccess = XPathNav,
+        XMLDataAccess = XPathNav,
+        XML = XPathNav,
+        ParamReader = ParameterReader,
     }
 }

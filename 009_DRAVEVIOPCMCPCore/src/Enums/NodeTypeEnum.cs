@@ -17,5 +17,14 @@ namespace DRAVEVIO.PCM.CP.Core.Enums
         SLDDatabase = 9,
         SLDTable = 10,
         SLDDATA = 11,
+        // Names the readers of 011 use for the same node kinds.
+        ParameterListRoot = Root,
+        Parameters = ParameterGroup,
+        MenuData = Menu,
+        Leaf = Element,
+        Items = Element,
+        Database = SLDDatabase,
+        Table = SLDTable,
+        Data = SLDDATA,
     }
 }
