@@ -468,7 +468,7 @@ namespace DRAVEVIO.PCM.CP.DataAccess
 
                 case -7:
                     // This message joins two localized texts with a slash.
-                    message = langSupport.GetMessages("100801", cultureName) + "/" + langSupport.GetMessages("100806 ", cultureName);
+                    message = langSupport.GetMessages("100801", cultureName) + "/" + langSupport.GetMessages("100806", cultureName);
                     break;
 
                 case -100:

@@ -1,0 +1,94 @@
+// Stand-in for the host engineering tool: it does the host's part for each job of the package. It loads the
+// package through an object-type factory, makes an IED object of a returned object type (its properties from
+// the command line, e.g. IP=127.0.0.1), reaches the job's entry class as the host would, runs it and prints
+// what came back.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Reflection;
+using DRAVEVIO.PCM.PCMInterfaces;
+
+namespace HostExample
+{
+    public static class Program
+    {
+        /// <summary>The factory the host is registered with: assembly file and type name.</summary>
+        public const string FactoryAssembly = "DRAVEVIO.PCM.CP.ObjectTypeFactory.RE630.dll";
+        public const string FactoryType = "DRAVEVIO.PCM.CP.ObjectTypeFactory.REx630.Factory";
+
+        private static readonly Dictionary<string, Func<string[], int>> Verbs = new Dictionary<string, Func<string[], int>>
+        {
+            { "types", Types },
+        };
+
+        public static int Main(string[] args)
+        {
+            Func<string[], int> verb;
+            if (args.Length == 0 || !Verbs.TryGetValue(args[0], out verb))
+            {
+                Console.WriteLine("usage: HostExample <verb> [Name=Value ...]\nverbs: " + string.Join(", ", Verbs.Keys));
+                return 2;
+            }
+            // The factory turns its assembly's code base into a path without the leading '/', which
+            // resolves from the root folder only.
+            Directory.SetCurrentDirectory("/");
+            try
+            {
+                return verb(args);
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("failed: " + ex.Message);
+                return 1;
+            }
+        }
+
+        /// <summary>Loads the package's object types through the factory, as the host does at start.</summary>
+        public static IPCMObjectType[] LoadObjectTypes()
+        {
+            string location = Path.GetDirectoryName(typeof(Program).Assembly.Location);
+            Assembly factoryAssembly = Assembly.LoadFrom(Path.Combine(location, FactoryAssembly));
+            IPCMObjectTypeFactory factory = (IPCMObjectTypeFactory)factoryAssembly.CreateInstance(FactoryType);
+            return factory.GetObjectTypes();
+        }
+
+        /// <summary>
+        /// Makes an IED object of the object type named by the argument Type=... (else the first one), under a
+        /// project root, with the object type's properties and the Name=Value pairs of the command line.
+        /// </summary>
+        public static NavigatorObject CreateIed(string[] args, Kernel kernel)
+        {
+            Dictionary<string, string> values = new Dictionary<string, string>();
+            for (int i = 1; i < args.Length; i++)
+            {
+                int eq = args[i].IndexOf('=');
+                if (eq > 0) values[args[i].Substring(0, eq)] = args[i].Substring(eq + 1);
+            }
+            IPCMObjectType[] types = LoadObjectTypes();
+            IPCMObjectType objectType = Array.Find(types, t => !values.ContainsKey("Type") || t.Name == values["Type"]);
+            if (objectType == null) throw new ArgumentException("no object type " + values["Type"]);
+            NavigatorObject project = new NavigatorObject("Project", DataStructureObjectType.Project, null, kernel, null);
+            NavigatorObject ied = new NavigatorObject(values.ContainsKey("Caption") ? values["Caption"] : "IED1", DataStructureObjectType.Ied, objectType, kernel, project);
+            foreach (PropertyDescriptor property in objectType.GetProperties(ied))
+                ied.Dso.SetPropertyValue(property.Name, property.GetValue(objectType));
+            foreach (KeyValuePair<string, string> value in values)
+                ied.Dso.SetPropertyValue(value.Key, value.Value);
+            return ied;
+        }
+
+        private static int Types(string[] args)
+        {
+            foreach (IPCMObjectType objectType in LoadObjectTypes())
+            {
+                Console.WriteLine("object type " + objectType.Name + " (" + objectType.Type + ")");
+                foreach (PropertyDescriptor property in objectType.GetProperties(null))
+                {
+                    if (property.IsBrowsable)
+                        Console.WriteLine("  " + property.DisplayName + " = " + property.GetValue(objectType));
+                }
+            }
+            return 0;
+        }
+    }
+}
