@@ -11,23 +11,32 @@ using DRAVEVIO.PCM.PCMInterfaces;
 
 namespace HostExample
 {
-    public static class Program
+    /// <summary>Marks a static int method (string[] args) as the verb of a job.</summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public class VerbAttribute : Attribute
+    {
+        public VerbAttribute(string name) { Name = name; }
+        public string Name { get; private set; }
+    }
+
+    public static partial class Program
     {
         /// <summary>The factory the host is registered with: assembly file and type name.</summary>
         public const string FactoryAssembly = "DRAVEVIO.PCM.CP.ObjectTypeFactory.RE630.dll";
         public const string FactoryType = "DRAVEVIO.PCM.CP.ObjectTypeFactory.REx630.Factory";
 
-        private static readonly Dictionary<string, Func<string[], int>> Verbs = new Dictionary<string, Func<string[], int>>
-        {
-            { "types", Types },
-        };
-
         public static int Main(string[] args)
         {
-            Func<string[], int> verb;
-            if (args.Length == 0 || !Verbs.TryGetValue(args[0], out verb))
+            Dictionary<string, MethodInfo> verbs = new Dictionary<string, MethodInfo>();
+            foreach (MethodInfo method in typeof(Program).GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
             {
-                Console.WriteLine("usage: HostExample <verb> [Name=Value ...]\nverbs: " + string.Join(", ", Verbs.Keys));
+                VerbAttribute attribute = (VerbAttribute)Attribute.GetCustomAttribute(method, typeof(VerbAttribute));
+                if (attribute != null) verbs[attribute.Name] = method;
+            }
+            MethodInfo verb;
+            if (args.Length == 0 || !verbs.TryGetValue(args[0], out verb))
+            {
+                Console.WriteLine("usage: HostExample <verb> [Name=Value ...]\nverbs: " + string.Join(", ", verbs.Keys));
                 return 2;
             }
             // The factory turns its assembly's code base into a path without the leading '/', which
@@ -35,10 +44,11 @@ namespace HostExample
             Directory.SetCurrentDirectory("/");
             try
             {
-                return verb(args);
+                return (int)verb.Invoke(null, new object[] { args });
             }
             catch (Exception ex)
             {
+                if (ex is TargetInvocationException) ex = ex.InnerException;
                 Console.WriteLine("failed: " + ex.Message);
                 return 1;
             }
@@ -77,6 +87,7 @@ namespace HostExample
             return ied;
         }
 
+        [Verb("types")]
         private static int Types(string[] args)
         {
             foreach (IPCMObjectType objectType in LoadObjectTypes())
