@@ -132,7 +132,7 @@ namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData
 
 namespace DRAVEVIO.PCM.PCMInterfaces.Data.SCLDSInterfaces
 {
-    /// <summary>SCL type data of an IED type for the host's SCL data server.</summary>
+    /// <summary>SCL type data of an IED type for the host's SCL data server (each version adds members).</summary>
     public partial interface ISCLTypeData
     {
         List<IAccessPointDefinition> GetLNDefinitions(IPCMNavigatorStructureObject nso, IFunctionBlock function);
@@ -143,21 +143,33 @@ namespace DRAVEVIO.PCM.PCMInterfaces.Data.SCLDSInterfaces
         string GetInternalAddress(IPCMNavigatorStructureObject nso, ISignal signal, string gooseInfo);
     }
 
-    public partial interface ISCLTypeData_v2 : ISCLTypeData
+    public partial interface ISCLTypeData_v2
     {
         List<IAccessPointDefinition> GetDataSetLNDefinitions(IPCMNavigatorStructureObject nso, IFunctionBlock function);
         bool HasInternalAddress(ISignal signal);
     }
 
-    public partial interface ISCLTypeData_v3 : ISCLTypeData_v2
+    public partial interface ISCLTypeData_v3
     {
         IEC61850DataType[] GetAutoConnectTypes(IPCMNavigatorStructureObject nso, string daName, string cdc);
         string GetInternalAddress(IPCMNavigatorStructureObject nso, ISignal signal, IEC61850DataType basicType, string cdc);
     }
 
-    public partial interface ISCLTypeData_v4 : ISCLTypeData_v3
+    public partial interface ISCLTypeData_v4
     {
+        IConnectableObject GetConnectableObject(IPCMNavigatorStructureObject nso, string IntAddr, IApplication application);
+        string GetInternalAddress(IPCMNavigatorStructureObject nso, IConnectableObject conn, string gooseInfo);
+        bool HasInternalAddress(IConnectableObject conn);
         bool AutoGenerateLNode(IPCMNavigatorStructureObject iedNso, IPCMNavigatorStructureObject cdsNso);
+    }
+
+    public partial interface ISCLTypeData_v5
+    {
+        string GetInternalAddress(IPCMNavigatorStructureObject nso, ISignal signal, IEC61850DataType basicType, string cdc, string daName);
+    }
+
+    public partial interface ISCLTypeData_v6
+    {
         bool AllowAutoSAddrGeneration(IFunctionBlock Function, IPCMNavigatorStructureObject nsoFunction);
         void GetDAIInstanceInfo(string sPath, string sFC, string sValue, string sDAAddr, string sSAddr,
             string sCDC, string sBType, IFunctionBlock Function, IPCMNavigatorStructureObject nsoFunction,
@@ -166,33 +178,24 @@ namespace DRAVEVIO.PCM.PCMInterfaces.Data.SCLDSInterfaces
         string GetSDIDesc(string sPath, IFunctionBlock Function, IPCMNavigatorStructureObject nsoFunction);
     }
 
-    public partial interface ISCLTypeData_v5 : ISCLTypeData_v4
+    public partial interface ISCLTypeData_v7
     {
-        string GetInternalAddress(IPCMNavigatorStructureObject nso, ISignal signal, IEC61850DataType basicType, string cdc, string daName);
+        IConnectableObject GetConnectableObject(IPCMNavigatorStructureObject iedNso, string sclDataAttribute, string shortAddress);
+        List<IAccessPointDefinition> GetLNDefinitions(IPCMNavigatorStructureObject iedNso, IHardwareModule hwModule);
+    }
+
+    public partial interface ISCLTypeData_v8
+    {
         string GetSampledValueInternalAddress(IPCMNavigatorStructureObject nso, IConnectableObject conn, string sampledValueInfo);
     }
 
-    public partial interface ISCLTypeData_v6 : ISCLTypeData_v5
+    public partial interface ISCLTypeData_v9
     {
         void BeginSCLMigration(IPCMNavigatorStructureObject iedNso, SCLVersion version);
         void EndSCLMigration(IPCMNavigatorStructureObject iedNso, SCLVersion version);
         FileInfo GetMiniICDFile(IPCMNavigatorStructureObject iedNso, SCLVersion version);
         List<string> GetSupportedSCLEditions(IPCMNavigatorStructureObject nso);
-    }
-
-    public partial interface ISCLTypeData_v7 : ISCLTypeData_v6
-    {
-        IConnectableObject GetConnectableObject(IPCMNavigatorStructureObject iedNso, string sclDataAttribute, string shortAddress);
-    }
-
-    public partial interface ISCLTypeData_v8 : ISCLTypeData_v7
-    {
-        List<IAccessPointDefinition> GetLNDefinitions(IPCMNavigatorStructureObject iedNso, IHardwareModule hwModule);
         string GetIEDNameBase(IPCMNavigatorStructureObject nsoIED);
-    }
-
-    public partial interface ISCLTypeData_v9 : ISCLTypeData_v8
-    {
         List<IPCMSCLPrimitiveDAType> GetSCLDataAttributes(IPCMNavigatorStructureObject iedNso, IConnectableObject connObject);
     }
 }

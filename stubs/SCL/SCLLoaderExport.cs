@@ -74,11 +74,11 @@ namespace ABBSCLAddressBuilder
 {
     public class SCLAddressBuilderClass
     {
-        /// <summary>The object reference of a basic data attribute instance: LD/LN.DO.DA.</summary>
+        /// <summary>The address prefix of a basic data attribute instance: its object reference LD/LN.DO.DA and a slash.</summary>
         public string BuildDAAddress(ISCLDABasicInstance instance)
         {
             if (instance == null) throw new ArgumentNullException("instance");
-            return instance.Path;
+            return instance.Path + "/";
         }
     }
 }

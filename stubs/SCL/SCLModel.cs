@@ -12,6 +12,7 @@ namespace ABBSCLMODEL_V1_0
     {
         string Name { get; }
         string ElementType { get; }
+        string Description { get; set; }
     }
 
     public interface SCLElement : ISCLElement { }
@@ -40,7 +41,7 @@ namespace ABBSCLMODEL_V1_0
         internal XmlElement NewChild(XmlElement parent, string tag) { return (XmlElement)parent.AppendChild(M.Doc.CreateElement(tag, Ns)); }
         public virtual string Name { get { return A("name"); } }
         public abstract string ElementType { get; }
-        public string Description { get { return A("desc"); } set { SetA("desc", value); } }
+        public virtual string Description { get { return A("desc"); } set { SetA("desc", value); } }
     }
 
     /// <summary>A 1-based list over the child elements of one parent element.</summary>
@@ -564,7 +565,7 @@ namespace ABBSCLMODEL_V1_0
             return E;
         }
         internal void Set(string attribute, string value) { Element(true).SetAttribute(attribute, value ?? string.Empty); }
-        public new string Description { get { return A("desc"); } set { Set("desc", value); } }
+        public override string Description { get { return A("desc"); } set { Set("desc", value); } }
         public SCLLN LNInstance { get { return LN; } }
         /// <summary>The child instances that the type of this instance defines.</summary>
         internal List<SCLInstance> Children()

@@ -9,7 +9,7 @@ using System.Text;
 using System.Threading;
 using DRAVEVIO.PCM.CP.CommonResources;
 using DRAVEVIO.PCM.CP.Core.Classes;
-using DRAVEVIO.PCM.CP.Core.Classes.SCL61850Type;
+using static DRAVEVIO.PCM.CP.Core.Classes.SCL61850Type;
 using DRAVEVIO.PCM.CP.Core.Helper;
 using DRAVEVIO.PCM.CP.Core.Interfaces;
 using DRAVEVIO.PCM.CP.Core.Loader;
@@ -524,17 +524,17 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
             finally
             {
                 //Resetting the culture
-                if (loader != null)
+                if (loader != null && Marshal.IsComObject(loader))
                 {
                     // The SCL loader, model and exporter are COM objects and are released
                     // explicitly so the COM server does not keep them alive.
                     Marshal.ReleaseComObject(loader);
                 }
-                if (sCLModel != null)
+                if (sCLModel != null && Marshal.IsComObject(sCLModel))
                 {
                     Marshal.ReleaseComObject(sCLModel);
                 }
-                if (sCLExportClass != null)
+                if (sCLExportClass != null && Marshal.IsComObject(sCLExportClass))
                 {
                     Marshal.ReleaseComObject(sCLExportClass);
                 }
@@ -996,7 +996,8 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
             {
                 // A new address builder COM object is made on every recursion level and released
                 // here.
-                Marshal.ReleaseComObject(sclAddressBuilderClass);
+                if (Marshal.IsComObject(sclAddressBuilderClass))
+                    Marshal.ReleaseComObject(sclAddressBuilderClass);
             }
         }
 

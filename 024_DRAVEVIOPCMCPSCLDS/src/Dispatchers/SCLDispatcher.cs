@@ -1528,7 +1528,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
          {
             // The export object is a COM object and is released explicitly, even when the export
             // throws.
-            if (exportObj != null)
+            if (exportObj != null && Marshal.IsComObject(exportObj))
                Marshal.ReleaseComObject(exportObj);
          }
 
@@ -1578,7 +1578,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
          }
          finally
          {
-            if (exportObj != null)
+            if (exportObj != null && Marshal.IsComObject(exportObj))
             {
                Marshal.ReleaseComObject(exportObj);
             }
@@ -2768,7 +2768,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
                }
                finally
                {
-                  if (linkSource != null)
+                  if (linkSource != null && Marshal.IsComObject(linkSource))
                   {
                      Marshal.ReleaseComObject(linkSource);
                      linkSource = null;
