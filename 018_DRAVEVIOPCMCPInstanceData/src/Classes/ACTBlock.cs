@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DRAVEVIO.PCM.Tools.ACTInterfaces;
+using DRAVEVIO.PCM.CP.InstanceData.Enums;
 
 
 namespace DRAVEVIO.PCM.CP.InstanceData.Classes

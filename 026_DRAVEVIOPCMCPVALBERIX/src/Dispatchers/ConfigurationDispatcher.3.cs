@@ -69,7 +69,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
 
                 Log.Write("Intializing DataHelper", SeverityLevel.Debug, iedCaption);
                 dataHelperObject = sharedMethods.InitializeDataHelper(nso);
-                basicConnections = dataHelperObject.BasicConnections;
+                basicConnections = (BasicConnection[])dataHelperObject.BasicConnections;
 
                 Log.Write("Setting the IPAddress", SeverityLevel.Debug, iedCaption);
                 ipAddress = nso.Dso.GetPropertyValue("IP").ToString();

@@ -1,6 +1,7 @@
 using DRAVEVIO.PCM.CP.Core.Classes;
 using DRAVEVIO.PCM.CP.VALBERIX.Classes;
 using DRAVEVIO.PCM.CP.Utilities;
+using Helper = DRAVEVIO.PCM.CP.Utilities.Helper;
 using DRAVEVIO.PCM.PCMInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData;
