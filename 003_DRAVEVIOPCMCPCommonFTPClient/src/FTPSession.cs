@@ -365,7 +365,7 @@ namespace DRAVEVIO.PCM.CP.Common.FTPClient
 							break;
 						}
 				}
-					while(_filesize > 0);
+					while(true);
 					//flush the stream
 					TargetFile.Flush();
 					//close the connection
@@ -570,7 +570,7 @@ namespace DRAVEVIO.PCM.CP.Common.FTPClient
 							break;
 						}
 				}
-					while(_filesize > 0);
+					while(true);
 					//flush the stream
 					TargetFile.Flush();
 					//close the connection
@@ -919,6 +919,102 @@ namespace DRAVEVIO.PCM.CP.Common.FTPClient
 				throw new System.Exception("Invalid file name "+FileName);
 			}
 			return path;
+		}
+
+		/// <summary>
+		/// Changes the working folder in the FTP Server
+		/// </summary>
+		/// <param name="TargetFolder">Folder in the server</param>
+		/// <returns>true when the server accepted the folder</returns>
+		public bool ChangeWorkDir(string TargetFolder)
+		{
+			col = new DRAVEVIO.PCM.CP.Common.FTPClient.Collections.CommandCollection("ChangeWDir",Enums.FTPResponses.RequestedFileActionOK);
+			col.AddFTPCommand(new DRAVEVIO.PCM.CP.Common.FTPClient.FTPCommands.ChangeWorkingDirCommand(TargetFolder));
+			Execute(col);
+			return ValidateResponse();
+		}
+
+		/// <summary>
+		/// Gets every entry of the given folder (not only the zip files) as FTPFile
+		/// </summary>
+		public ArrayList GetDirFileList(string SourceFolder)
+		{
+			return GetDirFileList(SourceFolder,false);
+		}
+
+		/// <summary>
+		/// Gets every entry of the given folder as FTPFile; an empty list when the folder cannot be entered.
+		/// The IED lists "size timestamp name"; a soft IED runs on a PC FTP server that lists in the
+		/// "mode links owner group size month day time name" form.
+		/// </summary>
+		public ArrayList GetDirFileList(string SourceFolder,bool IsSoftIED)
+		{
+			FTPFileList fileList = new FTPFileList();
+			if(!ChangeWorkDir(SourceFolder))
+			{
+				return fileList.FTPFileCollection;
+			}
+			//set the Transfer mode to Binary and enter the Passive mode
+			col = new DRAVEVIO.PCM.CP.Common.FTPClient.Collections.CommandCollection("TypeAndPassive",Enums.FTPResponses.PassiveModeEntered);
+			col.AddFTPCommand(new DRAVEVIO.PCM.CP.Common.FTPClient.FTPCommands.TransferTypeCommand("I"));
+			col.AddFTPCommand(new DRAVEVIO.PCM.CP.Common.FTPClient.FTPCommands.PassiveModeCommand());
+			Execute(col);
+			if(!ValidateResponse())
+			{
+				return fileList.FTPFileCollection;
+			}
+			_dataSocket = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork
+				,System.Net.Sockets.SocketType.Stream,System.Net.Sockets.ProtocolType.Tcp);
+			System.Net.IPEndPoint endPoint = new System.Net.IPEndPoint(System.Net.IPAddress.Parse(_ip),_dataport);
+			try
+			{
+				_dataSocket.Connect(endPoint);
+			}
+			catch(System.Exception)
+			{
+				throw new System.Exception("Host Machine Not Available");
+			}
+			col = new DRAVEVIO.PCM.CP.Common.FTPClient.Collections.CommandCollection("File List",Enums.FTPResponses.TransferComplete);
+			col.AddFTPCommand(new DRAVEVIO.PCM.CP.Common.FTPClient.FTPCommands.FileListCommand());
+			Execute(col);
+			int byte_count=0;
+			byte[] blockoutgoing = new byte[512];
+			System.IO.MemoryStream incoming = new System.IO.MemoryStream();
+			do
+			{
+				byte_count=_dataSocket.Receive(blockoutgoing,blockoutgoing.Length, System.Net.Sockets.SocketFlags.None);
+				incoming.Write(blockoutgoing,0,byte_count);
+			}
+			while(byte_count>0);
+			_dataSocket.Close();
+			ValidateResponse();
+			string[] filelist = System.Text.Encoding.ASCII.GetString(incoming.ToArray()).Split('\n');
+			foreach (string value in filelist)
+			{
+				string filevalue = value.Trim();
+				if(filevalue == string.Empty)
+				{
+					continue;
+				}
+				string[] parts = filevalue.Split(new char[]{' '},StringSplitOptions.RemoveEmptyEntries);
+				FTPFile file = new FTPFile();
+				int sizeIndex = 0;
+				int nameIndex = parts.Length-1;
+				int size;
+				if(IsSoftIED && parts.Length >= 9)
+				{
+					sizeIndex = 4;
+					nameIndex = 8;
+				}
+				file.Name = string.Join(" ",parts,nameIndex,parts.Length-nameIndex);
+				if(int.TryParse(parts[sizeIndex],out size))
+				{
+					file.Size = size;
+				}
+				file.TimeStamp = string.Join(" ",parts,sizeIndex+1,Math.Max(0,nameIndex-sizeIndex-1));
+				fileList.AddFTPFile(file);
+			}
+			return fileList.FTPFileCollection;
 		}
 
 		#region Response Helper Functions

@@ -9,7 +9,7 @@ namespace DRAVEVIO.PCM.CP.Communication
         public CPCommunicationFactory() { }
 
         /// <summary>
-        /// IEC61850, NativeFTP, SPA and AutoSQLGen map to their own classes; every other protocol
+        /// IEC61850, FTP, NativeFTP, SPA and AutoSQLGen map to their own classes; every other protocol
         /// value falls back to ODBC.
         /// </summary>
         public virtual ICPCommunication GetPCMCPCommunication(ProtocolEnum ProtocolType)
@@ -17,6 +17,10 @@ namespace DRAVEVIO.PCM.CP.Communication
             if (ProtocolType == ProtocolEnum.IEC61850)
             {
                 return new IEC61850();
+            }
+            else if (ProtocolType == ProtocolEnum.FTP)
+            {
+                return new FTP();
             }
             else if (ProtocolType == ProtocolEnum.NativeFTP)
             {

@@ -99,13 +99,17 @@ namespace DRAVEVIO.PCM.CP.Communication.ProtocolTypes
         /// <returns></returns>
         public virtual ArrayList GetDirFileList(string SourceFolder)
         {
-            ArrayList FTPFileList = _ftpSession.GetDirFileList(SourceFolder);
-            return FTPFileList;
+            return GetDirFileList(SourceFolder, false);
         }
 
         public virtual ArrayList GetDirFileList(string SourceFolder,bool IsSoftIED)
         {
-            ArrayList FTPFileList = _ftpSession.GetDirFileList(SourceFolder, IsSoftIED);
+            // Callers get the entry names, as from NativeFTP
+            ArrayList FTPFileList = new ArrayList();
+            foreach (FTPFile file in _ftpSession.GetDirFileList(SourceFolder, IsSoftIED))
+            {
+                FTPFileList.Add(file.Name);
+            }
             return FTPFileList;
         }
 
@@ -169,7 +173,7 @@ namespace DRAVEVIO.PCM.CP.Communication.ProtocolTypes
         public virtual bool GetFileSize(string response)
         {
             bool bReturnStatus = false;
-            bReturnStatus = _ftpSession.GetFileSize(response);
+            bReturnStatus = _ftpSession.GetFileSize(response) > 0;
             return bReturnStatus;
         }
 

@@ -223,6 +223,12 @@ namespace DRAVEVIO.PCM.CP.Communication.ProtocolTypes
             return status;
         }
 
+        public object WriteParameter(object parameter, int delay, int retry)
+        {
+            object status = null;
+            return status;
+        }
+
         #endregion Read/Write Parameter
 
         #endregion Methods

@@ -30,6 +30,8 @@ namespace DRAVEVIO.PCM.CP.Communication.ProtocolTypes
 
             this._ftpNative.IPAddress = ((CPFTPObject) nso).Server;
 
+            this._ftpNative.Port = ((CPFTPObject) nso).Port;
+
             return true;
         }
 
