@@ -1,5 +1,9 @@
 using System.Collections;
 using System.ComponentModel;
+using DRAVEVIO.PCM.CP.Core.Enums;
+using DRAVEVIO.PCM.CP.Core.Helper;
+using DRAVEVIO.PCM.CP.Core.Interfaces;
+using DRAVEVIO.PCM.CP.DataAccess;
 using DRAVEVIO.PCM.PCMInterfaces;
 
 namespace DRAVEVIO.PCM.CP.ObjectTypes.Classes
@@ -9,7 +13,7 @@ namespace DRAVEVIO.PCM.CP.ObjectTypes.Classes
     /// factory by reflection from the AssemblyDetails row of ConnPackConfigV13.xml. Its properties
     /// are those of PropertyHandler, filled from the chosen IED description file.
     /// </summary>
-    public class CPObjectType : IPCMObjectType
+    public partial class CPObjectType : IPCMObjectType
     {
         private readonly string _name;
         private readonly PropertyHandler _propertyHandler = new PropertyHandler();
@@ -32,6 +36,13 @@ namespace DRAVEVIO.PCM.CP.ObjectTypes.Classes
             _propertyHandler.SupportedIEDDescriptionFiles = iedDescriptionFiles;
             // Callers read the properties with the object type as the component.
             TypeDescriptor.CreateAssociation(this, _propertyHandler);
+            // Every dispatcher loads its facades through the Facade table of the package's configuration.
+            if (CoreHelper.FacadeAssemblyDetails == null)
+            {
+                IDataAccess configuration = new DataAccessFactory().GetDataAccessObject(DataAccessEnum.XMLDataAccess);
+                configuration.OpenConnection(connpackLocation + System.IO.Path.DirectorySeparatorChar + "ConnPackConfigV13.xml");
+                CoreHelper.FacadeAssemblyDetails = configuration.ExecuteSelect("//Facades");
+            }
         }
 
         public string Name
