@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using DRAVEVIO.PCM.CP.Core;
-using DRAVEVIO.PCM.CP.TypeData;
-using DRAVEVIO.PCM.TypeData.Generated;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.GPST;
 using DRAVEVIO.PCM.CP.CommonResources;
 
