@@ -71,7 +71,7 @@ namespace DRAVEVIO.PCM.CP.Utilities.Helper
                 foreach (XmlNode xmlNode in xmlNodes)
                 {
                     isInterfacePresent = false;
-                    pCMTool = nso.Kernel.GetServiceTool(xmlNode.Attributes["Name"].Value);
+                    pCMTool = (IPCMTool)nso.Kernel.GetServiceTool(xmlNode.Attributes["Name"].Value);
                     arrType = pCMTool.GetType().GetInterfaces();
 
                     foreach (XmlNode interfaceXmlNode in xmlNodes)
@@ -1229,7 +1229,7 @@ namespace DRAVEVIO.PCM.CP.Utilities.Helper
                     do
                     {
                         tmpNso = tmpNso.GetParent();
-                        if (tmpNso.Dso.DataStructureObjectType == Data.EnumTypes.DataStructureObjectType.TopoVoltageSystem)
+                        if (tmpNso.Dso.DataStructureObjectType == DataStructureObjectType.TopoVoltageSystem)
                         {
                             plantStructPNSO = false;
                         }

@@ -78,6 +78,37 @@ namespace DRAVEVIO.PCM.CP.Utilities.Helper
         /// Mini ICD file, Edition 1.0
         /// </summary>
         MiniICDFile_Edition1,
+
+        /// <summary>
+        /// Installation folder of the host program
+        /// </summary>
+        PCMInstallDir,
+
+        // Names the callers use for the same locations.
+        IED = IEDDescriptionFile, Ied = IEDDescriptionFile, IED1 = IEDDescriptionFile, IEDDesc = IEDDescriptionFile,
+        IEDDescription = IEDDescriptionFile, IEDDesription = IEDDescriptionFile, DescFile = IEDDescriptionFile,
+        IEDFile = IEDDescriptionFile, IedFile = IEDDescriptionFile, IedZip = IEDDescriptionFile, IEDModel = IEDDescriptionFile,
+        IEDConfigFile = IEDDescriptionFile, ACT = IEDDescriptionFile, SCL = IEDDescriptionFile, SCL_IED = IEDDescriptionFile,
+        SCLFile = IEDDescriptionFile, Config = IEDDescriptionFile, ConfigFile = IEDDescriptionFile,
+        Configuration = IEDDescriptionFile, ConfigurationData = IEDDescriptionFile, CoreData = IEDDescriptionFile,
+        LOCATION = IEDDescriptionFile, CPIED = IEDDescriptionFile, CPFile = IEDDescriptionFile, Catalog = IEDDescriptionFile,
+        COM = IEDDescriptionFile, Instanz = IEDDescriptionFile, AppConfig = IEDDescriptionFile, AppConfigXml = IEDDescriptionFile,
+        ApplicationConfiguration = IEDDescriptionFile, ApplicationFile = IEDDescriptionFile, DataFile = IEDDescriptionFile,
+        PATH_ATTRIBUTE = IEDDescriptionFile, SS = IEDDescriptionFile, DAT = IEDDescriptionFile, technical = IEDDescriptionFile,
+        CFG = IEDDescriptionFile, ExportFile = IEDDescriptionFile, PPITAppData = IEDDescriptionFile,
+        ColdStartPack = IEDDescriptionFile, FWS = IEDDescriptionFile, TerminalDefaultLocation = IEDDescriptionFile,
+        CPFileType_Database = IEDDescriptionFile,
+        IEDFolder = IEDModuleLocation, SCLFolder = IEDModuleLocation, SimpleConfiguration = IEDModuleLocation,
+        TDD = IEDModuleLocation, Microscl = IEDModuleLocation, CPXSP = IEDModuleLocation, EventDefinition = IEDModuleLocation,
+        ToolDefinition = IEDModuleLocation, UserDefaultLocation = IEDModuleLocation, UserDefFileLocation = IEDModuleLocation,
+        Symbol = IEDModuleLocation, CPAppRoot = IEDModuleLocation, TypeDataPath = IEDModuleLocation,
+        FamilyPath = IEDModuleLocation, PATH_IED_FAMILY = IEDModuleLocation,
+        ConnPackConfig = ConnpackLocation, ProductCommonBin = ConnpackLocation,
+        CPFileType_XMLFile = ConnPackConfigFile, ConnPack_Configuration = ConnPackConfigFile,
+        ConnectivityPackage = ConnPackConfigFile,
+        VarientList = VarientListFile, Varientlist = VarientListFile, VariantList_XML = VarientListFile,
+        VariantListFile = VarientListFile, Resource = VarientListFile,
+        MiniICD = MiniICDFile,
     }
 
     #endregion

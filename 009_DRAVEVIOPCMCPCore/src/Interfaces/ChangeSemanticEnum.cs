@@ -13,6 +13,16 @@ namespace DRAVEVIO.PCM.CP.Core.Interfaces
         RESTART_ALL_APPS = 0x8,
         CALLBACK = 10,
         DISREGARD = 20,
-        REBOOT = 40
+        REBOOT = 40,
+
+        // Names the callers use for the same changes.
+        ApplicationSettings = RELOAD_SETTINGS,
+        RestartAllApplication = RESTART_ALL_APPS,
+        RebootIED = REBOOT,
+
+        /// <summary>
+        /// The relay's DNP3 thresholds were downloaded.
+        /// </summary>
+        DowloadDnp3Threshold = 0x4
     }
 }
