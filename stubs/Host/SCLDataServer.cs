@@ -126,6 +126,75 @@ namespace DRAVEVIO.PCM.PCMInterfaces.SCLDataServerInterfaces.PCMSCLInterfaces
             return first == null ? null : new Node(first);
         }
 
+        /// <summary>
+        /// The Communication sections of the loaded documents: their subnetworks and connected access
+        /// points, each with its connection bus (one physical port, or a redundant pair of ports).
+        /// </summary>
+        public IPCMSCLCommunicationSection GetCommunicationSection(SCLDatabase database)
+        {
+            Communication section = new Communication();
+            foreach (XmlDocument doc in _documents.Values)
+            {
+                XmlElement communication = Node.Kid(doc.DocumentElement, "Communication", null, null);
+                foreach (XmlElement subNetwork in Node.Kids(communication, "SubNetwork"))
+                {
+                    List<IPCMSCLConnectedAccessPoint> aps = new List<IPCMSCLConnectedAccessPoint>();
+                    foreach (XmlElement ap in Node.Kids(subNetwork, "ConnectedAP")) aps.Add(new ConnectedAP(ap));
+                    section.Nets.Add(new SubNetwork { ConnectedAPs = aps.ToArray() });
+                }
+            }
+            return section;
+        }
+
+        private class Communication : IPCMSCLCommunicationSection
+        {
+            public readonly List<IPCMSCLCommunicationSubNetwork> Nets = new List<IPCMSCLCommunicationSubNetwork>();
+            public IPCMSCLCommunicationSubNetwork[] SubNetworks { get { return Nets.ToArray(); } }
+        }
+
+        private class SubNetwork : IPCMSCLCommunicationSubNetwork
+        {
+            public IPCMSCLConnectedAccessPoint[] ConnectedAPs { get; set; }
+        }
+
+        /// <summary>A connected access point; its ports are the P type="Port" of its PhysConn elements.</summary>
+        private class ConnectedAP : IPCMSCLConnectedAccessPoint, IPCMSCLSinglePortConnectionBus
+        {
+            private readonly XmlElement _e;
+            private readonly List<string> _ports = new List<string>();
+            public ConnectedAP(XmlElement e)
+            {
+                _e = e;
+                foreach (XmlElement phys in Node.Kids(e, "PhysConn"))
+                    foreach (XmlElement p in Node.Kids(phys, "P"))
+                        if (p.GetAttribute("type") == "Port") _ports.Add(p.InnerText);
+            }
+            public string IEDName { get { return _e.GetAttribute("iedName"); } }
+            public string APName { get { return _e.GetAttribute("apName"); } }
+            public object ConnBus
+            {
+                get
+                {
+                    if (_ports.Count == 1) return (IPCMSCLSinglePortConnectionBus)this;
+                    if (_ports.Count > 1) return new RedundantBus(_ports[0]);
+                    return null;
+                }
+            }
+            public IPCMSCLCommunicationPort CommunicationPort { get { return new Port { Name = _ports[0] }; } }
+        }
+
+        private class RedundantBus : IPCMSCLRedundantConnectionBus
+        {
+            private readonly string _portA;
+            public RedundantBus(string portA) { _portA = portA; }
+            public IPCMSCLCommunicationPort CommunicationPortA { get { return new Port { Name = _portA }; } }
+        }
+
+        private class Port : IPCMSCLCommunicationPort
+        {
+            public string Name { get; set; }
+        }
+
         private static XmlElement Template(XmlElement anyElement, string tag, string id)
         {
             XmlElement templates = Node.Kid(anyElement.OwnerDocument.DocumentElement, "DataTypeTemplates", null, null);
