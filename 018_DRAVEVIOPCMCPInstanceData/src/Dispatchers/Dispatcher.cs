@@ -12,26 +12,20 @@ using DRAVEVIO.PCM.Communication.ICommunicationManager;
 
 using DRAVEVIO.PCM.PCMInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Communication;
-using DRAVEVIO.PCM.PCMInterfaces.Enumerations;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces;
-using DRAVEVIO.PCM.PCMInterfaces.DataDescriptions;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData;
-using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.Structure;
-using DRAVEVIO.PCM.CP.Classes;
 
 using DRAVEVIO.PCM.CP.Core.Classes;
 using DRAVEVIO.PCM.CP.CommonResources;
 using DRAVEVIO.PCM.CP.Common.FTPClient;
 using DRAVEVIO.PCM.CP.Core.Helper;
 using DRAVEVIO.PCM.CP.Core.SubSystemFacades.Interfaces;
-using DRAVEVIO.PCM.CP.Core.Schema;
 using DRAVEVIO.PCM.CP.TypeData.Classes;
 using DRAVEVIO.PCM.CP.Utilities.Helper;
 using DRAVEVIO.PCM.CP.CPDataAccess;
 
 using DRAVEVIO.PCM.CP.Core.Loader;
 using DRAVEVIO.PCM.CP.Core.Interfaces;
-using DRAVEVIO.PCM.PCMInterfaces.Data.CDSInterfaces;
 
 using PCMToolMessage = DRAVEVIO.PCM.Utility.Exceptions.PCMToolMessage;
 using Category = DRAVEVIO.PCM.Utility.Logging.Category;

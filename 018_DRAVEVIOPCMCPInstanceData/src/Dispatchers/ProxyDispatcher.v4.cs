@@ -8,8 +8,6 @@ using DRAVEVIO.PCM.Tools.ACTInterfaces;
 using DRAVEVIO.PCM.CP.InstanceData.Dispatchers;
 using DRAVEVIO.PCM.CP.Utilities;
 using System.Xml;
-using DRAVEVIO.PCM.CP.Utilities.Extensions;
-using LM = DRAVEVIO.PCM.CP.Utilities.Logging.Logging;
 
 namespace DRAVEVIO.PCM.CP.InstanceData.Dispatchers
 {

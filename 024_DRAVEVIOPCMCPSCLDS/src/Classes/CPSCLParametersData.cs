@@ -10,7 +10,6 @@ using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData;
 using DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer;
-using DRAVEVIO.PCM.PCMInterfaces.DataServerInterfaces.AddressData;
 using DRAVEVIO.PCM.PCMInterfaces.SCLDataServerInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.CRW;
 using System;

@@ -1,16 +1,11 @@
 using DRAVEVIO.PCM.CP.Core.Interfaces;
 using DRAVEVIO.PCM.CP.Utilities.Helper;
 using DRAVEVIO.PCM.PCMInterfaces.Connectivity;
-using DRAVEVIO.PCM.PCMInterfaces.CP.Model;
-using DRAVEVIO.PCM.PCMInterfaces.CP.Model.ICD;
 using DRAVEVIO.PCM.PCMInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Data;
 using DRAVEVIO.PCM.CP.CommonResources;
-using DRAVEVIO.PCM.CP.CommonResources.Enums;
-using DRAVEVIO.PCM.CP.CommonResources.NavigatorCommunication;
 using System;
 using System.IO;
-using DRAVEVIO.PCM.CP.CommonResources.StructureKeyGenerator;
 using DRAVEVIO.PCM.PCMInterfaces.Communication;
 
 namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
