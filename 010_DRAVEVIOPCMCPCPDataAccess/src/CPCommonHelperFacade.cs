@@ -5,7 +5,6 @@ using System.Data;
 using System.IO;
 
 using DRAVEVIO.PCM.CP.Core.Classes;
-using DRAVEVIO.PCM.CP.Core.Common;
 using DRAVEVIO.PCM.CP.Core.Enums;
 using DRAVEVIO.PCM.CP.Core.Interfaces;
 

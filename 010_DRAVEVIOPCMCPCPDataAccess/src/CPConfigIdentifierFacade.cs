@@ -6,7 +6,6 @@ using System.Data.Odbc;
 using DRAVEVIO.PCM.CP.Core.Interfaces;
 using DRAVEVIO.PCM.CP.Core.Enums;
 using DRAVEVIO.PCM.CP.Core.Classes;
-using DRAVEVIO.PCM.CP.Core.Common;
 
 using DRAVEVIO.PCM.CP.Communication;
 using DRAVEVIO.PCM.CP.DataAccess;

@@ -4,17 +4,14 @@ using System.Data;
 using System.Collections;
 using System.Resources;
 using DRAVEVIO.PCM.CP.Core.NodeElements;
-using DRAVEVIO.PCM.CP.Common.FtpClient;
 
 using DRAVEVIO.PCM.CP.Core.Interfaces;
 using DRAVEVIO.PCM.CP.Communication;
 using DRAVEVIO.PCM.CP.DataAccess;
 using DRAVEVIO.PCM.CP.Core.SubSystemFacades.Interfaces;
 using DRAVEVIO.PCM.CP.Core.Enums;
-using DRAVEVIO.PCM.CP.Core.Exceptions;
 using DRAVEVIO.PCM.CP.Core.ParameterReader.ParamDataElements;
 using DRAVEVIO.PCM.CP.Core.Classes;
-using DRAVEVIO.PCM.CP.Common.Resources;
 
 
 namespace DRAVEVIO.PCM.CP.CPDataAccess

@@ -7,11 +7,8 @@ using DRAVEVIO.PCM.CP.Communication;
 using DRAVEVIO.PCM.CP.DataAccess;
 using DRAVEVIO.PCM.CP.Core.SubSystemFacades.Interfaces;
 using DRAVEVIO.PCM.CP.Core.Enums;
-using DRAVEVIO.PCM.CP.Core.Exceptions;
 using DRAVEVIO.PCM.CP.Communication.DomainObjects;
 using DRAVEVIO.PCM.CP.Core.Classes;
-using DRAVEVIO.PCM.CP.Core.FuncBlkReader;
-using DRAVEVIO.PCM.CP.Common.Resources;
 
 namespace DRAVEVIO.PCM.CP.CPDataAccess
 {

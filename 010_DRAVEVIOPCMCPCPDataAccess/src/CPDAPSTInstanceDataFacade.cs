@@ -1,5 +1,4 @@
 using DRAVEVIO.PCM.CP.Communication;
-using DRAVEVIO.PCM.CP.Communication.Plugins.CommunicationManager;
 using DRAVEVIO.PCM.CP.Core;
 using DRAVEVIO.PCM.CP.Core.Classes;
 using DRAVEVIO.PCM.CP.Core.Enums;
@@ -21,7 +20,6 @@ using DRAVEVIO.PCM.PCMInterfaces;
 using DRAVEVIO.PCM.Communication.ICommunicationManager;
 using ICSharpCode.SharpZipLib.Zip;
 using DRAVEVIO.PCM.CP.Common.FTPClient;
-using DRAVEVIO.PCM.LoggingUtilities;
 namespace DRAVEVIO.PCM.CP.CPDataAccess
 {
     /// <summary>

@@ -15,7 +15,6 @@ using DRAVEVIO.PCM.CP.DataAccess;
 using ICSharpCode.SharpZipLib.Zip;
 using DRAVEVIO.PCM.CP.Communication;
 using DRAVEVIO.PCM.CP.Core.Classes;
-using DRAVEVIO.PCM.CP.Core.Interfaces.CPDataSet;
 
 namespace DRAVEVIO.PCM.CP.CPDataAccess
 {

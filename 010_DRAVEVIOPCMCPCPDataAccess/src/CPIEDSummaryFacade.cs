@@ -7,6 +7,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
     using DataAccess;
     using Core.SubSystemFacades.Interfaces;
     using Core.Classes;
+    using PCMInterfaces.Communication;
 
     /// <summary>
     /// PURPOSE: Provides IED Summary Facade
@@ -25,6 +26,11 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
         /// ICPCommunication object through ODBC
         /// </summary>
         private ICPCommunication _communicationODBC;
+
+        /// <summary>
+        /// ICPCommunication object through SPA
+        /// </summary>
+        private ICPCommunication _communicationSPA;
 
         /// <summary>
         /// Data Access object
@@ -46,6 +52,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
             ICPCommunicationFactory factoryCommunication = new CPCommunicationFactory();
             _communicationAutoSqlGen = factoryCommunication.GetPCMCPCommunication(ProtocolEnum.AUTOSQLGEN);
             _communicationODBC = factoryCommunication.GetPCMCPCommunication(ProtocolEnum.ODBC);
+            _communicationSPA = factoryCommunication.GetPCMCPCommunication(ProtocolEnum.SPA);
             // The XML data access object is created here but this facade never reads it.
             _dataAccess = new DataAccessFactory().GetDataAccessObject(DataAccessEnum.XML);
             _cpDAHelper = new CPDataAccessHelper();
@@ -77,6 +84,15 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
         {
             get { return _communicationODBC; }
             set { _communicationODBC = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the SPA connection.
+        /// </summary>
+        public ICPCommunication ConnectionSPA
+        {
+            get { return _communicationSPA; }
+            set { _communicationSPA = value; }
         }
         #endregion Properties
 
@@ -288,6 +304,120 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
         }
 
         #endregion ODBC Methods
+
+        #region SPA Methods
+
+        /// <summary>
+        /// Begins the SPA session with the IED of the given navigator structure object.
+        /// </summary>
+        public bool BeginSessionForSPA(object iedNso)
+        {
+            try
+            {
+                return _communicationSPA.BeginSession(iedNso);
+            }
+            catch (Exception e)
+            {
+                Log.Write("CPIEDSummaryFacade-->BeginSessionForSPA: " + e.Message, SeverityLevel.Error);
+                throw;
+            }
+        }
+
+        /// <summary>
+        /// Ends the SPA session.
+        /// </summary>
+        public bool EndSessionForSPA()
+        {
+            try
+            {
+                if (null != _communicationSPA)
+                {
+                    _communicationSPA.EndSession();
+                }
+                return true;
+            }
+            catch (Exception e)
+            {
+                Log.Write("CPIEDSummaryFacade-->EndSessionForSPA: " + e.Message, SeverityLevel.Error);
+                throw;
+            }
+        }
+
+        /// <summary>
+        /// Reads the IED's type designation (SPA data "F"), which names the IED and its version.
+        /// </summary>
+        public string GetIEDNameVersionForSPA(object iedNso)
+        {
+            PCMParameterDescription typeDesignation = new PCMParameterDescription("F", null);
+            ReadParameterForSPA(typeDesignation);
+            return typeDesignation.Status == ParameterJobStatus.Success ? Convert.ToString(typeDesignation.Value) : string.Empty;
+        }
+
+        /// <summary>
+        /// Reads one parameter over SPA.
+        /// </summary>
+        public object ReadParameterForSPA(object parameter)
+        {
+            try
+            {
+                return _communicationSPA.ReadParameter(parameter);
+            }
+            catch (Exception e)
+            {
+                Log.Write("CPIEDSummaryFacade-->ReadParameterForSPA: " + e.Message, SeverityLevel.Error);
+                throw;
+            }
+        }
+
+        /// <summary>
+        /// Writes one parameter over SPA.
+        /// </summary>
+        public object WriteParameterForSPA(object parameter)
+        {
+            try
+            {
+                return _communicationSPA.WriteParameter(parameter);
+            }
+            catch (Exception e)
+            {
+                Log.Write("CPIEDSummaryFacade-->WriteParameterForSPA: " + e.Message, SeverityLevel.Error);
+                throw;
+            }
+        }
+
+        /// <summary>
+        /// Writes one parameter over SPA, waiting readBackDelay ms for the answer, up to retryCount times.
+        /// </summary>
+        public object WriteParameterForSPA(object parameter, int readBackDelay, int retryCount)
+        {
+            try
+            {
+                return _communicationSPA.WriteParameter(parameter, readBackDelay, retryCount);
+            }
+            catch (Exception e)
+            {
+                Log.Write("CPIEDSummaryFacade-->WriteParameterForSPA: " + e.Message, SeverityLevel.Error);
+                throw;
+            }
+        }
+
+        /// <summary>
+        /// Begins a transaction on the SPA channel.
+        /// </summary>
+        public bool BeginTransactionForSPA()
+        {
+            return null != _communicationSPA && _communicationSPA.BeginTransaction();
+        }
+
+        /// <summary>
+        /// Rolls back the transaction on the SPA channel.
+        /// </summary>
+        public bool RollBackTransactionForSPA()
+        {
+            return null != _communicationSPA && _communicationSPA.CancelTransaction();
+        }
+
+        #endregion SPA Methods
 
         #endregion Methods
 

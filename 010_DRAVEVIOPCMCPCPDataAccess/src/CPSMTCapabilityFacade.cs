@@ -3,8 +3,6 @@ using DRAVEVIO.PCM.CP.Core.Enums;
 using DRAVEVIO.PCM.CP.Core.Interfaces;
 using DRAVEVIO.PCM.CP.Core.SubSystemFacades.Interfaces;
 using DRAVEVIO.PCM.CP.DataAccess;
-using DRAVEVIO.PCM.CP.PCMExceptions;
-using DRAVEVIO.PCM.CP.Core.Interfaces.CPDataSet;
 
 namespace DRAVEVIO.PCM.CP.CPDataAccess
 {

@@ -415,7 +415,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
 
                 // Both casts throw InvalidCastException if the caller passes objects of other
                 // types.
-                ICommunicationManager.SecurityMode securityMode = (ICommunicationManager.SecurityMode)mode;
+                DRAVEVIO.PCM.Communication.ICommunicationManager.SecurityMode securityMode = (DRAVEVIO.PCM.Communication.ICommunicationManager.SecurityMode)mode;
 
                 newFTP = new FTPClient(pcmNso);
               

@@ -1633,7 +1633,7 @@ namespace DRAVEVIO.PCM.CP.Utilities.Helper
         /// <param name="pwd">Password</param>
         /// <param name="isCSSupported">Is CS Support</param>
         /// <returns>Connect String</returns>
-        private string BuildDSNConnectString(string dsnName, string ip, string database, string uid, string pwd, bool isCSSupported)
+        public string BuildDSNConnectString(string dsnName, string ip, string database, string uid, string pwd, bool isCSSupported)
         {
             string connectString = string.Empty;
             string targetSpecification = string.Empty;

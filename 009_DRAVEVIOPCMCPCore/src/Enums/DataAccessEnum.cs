@@ -21,5 +21,14 @@ namespace DRAVEVIO.PCM.CP.Core.Enums
         XMLDataAccess = XPathNav,
         XML = XPathNav,
         ParamReader = ParameterReader,
+        Xml = XPathNav,
+        XMLReaderWriter = XPathNav,
+        CPXMLDA = XPathNav,
+        PCMCP_DATAACCESS_XML = XPathNav,
+        // The user-definition readers: DATABASE/TABLE/DATA files read with ExecuteParamReader.
+        PCMReader = SLDReader,
+        XPathReader = SLDReader,
+        // The mode in which CPDAFacade reads a file with an XmlTextReader.
+        Binary = TextReader,
     }
 }
