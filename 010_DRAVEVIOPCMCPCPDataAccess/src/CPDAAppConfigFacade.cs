@@ -1039,14 +1039,14 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                     {
                         throw new IOException("Zip entry '" + theEntry.Name + "' is outside of the target folder.");
                     }
-                    if (Directory.Exists(pathToStore))
+                    if (!Directory.Exists(pathToStore))
                     {
                         Directory.CreateDirectory(pathToStore);
                     }
                     string fileToStore = Path.Combine(pathToStore, directoryName);
                     if (directoryName != string.Empty)
                     {
-                        streamwriter = File.Create(pathToStore);
+                        streamwriter = File.Create(fileToStore);
                         int size = 2048;
                         byte[] data = new byte[2048];
                         while (true)
@@ -2030,7 +2030,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
 
                 if (root != null)
                 {
-                    XmlNode element = doc.SelectSingleNode("CFBConfiguration/CompositeFunctionBlock[@TypeID='cfbTypeId']/Element[@TypeID='" + elementTypeId + "']");
+                    XmlNode element = doc.SelectSingleNode("CFBConfiguration/CompositeFunctionBlock[@TypeID='" + cfbTypeId + "']/Element[@TypeID='" + elementTypeId + "']");
                     if (element == null)
                     {
                         XmlNode subElement = doc.CreateElement("Element");

@@ -289,7 +289,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
         public DataRow[] GetCategoryDefinitions(string categoryID, string previligeID)
         {
             // query selects all data from table "CategoryDefinitions" which has the same CID and PID
-            DataRow[] rows = communicationAutoSqlGen.SelectRows("CategoryDefinitions", "CID = " + categoryID + "And PID = " + previligeID);
+            DataRow[] rows = communicationAutoSqlGen.SelectRows("CategoryDefinitions", "CID = " + categoryID + " And PID = " + previligeID);
 
             return rows;
         }

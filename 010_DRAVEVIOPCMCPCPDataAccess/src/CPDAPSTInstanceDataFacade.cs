@@ -799,7 +799,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                     else
                     {
                         recordsAffected = communicationAutoSqlGen.UpdateRows("ObjSettings", "ObjOid='" + EscapeLiteral(sqlQueryLineId) + 
-                            "'AND LineId = " + FormatLineId(strings[4]) + "AND SettingGroup = " + no,
+                            "'AND LineId = " + FormatLineId(strings[4]) + " AND SettingGroup = " + no,
                             new String[] { "SetValue" }, new object[] { ParamValue });
                     }
                     if (recordsAffected == 0)
@@ -869,7 +869,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                         }
                         else
                         {
-                            rows = communicationAutoSqlGen.SelectRows("ObjSettings", "ObjOid = '" + EscapeLiteral(sqlQueryLineId) + "' AND LineId =" + FormatLineId(strings[4]) + "AND SettingGroup = " + no);
+                            rows = communicationAutoSqlGen.SelectRows("ObjSettings", "ObjOid = '" + EscapeLiteral(sqlQueryLineId) + "' AND LineId =" + FormatLineId(strings[4]) + " AND SettingGroup = " + no);
                         }
                         if (rows.Length != 0)
                         {
