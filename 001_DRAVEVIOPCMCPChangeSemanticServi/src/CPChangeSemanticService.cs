@@ -15,7 +15,7 @@ namespace DRAVEVIO.PCM.CP.ChangeSemanticService.Classes
 {
     /// <summary>
     /// Runs device change commands chosen by ChangeSemanticEnum; DoChangeSemantic returns true only
-    /// when the device reports Ok for a reboot or restart.
+    /// when the device acknowledges a reboot or restart.
     /// </summary>
     public class CPChangeSemanticService: ICPChangeSemanticService
     {
@@ -107,9 +107,8 @@ namespace DRAVEVIO.PCM.CP.ChangeSemanticService.Classes
                 PCMParameterDescription pcmParameterDescriptionObject = (PCMParameterDescription)changeSemanticFacade.RestartIED(nso, pcmParameterDescription);
                 if(pcmParameterDescriptionObject != null)
                 {
-                    // The status is compared by its text, so only a value whose name is exactly
-                    // "Ok" counts as success.
-                    if(pcmParameterDescriptionObject.Status.ToString() == "Ok")
+                    // Only a write the relay acknowledged counts as success.
+                    if(pcmParameterDescriptionObject.Status == ParameterJobStatus.Success)
                     {                        
                         PCMToolMessage message = new PCMToolMessage(_langSupport.GetMessages("100270", _cultureName), Category.FileInformation);
                         return true;
@@ -120,7 +119,7 @@ namespace DRAVEVIO.PCM.CP.ChangeSemanticService.Classes
             {
                 throw ex;
             }
-            // A null result or any status other than Ok falls through to the failure message and
+            // A null result or any status other than Success falls through to the failure message and
             // false.
             PCMToolMessage toolMessage = new PCMToolMessage(_langSupport.GetMessages("100271", _cultureName), Category.Error);
             return false;
@@ -134,7 +133,7 @@ namespace DRAVEVIO.PCM.CP.ChangeSemanticService.Classes
                 PCMParameterDescription pcmParameterDescriptionObject = (PCMParameterDescription)changeSemanticFacade.RestartIED(nso, pcmParameterDescription);
                 if (pcmParameterDescriptionObject != null)
                 {
-                    if (pcmParameterDescriptionObject.Status.ToString() == "Ok")
+                    if (pcmParameterDescriptionObject.Status == ParameterJobStatus.Success)
                     {
                         PCMToolMessage message = new PCMToolMessage(_langSupport.GetMessages("100270", _cultureName), Category.FileInformation);
                         return true;
