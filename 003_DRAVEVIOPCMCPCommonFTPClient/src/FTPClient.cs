@@ -112,9 +112,25 @@ namespace DRAVEVIO.PCM.CP.Common.FTPClient
         {
             ArrayList names = new ArrayList();
             _listReadyEventStatus = "Failed";
-            if (_ftpSession == null || !_ftpSession.ChangeWorkDir(FromRoot(remoteFolder)))
+            if (_ftpSession == null)
             {
                 return names;
+            }
+            try
+            {
+                if (!_ftpSession.ChangeWorkDir(FromRoot(remoteFolder)))
+                {
+                    return names;
+                }
+            }
+            catch (Exception)
+            {
+                // The session gives up waiting for 250 after the server's 550 (no such folder)
+                if (_ftpSession.CurrentResponse == Enums.FTPResponses.ActionAborted)
+                {
+                    return names;
+                }
+                throw;
             }
             foreach (FTPFile file in _ftpSession.GetDirFileList(FromRoot(remoteFolder)))
             {

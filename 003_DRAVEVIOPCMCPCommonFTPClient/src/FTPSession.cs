@@ -909,9 +909,9 @@ namespace DRAVEVIO.PCM.CP.Common.FTPClient
 		{
 			string path = TargetFolder +'\\'+FileName;
 			string baseFolder = System.IO.Path.GetFullPath(TargetFolder);
-			if(!baseFolder.EndsWith("\\"))
+			if(!baseFolder.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
 			{
-				baseFolder += '\\';
+				baseFolder += System.IO.Path.DirectorySeparatorChar;
 			}
 			string fullPath = System.IO.Path.GetFullPath(path);
 			if(!fullPath.StartsWith(baseFolder,StringComparison.OrdinalIgnoreCase) || fullPath.Length <= baseFolder.Length)
