@@ -142,6 +142,9 @@ namespace DRAVEVIO.PCM.CP.Tests
         public void OdbcChannel_SelectsAndRollsBackAnUpdate()
         {
             ICPCommunication odbc = new CPCommunicationFactory().GetPCMCPCommunication(ProtocolEnum.SqlNonNativeContinous);
+            // 010's facades take their raw-SQL branch when the channel's class name equals this name
+            Assert.Equal(ProtocolEnum.VDIDProtocol.ToString(), odbc.GetType().Name);
+            Assert.Equal(ProtocolEnum.PCMCPParallelTrans.ToString(), odbc.GetType().Name);
             Assert.True(odbc.BeginSession(ConnectString("vardata")));
             try
             {
