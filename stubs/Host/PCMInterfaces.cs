@@ -65,7 +65,7 @@ namespace DRAVEVIO.PCM.PCMInterfaces
     }
 
     /// <summary>In-memory data-structure object: a property bag with a Guid.</summary>
-    public class DataStructureObject : IPCMDataStructureObject
+    public partial class DataStructureObject : IPCMDataStructureObject
     {
         private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
         public DataStructureObject(DataStructureObjectType type) { DataStructureObjectType = type; GuidValue = Guid.NewGuid(); }
@@ -80,7 +80,7 @@ namespace DRAVEVIO.PCM.PCMInterfaces
     }
 
     /// <summary>In-memory kernel: service tools registered by name, a project root.</summary>
-    public class Kernel : IPCMKernel, IPCMProjectDataServer
+    public partial class Kernel : IPCMKernel, IPCMProjectDataServer
     {
         private readonly IPCMDataStructureObject _root = new DataStructureObject(DataStructureObjectType.Root);
         public readonly Dictionary<string, object> ServiceTools = new Dictionary<string, object>();
