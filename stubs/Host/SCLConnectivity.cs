@@ -106,7 +106,7 @@ namespace DRAVEVIO.PCM.PCMInterfaces.IEC61850Interfaces
         BOOLEAN, INT8, INT16, INT24, INT32, INT64, INT128, INT8U, INT16U, INT24U, INT32U, FLOAT32, FLOAT64,
         Enum, Dbpos, Tcmd, Quality, Timestamp, VisString32, VisString64, VisString65, VisString129, VisString255,
         Octet64, Unicode255, EntryTime, Check, ObjRef, Currency, PhyComAddr, TrgOps, OptFlds, SvOptFlds, LogOptFlds,
-        EntryID, Octet6, Octet16, Struct
+        EntryID, Octet6, Octet16, Struct, Unknown, Boolean = BOOLEAN
     }
 }
 

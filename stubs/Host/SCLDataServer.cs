@@ -99,7 +99,7 @@ namespace DRAVEVIO.PCM.PCMInterfaces.SCLDataServerInterfaces.PCMSCLInterfaces
     }
 
     /// <summary>The in-memory SCL data server: one SCL document per IED.</summary>
-    public class SCLDataServer : IPCMSCLDataServer, IPCMSCLObjects_v4
+    public partial class SCLDataServer : IPCMSCLDataServer, IPCMSCLObjects_v4
     {
         private readonly Dictionary<Guid, XmlDocument> _documents = new Dictionary<Guid, XmlDocument>();
 
@@ -158,7 +158,7 @@ namespace DRAVEVIO.PCM.PCMInterfaces.SCLDataServerInterfaces.PCMSCLInterfaces
         }
 
         /// <summary>A connected access point; its ports are the P type="Port" of its PhysConn elements.</summary>
-        private class ConnectedAP : IPCMSCLConnectedAccessPoint, IPCMSCLSinglePortConnectionBus
+        private partial class ConnectedAP : IPCMSCLConnectedAccessPoint, IPCMSCLSinglePortConnectionBus
         {
             private readonly XmlElement _e;
             private readonly List<string> _ports = new List<string>();
@@ -176,14 +176,14 @@ namespace DRAVEVIO.PCM.PCMInterfaces.SCLDataServerInterfaces.PCMSCLInterfaces
                 get
                 {
                     if (_ports.Count == 1) return (IPCMSCLSinglePortConnectionBus)this;
-                    if (_ports.Count > 1) return new RedundantBus(_ports[0]);
+                    if (_ports.Count > 1) return new RedundantBus(_ports[0], _ports[1]);
                     return null;
                 }
             }
             public IPCMSCLCommunicationPort CommunicationPort { get { return new Port { Name = _ports[0] }; } }
         }
 
-        private class RedundantBus : IPCMSCLRedundantConnectionBus
+        private partial class RedundantBus : IPCMSCLRedundantConnectionBus
         {
             private readonly string _portA;
             public RedundantBus(string portA) { _portA = portA; }

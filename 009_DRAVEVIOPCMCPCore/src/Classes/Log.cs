@@ -19,6 +19,16 @@ namespace DRAVEVIO.PCM.CP.Core.Classes
 		/// </summary>
 		/// <param name="content"> Message to be displayed in the log or Exception to be displayed.</param>
 		/// <param name="level"> Severity level</param>
+		public static void Write(object content)
+		{
+			Write(content, SeverityLevel.Error);
+		}
+
+		/// <summary>
+		/// Writes the message in the trace log.
+		/// </summary>
+		/// <param name="content"> Message to be displayed in the log or Exception to be displayed.</param>
+		/// <param name="level"> Severity level</param>
 		public static void Write(object content, SeverityLevel level)
 		{
 			Write(content, level, string.Empty);

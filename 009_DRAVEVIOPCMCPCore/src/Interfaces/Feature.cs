@@ -8,6 +8,8 @@ namespace DRAVEVIO.PCM.CP.Core.Interfaces
         CFB = 1,
         FPN = 2,
         MultipleFPNMapping = 3,
-        EasyGoose = 4
+        EasyGoose = 4,
+        EasyGOOSE = EasyGoose,
+        CFBRestart = CFB
     }
 }

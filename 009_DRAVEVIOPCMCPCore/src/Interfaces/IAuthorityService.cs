@@ -33,7 +33,8 @@ namespace DRAVEVIO.PCM.CP.Core.Interfaces
         CMTFor61850,
         CAMTool,
         IEDSummary,
-        CAMMode
+        CAMMode,
+        ConfigurationManager
     };
 
     /// <summary>

@@ -10,7 +10,6 @@ using DRAVEVIO.PCM.ObjectTypeFactory;
 using DRAVEVIO.PCM.Utility.Exceptions;
 using DRAVEVIO.PCM.Utility.Logging;
 using DRAVEVIO.PCM.PCMInterfaces;
-using DRAVEVIO.PCM.ProjectDataServer;
 
 using DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS;
@@ -306,7 +305,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Brokers.CMT
                 }
 
                 // The query path is "<device guid>.<SCL access point>.<signal path>".
-                StringBuilder signalPath = new StringBuilder(nso.Dso.GuidValue);
+                StringBuilder signalPath = new StringBuilder(nso.Dso.GuidValue.ToString());
                 signalPath.Append(".").Append(_dataObject.SCLAccessPoint).Append(".").Append(sSignalPath);
 
                 string address = _sclDataServer.GetShortAddress(signalPath.ToString());

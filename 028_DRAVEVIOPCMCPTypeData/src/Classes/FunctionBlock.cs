@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DRAVEVIO.PCM.CP.Core.Classes.SCL61850Type;
+using static DRAVEVIO.PCM.CP.Core.Classes.SCL61850Type;
 using DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData;
 using DRAVEVIO.PCM.CP.TypeData.AbstractClasses;

@@ -7,7 +7,7 @@ using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData;
 using DRAVEVIO.PCM.CP.TypeData.AbstractClasses;
 using DRAVEVIO.PCM.CP.CommonResources;
 using DRAVEVIO.PCM.CP.Utilities;
-using DRAVEVIO.PCM.CP.Core.Classes.SCL61850Type;
+using static DRAVEVIO.PCM.CP.Core.Classes.SCL61850Type;
 
 namespace DRAVEVIO.PCM.CP.TypeData.Classes
 {

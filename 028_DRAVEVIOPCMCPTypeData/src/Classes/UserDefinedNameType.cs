@@ -1,17 +1,9 @@
 using System;
 
-using DRAVEVIO.PCM.CP.Core.Resources;
 using DRAVEVIO.PCM.PCMInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS;
-using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.BusinessLogic;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.Localizer;
-using DRAVEVIO.PCM.PCMInterfaces.Connectivity.Interfaces;
-using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.DataAccess;
-using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.DataSource;
-using DRAVEVIO.PCM.PCMInterfaces.CSMInterfaces;
-using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.BusinessLogic.Constants;
-using DRAVEVIO.PCM.CP.Utilities.TraceUtility;
 using DRAVEVIO.PCM.CP.Core;
 
 namespace DRAVEVIO.PCM.CP.TypeData.Classes

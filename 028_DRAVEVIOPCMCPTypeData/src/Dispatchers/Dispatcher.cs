@@ -13,24 +13,14 @@ using System.Text.RegularExpressions;
 using DRAVEVIO.PCM.PCMInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData;
-using DRAVEVIO.PCM.PCMInterfaces.Data.CDSInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer;
-using DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer.Exceptions;
-using DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer.Value;
 using DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.IEC61850Interfaces;
-using DRAVEVIO.PCM.Tools.HardwareModuleMappingInterface.Interfaces;
-using DRAVEVIO.PCM.Tools.IEDUserManagement.Interfaces.Configuration;
-using DRAVEVIO.PCM.Tools.IEDUserManagement.Interfaces.ComponentInterfaces;
-using DRAVEVIO.PCM.Tools.Localizer;
-using DRAVEVIO.PCM.Utility.PCMUtility;
 using DRAVEVIO.PCM.Utility.Exceptions;
-using DRAVEVIO.PCM.ProjectDataServer;
 using DRAVEVIO.PCM.Utility.Logging;
 
 using DRAVEVIO.PCM.CP.Core;
 using DRAVEVIO.PCM.CP.Core.Classes;
-using DRAVEVIO.PCM.CP.Core.Connection;
 using DRAVEVIO.PCM.CP.Core.Helper;
 using DRAVEVIO.PCM.CP.Core.Interfaces;
 using DRAVEVIO.PCM.CP.Core.SubSystemFacades.Interfaces;
@@ -1510,7 +1500,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Dispatchers
                     DataTable enumTable = ds.Tables["Enum"];
                     for (int siCount = 0; siCount < ds.Tables[signalNodeType].Rows.Count; siCount++)
                     {
-                        FBEnumStruct eStruct = null;
+                        FBEnumStruct eStruct = default(FBEnumStruct);
                         r = ds.Tables[signalNodeType].Rows[siCount];
                         typeId = new Guid(r["TypeId"].ToString());
                         string nameStrId = r["NameStrId"].ToString();
@@ -2256,7 +2246,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Dispatchers
                     enumTable = ds.Tables["Enum"];
                     for (int rCount = 0; rCount < ds.Tables[channelNodeType].Rows.Count; rCount++)
                     {
-                        FBEnumStruct eStruct = null;
+                        FBEnumStruct eStruct = default(FBEnumStruct);
                         r = ds.Tables[channelNodeType].Rows[rCount];
                         typeId = new Guid(r["TypeId"].ToString());
                         nameStrId = r["NameStrId"].ToString();

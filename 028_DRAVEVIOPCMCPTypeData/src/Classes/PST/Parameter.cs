@@ -1,6 +1,5 @@
 using DRAVEVIO.PCM.PCMInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer;
-using DRAVEVIO.PCM.PCMInterfaces.Connectivity.Interfaces;
 
 namespace DRAVEVIO.PCM.CP.TypeData.Classes.PST
 {

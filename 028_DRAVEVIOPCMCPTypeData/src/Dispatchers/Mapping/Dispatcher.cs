@@ -6,7 +6,6 @@ using System.Data;
 using System.IO;
 
 using DRAVEVIO.PCM.CP.Core.Classes;
-using DRAVEVIO.PCM.CP.Core.Extensions;
 using DRAVEVIO.PCM.CP.Core.Helper;
 using DRAVEVIO.PCM.CP.Core.Interfaces;
 using DRAVEVIO.PCM.CP.Core.Loader;
@@ -17,8 +16,6 @@ using DRAVEVIO.PCM.CP.Utilities.Helper;
 
 using DRAVEVIO.PCM.PCMInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData;
-using DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces.ChannelMappingInterfaces.Util;
-using DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces.ChannelMappingInterfaces.Util.Matching;
 
 using DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer;
 

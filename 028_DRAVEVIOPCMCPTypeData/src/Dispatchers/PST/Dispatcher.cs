@@ -14,8 +14,6 @@ using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData;
 using DRAVEVIO.PCM.PCMInterfaces.Data;
 using DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer;
-using DRAVEVIO.PCM.PCMInterfaces.Data.PDSInterfaces;
-using DRAVEVIO.PCM.PCMInterfaces.Data.PDSInterfaces.TypeData;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.IEDUM;
 using DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS;
 using DRAVEVIO.PCM.CP.CommonResources;

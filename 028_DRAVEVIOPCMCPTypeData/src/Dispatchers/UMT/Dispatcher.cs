@@ -10,7 +10,6 @@ using System.Xml.Serialization;
 using DRAVEVIO.PCM.PCMInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Tools;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.IEDUM;
-using DRAVEVIO.PCM.PCMInterfaces.Data.CDSInterfaces;
 
 using DRAVEVIO.PCM.Tools.IEDUM.BusinessObjects;
 
