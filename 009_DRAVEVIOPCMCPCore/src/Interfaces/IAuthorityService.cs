@@ -33,7 +33,9 @@ namespace DRAVEVIO.PCM.CP.Core.Interfaces
         CMTFor61850,
         CAMTool,
         IEDSummary,
-        CAMMode
+        CAMMode,
+        // Tools named by the common read/write (005), configuration identifier (016) and technical key (027) folders.
+        OO_Offline, ConfigurationIdentifier, IEDConfigurator, ArgusConfigurator
     };
 
     /// <summary>
@@ -43,6 +45,9 @@ namespace DRAVEVIO.PCM.CP.Core.Interfaces
     {
         Read = 1,
         Write = 2,
+        // Other names the callers use for reading from and writing to the IED.
+        ReadFromIed = Read, IEDRead = Read,
+        WriteToIED = Write, IEDWrite = Write,
     };
 
     /// <summary>

@@ -10,7 +10,6 @@ using System;
 using System.Globalization;
 using System.Threading;
 using DRAVEVIO.PCM.Communication.ICommunicationManager;
-using DRAVEVIO.PCM.DSO.PCMDataServer.Interface;
 
 namespace DRAVEVIO.PCM.CP.TechnicalKey.Classes
 {
