@@ -26,7 +26,7 @@ namespace DRAVEVIO.PCM.CP.ConfMigration.Dispatchers
     /// <summary>
     /// class implements interface which are tipically used in ICM
     /// </summary>
-    public class ConfMigrationDispatcher : IIEDConfigurationMigration_V2, IIEDConfigurationMigration_V3
+    public partial class ConfMigrationDispatcher : IIEDConfigurationMigration_V2, IIEDConfigurationMigration_V3
     {
         private string[] _assemblyInfo;
         private ICPSubsystemFacadeFactory _cpSubSystemFactory;
@@ -486,7 +486,7 @@ namespace DRAVEVIO.PCM.CP.ConfMigration.Dispatchers
                         {
                             // Subtracting the flag clears only the Basic bit because the check
                             // above confirms that bit is set, so this acts as a bitwise clear.
-                            visibility = fnBlockType.Visibility - PCMDataVisibility.Basic;
+                            visibility = (PCMDataVisibility)(fnBlockType.Visibility - PCMDataVisibility.Basic);
                         }
                     }
                     functionBlock.Visibility = visibility;
