@@ -34,6 +34,7 @@ namespace DRAVEVIO.PCM.CP.Core.Interfaces
         CAMTool,
         IEDSummary,
         CAMMode,
+        ConfigurationManager,
         // Tools named by the common read/write (005), configuration identifier (016) and technical key (027) folders.
         OO_Offline, ConfigurationIdentifier, IEDConfigurator, ArgusConfigurator
     };
