@@ -1,5 +1,4 @@
 using DRAVEVIO.PCM.CP.Communication;
-using DRAVEVIO.PCM.CP.Communication.Plugins.CommunicationManager;
 using DRAVEVIO.PCM.CP.Core;
 using DRAVEVIO.PCM.CP.Core.Classes;
 using DRAVEVIO.PCM.CP.Core.Enums;
@@ -21,7 +20,6 @@ using DRAVEVIO.PCM.PCMInterfaces;
 using DRAVEVIO.PCM.Communication.ICommunicationManager;
 using ICSharpCode.SharpZipLib.Zip;
 using DRAVEVIO.PCM.CP.Common.FTPClient;
-using DRAVEVIO.PCM.LoggingUtilities;
 namespace DRAVEVIO.PCM.CP.CPDataAccess
 {
     /// <summary>
@@ -801,7 +799,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                     else
                     {
                         recordsAffected = communicationAutoSqlGen.UpdateRows("ObjSettings", "ObjOid='" + EscapeLiteral(sqlQueryLineId) + 
-                            "'AND LineId = " + FormatLineId(strings[4]) + "AND SettingGroup = " + no,
+                            "'AND LineId = " + FormatLineId(strings[4]) + " AND SettingGroup = " + no,
                             new String[] { "SetValue" }, new object[] { ParamValue });
                     }
                     if (recordsAffected == 0)
@@ -871,7 +869,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                         }
                         else
                         {
-                            rows = communicationAutoSqlGen.SelectRows("ObjSettings", "ObjOid = '" + EscapeLiteral(sqlQueryLineId) + "' AND LineId =" + FormatLineId(strings[4]) + "AND SettingGroup = " + no);
+                            rows = communicationAutoSqlGen.SelectRows("ObjSettings", "ObjOid = '" + EscapeLiteral(sqlQueryLineId) + "' AND LineId =" + FormatLineId(strings[4]) + " AND SettingGroup = " + no);
                         }
                         if (rows.Length != 0)
                         {
