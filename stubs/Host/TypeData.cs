@@ -29,7 +29,7 @@ namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData
 
     public enum Direction { Input, Output }
     public enum Quantity { Binary, IntegerNumber, State, Unit, IEC61850Data }
-    public enum PCMDataVisibility { Hidden, Visible }
+    [Flags] public enum PCMDataVisibility { Hidden = 0, Visible = 1, Basic = 8 }
     /// <summary>Bits of a channel's visibility value: bit 0 visible, bit 1 a module of the configuration.</summary>
     public enum Visibility { Visibile = 1 }
     public enum AdditionalFunctionalitySettings { ConfigurationModule = 2 }

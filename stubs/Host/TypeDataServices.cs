@@ -47,13 +47,7 @@ namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData
 
 namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData
 {
-    public partial interface IFunctionBlock : ICDSObject
-    {
-        ICDSTypeDescriptor GetTypeDescriptor();
-        int InstanceNumber { get; }
-        IPOU POU { get; }
-        ISignal[] GetSignals(Direction direction);
-    }
+    // IFunctionBlock, ISignal, ITask, IHardwareModule and IIED: see ConfigurationDataServer.cs (relay6).
 
     /// <summary>The program organisation unit a function block runs in, and its task.</summary>
     public partial interface IPOU
@@ -61,32 +55,10 @@ namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData
         ITask Task { get; }
     }
 
-    public partial interface ITask
-    {
-        double CycleTimeMs { get; }
-    }
-
-    public partial interface ISignal
-    {
-        ICDSTypeDescriptor GetTypeDescriptor();
-        Guid ObjectId { get; }
-    }
-
-    public partial interface IHardwareModule : ICDSObject
-    {
-        ICDSTypeDescriptor GetTypeDescriptor();
-        int SlotIdentifier { get; }
-    }
-
     /// <summary>Instance kinds the signal-matrix grids name as their module types.</summary>
     public partial interface ICompositeFunctionBlock : IFunctionBlock { }
     public partial interface IGooseReceiveLogicalDevice : ICDSObject { }
     public partial interface IDisplay : ICDSObject { }
-
-    public partial interface IIED : ICDSObject
-    {
-        DateTime LastModification { get; }
-    }
 }
 
 namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces

@@ -9,9 +9,6 @@ namespace DRAVEVIO.PCM.PCMInterfaces
     /// <summary>A host tool (service tools registered with the kernel are tools).</summary>
     public partial interface IPCMTool { }
 
-    /// <summary>The housing of an IED's hardware configuration.</summary>
-    public partial interface IHousing { }
-
     /// <summary>The culture and terminology the IED's configuration is shown in.</summary>
     public partial class PCMCultureInfo
     {
