@@ -385,7 +385,7 @@ namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces
             if (CDSResyncControlsEvent != null) CDSResyncControlsEvent(tool, model.IED.ObjectId);
         }
 
-        private class TypeSystem : ICDSTypeSystem
+        private partial class TypeSystem : ICDSTypeSystem
         {
             public TypeSystem(IPCMCDSTypeData typeData) { TypeData = typeData; }
             public IPCMCDSTypeData TypeData { get; private set; }

@@ -120,16 +120,6 @@ namespace DRAVEVIO.PCM.SCLHandlerCommon
     }
 }
 
-namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData
-{
-    // The CDS instance-data interfaces are owned by the relay6 branch; these empty parts only name them here.
-    public partial interface IFunctionBlock { }
-    public partial interface ISignal { }
-    public partial interface IConnectableObject { }
-    public partial interface IApplication { }
-    public partial interface IHardwareModule { }
-}
-
 namespace DRAVEVIO.PCM.PCMInterfaces.Data.SCLDSInterfaces
 {
     /// <summary>SCL type data of an IED type for the host's SCL data server (each version adds members).</summary>

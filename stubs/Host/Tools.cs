@@ -12,7 +12,7 @@ namespace DRAVEVIO.PCM.PCMInterfaces
 
     public enum PCMToolView { DetailView, NoView }
 
-    public enum DataStructureType { Object, Path, OpenStructureWindows }
+    public enum DataStructureType { Object, Path, OpenStructureWindows, BayLevel }
 
     /// <summary>A tool or service tool of the host.</summary>
     public partial interface IPCMTool

@@ -36,7 +36,9 @@ namespace DRAVEVIO.PCM.CP.Core.Interfaces
         CAMMode,
         ConfigurationManager,
         // Tools named by the common read/write (005), configuration identifier (016) and technical key (027) folders.
-        OO_Offline, ConfigurationIdentifier, IEDConfigurator, ArgusConfigurator
+        OO_Offline, ConfigurationIdentifier, IEDConfigurator, ArgusConfigurator,
+        // The tool the SCL dispatcher (024) names for reading and writing the relay's SCL files.
+        SCL
     };
 
     /// <summary>

@@ -304,11 +304,11 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
         {
             try
             {
-                if (editParam.TypeData.Type.Equals(DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer.ParameterType.List))
+                if (editParam.TypeData.Type.Equals(DRAVEVIO.PCM.Data.EnumTypes.ParameterType.List))
                 {
                     foreach (ListElement le in editParam.TypeData.ValueChoice)
                     {
-                        if (le.Name.Equals(paramValue, StringComparison.InvariantCultureIgnoreCase))
+                        if (le.Text.Equals(paramValue, StringComparison.InvariantCultureIgnoreCase))
                         {
                             editParam.SetValue(le.Value);
                             if (editParam.IsEdited)

@@ -24,6 +24,7 @@ using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Threading;
 using DRAVEVIO.PCM.Communication;
+using ICommunicationManager = DRAVEVIO.PCM.Communication.ICommunicationManager;
 using Category = DRAVEVIO.PCM.Utility.Logging.Category;
 
 namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
