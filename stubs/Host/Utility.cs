@@ -25,6 +25,7 @@ namespace DRAVEVIO.PCM.Utility.Exceptions
     public class PCMToolMessage
     {
         public PCMToolMessage(string message, Category category) : this(message, category, string.Empty, string.Empty) { }
+        public PCMToolMessage(string message, Category category, string caption) : this(message, category, string.Empty, caption) { }
         public PCMToolMessage(string message, Category category, string source, string caption)
         {
             Message = message; Category = category;

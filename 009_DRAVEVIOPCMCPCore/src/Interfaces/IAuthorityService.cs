@@ -19,13 +19,18 @@ namespace DRAVEVIO.PCM.CP.Core.Interfaces
         PSTBasicSetting,
         PSTAdvancedSetting,
         MON,
+        Monitoring = MON,
         DRIEDCmdBasic,
+        ProtectionRelay = DRIEDCmdBasic,
         DRIEDCmdAdvanced,
+        DisturbanceHandling = DRIEDCmdAdvanced,
         EVT,
         CRW,
         IEDCompare,
         UMTForcing,
+        Monitoring_Forcing = UMTForcing,
         UALSecurityLog,
+        UAL = UALSecurityLog,
         PSTChangeSettingGroup,
         UMTReadPasswordPolicy,
         UMTPasswordExpired,
@@ -43,6 +48,14 @@ namespace DRAVEVIO.PCM.CP.Core.Interfaces
     {
         Read = 1,
         Write = 2,
+        // Names the callers use: reading (viewing, uploading recordings, starting a compare) and
+        // changing (settings, control commands, deleting recordings).
+        View = Read,
+        U_C = Read,
+        Start = Read,
+        WriteSetting = Write,
+        Control = Write,
+        U_D = Write,
     };
 
     /// <summary>

@@ -27,6 +27,7 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
     using DRAVEVIO.PCM.CP.CPDataAccess;
     using DRAVEVIO.PCM.CP.IEDConnection.Dispatchers;
     using DRAVEVIO.PCM.Communication;
+    using ICommunicationManager = DRAVEVIO.PCM.Communication.ICommunicationManager;
 
     /// <summary>
     /// Class Dispatcher implements IPCMDRDispatcher, IPCMDRDispatcher_v2,IPCMDRDispatcher_v3
@@ -259,9 +260,7 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
                 // CheckIEDOnlineStatus, the possibility table those methods read.
                 iedCaption = nso.Caption;
                 iedDesFilePath = sharedMethods.GetLocation(nso, CPFileType.IED);
-                // This appends to the field rather than assigning it, so the value seen by
-                // IsSoftIED depends on how often this method has run on this instance.
-                cpConfigFileName += sharedMethods.GetLocation(nso, CPFileType.ColdStartPack);
+                cpConfigFileName = sharedMethods.GetLocation(nso, CPFileType.ColdStartPack);
                 dataObject = sharedMethods.InitializeDataHelper(nso);
                 // CheckIEDOnlineStatus also loads drPossibilityTable, so it has to run even when
                 // the online state itself is not needed.
@@ -777,6 +776,7 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
                         #region Making use of FTP client to add DR files to ArrayList
                         ipAddress = nso.Dso.GetPropertyValue("IP").ToString();
                         isSoftIED = cpDRFacade.IsSoftIED(cpConfigFileName);
+                        newFTP = new FTPClient(nso);
                         // Passing true fills drAllFileArray as well, which is the list each
                         // selected file is checked against before it is deleted.
                         if (AddDRFilesToArrayList(ipAddress, true, isSoftIED))
@@ -853,6 +853,10 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
             }
             finally
             {
+                if (this.newFTP != null)
+                {
+                    newFTP.Disconnect(); this.newFTP = null; ftpSession = false;
+                }
                 // The SPA session is ended even on the FTP path, so no serial session is left open
                 // after a delete.
                 cpDRFacade.SPAEndSession();
@@ -905,7 +909,7 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
                 { 
                     // The command attribute comes from the IED description file; the tag name
                     // picks the row for this command.
-                    sharedMethods.GetIEDCommandAttrOidValue(iedDesFilePath, tagName, out strAttrInstOid, out strValue);
+                    sharedMethods.GetIEDCommandAttrOidValue(iedDesFilePath, tagName, ref strAttrInstOid, ref strValue);
                     // The attribute OID must have at least six dot-separated parts: the first
                     // three name the instance and the next three the configuration, so
                     // "a.b.c.d.e.f" gives "a.b.c" and "d.e.f". Fewer parts throw
@@ -993,7 +997,7 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
                     SPAActivateOperation = true;
                     if (this.OnlineVersionRevisionCheck(nso))
                     {
-                        cpDRFacade.GetSPAAddressValue(iedDesFilePath, tagName, out strAttrDesOid, out strValue);
+                        cpDRFacade.GetSPAAddressValue(iedDesFilePath, tagName, ref strAttrDesOid, ref strValue);
                         if (cpDRFacade.SPABeginSession(nso))
                         {
                             PCMParameterDescription parmTriggerIED = new PCMParameterDescription(strAttrDesOid, strValue);
@@ -1138,7 +1142,7 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
                 }
                 if (this.dataObject.IsIEDCommandSupported)
                 {
-                    sharedMethods.GetIEDCommandAttrOidValue(iedDesFilePath, tagName, out strAttrInstOid, out strValue);
+                    sharedMethods.GetIEDCommandAttrOidValue(iedDesFilePath, tagName, ref strAttrInstOid, ref strValue);
                     // Same split rule as for deleting recordings: the OID needs at least six
                     // dot-separated parts.
                     strAttrInst = strAttrInstOid.Split('.')[0] + "." + strAttrInstOid.Split('.')[1] + "." + strAttrInstOid.Split('.')[2];
@@ -1214,7 +1218,7 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
                     SPAActivateOperation = true;
                     if (this.OnlineVersionRevisionCheck(nso))
                     {
-                        cpDRFacade.GetSPAAddressValue(iedDesFilePath, tagName, out strAttrDesOid, out strValue);
+                        cpDRFacade.GetSPAAddressValue(iedDesFilePath, tagName, ref strAttrDesOid, ref strValue);
                         if (cpDRFacade.SPABeginSession(nso))
                         {
                             PCMParameterDescription parmTriggerIED = new PCMParameterDescription(strAttrDesOid, strValue);
@@ -1363,7 +1367,7 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
                 }
                 if (this.dataObject.IsIEDCommandSupported)
                 {
-                    sharedMethods.GetIEDCommandAttrOidValue(iedDesFilePath, tagName, out strAttrInstOid, out strValue);
+                    sharedMethods.GetIEDCommandAttrOidValue(iedDesFilePath, tagName, ref strAttrInstOid, ref strValue);
                     strAttrInst = strAttrInstOid.Split('.')[0] + "." + strAttrInstOid.Split('.')[1] + "." + strAttrInstOid.Split('.')[2];
                     strAttrConf = strAttrInstOid.Split('.')[3] + "." + strAttrInstOid.Split('.')[4] + "." + strAttrInstOid.Split('.')[5];
                     if (OnlineVersionRevisionCheck(nso))
@@ -1477,7 +1481,7 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
                                 if (this.ReadRecordingsStatusEvent != null)
                                     this.ReadRecordingsStatusEvent(this, new ReadRecordingsStatusEventArgs(10, ReadRecordingsStatus.Started, langSupport.GetMessages("900749", cultureName)));
                                 // To get latest SPA AddressValue(DesOID,strValue, DataType)
-                                cpDRFacade.GetSPAAddressValue(iedDesFilePath, "DisturbanceTime", out strAttrDesOid, out strValue);
+                                cpDRFacade.GetSPAAddressValue(iedDesFilePath, "DisturbanceTime", ref strAttrDesOid, ref strValue);
                                 PCMParameterDescription parmTriggerIED = new PCMParameterDescription(strAttrDesOid, strValue);
                                 object valueWritten = ((PCMParameterDescription)cpDRFacade.CommunicationReadJob(nso, parmTriggerIED)).Value;
                                 if (parmTriggerIED.Status == PCMInterfaces.Communication.ParameterJobStatus.Success && valueWritten != null)
@@ -1499,7 +1503,7 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
                                 if (this.ReadRecordingsStatusEvent != null)
                                     this.ReadRecordingsStatusEvent(this, new ReadRecordingsStatusEventArgs(20, ReadRecordingsStatus.Running, langSupport.GetMessages("900779", cultureName)));
                                 // To get latest SPA AddressValue(jobName, desOID, strValue, DataType)
-                                cpDRFacade.GetSPAAddressValue(iedDesFilePath, tagName, out strAttrDesOid, out strValue);
+                                cpDRFacade.GetSPAAddressValue(iedDesFilePath, tagName, ref strAttrDesOid, ref strValue);
                                 PCMParameterDescription parmTrigIED = new PCMParameterDescription(strAttrDesOid, strValue);
                                 // The trigger command is written; its returned value only shows
                                 // that the write was accepted, and the real check is the
@@ -1526,7 +1530,7 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
                                     Thread.Sleep(15000);
                                     if (MoveToDisturbance(nso, "SelectNewestDisturbance"))
                                     {
-                                        cpDRFacade.GetSPAAddressValue(iedDesFilePath, "DisturbanceTime", out strAttrDesOid, out strValue);
+                                        cpDRFacade.GetSPAAddressValue(iedDesFilePath, "DisturbanceTime", ref strAttrDesOid, ref strValue);
                                         PCMParameterDescription parmNewTrigger = new PCMParameterDescription(strAttrDesOid, strValue);
                                         object valWritten = ((PCMParameterDescription)cpDRFacade.CommunicationReadJob(nso, parmNewTrigger)).Value;
                                         if (parmNewTrigger.Status == PCMInterfaces.Communication.ParameterJobStatus.Success && valWritten != null)
@@ -3226,7 +3230,7 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
             {
                 // The description file maps the job name to the SPA address and value that are
                 // read.
-                cpDRFacade.GetSPAAddressValue(iedDesFilePath, jobName, out strAttrDesOid, out strValue);
+                cpDRFacade.GetSPAAddressValue(iedDesFilePath, jobName, ref strAttrDesOid, ref strValue);
                 PCMParameterDescription parmDRRead = new PCMParameterDescription(strAttrDesOid, strValue);
                 object valRead = ((PCMParameterDescription)cpDRFacade.CommunicationReadJob(nso, parmDRRead)).Value;
                 if(parmDRRead.Status == PCMInterfaces.Communication.ParameterJobStatus.Success && valRead != null)
@@ -3269,7 +3273,7 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
             bool boolStatus = false;
             try
             {
-                cpDRFacade.GetSPAAddressValue(iedDesFilePath, jobName, out strAttrDesOid, out strValue);
+                cpDRFacade.GetSPAAddressValue(iedDesFilePath, jobName, ref strAttrDesOid, ref strValue);
                 PCMParameterDescription parmDRRead = new PCMParameterDescription(strAttrDesOid, strValue);
                 // Selecting a disturbance is a write job; the returned value only shows that the
                 // IED accepted it.

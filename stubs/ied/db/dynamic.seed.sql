@@ -5,3 +5,16 @@ INSERT INTO LiveValues (Object, Attribute, Data) VALUES
     ('Prot.PTOC.1', 'OUT.1.Value', '0'),
     ('Prot.PTOC.1', 'OUT.2.Value', '1'),
     ('Meas.MMXU.1', 'OUT.1.Value', '230.5');
+
+-- Relay stand-in: the relay's test-mode switch (IED description //IEDInfos/IEDStatuses/IEDStatus
+-- TestMode = Sys.TestMode.1.PARAM.1.Value; 1 = test mode on, forcing allowed).
+INSERT INTO LiveValues (Object, Attribute, Data) VALUES
+    ('Sys.TestMode.1', 'PARAM.1.Value', '1');
+
+-- Relay stand-in: system events in the relay's 40 system-event slots (ConnPack/EventDefinitions/
+-- FDR_SystemEvents.xml: Sys.Event.1.PARAM.<n>.Value); slots without a row are empty. Data in the
+-- relay's form "yy-MM-dd HH.mm;ss.fff <name> <On|Off|Changed>".
+INSERT INTO LiveValues (Object, Attribute, Data) VALUES
+    ('Sys.Event.1', 'PARAM.1.Value', '26-12-01 08.00;05.120 Configuration changed Changed'),
+    ('Sys.Event.1', 'PARAM.2.Value', '26-12-01 08.14;59.870 Time synchronisation error On'),
+    ('Sys.Event.1', 'PARAM.3.Value', '26-12-01 08.16;02.004 Time synchronisation error Off');

@@ -28,14 +28,6 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
     /// </summary>
     public partial class Dispatcher : IPCMSignalMonitoringDispatcher_v20
     {
-        #region Protected declarations
-        /// <summary>
-        /// Data helper used to look up type data and to handle the IED sessions
-        /// </summary>
-        protected DataHelper _dataObject;
-
-        #endregion
-
         #region "For finding unknown FBs"
         /// <summary>
         ///  created to support Execution propagation for function blocks
