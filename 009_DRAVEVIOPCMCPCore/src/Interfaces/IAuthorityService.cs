@@ -39,7 +39,9 @@ namespace DRAVEVIO.PCM.CP.Core.Interfaces
         CAMTool,
         IEDSummary,
         CAMMode,
-        ConfigurationManager
+        ConfigurationManager,
+        // Tools named by the common read/write (005), configuration identifier (016) and technical key (027) folders.
+        OO_Offline, ConfigurationIdentifier, IEDConfigurator, ArgusConfigurator
     };
 
     /// <summary>
@@ -49,6 +51,9 @@ namespace DRAVEVIO.PCM.CP.Core.Interfaces
     {
         Read = 1,
         Write = 2,
+        // Other names the callers use for reading from and writing to the IED.
+        ReadFromIed = Read, IEDRead = Read,
+        WriteToIED = Write, IEDWrite = Write,
         // Names the callers use: reading (viewing, uploading recordings, starting a compare) and
         // changing (settings, control commands, deleting recordings).
         View = Read,
