@@ -20,6 +20,7 @@ namespace DRAVEVIO.PCM.CP.Core.Enums
         XPathNavigatorDataAccess = XPathNav,
         XMLDataAccess = XPathNav,
         XML = XPathNav,
+        DataAccessXML = XPathNav,
         ParamReader = ParameterReader,
         Xml = XPathNav,
         XMLReaderWriter = XPathNav,

@@ -17,14 +17,11 @@ using DRAVEVIO.PCM.CP.Utilities;
 using DRAVEVIO.PCM.CP.Utilities.Helper;
 using DRAVEVIO.PCM.CP.Core.SubSystemFacades.Interfaces;
 using DRAVEVIO.PCM.PCMInterfaces;
-using DRAVEVIO.PCM.PCMInterfaces.Data.CDSInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Communication;
 using DRAVEVIO.PCM.Utility.Exceptions;
 using DRAVEVIO.PCM.Utility.Logging;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.EVTCapabilityInterface;
-using DRAVEVIO.PCM.PCMInterfaces.Tools.PCMEVTAuditLogEventsInterface;
 using DRAVEVIO.PCM.Tools.PCMEVTAuditLogEventsInterface;
-using DRAVEVIO.PCM.PCMInterfaces.Hardware.Communication;
 
 namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
 {
@@ -1294,7 +1291,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
             uniqueString = eventListEntry.SignalName;
 
             eventListEntry.SignalGuid = GetUniqueGUID(uniqueString);
-            eventListEntry.StructureDso = new Guid(nso.Dso.GuidValue);
+            eventListEntry.StructureDso = new Guid(nso.Dso.GuidValue.ToString());
             // The relay sends a two-digit year, so 21 becomes 2021. This is only correct when the
             // current thread uses the invariant culture set by ResetCulture.
             eventListEntry.Timestamp = new DateTime(2000 + Convert.ToInt32(addYear), Convert.ToInt32(addMonth), Convert.ToInt32(addDay), Convert.ToInt32(addHour), Convert.ToInt32(addMin), Convert.ToInt32(addSec), Convert.ToInt32(addMilSec));
@@ -1614,7 +1611,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
             eventListEntry.SignalName = eventResult.Substring(signalNameStart + 1, signalNameEnd - signalNameStart - 1);
             uniqueString = eventListEntry.SignalName;
             eventListEntry.SignalGuid = GetUniqueGUID(uniqueString);
-            eventListEntry.StructureDso = new Guid(nso.Dso.GuidValue);
+            eventListEntry.StructureDso = new Guid(nso.Dso.GuidValue.ToString());
             eventListEntry.Timestamp = new DateTime(2000 + Convert.ToInt32(addYear), Convert.ToInt32(addMonth),
                 Convert.ToInt32(addDay), Convert.ToInt32(addHour), Convert.ToInt32(addMin), Convert.ToInt32(addSec),
                 Convert.ToInt32(addMilSec));

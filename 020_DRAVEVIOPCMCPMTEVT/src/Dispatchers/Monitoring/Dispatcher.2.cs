@@ -8,16 +8,12 @@ using DRAVEVIO.PCM.CP.CommonResources;
 using DRAVEVIO.PCM.CP.CPDataAccess;
 using DRAVEVIO.PCM.CP.TypeData;
 using System.Data;
-using DRAVEVIO.PCM.CP.DBAccess;
 using System.Windows.Forms;
 using System.Timers;
 using System.Threading;
-using DRAVEVIO.PCM.ProjectDataServer;
 using DRAVEVIO.PCM.Utility.Logging;
 using DRAVEVIO.PCM.Utility.Exceptions;
 using DRAVEVIO.PCM.CP.Core.SubSystemFacades.Interfaces;
-using DRAVEVIO.PCM.CP.CPDataAccess.Interface;
-using DRAVEVIO.PCM.DataAccess;
 
 namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
 {

@@ -1,18 +1,11 @@
 using System;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.MonitoringInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces;
-using DRAVEVIO.PCM.CP._61850.PCMResources;
 using DRAVEVIO.PCM.Utility.Exceptions;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.IEDUM.Exceptions;
 using DRAVEVIO.PCM.Utility.Logging;
 using DRAVEVIO.PCM.CP.Utilities.Helper;
-using DRAVEVIO.PCM.PCMInterfaces.Data.CDSInterfaces;
 using DRAVEVIO.PCM.CP.DataAccess;
-using CPDataAccess = DRAVEVIO.PCM.CP.DataAccess.Classes;
-using DRAVEVIO.PCM.CP.Utilities.Constants;
-using DRAVEVIO.PCM.PCMInterfaces.Data.Exceptions;
-using DRAVEVIO.PCM.CP.DataAccess.Classes.Lelacs.Common;
-using DRAVEVIO.PCM.CP.Utilities.UM;
 
 namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
 {
