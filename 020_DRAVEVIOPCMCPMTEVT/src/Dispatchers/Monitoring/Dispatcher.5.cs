@@ -420,22 +420,22 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
         }
 
         /// <summary>
-        /// Looks the unit code read from the IED up in the display-unit conversions
-        /// (EnumNode rows: Value = code, Name = unit, Multiple = factor to the displayed unit).
+        /// Looks the unit code read from the IED up in the display-unit conversions of the type data
+        /// (EnumNode rows: Index = code, Value = unit shown, Multiple = factor to it, 1 when absent).
         /// </summary>
         private void MapDispalyUnits(string unitData, ref string unitName, DataSet displayUnits, ref string multiple)
         {
             unitName = string.Empty;
             multiple = string.Empty;
-            if (displayUnits == null || !displayUnits.Tables.Contains("EnumNode"))
+            if (displayUnits == null || !displayUnits.Tables.Contains("EnumNode") || !displayUnits.Tables["EnumNode"].Columns.Contains("Index"))
             {
                 return;
             }
             foreach (DataRow row in displayUnits.Tables["EnumNode"].Rows)
             {
-                if (row["Value"].ToString().Trim() == unitData.Trim())
+                if (row["Index"].ToString().Trim() == unitData.Trim())
                 {
-                    unitName = row["Name"].ToString();
+                    unitName = row["Value"].ToString();
                     multiple = row.Table.Columns.Contains("Multiple") && row["Multiple"].ToString() != string.Empty ? row["Multiple"].ToString() : "1";
                     break;
                 }
