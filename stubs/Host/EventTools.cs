@@ -363,3 +363,24 @@ namespace DRAVEVIO.PCM.Tools.IEDCompareInterfaces
         bool? FinishIEDCompareTransaction(IPCMNavigatorStructureObject nso, bool? sessionEnded);
     }
 }
+
+namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData
+{
+    public partial interface IHousing
+    {
+        void RemoveHardwareModule(IHardwareModule module);
+    }
+
+    /// <summary>The IED compare removes the hardware modules it added for the compare.</summary>
+    public partial class HousingObject
+    {
+        public void RemoveHardwareModule(IHardwareModule module)
+        {
+            HardwareModuleObject hardwareModule = module as HardwareModuleObject;
+            if (hardwareModule != null && Modules.Remove(hardwareModule))
+            {
+                Model.Objects.Remove(hardwareModule.ObjectId);
+            }
+        }
+    }
+}
