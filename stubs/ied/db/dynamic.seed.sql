@@ -18,3 +18,14 @@ INSERT INTO LiveValues (Object, Attribute, Data) VALUES
     ('Sys.Event.1', 'PARAM.1.Value', '26-12-01 08.00;05.120 Configuration changed Changed'),
     ('Sys.Event.1', 'PARAM.2.Value', '26-12-01 08.14;59.870 Time synchronisation error On'),
     ('Sys.Event.1', 'PARAM.3.Value', '26-12-01 08.16;02.004 Time synchronisation error Off');
+
+-- Relay stand-in: present values of the signals the signal monitoring (020) asks for: object
+-- <AppId>.<FuncOID>.<instance>, attribute = the signal's AttribOID of ConnPack/TypeDefinitions
+-- (function block OCB 1 of application 1; the IO8 card in slot 1).
+INSERT INTO LiveValues (Object, Attribute, Data) VALUES
+    ('1.OCB.1', 'OCB.BLOCK', '0'),
+    ('1.OCB.1', 'OCB.OP', '0'),
+    ('1.OCB.1', 'OCB.START', '1'),
+    ('1.IO8.1', 'IO8.BI1', '1'),
+    ('1.IO8.1', 'IO8.BI2', '0'),
+    ('1.IO8.1', 'IO8.BO1', '0');

@@ -75,3 +75,17 @@ INSERT INTO IEDCommand (ObjOid, AttrOid, Data, Result) VALUES
     ('Sys.DRCmd.1',  'PARAM.2.Value', '0', 0),
     ('Sys.DRCmd.1',  'PARAM.3.Value', '0', 0),
     ('Sys.EvtCmd.1', 'PARAM.1.Value', '0', 0);
+
+-- Relay stand-in: forcing in test mode (020 monitoring): the value attribute and the force
+-- attribute (ForceAttribOID of ConnPack/TypeDefinitions) of the forceable signal OCB.OP of function
+-- block 1.OCB.1.
+INSERT INTO IEDCommand (ObjOid, AttrOid, Data, Result) VALUES
+    ('1.OCB.1', 'OCB.OP', '0', 0),
+    ('1.OCB.1', 'OCB.OP.Force', '0', 0);
+
+-- Relay stand-in: licence flags of the relay (IED compare, 014): software flags Sys.FLAGS.* and
+-- installed hardware Sys.HWCFG.*.FSEL.* as the IED description's OrderOptions name them.
+INSERT INTO ObjParams (ObjAttrOid, ParamValue) VALUES
+    ('Sys.FLAGS.1.PARAM.1.Value', '1'),
+    ('Sys.FLAGS.1.PARAM.2.Value', '1'),
+    ('Sys.HWCFG.1.FSEL.1.Value', '1');
