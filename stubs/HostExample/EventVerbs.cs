@@ -12,11 +12,16 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using DRAVEVIO.PCM.PCMInterfaces;
+using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces;
+using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData;
+using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.DRInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.EVTCapabilityInterface;
+using DRAVEVIO.PCM.PCMInterfaces.Tools.Localizer;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.MonitoringInterfaces;
 using DRAVEVIO.PCM.Tools.IEDCompareInterfaces;
 using DRAVEVIO.PCM.Tools.PCMEVTAuditLogEventsInterface;
+using Module = DRAVEVIO.PCM.PCMInterfaces.Tools.MonitoringInterfaces.Module;
 
 namespace HostExample
 {
@@ -50,16 +55,42 @@ namespace HostExample
             return found == null ? defaultValue : found.Substring(prefix.Length);
         }
 
-        /// <summary>The IED object of a job that talks to the relay (properties from the command line).</summary>
+        /// <summary>
+        /// The IED object of a job that talks to the relay (properties from the command line), with the
+        /// host's service tools the relay jobs use and its configuration in the project: application 1
+        /// (cycle 5 ms) with function block OCB 1, the IO8 card in slot 1, last changed at Modified=...
+        /// </summary>
         private static NavigatorObject CreateRelayIed(string[] args)
         {
             Kernel kernel = new Kernel();
-            RegisterServiceTools(kernel);
-            return CreateIed(args, kernel);
+            kernel.ServiceTools["ConfigurationDataServer"] = new ConfigurationDataServer();
+            kernel.ServiceTools["Localizer"] = new Localizer(CultureInfo.GetCultureInfo("en-US"), Terminology.Native);
+            NavigatorObject ied = CreateIed(args, kernel);
+            BuildProjectConfiguration(ied, DateTime.Parse(Arg(args, "Modified", "2026-12-01 08:00:00"), CultureInfo.InvariantCulture));
+            return ied;
         }
 
-        /// <summary>The host's service tools the relay jobs use.</summary>
-        static partial void RegisterServiceTools(Kernel kernel);
+        /// <summary>The IED's configuration in the project, as the configuration tools left it.</summary>
+        public static void BuildProjectConfiguration(IPCMNavigatorStructureObject ied, DateTime lastModification)
+        {
+            ConfigurationDataServer cds = (ConfigurationDataServer)ied.Kernel.GetServiceTool("ConfigurationDataServer");
+            IIED model = cds.GetRootIEDObject(ied);
+            ICDSTypeSystem types = cds.GetCDSTypeSystem(ied);
+            ITask task = model.CreateApplication("Protection").CreateTask("5 ms");
+            task.CycleTimeMs = 5;
+            IFunctionBlock ocb = task.CreatePOU("POU1").CreateFunctionBlock(types.LookupFBTypeDescriptor("OCB"));
+            ocb.InstanceNumber = 1;
+            ocb.Name = "OCB1";
+            foreach (object type in types.TypeData.HardwareModuleTypes.Values)
+            {
+                IHardwareModuleType hardwareType = type as IHardwareModuleType;
+                if (hardwareType != null && hardwareType.Name == "IO8")
+                {
+                    ((HousingObject)model.Housing).AddHardwareModule(hardwareType, 1);
+                }
+            }
+            model.LastModification = lastModification;
+        }
 
         // ------------------------------------------------------------------ J11 disturbance recordings
 
