@@ -15,6 +15,7 @@ using DRAVEVIO.PCM.PCMInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData;
+using DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.DRInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.EVTCapabilityInterface;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.Localizer;
@@ -73,6 +74,7 @@ namespace HostExample
         /// <summary>The IED's configuration in the project, as the configuration tools left it.</summary>
         public static void BuildProjectConfiguration(IPCMNavigatorStructureObject ied, DateTime lastModification)
         {
+            ((IPCMCDSTypeDataBroker)ied.PCMObjectType).GetCDSTypeData(ied).InitializeTypeData(ied);
             ConfigurationDataServer cds = (ConfigurationDataServer)ied.Kernel.GetServiceTool("ConfigurationDataServer");
             IIED model = cds.GetRootIEDObject(ied);
             ICDSTypeSystem types = cds.GetCDSTypeSystem(ied);
