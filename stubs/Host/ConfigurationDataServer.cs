@@ -59,7 +59,7 @@ namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData
 
     public partial interface IWorksheet : ICDSObject
     {
-        bool IsDefault { get; }
+        bool IsDefault { get; set; }
         IFunctionBlock[] FunctionBlocks { get; }
     }
 
@@ -89,7 +89,7 @@ namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData
     public partial interface IHardwareModule : ICDSObject
     {
         IHardwareModuleType GetTypeDescriptor();
-        int SlotIdentifier { get; }
+        int SlotIdentifier { get; set; }
         IChannel[] GetChannels(Direction direction);
     }
 
@@ -201,7 +201,7 @@ namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData
         private readonly List<IFunctionBlock> _blocks = new List<IFunctionBlock>();
 
         public WorksheetObject(ConfigurationDataServer.IedModel model, string name, bool isDefault) : base(model, name) { IsDefault = isDefault; }
-        public bool IsDefault { get; private set; }
+        public bool IsDefault { get; set; }
         public IFunctionBlock[] FunctionBlocks { get { return _blocks.ToArray(); } }
 
         public void Connect(IConnectableObject other)
@@ -276,7 +276,7 @@ namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData
             foreach (IChannelType channelType in type.ChannelTypeDescriptors ?? new IChannelType[0])
                 _channels.Add(new ChannelObject(model, channelType, this));
         }
-        public int SlotIdentifier { get; private set; }
+        public int SlotIdentifier { get; set; }
         public IHardwareModuleType GetTypeDescriptor() { return _type; }
         public IChannel[] GetChannels(Direction direction) { return _channels.FindAll(c => c.GetTypeDescriptor().Direction == direction).ToArray(); }
     }

@@ -108,3 +108,25 @@ namespace DRAVEVIO.PCM.PCMInterfaces
         }
     }
 }
+
+namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces
+{
+    using DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS;
+
+    public partial class ConfigurationDataServer
+    {
+        private partial class TypeSystem
+        {
+            /// <summary>The display node type of the type data whose Type is the given node type.</summary>
+            public IDisplayNodeType LookupDNodeTypeDescriptor(LHMINodeType nodeType)
+            {
+                foreach (object type in TypeData.DisplayNodeTypes.Values)
+                {
+                    IDisplayNodeType nodeTypeDescriptor = type as IDisplayNodeType;
+                    if (nodeTypeDescriptor != null && nodeTypeDescriptor.Type == nodeType) return nodeTypeDescriptor;
+                }
+                return null;
+            }
+        }
+    }
+}

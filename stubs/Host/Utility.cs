@@ -13,7 +13,7 @@ namespace DRAVEVIO.PCM.Utility.Logging
         ErrorWarning = Warning, NonCriticalError = Warning, USERFEEDBACK = Warning,
         Error, ERROR = Error, error = Error, CONDITIONERROR = Error, USERERROR = Error, Reject = Error, Protect = Error,
         Exception, UnexpectedError = Exception, Failure, Critical, Fatal = Critical,
-        Debug
+        Debug, INT_ERR = Error
     }
 }
 

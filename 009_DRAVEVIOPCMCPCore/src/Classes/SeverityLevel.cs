@@ -21,10 +21,10 @@ namespace DRAVEVIO.PCM.CP.Core.Classes
         Verbose = 5,
 
         // Other names the callers use for the same levels.
-        ERROR = Error, error = Error, ErrMsg = Error, Exception = Error, Failure = Error, Problem = Error,
+        ERROR = Error, ERROR_LEVEL = Error, error = Error, ErrMsg = Error, Exception = Error, Failure = Error, Problem = Error,
         Critical = Error, CRITICAL = Error, HIGH = Error, Major = Error,
-        WARNING = Warning, WARN = Warning, PCMCP_LOGWARN = Warning, Warn = Warning, warn = Warning, MEDIUM = Warning, Minor = Warning,
-        INFO = Info, info = Info, Information = Info, Low = Info, PCMCP = Info, PCMCP_LOGINFO = Info,
+        WARNING = Warning, WARNING_LEVEL = Warning, WARN = Warning, PCMCP_LOGWARN = Warning, Warn = Warning, warn = Warning, MEDIUM = Warning, Minor = Warning,
+        INFO = Info, INFO_LEVEL = Info, info = Info, Information = Info, Low = Info, PCMCP = Info, PCMCP_LOGINFO = Info,
         DebugInfo = Debug, Detailed = Debug, Data = Debug, Measurement = Debug,
         Trace = Verbose,
     }

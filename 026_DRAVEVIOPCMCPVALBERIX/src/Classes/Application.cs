@@ -42,6 +42,36 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Classes
             return task;
         }
 
+        public IIED IED
+        {
+            get { throw new Exception("The method is not implemented."); }
+        }
+
+        public IWorksheet[] Worksheets
+        {
+            get { throw new Exception("The method is not implemented."); }
+        }
+
+        public IWorksheet CreateWorksheet(string name)
+        {
+            throw new Exception("The method is not implemented.");
+        }
+
+        public void RemoveWorksheet(IWorksheet worksheet)
+        {
+            throw new Exception("The method is not implemented.");
+        }
+
+        public ICompositeFunctionBlock[] CFBs
+        {
+            get { throw new Exception("The method is not implemented."); }
+        }
+
+        public ICompositeFunctionBlock CreateCFB(string name, string compositeFunctionBlockTypeId)
+        {
+            throw new Exception("The method is not implemented.");
+        }
+
         public void RemoveTask(ITask task)
         {
             throw new Exception("The method is not implemented.");

@@ -19,6 +19,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Classes
         string _description;
         int _instanceNumber;
         int _executionOrder;
+        PCMDataVisibility _visibility;
         IProgramOrganizationalUnit _pou;
         IFunctionBlockType _functionBlockType;
         List<ISignal> _signals;
@@ -33,6 +34,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Classes
             _pou = pou;
             _functionBlockType = fbType;
             _name = fbType.Name;
+            _visibility = fbType.Visibility;
             _objectId = Guid.NewGuid();
             _signals = new List<ISignal>();
             foreach (ISignalType signalType in fbType.SignalTypeDescriptors)
@@ -41,9 +43,10 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Classes
             }
         }
 
-        public IProgramOrganizationalUnit POU { get => _pou; internal set => _pou = value; }
+        public IPOU POU { get => _pou; }
         public int InstanceNumber { get => _instanceNumber; set => _instanceNumber = value; }
         public int ExecutionOrder { get => _executionOrder; set => _executionOrder = value; }
+        public PCMDataVisibility Visibility { get => _visibility; set => _visibility = value; }
 
         public IFunctionBlockType GetTypeDescriptor()
         {
@@ -56,6 +59,31 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Classes
         public ISignal[] GetSignals(Direction direction)
         {
             return _signals.FindAll(s => s.GetTypeDescriptor().Direction == direction).ToArray();
+        }
+
+        public void Connect(IConnectableObject obj)
+        {
+            throw new Exception("The method is not implemented.");
+        }
+
+        public bool IsConnected()
+        {
+            throw new Exception("The method is not implemented.");
+        }
+
+        public IConnectableObject[] GetSourceObjects()
+        {
+            throw new Exception("The method is not implemented.");
+        }
+
+        public IConnectableObject[] GetTargetObjects()
+        {
+            throw new Exception("The method is not implemented.");
+        }
+
+        public void Move(IProgramOrganizationalUnit pou)
+        {
+            throw new Exception("The method is not implemented.");
         }
 
         public string Comment { get => _comment; set => _comment = value; }

@@ -1,5 +1,6 @@
 using System;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData;
+using DRAVEVIO.PCM.PCMInterfaces;
 
 namespace DRAVEVIO.PCM.CP.VALBERIX.Classes
 {

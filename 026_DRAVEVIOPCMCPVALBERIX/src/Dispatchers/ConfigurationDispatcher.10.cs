@@ -1,6 +1,5 @@
 using DRAVEVIO.PCM.CP.CommonResources;
 using DRAVEVIO.PCM.CP.VALBERIX.Commands;
-using DRAVEVIO.PCM.CP.SubSystemFacades.Lib;
 using DRAVEVIO.PCM.CP.Utilities.Helper;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData;
 using System;
@@ -11,10 +10,8 @@ using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData;
 using System.Linq;
 using DRAVEVIO.PCM.CP.TypeData.Classes;
 using DRAVEVIO.PCM.CP.Core.Classes;
-using DRAVEVIO.PCM.CP.Common.FTPClient.CPCabinetFile;
 using DRAVEVIO.PCM.Utility.Exceptions;
 using DRAVEVIO.PCM.Utility.Logging;
-using DRAVEVIO.PCM.CP.GDEExt.Interfaces;
 using DRAVEVIO.PCM.CP.Core.SubSystemFacades.Interfaces;
 
 namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers

@@ -9,20 +9,15 @@ using System.IO;
 using DRAVEVIO.PCM.CP.VALBERIX.Classes;
 using DRAVEVIO.PCM.CP.Core.Classes;
 using DRAVEVIO.PCM.CP.Core.SubSystemFacades.Interfaces;
-using DRAVEVIO.PCM.CP.Utilities.Constants;
 using DRAVEVIO.PCM.CP.Utilities.Helper;
 
 using DRAVEVIO.PCM.PCMInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData;
-using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TemplateData;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData;
 using DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS;
-using DRAVEVIO.PCM.PCMInterfaces.Connectivity.DCI;
 
 using DRAVEVIO.PCM.PCMInterfaces.Data;
-using DRAVEVIO.PCM.PCMInterfaces.Data.ExportImport;
-using DRAVEVIO.PCM.PCMInterfaces.External;
 
 using DRAVEVIO.PCM.Utility.Exceptions;
 using DRAVEVIO.PCM.Utility.Logging;

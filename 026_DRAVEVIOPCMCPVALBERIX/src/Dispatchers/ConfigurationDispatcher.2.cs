@@ -16,15 +16,10 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
     using DRAVEVIO.PCM.CP.TypeData.Classes;
     using DRAVEVIO.PCM.CP.Common.FTPClient;
     using DRAVEVIO.PCM.CP.Utilities.Helper;
-    using DRAVEVIO.PCM.LoggingUtilities;
     using DRAVEVIO.PCM.PCMInterfaces;
     using DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS;
     using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces;
-    using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.Collections;
-    using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.EditableInstanceData;
-    using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.EditableTypeData;
     using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData;
-    using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.Navigation;
     using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData;
     using DRAVEVIO.PCM.Tools.ACTInterfaces;
     using DRAVEVIO.PCM.Utility.Exceptions;

@@ -6,7 +6,6 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Threading;
-using DRAVEVIO.PCM.CP.Core.Communication;
 using DRAVEVIO.PCM.CP.Utilities.Helper;
 using DRAVEVIO.PCM.CP.Core.SubSystemFacades;
 using System.Collections.Generic;
@@ -69,7 +68,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
 
                 Log.Write("Intializing DataHelper", SeverityLevel.Debug, iedCaption);
                 dataHelperObject = sharedMethods.InitializeDataHelper(nso);
-                basicConnections = (BasicConnection[])dataHelperObject.BasicConnections;
+                basicConnections = (CPTypeData.BasicConnection[])dataHelperObject.BasicConnections;
 
                 Log.Write("Setting the IPAddress", SeverityLevel.Debug, iedCaption);
                 ipAddress = nso.Dso.GetPropertyValue("IP").ToString();
@@ -589,7 +588,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                     {
                         CPTypeData.FunctionBlock obj = (CPTypeData.FunctionBlock)dataHelperObject.LookUpFunctionBlockTypeFromTypeData(fb.GetTypeDescriptor().Name);
                         // Only types with visibility bit 1 set are checked.
-                        if ((obj.Visibility & 1) == 1)
+                        if (((int)obj.Visibility & 1) == 1)
                         {
                             // This is reset for each block. Any Out signal connected to a signal
                             // or channel marks the block as connected.

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.IO;
 
-using DRAVEVIO.PCM.CP.Core.Database;
 using DRAVEVIO.PCM.CP.Core.Classes;
 using DRAVEVIO.PCM.CP.Core.Interfaces;
 using DRAVEVIO.PCM.CP.Core.SubSystemFacades.Interfaces;
@@ -10,13 +9,10 @@ using DRAVEVIO.PCM.CP.CommonResources;
 using DRAVEVIO.PCM.CP.Utilities.Helper;
 
 using DRAVEVIO.PCM.PCMInterfaces;
-using DRAVEVIO.PCM.PCMInterfaces.Navigator.Tree;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData;
-using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.Types;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData;
 using DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS;
 
-using DRAVEVIO.PCM.ProjectDataServer;
 using DRAVEVIO.PCM.CP.TypeData.Classes;
 
 namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers

@@ -1,9 +1,7 @@
 using DRAVEVIO.PCM.CP.CommonResources;
 using DRAVEVIO.PCM.CP.Core.Classes;
-using DRAVEVIO.PCM.CP.Core.Extensions;
 using DRAVEVIO.PCM.CP.Core.SubSystemFacades.Interfaces;
 using DRAVEVIO.PCM.CP.CPDataAccess;
-using DRAVEVIO.PCM.CP.VALBERIX.Extensions;
 using DRAVEVIO.PCM.CP.TypeData.Classes;
 using DRAVEVIO.PCM.CP.Utilities;
 using DRAVEVIO.PCM.CP.Utilities.Helper;
@@ -12,7 +10,6 @@ using DRAVEVIO.PCM.PCMInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData;
-using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData.Extensions;
 using DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS;
 using System;
 using System.Collections;
@@ -25,7 +22,6 @@ using System.Linq;
 using DRAVEVIO.PCM.Utility.Exceptions;
 using DRAVEVIO.PCM.Utility.Logging;
 using DRAVEVIO.PCM.CP.Common.FTPClient;
-using DRAVEVIO.PCM.PCMInterfaces.Services.DataServer.TypeData;
 
 namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
 {

@@ -6,8 +6,6 @@ using DRAVEVIO.PCM.CP.Core.Classes;
 using DRAVEVIO.PCM.Utility.Logging;
 using DRAVEVIO.PCM.CP.Core.Interfaces;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces;
-using DRAVEVIO.PCM.AutExtensions.Document;
-using DRAVEVIO.PCM.AutExtensions.Document.BaseClasses;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData;
 using System;
 using System.Collections.Generic;
@@ -20,10 +18,7 @@ using DRAVEVIO.PCM.CP.Utilities.Helper;
 using DRAVEVIO.PCM.PCMInterfaces;
 using System.Data;
 using DRAVEVIO.PCM.CP.CommonResources;
-using DRAVEVIO.PCM.CP.Core.SubSystemFacades.Providers;
 using System.Globalization;
-using DRAVEVIO.PCM.CP.FacadeManager;
-using DRAVEVIO.PCM.CP.Core.SubSystemFacades.Client.GDE;
 namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
 {
     public partial class ConfigurationDispatcher : IPCMConfigurationDispatcher_v2
