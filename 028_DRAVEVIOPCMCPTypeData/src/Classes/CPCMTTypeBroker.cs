@@ -215,7 +215,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Brokers.CMT
             Log.Write("Reading the Protocol Mapping ObjectTypes information from ConnPack", SeverityLevel.Information, _iedCaption);
             // The factory is created outside the try block, so a failure while constructing it is
             // neither logged nor wrapped.
-            ObjectTypeFactory.ObjectTypeFactory factory = new ObjectTypeFactory.ObjectTypeFactory();
+            global::DRAVEVIO.PCM.ObjectTypeFactory.ObjectTypeFactory factory = new global::DRAVEVIO.PCM.ObjectTypeFactory.ObjectTypeFactory();
 
             try
             {

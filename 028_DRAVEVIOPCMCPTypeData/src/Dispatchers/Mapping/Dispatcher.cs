@@ -75,7 +75,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Dispatchers.Mapping {	/// <summary>
                             string mappingDefinitionsFileName = _cpMappingFacade.GetMappingFile(mappingFilePath);
                             // The catalog only names the mapping file; the file itself is read
                             // from the MappingDefinitions folder under the configuration location.
-                            mappingDefinitionsFileName = _sharedMethods.GetLocation(nso, CPFileType.Configuration) +
+                            mappingDefinitionsFileName = _sharedMethods.GetLocation(nso, CPFileType.IEDFolder) +
                                                          Path.DirectorySeparatorChar + "MappingDefinitions" + Path.DirectorySeparatorChar +
                                                          mappingDefinitionsFileName;
 
@@ -184,7 +184,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Dispatchers.Mapping {	/// <summary>
                             {
                                 string mappingFilePath = _sharedMethods.GetLocation(nso, CPFileType.Catalog);
                                 string mappingDefinitionsFileName = _cpMappingFacade.GetMappingFile(mappingFilePath);
-                                mappingDefinitionsFileName = _sharedMethods.GetLocation(nso, CPFileType.Configuration) +
+                                mappingDefinitionsFileName = _sharedMethods.GetLocation(nso, CPFileType.IEDFolder) +
                                                              Path.DirectorySeparatorChar + "MappingDefinitions" + Path.DirectorySeparatorChar +
                                                              mappingDefinitionsFileName;
 

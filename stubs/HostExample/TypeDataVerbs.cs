@@ -1,0 +1,164 @@
+// Stand-in for the host engineering tool's use of the package's type data (jobs J1-J6): it reaches the
+// dispatchers through the broker interfaces the object type implements, or by class name where the code
+// names no broker (user-management type data, protocol mapping rules, signal-matrix capability).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using DRAVEVIO.PCM.PCMInterfaces;
+using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData;
+using DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces;
+using DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS;
+using DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer;
+using DRAVEVIO.PCM.PCMInterfaces.Tools;
+using DRAVEVIO.PCM.PCMInterfaces.Tools.Localizer;
+using DRAVEVIO.PCM.PCMInterfaces.Tools.SMTInterfaces.SMTCapability;
+using DRAVEVIO.PCM.Tools.HWModuleMappingInterface;
+using DRAVEVIO.PCM.Tools.IEDUM.BusinessObjects;
+
+namespace HostExample
+{
+    public static partial class Program
+    {
+        /// <summary>The host's service tools the type-data jobs call.</summary>
+        public static Kernel CreateTypeDataKernel()
+        {
+            Kernel kernel = new Kernel();
+            kernel.ServiceTools["ParameterDataServer"] = new ParameterDataServer();
+            kernel.ServiceTools["Localizer"] = new Localizer(CultureInfo.GetCultureInfo("en-US"), Terminology.Native);
+            return kernel;
+        }
+
+        /// <summary>Creates a package class the code names no broker for, by its name, as the host does.</summary>
+        public static object CreatePackageObject(string assembly, string type)
+        {
+            string location = Path.GetDirectoryName(typeof(Program).Assembly.Location);
+            return Assembly.LoadFrom(Path.Combine(location, assembly + ".dll")).CreateInstance(type);
+        }
+
+        /// <summary>Loads the IED's type system through the object type (J1).</summary>
+        public static IPCMCDSTypeData LoadTypeData(IPCMNavigatorStructureObject ied)
+        {
+            IPCMCDSTypeData typeData = ((IPCMCDSTypeDataBroker)ied.PCMObjectType).GetCDSTypeData(ied);
+            if (!typeData.InitializeTypeData(ied)) throw new InvalidOperationException("type data of " + ied.Caption + " not loaded");
+            return typeData;
+        }
+
+        [Verb("typedata")]
+        private static int TypeDataVerb(string[] args)
+        {
+            NavigatorObject ied = CreateIed(args, CreateTypeDataKernel());
+            IPCMCDSTypeData typeData = LoadTypeData(ied);
+            Console.WriteLine("IED type " + typeData.IEDTypeDescriptor.Name + ", execution order capability " + typeData.ExecutionOrderCapability);
+            foreach (IFunctionBlockType fb in typeData.FunctionBlockTypes.Values)
+            {
+                Console.WriteLine("function block " + fb.Name + " (" + fb.IECName + "), max " + fb.MaxNumberOfInstances);
+                foreach (ISignalType signal in fb.SignalTypeDescriptors)
+                    Console.WriteLine("  " + signal.Direction + " " + signal.Name + " data type " + signal.DataType);
+            }
+            foreach (IHardwareModuleType hw in typeData.HardwareModuleTypes.Values)
+            {
+                Console.WriteLine("hardware module " + hw.Name + ", slots " + hw.SlotsRequired);
+                foreach (IChannelType channel in hw.ChannelTypeDescriptors)
+                    Console.WriteLine("  channel " + channel.Name + " " + channel.Direction);
+            }
+            foreach (IHousingType housing in typeData.HousingTypes.Values)
+                Console.WriteLine("housing " + housing.Name + ", slots " + housing.NumberOfSlots);
+            foreach (IDisplayType display in typeData.DisplayTypes.Values)
+                Console.WriteLine("display " + display.Name + " " + display.DisplayWidth + "x" + display.DisplayHeight);
+            foreach (IVariableType variable in typeData.VariableTypes.Values)
+                Console.WriteLine("variable " + variable.Name);
+            return 0;
+        }
+
+        [Verb("parameters")]
+        private static int Parameters(string[] args)
+        {
+            NavigatorObject ied = CreateIed(args, CreateTypeDataKernel());
+            LoadTypeData(ied);
+            IPCMParameterTypeDataBroker broker = (IPCMParameterTypeDataBroker)ied.PCMObjectType;
+            PrintMenu(broker.GetMenu(ied), "");
+            foreach (IParameterTypeData parameter in broker.GetParameters(ied))
+                Console.WriteLine("parameter " + parameter.NativeName + " '" + parameter.Caption + "' " + parameter.Type + " default " + parameter.DefaultValue
+                    + " [" + parameter.MinimumValue + ".." + parameter.MaximumValue + "] " + parameter.Unit);
+            return 0;
+        }
+
+        private static void PrintMenu(IParameterMenu menu, string indent)
+        {
+            if (menu == null) return;
+            Console.WriteLine(indent + "menu " + menu.Caption);
+            if (menu.Menus != null)
+                foreach (IParameterMenu child in menu.Menus) PrintMenu(child, indent + "  ");
+        }
+
+        [Verb("mapping")]
+        private static int Mapping(string[] args)
+        {
+            if (args.Length < 3) { Console.WriteLine("usage: mapping OLD NEW [Name=Value ...]"); return 2; }
+            NavigatorObject ied = CreateIed(args, CreateTypeDataKernel());
+            IPCMCDSTypeData typeData = LoadTypeData(ied);
+            IHardwareModuleType oldModule = null, newModule = null;
+            foreach (IHardwareModuleType hw in typeData.HardwareModuleTypes.Values)
+            {
+                if (hw.Name == args[1]) oldModule = hw;
+                if (hw.Name == args[2]) newModule = hw;
+            }
+            if (oldModule == null || newModule == null) { Console.WriteLine("no hardware module " + (oldModule == null ? args[1] : args[2])); return 1; }
+            IPCMMappingDispatcher mapping = ((IPCMMappingDispatcherBroker)ied.PCMObjectType).GetMappingDispatcher(ied);
+            foreach (KeyValuePair<Guid, Guid> pair in mapping.GetChannelMapping(ied, oldModule, newModule))
+                Console.WriteLine("channel " + pair.Key + " -> " + pair.Value);
+            foreach (KeyValuePair<Guid, Guid> pair in mapping.GetParameterMapping(ied, oldModule, newModule))
+                Console.WriteLine("parameter " + pair.Key + " -> " + pair.Value);
+            return 0;
+        }
+
+        [Verb("umt")]
+        private static int Umt(string[] args)
+        {
+            NavigatorObject ied = CreateIed(args, CreateTypeDataKernel());
+            IIEDUMTypeDataBroker umt = (IIEDUMTypeDataBroker)CreatePackageObject("DRAVEVIO.PCM.CP.TypeData", "DRAVEVIO.PCM.CP.TypeData.Dispatchers.UMT.Dispatcher");
+            umt.Initialize(ied);
+            Console.WriteLine("policy " + umt.UserManagementPolicyDefinition + ", users max " + umt.UsersMaxAmount + ", password length " + umt.PasswordMinLength + ".." + umt.PasswordMaxLength);
+            IEDUMObjectFactory factory = new IEDUMObjectFactory();
+            umt.GenerateFactorySettings(factory);
+            foreach (Group group in factory.IEDUMObjects.Groups) Console.WriteLine("group " + group.Name + " (" + group.CategoryType + ")");
+            foreach (IEDFunction function in factory.IEDUMObjects.IEDFunctions) Console.WriteLine("function " + function.Name);
+            foreach (PrivilegeDefinition definition in factory.IEDUMObjects.PrivilegeDefinitions)
+                Console.WriteLine("privilege " + definition.Group + ":" + definition.Function + " read " + definition.Privileges.Read + " write " + definition.Privileges.Write);
+            return 0;
+        }
+
+        [Verb("cmtrules")]
+        private static int CmtRules(string[] args)
+        {
+            if (args.Length < 2) { Console.WriteLine("usage: cmtrules PROTOCOL [Name=Value ...]"); return 2; }
+            CMTProtocolEnum protocol = (CMTProtocolEnum)Enum.Parse(typeof(CMTProtocolEnum), args[1]);
+            NavigatorObject ied = CreateIed(args, CreateTypeDataKernel());
+            ICMTTypeDataBroker cmt = (ICMTTypeDataBroker)CreatePackageObject("DRAVEVIO.PCM.CP.TypeData", "DRAVEVIO.PCM.CP.TypeData.Brokers.CMT.CPCMTTypeBroker");
+            ICMTRule[] rules = cmt.GetRules(protocol, ied);
+            foreach (ICMTRule rule in rules ?? new ICMTRule[0])
+            {
+                Console.WriteLine("rule style " + rule.RuleType);
+                foreach (RuleStruct r in rule.RuleStructs ?? new RuleStruct[0])
+                    Console.WriteLine("  " + r.ObjectTypeName + ": " + r.LnPrefix + r.LnClass + r.LnInst + "." + r.DoName + "." + r.DAName + " <- " + r.FunctionType + "." + r.SignalType);
+            }
+            foreach (IPCMObjectType objectType in cmt.GetProtocolMappingObjectTypes(protocol, ied))
+                Console.WriteLine("protocol object type " + objectType.Name + " (" + objectType.Type + ")");
+            return 0;
+        }
+
+        [Verb("smtgrids")]
+        private static int SmtGrids(string[] args)
+        {
+            NavigatorObject ied = CreateIed(args, CreateTypeDataKernel());
+            IPCMSMTCapability smt = (IPCMSMTCapability)CreatePackageObject("DRAVEVIO.PCM.CP.SMTCapability", "DRAVEVIO.PCM.CP.SMTCapability.Dispatchers.CPSMTCapability");
+            foreach (IPCMSMTGridSettings grid in smt.GetSMTGridSettings(ied))
+                Console.WriteLine("grid " + grid.GridOrder + " " + grid.GridName + " (" + grid.GridType + ") visibility " + grid.GridVisibility
+                    + ", " + grid.SourceQuantity + " -> " + grid.TargetQuantity);
+            return 0;
+        }
+    }
+}
