@@ -33,6 +33,8 @@ namespace DRAVEVIO.PCM.CP.Tests
             foreach (System.ComponentModel.PropertyDescriptor property in objectType.GetProperties(ied))
                 ied.Dso.SetPropertyValue(property.Name, property.GetValue(objectType));
             ied.Dso.SetPropertyValue("IP", "127.0.0.1");
+            ied.Dso.SetPropertyValue("FilterInfo", string.Empty);
+            ied.Dso.SetPropertyValue("FilterInfoWithFlagNames", string.Empty);
             return ied;
         }
 

@@ -31,6 +31,18 @@ namespace HostExample
             return kernel;
         }
 
+        /// <summary>
+        /// Makes the IED object for a type-data job. An IED the user has not filtered yet by order code
+        /// carries empty filter texts (the configuration wizard writes them as text).
+        /// </summary>
+        public static NavigatorObject CreateTypeDataIed(string[] args)
+        {
+            NavigatorObject ied = CreateIed(args, CreateTypeDataKernel());
+            foreach (string filter in new[] { "FilterInfo", "FilterInfoWithFlagNames" })
+                if (ied.Dso.GetPropertyValue(filter) == null) ied.Dso.SetPropertyValue(filter, string.Empty);
+            return ied;
+        }
+
         /// <summary>Creates a package class the code names no broker for, by its name, as the host does.</summary>
         public static object CreatePackageObject(string assembly, string type)
         {
@@ -49,7 +61,7 @@ namespace HostExample
         [Verb("typedata")]
         private static int TypeDataVerb(string[] args)
         {
-            NavigatorObject ied = CreateIed(args, CreateTypeDataKernel());
+            NavigatorObject ied = CreateTypeDataIed(args);
             IPCMCDSTypeData typeData = LoadTypeData(ied);
             Console.WriteLine("IED type " + typeData.IEDTypeDescriptor.Name + ", execution order capability " + typeData.ExecutionOrderCapability);
             foreach (IFunctionBlockType fb in typeData.FunctionBlockTypes.Values)
@@ -76,7 +88,7 @@ namespace HostExample
         [Verb("parameters")]
         private static int Parameters(string[] args)
         {
-            NavigatorObject ied = CreateIed(args, CreateTypeDataKernel());
+            NavigatorObject ied = CreateTypeDataIed(args);
             LoadTypeData(ied);
             IPCMParameterTypeDataBroker broker = (IPCMParameterTypeDataBroker)ied.PCMObjectType;
             PrintMenu(broker.GetMenu(ied), "");
@@ -98,7 +110,7 @@ namespace HostExample
         private static int Mapping(string[] args)
         {
             if (args.Length < 3) { Console.WriteLine("usage: mapping OLD NEW [Name=Value ...]"); return 2; }
-            NavigatorObject ied = CreateIed(args, CreateTypeDataKernel());
+            NavigatorObject ied = CreateTypeDataIed(args);
             IPCMCDSTypeData typeData = LoadTypeData(ied);
             IHardwareModuleType oldModule = null, newModule = null;
             foreach (IHardwareModuleType hw in typeData.HardwareModuleTypes.Values)
@@ -118,7 +130,7 @@ namespace HostExample
         [Verb("umt")]
         private static int Umt(string[] args)
         {
-            NavigatorObject ied = CreateIed(args, CreateTypeDataKernel());
+            NavigatorObject ied = CreateTypeDataIed(args);
             IIEDUMTypeDataBroker umt = (IIEDUMTypeDataBroker)CreatePackageObject("DRAVEVIO.PCM.CP.TypeData", "DRAVEVIO.PCM.CP.TypeData.Dispatchers.UMT.Dispatcher");
             umt.Initialize(ied);
             Console.WriteLine("policy " + umt.UserManagementPolicyDefinition + ", users max " + umt.UsersMaxAmount + ", password length " + umt.PasswordMinLength + ".." + umt.PasswordMaxLength);
@@ -136,7 +148,7 @@ namespace HostExample
         {
             if (args.Length < 2) { Console.WriteLine("usage: cmtrules PROTOCOL [Name=Value ...]"); return 2; }
             CMTProtocolEnum protocol = (CMTProtocolEnum)Enum.Parse(typeof(CMTProtocolEnum), args[1]);
-            NavigatorObject ied = CreateIed(args, CreateTypeDataKernel());
+            NavigatorObject ied = CreateTypeDataIed(args);
             ICMTTypeDataBroker cmt = (ICMTTypeDataBroker)CreatePackageObject("DRAVEVIO.PCM.CP.TypeData", "DRAVEVIO.PCM.CP.TypeData.Brokers.CMT.CPCMTTypeBroker");
             ICMTRule[] rules = cmt.GetRules(protocol, ied);
             foreach (ICMTRule rule in rules ?? new ICMTRule[0])
@@ -153,7 +165,7 @@ namespace HostExample
         [Verb("smtgrids")]
         private static int SmtGrids(string[] args)
         {
-            NavigatorObject ied = CreateIed(args, CreateTypeDataKernel());
+            NavigatorObject ied = CreateTypeDataIed(args);
             IPCMSMTCapability smt = (IPCMSMTCapability)CreatePackageObject("DRAVEVIO.PCM.CP.SMTCapability", "DRAVEVIO.PCM.CP.SMTCapability.Dispatchers.CPSMTCapability");
             foreach (IPCMSMTGridSettings grid in smt.GetSMTGridSettings(ied))
                 Console.WriteLine("grid " + grid.GridOrder + " " + grid.GridName + " (" + grid.GridType + ") visibility " + grid.GridVisibility
