@@ -5,7 +5,6 @@ using DRAVEVIO.PCM.CP.CPDataAccess;
 using DRAVEVIO.PCM.CP.Utilities.Helper;
 using DRAVEVIO.PCM.PCMInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS;
-using DRAVEVIO.PCM.PCMInterfaces.Data.CDSInterfaces;
 using DRAVEVIO.PCM.Tools.LCT;
 using DRAVEVIO.PCM.Utility.Exceptions;
 using DRAVEVIO.PCM.Utility.Logging;
