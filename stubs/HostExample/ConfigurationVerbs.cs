@@ -1,0 +1,92 @@
+// Stand-in for the host engineering tool (its configuration tools): the verbs of jobs J15 (application
+// configuration tool: graphical data, forcing, online monitoring), J19 (SCL files of the relay, SCL type data
+// for the SCL data server, SCL P-elements) and J20 (application, display and hardware configuration). Each
+// verb makes an IED object, reaches the job's entry class by its class name, calls it as the host's tool
+// would and prints what came back.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Globalization;
+using System.Linq;
+using System.Xml;
+using DRAVEVIO.PCM.PCMInterfaces;
+using DRAVEVIO.PCM.PCMInterfaces.Connectivity;
+using DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer;
+using DRAVEVIO.PCM.PCMInterfaces.Tools.Localizer;
+
+namespace HostExample
+{
+    public static partial class Program
+    {
+        public const string SCLDispatcher = "DRAVEVIO.PCM.CP.SCLDS.Dispatchers.ProxyDispatcher, DRAVEVIO.PCM.CP.SCLDS";
+
+        // ------------------------------------------------------------------ J19 SCL files of the relay
+
+        /// <summary>Prints an SCL file: its name, size and the IP address of each connected access point.</summary>
+        private static void PrintSCLFile(FileInfo file)
+        {
+            if (file == null)
+            {
+                Console.WriteLine("  (no file)");
+                return;
+            }
+            file.Refresh();
+            Console.WriteLine("  " + file.Name + " (" + file.Length + " bytes)");
+            XmlDocument doc = new XmlDocument();
+            doc.Load(file.FullName);
+            foreach (XmlElement ied in doc.SelectNodes("//*[local-name()='IED']"))
+                Console.WriteLine("    IED " + ied.GetAttribute("name") + " desc=\"" + ied.GetAttribute("desc") + "\"");
+            foreach (XmlElement ap in doc.SelectNodes("//*[local-name()='ConnectedAP']"))
+            {
+                XmlNode ip = ap.SelectSingleNode("*[local-name()='Address']/*[local-name()='P'][@type='IP']");
+                Console.WriteLine("    connected AP " + ap.GetAttribute("iedName") + "/" + ap.GetAttribute("apName") + " IP " + (ip == null ? "-" : ip.InnerText));
+            }
+        }
+
+        /// <summary>Runs a job; with Trace=1 on the command line a failure is printed with its stack.</summary>
+        private static int RunJob(string[] args, Func<int> job)
+        {
+            try
+            {
+                return job();
+            }
+            catch (Exception ex)
+            {
+                if (Arg(args, "Trace", "0") == "1") Console.WriteLine(ex);
+                throw;
+            }
+        }
+
+        [Verb("scl-read")]
+        private static int SCLRead(string[] args)
+        {
+            return RunJob(args, () => SCLReadJob(args));
+        }
+
+        /// <summary>The IED object of an SCL/configuration job: the relay kernel's service tools and a localizer.</summary>
+        private static NavigatorObject CreateConfigurationIed(string[] args)
+        {
+            Kernel kernel = CreateRelayKernel();
+            kernel.ServiceTools["Localizer"] = new Localizer(CultureInfo.GetCultureInfo("en-US"), Terminology.Native);
+            kernel.ServiceTools["ParameterDataServer"] = new ParameterDataServer();
+            NavigatorObject ied = CreateIed(args, kernel);
+            foreach (string filter in new[] { "FilterInfo", "FilterInfoWithFlagNames" })
+                if (ied.Dso.GetPropertyValue(filter) == null) ied.Dso.SetPropertyValue(filter, string.Empty);
+            Invoke(ied.PCMObjectType, "InitializeGlobalNSO", ied);
+            Invoke(ied.PCMObjectType, "LoadCPServices", new object[] { new bool[] { false, true } });
+            return ied;
+        }
+
+        private static int SCLReadJob(string[] args)
+        {
+            NavigatorObject ied = CreateConfigurationIed(args);
+            ISCLDispatcher_v2 scl = CreateDispatcher<ISCLDispatcher_v2>(SCLDispatcher);
+            Console.WriteLine("file types: " + string.Join(", ", scl.GetFileTypes()));
+            FileInfo[] files = scl.ReadIEDSCL(ied, scl.GetFileTypes());
+            Console.WriteLine("read from the relay:");
+            foreach (FileInfo file in files ?? new FileInfo[0]) PrintSCLFile(file);
+            return files != null && files.Length > 0 && files[0] != null ? 0 : 1;
+        }
+    }
+}
