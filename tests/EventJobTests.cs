@@ -92,6 +92,8 @@ namespace DRAVEVIO.PCM.CP.Tests
             ied.Dso.SetPropertyValue("IsCommonRWEnabled", false);
             ied.Dso.SetPropertyValue("LoginUserName", string.Empty);
             ied.Dso.SetPropertyValue("IEDInteractionTimeStamp", string.Empty);
+            ied.Dso.SetPropertyValue("FilterInfo", string.Empty);
+            ied.Dso.SetPropertyValue("FilterInfoWithFlagNames", string.Empty);
 
             ((IPCMCDSTypeDataBroker)objectType).GetCDSTypeData(ied).InitializeTypeData(ied);
             ConfigurationDataServer cds = (ConfigurationDataServer)kernel.GetServiceTool("ConfigurationDataServer");

@@ -67,6 +67,9 @@ namespace HostExample
             kernel.ServiceTools["ConfigurationDataServer"] = new ConfigurationDataServer();
             kernel.ServiceTools["Localizer"] = new Localizer(CultureInfo.GetCultureInfo("en-US"), Terminology.Native);
             NavigatorObject ied = CreateIed(args, kernel);
+            // An IED without licence filters: its type data is not filtered.
+            foreach (string filter in new[] { "FilterInfo", "FilterInfoWithFlagNames" })
+                if (ied.Dso.GetPropertyValue(filter) == null) ied.Dso.SetPropertyValue(filter, string.Empty);
             BuildProjectConfiguration(ied, DateTime.Parse(Arg(args, "Modified", "2026-12-01 08:00:00"), CultureInfo.InvariantCulture));
             return ied;
         }

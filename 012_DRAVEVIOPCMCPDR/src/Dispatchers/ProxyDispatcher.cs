@@ -211,9 +211,6 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
             }
         }
 
-        /// <summary>
-        /// Returns 0 without asking the device when there is no rights service.
-        /// </summary>
         public virtual int GetNumberOfRecordings(IPCMNavigatorStructureObject nsoSelectedObject, ref bool boolPossiblyMore)
         {
             int count = 0;
@@ -241,13 +238,13 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
                             refresh = false;
                         }
                     }
-                    count = ((IPCMDRDispatcher)dispatcher).GetNumberOfRecordings(nsoSelectedObject, ref boolPossiblyMore);
-                    // Zero recordings ends the skip window at once, even if only one skipped call
-                    // has happened.
-                    if (count == 0)
-                    {
-                        refresh = false;
-                    }
+                }
+                count = ((IPCMDRDispatcher)dispatcher).GetNumberOfRecordings(nsoSelectedObject, ref boolPossiblyMore);
+                // Zero recordings ends the skip window at once, even if only one skipped call
+                // has happened.
+                if (count == 0)
+                {
+                    refresh = false;
                 }
             }
             catch (Exception)

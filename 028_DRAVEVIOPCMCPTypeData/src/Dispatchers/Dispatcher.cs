@@ -464,6 +464,10 @@ namespace DRAVEVIO.PCM.CP.TypeData.Dispatchers
                             _dataHelperObject.SCLAccessPoint = GetAccessPoint(_sclFilePath);
 
                             _dataHelperObject.DSNMemdbVersion = MemdbVersion();
+                            if (_ftpDetails.Tables.Contains("FTPInfo"))
+                            {
+                                _dataHelperObject.FTPPort = Convert.ToInt32(_ftpDetails.Tables["FTPInfo"].Rows[0]["Port"]);
+                            }
 
                             _dataHelperObject.DisplayUnits = _displayUnits;
                             _dataHelperObject.HardwareModuleTypes = _hardwareModuleTypes;
