@@ -311,6 +311,11 @@ namespace HostExample
                 if (ticks >= wanted) Application.ExitThread();
             };
             Console.WriteLine("monitoring " + modules.Length + " modules: " + monitoring.SetValuesToBeMonitored(modules));
+            if (!modules.SelectMany(m => m.Channels).Any(c => c.Signals.Count > 0))
+            {
+                Console.WriteLine("stop: " + monitoring.StopSignalMonitoringHandling(ied));
+                return 1;
+            }
             Timer limit = new Timer { Interval = (int)(rate * (wanted + 4)) + 5000 };
             limit.Tick += (s, e) => { Console.WriteLine("  (no more values)"); Application.ExitThread(); };
             limit.Start();
