@@ -67,6 +67,9 @@ namespace HostExample
             kernel.ServiceTools["ConfigurationDataServer"] = new ConfigurationDataServer();
             kernel.ServiceTools["Localizer"] = new Localizer(CultureInfo.GetCultureInfo("en-US"), Terminology.Native);
             NavigatorObject ied = CreateIed(args, kernel);
+            // An IED without licence filters: its type data is not filtered.
+            foreach (string filter in new[] { "FilterInfo", "FilterInfoWithFlagNames" })
+                if (ied.Dso.GetPropertyValue(filter) == null) ied.Dso.SetPropertyValue(filter, string.Empty);
             BuildProjectConfiguration(ied, DateTime.Parse(Arg(args, "Modified", "2026-12-01 08:00:00"), CultureInfo.InvariantCulture));
             return ied;
         }
@@ -308,6 +311,11 @@ namespace HostExample
                 if (ticks >= wanted) Application.ExitThread();
             };
             Console.WriteLine("monitoring " + modules.Length + " modules: " + monitoring.SetValuesToBeMonitored(modules));
+            if (!modules.SelectMany(m => m.Channels).Any(c => c.Signals.Count > 0))
+            {
+                Console.WriteLine("stop: " + monitoring.StopSignalMonitoringHandling(ied));
+                return 1;
+            }
             Timer limit = new Timer { Interval = (int)(rate * (wanted + 4)) + 5000 };
             limit.Tick += (s, e) => { Console.WriteLine("  (no more values)"); Application.ExitThread(); };
             limit.Start();
