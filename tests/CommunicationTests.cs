@@ -149,13 +149,13 @@ namespace DRAVEVIO.PCM.CP.Tests
             try
             {
                 const string select = "SELECT ParamValue FROM ObjParams WHERE ObjAttrOid='Sys.TermId.1.PARAM.9.Value'";
-                Assert.Equal("RLY_A", odbc.ExecuteSelect(select).Tables[0].Rows[0][0]);
+                Assert.Equal("FDR", odbc.ExecuteSelect(select).Tables[0].Rows[0][0]);
 
                 Assert.True(odbc.BeginTransaction());
                 Assert.Equal(1, odbc.UpdateQuery("UPDATE ObjParams SET ParamValue='RLY_X' WHERE ObjAttrOid='Sys.TermId.1.PARAM.9.Value'"));
                 Assert.Equal("RLY_X", odbc.ExecuteSelect(select).Tables[0].Rows[0][0]);
                 Assert.True(odbc.CancelTransaction());
-                Assert.Equal("RLY_A", odbc.ExecuteSelect(select).Tables[0].Rows[0][0]);
+                Assert.Equal("FDR", odbc.ExecuteSelect(select).Tables[0].Rows[0][0]);
             }
             finally
             {
@@ -175,7 +175,7 @@ namespace DRAVEVIO.PCM.CP.Tests
                 rows.BeginTransaction();
                 DataRow[] name = rows.SelectRows("ObjParams", "ObjAttrOid='Sys.TermId.1.PARAM.9.Value'");
                 Assert.Single(name);
-                Assert.Equal("RLY_A", name[0]["ParamValue"]);
+                Assert.Equal("FDR", name[0]["ParamValue"]);
                 rows.InsertOneRow("ObjParams", oid, "1");
                 Assert.Equal(1, rows.UpdateRows("ObjParams", "ObjAttrOid='" + oid + "'", new string[] { "ParamValue" }, "2"));
                 Assert.True(rows.CommitTransaction());

@@ -209,13 +209,18 @@ namespace DRAVEVIO.PCM.CP.LCT
             bool retVal = false;
             if (InitiateReadWrite(nso))
             {
-                // The update goes through the facade created during InitiateReadWrite; true is
-                // returned only when both the connectivity check and the update succeed.
+                // The update goes through the facade created during InitiateReadWrite, in a session
+                // and transaction of its own (InitiateReadWrite ends its session after the version
+                // check); true is returned only when both the connectivity check and the update succeed.
+                _objLCTFacade.BeginSession(_dataObject.DSNMemdbVersion, _IPAddress, _dataObject.Uid, _dataObject.Pwd, _dataObject.IsIEDCommandSupported);
+                _objLCTFacade.BeginTransaction();
                 if (_objLCTFacade.UpdateSiteInfo(siteInfo.CustomerName, siteInfo.Street, siteInfo.HouseNumber,
                               siteInfo.ZipCode, siteInfo.City, siteInfo.Street, siteInfo.Country))
                 {
+                    _objLCTFacade.CommitTransaction();
                     retVal = true;
                 }
+                _objLCTFacade.EndSession();
             }
             return retVal;
         }

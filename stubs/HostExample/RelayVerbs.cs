@@ -16,10 +16,10 @@ namespace HostExample
 {
     public static partial class Program
     {
-        /// <summary>The kernel with the host's service tools the relay jobs use.</summary>
+        /// <summary>The kernel with the host's service tools the relay jobs use (those of the type-data jobs, the CDS, the SCL data server).</summary>
         public static Kernel CreateRelayKernel()
         {
-            Kernel kernel = new Kernel();
+            Kernel kernel = CreateTypeDataKernel();
             kernel.ServiceTools["ConfigurationDataServer"] = new ConfigurationDataServer();
             kernel.ServiceTools["SCLDataServer"] = new SCLDataServer();
             return kernel;
@@ -32,13 +32,15 @@ namespace HostExample
         public static NavigatorObject CreateRelayIed(string[] args, Kernel kernel)
         {
             NavigatorObject ied = CreateIed(args, kernel);
+            foreach (string filter in new[] { "FilterInfo", "FilterInfoWithFlagNames" })
+                if (ied.Dso.GetPropertyValue(filter) == null) ied.Dso.SetPropertyValue(filter, string.Empty);
             Invoke(ied.PCMObjectType, "InitializeGlobalNSO", ied);
             Invoke(ied.PCMObjectType, "LoadCPServices", new object[] { new bool[] { false, true } });
             return ied;
         }
 
         /// <summary>Creates a package class by its full name from the package's assemblies (public or internal).</summary>
-        public static object CreatePackageObject(string assemblyFile, string typeName, params object[] ctorArgs)
+        public static object CreateRelayObject(string assemblyFile, string typeName, params object[] ctorArgs)
         {
             string location = Path.GetDirectoryName(typeof(Program).Assembly.Location);
             Assembly assembly = Assembly.LoadFrom(Path.Combine(location, assemblyFile));
@@ -86,7 +88,7 @@ namespace HostExample
         {
             Kernel kernel = CreateRelayKernel();
             NavigatorObject ied = CreateRelayIed(args, kernel);
-            object status = CreatePackageObject("DRAVEVIO.PCM.CP.IEDConnection.dll", "DRAVEVIO.PCM.CP.IEDConnection.Dispatchers.ConnectionStatus");
+            object status = CreateRelayObject("DRAVEVIO.PCM.CP.IEDConnection.dll", "DRAVEVIO.PCM.CP.IEDConnection.Dispatchers.ConnectionStatus");
             bool online = (bool)Invoke(status, "GetConnectionStatus", (object)ied);
             Console.WriteLine("connection status of " + ied.Caption + " at " + ied.Dso.GetPropertyValue("IP") + ": " + (online ? "online" : "offline"));
             Console.WriteLine("health status: " + Invoke(status, "GetIEDHealthStatus", (object)ied));
@@ -127,7 +129,7 @@ namespace HostExample
         {
             Kernel kernel = CreateRelayKernel();
             NavigatorObject ied = CreateRelayIed(args, kernel);
-            DRAVEVIO.PCM.Tools.LCT.ILCTDispatcher lct = (DRAVEVIO.PCM.Tools.LCT.ILCTDispatcher)CreatePackageObject("DRAVEVIO.PCM.CP.LCT.dll", "DRAVEVIO.PCM.CP.LCT.LCTDispatcher");
+            DRAVEVIO.PCM.Tools.LCT.ILCTDispatcher lct = (DRAVEVIO.PCM.Tools.LCT.ILCTDispatcher)CreateRelayObject("DRAVEVIO.PCM.CP.LCT.dll", "DRAVEVIO.PCM.CP.LCT.LCTDispatcher");
             DRAVEVIO.PCM.Tools.LCT.SiteInformation site = new DRAVEVIO.PCM.Tools.LCT.SiteInformation
             {
                 CustomerName = Arg(args, "Customer", "Grid Operator"),

@@ -2,8 +2,8 @@
 -- ============================================================================================
 -- ALIGN WITH ConnPack: the IED description file's //ConnPack/Element rows name the OIDs below
 -- (Name -> Value). The values here must match what the package holds for the relay type:
---   IED.Name                -> Sys.TermId.1.PARAM.9.Value     'RLY_A'   (relay type)
---   IED.Version             -> Sys.TermId.1.PARAM.1.Value     '1.0'     (relay version)
+--   IED.Name                -> Sys.TermId.1.PARAM.9.Value     'FDR'     (relay type, //IEDVersion/IED/@Name)
+--   IED.Version             -> Sys.TermId.1.PARAM.1.Value     '1.2'     (relay version, @TerminalVersion)
 --   IED.Revision            -> Sys.ProdInfo.1.PARAM.3.Value   'A'
 --   IED.TechnicalKey        -> Conf.IEC61850.1.PARAM.1.Value  'RLY_A1'  (= Dso SCLTechnicalKey,
 --                                                          and the .cid name in IEC61850.zip)
@@ -27,8 +27,8 @@
 -- ============================================================================================
 
 INSERT INTO ObjParams (ObjAttrOid, ParamValue) VALUES
-    ('Sys.TermId.1.PARAM.9.Value',        'RLY_A'),
-    ('Sys.TermId.1.PARAM.1.Value',        '1.0'),
+    ('Sys.TermId.1.PARAM.9.Value',        'FDR'),
+    ('Sys.TermId.1.PARAM.1.Value',        '1.2'),
     ('Sys.ProdInfo.1.PARAM.3.Value',      'A'),
     ('Conf.IEC61850.1.PARAM.1.Value',     'RLY_A1'),
     ('Sys.ProdInfo.1.Param.0.Value',      '1000001'),
