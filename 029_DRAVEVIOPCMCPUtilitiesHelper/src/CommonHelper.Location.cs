@@ -43,6 +43,9 @@ namespace DRAVEVIO.PCM.CP.Utilities.Helper
                     return GetIEDFileNamedIn(nso, "Release.MiniICDFile_Edition1");
                 case CPFileType.IEDCapabilityFile:
                     return GetIEDFileNamedIn(nso, "Release.IEDCapability");
+                case CPFileType.PstRulesFile:
+                    // The rules of the parameters that control others, per IED version.
+                    return Path.GetDirectoryName(GetIEDDescriptionFile(nso)) + Path.DirectorySeparatorChar + GetIEDFileKey(nso) + "_PstRules.xml";
                 case CPFileType.PCMInstallDir:
                     return AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
             }
