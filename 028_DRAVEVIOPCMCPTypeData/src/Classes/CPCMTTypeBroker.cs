@@ -10,7 +10,6 @@ using DRAVEVIO.PCM.ObjectTypeFactory;
 using DRAVEVIO.PCM.Utility.Exceptions;
 using DRAVEVIO.PCM.Utility.Logging;
 using DRAVEVIO.PCM.PCMInterfaces;
-using DRAVEVIO.PCM.ProjectDataServer;
 
 using DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS;
@@ -216,7 +215,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Brokers.CMT
             Log.Write("Reading the Protocol Mapping ObjectTypes information from ConnPack", SeverityLevel.Information, _iedCaption);
             // The factory is created outside the try block, so a failure while constructing it is
             // neither logged nor wrapped.
-            ObjectTypeFactory.ObjectTypeFactory factory = new ObjectTypeFactory.ObjectTypeFactory();
+            global::DRAVEVIO.PCM.ObjectTypeFactory.ObjectTypeFactory factory = new global::DRAVEVIO.PCM.ObjectTypeFactory.ObjectTypeFactory();
 
             try
             {
@@ -306,7 +305,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Brokers.CMT
                 }
 
                 // The query path is "<device guid>.<SCL access point>.<signal path>".
-                StringBuilder signalPath = new StringBuilder(nso.Dso.GuidValue);
+                StringBuilder signalPath = new StringBuilder(nso.Dso.GuidValue.ToString());
                 signalPath.Append(".").Append(_dataObject.SCLAccessPoint).Append(".").Append(sSignalPath);
 
                 string address = _sclDataServer.GetShortAddress(signalPath.ToString());

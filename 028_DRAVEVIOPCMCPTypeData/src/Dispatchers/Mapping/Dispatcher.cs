@@ -6,7 +6,6 @@ using System.Data;
 using System.IO;
 
 using DRAVEVIO.PCM.CP.Core.Classes;
-using DRAVEVIO.PCM.CP.Core.Extensions;
 using DRAVEVIO.PCM.CP.Core.Helper;
 using DRAVEVIO.PCM.CP.Core.Interfaces;
 using DRAVEVIO.PCM.CP.Core.Loader;
@@ -17,8 +16,6 @@ using DRAVEVIO.PCM.CP.Utilities.Helper;
 
 using DRAVEVIO.PCM.PCMInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData;
-using DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces.ChannelMappingInterfaces.Util;
-using DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces.ChannelMappingInterfaces.Util.Matching;
 
 using DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer;
 
@@ -78,7 +75,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Dispatchers.Mapping {	/// <summary>
                             string mappingDefinitionsFileName = _cpMappingFacade.GetMappingFile(mappingFilePath);
                             // The catalog only names the mapping file; the file itself is read
                             // from the MappingDefinitions folder under the configuration location.
-                            mappingDefinitionsFileName = _sharedMethods.GetLocation(nso, CPFileType.Configuration) +
+                            mappingDefinitionsFileName = _sharedMethods.GetLocation(nso, CPFileType.IEDFolder) +
                                                          Path.DirectorySeparatorChar + "MappingDefinitions" + Path.DirectorySeparatorChar +
                                                          mappingDefinitionsFileName;
 
@@ -187,7 +184,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Dispatchers.Mapping {	/// <summary>
                             {
                                 string mappingFilePath = _sharedMethods.GetLocation(nso, CPFileType.Catalog);
                                 string mappingDefinitionsFileName = _cpMappingFacade.GetMappingFile(mappingFilePath);
-                                mappingDefinitionsFileName = _sharedMethods.GetLocation(nso, CPFileType.Configuration) +
+                                mappingDefinitionsFileName = _sharedMethods.GetLocation(nso, CPFileType.IEDFolder) +
                                                              Path.DirectorySeparatorChar + "MappingDefinitions" + Path.DirectorySeparatorChar +
                                                              mappingDefinitionsFileName;
 
