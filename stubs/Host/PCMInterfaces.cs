@@ -92,7 +92,7 @@ namespace DRAVEVIO.PCM.PCMInterfaces
     }
 
     /// <summary>In-memory navigator object of a tree.</summary>
-    public class NavigatorObject : IPCMNavigatorStructureObject
+    public partial class NavigatorObject : IPCMNavigatorStructureObject
     {
         private readonly List<IPCMNavigatorStructureObject> _children = new List<IPCMNavigatorStructureObject>();
         public NavigatorObject(string caption, DataStructureObjectType type, IPCMObjectType objectType, IPCMKernel kernel, NavigatorObject parent)
@@ -114,7 +114,7 @@ namespace DRAVEVIO.PCM.PCMInterfaces
 
 namespace DRAVEVIO.PCM.Data
 {
-    public class PropertySpec
+    public partial class PropertySpec
     {
         public PropertySpec(string name, Type type) : this(name, type, null, null, null) { }
         public PropertySpec(string name, Type type, string category, string description, object defaultValue)

@@ -80,7 +80,7 @@ namespace DRAVEVIO.PCM.PCMInterfaces
         }
 
         /// <summary>Navigator structures: per structure, its objects by the id of the CDS object they show.</summary>
-        public class NavigatorStructures : IPCMNavigator
+        public partial class NavigatorStructures : IPCMNavigator
         {
             private readonly Dictionary<DataStructureType, Structure> _structures = new Dictionary<DataStructureType, Structure>();
 
@@ -96,7 +96,7 @@ namespace DRAVEVIO.PCM.PCMInterfaces
                 return structure;
             }
 
-            private class Structure : IPCMNavigatorStructure
+            private partial class Structure : IPCMNavigatorStructure
             {
                 public readonly Dictionary<Guid, IPCMNavigatorStructureObject> Objects = new Dictionary<Guid, IPCMNavigatorStructureObject>();
                 public IPCMNavigatorStructureObject GetObject(Guid objectId)

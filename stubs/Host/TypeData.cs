@@ -27,9 +27,9 @@ namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData
         public bool FixedInstance;
     }
 
-    public enum Direction { Input, Output, InputAndOutput, IN = Input, INPUT = Input, OUT = Output, Out = Output, OUTPUT = Output }
+    public enum Direction { Input, Output, InputAndOutput, IN = Input, INPUT = Input, OUT = Output, Out = Output, OUTPUT = Output, BIDIRECTIONAL = InputAndOutput }
     public enum Quantity { Binary, IntegerNumber, State, Unit, IEC61850Data }
-    [Flags] public enum PCMDataVisibility { Hidden = 0, Visible = 1, Headertreatment = 4, Basic = 8 }
+    [Flags] public enum PCMDataVisibility { Hidden = 0, Visible = 1, Read = 2, Headertreatment = 4, Basic = 8, None = Hidden, Undefined = Hidden }
     /// <summary>Bits of a channel's visibility value: bit 0 visible, bit 1 a module of the configuration.</summary>
     public enum Visibility { Visibile = 1 }
     public enum AdditionalFunctionalitySettings { ConfigurationModule = 2 }

@@ -1,8 +1,6 @@
 using DRAVEVIO.PCM.CP.CommonResources;
 using DRAVEVIO.PCM.CP.ConfigurationWizard.Enums;
-using DRAVEVIO.PCM.CP.ConfigurationWizard.Mediator;
 using DRAVEVIO.PCM.CP.ConfigurationWizard.UserControls;
-using DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages.CPCommonWizardPage;
 using DRAVEVIO.PCM.CP.Core.Classes;
 using DRAVEVIO.PCM.CP.Utilities.Helper;
 using DRAVEVIO.PCM.PCMConfigurationWizard;

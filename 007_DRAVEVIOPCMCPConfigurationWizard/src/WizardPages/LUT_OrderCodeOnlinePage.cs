@@ -19,6 +19,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
     using DRAVEVIO.PCM.CP.Core.Loader;
     using DRAVEVIO.PCM.CP.Core.SubSystemFacades.Interfaces;
     using DRAVEVIO.PCM.CP.Utilities.Helper;
+    using DRAVEVIO.PCM.PCMConfigurationWizard;
     using DRAVEVIO.PCM.PCMInterfaces;
     using DRAVEVIO.PCM.PCMInterfaces.Tools.IEDUM;
     using DRAVEVIO.PCM.PCMInterfaces.Tools.Localizer;

@@ -30,7 +30,6 @@ using DRAVEVIO.PCM.SCLHandlerCommon;
 using DRAVEVIO.PCM.Tools.ACTInterfaces;
 using DRAVEVIO.PCM.Utility.Exceptions;
 using DRAVEVIO.PCM.Utility.Logging;
-using CommunicationConfigWizard;
 using SCLCDSProject = DRAVEVIO.PCM.PCMInterfaces.Data.SCLDSInterfaces.ISCLDSProject;
 
 namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
@@ -529,7 +528,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                 DataRow[] memdbDriverVersion = null;
                 DataRow[] memdbDsnName = null;
                 string connectivityFilePath = string.Empty;
-                connectivityFilePath = this.AssociatedCPWizardPage.AssociatedWizardMediator.SharedMethods.GetLocation(this.nsoObject, CPFileType.Configuration);
+                connectivityFilePath = this.AssociatedCPWizardPage.AssociatedWizardMediator.SharedMethods.GetLocation(this.nsoObject, CPFileType.ConnPackConfigFile);
 
                 dataSet = this.configWizardFacade.GetConnPackConfig(connectivityFilePath);
                 DataTable dataTable = dataSet.Tables["Element"];

@@ -13,18 +13,14 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
     using DRAVEVIO.PCM.PCMInterfaces;
     using DRAVEVIO.PCM.PCMInterfaces.Tools.IEDUM;
     using DRAVEVIO.PCM.Tools.IEDUM.BusinessObjects;
-    using DRAVEVIO.PCM.CP.Core.Subsystems.Interfaces;
     using DRAVEVIO.PCM.CP.Core.Classes;
     using DRAVEVIO.PCM.CP.ConfigurationWizard.UserControls;
-    using DRAVEVIO.PCM.CP.ConfigurationWizard.Forms;
-    using DRAVEVIO.PCM.CP.ConfigurationWizard.BasePages;
     using DRAVEVIO.PCM.CP.CommonResources;
     using System.Globalization;
     using DRAVEVIO.PCM.Utility.Logging;
     using DRAVEVIO.PCM.Utility.Exceptions;
     using DRAVEVIO.PCM.CP.Utilities.Helper;
     using DRAVEVIO.PCM.CP.Core.SubSystemFacades.Interfaces;
-    using DRAVEVIO.PCM.PCMInterfaces.Kernel.ServiceToolManager;
     using DRAVEVIO.PCM.CP.Core.Interfaces;
     using DRAVEVIO.PCM.CP.Common.FTPClient;
     using DRAVEVIO.PCM.Communication.ICommunicationManager;

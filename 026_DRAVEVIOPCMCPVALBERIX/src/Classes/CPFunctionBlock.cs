@@ -71,6 +71,16 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Classes
             throw new Exception("The method is not implemented.");
         }
 
+        public void Disconnect(IConnectableObject obj)
+        {
+            throw new Exception("The method is not implemented.");
+        }
+
+        public PCMLockType InstanceLock
+        {
+            get { throw new Exception("The method is not implemented."); }
+        }
+
         public IConnectableObject[] GetSourceObjects()
         {
             throw new Exception("The method is not implemented.");
