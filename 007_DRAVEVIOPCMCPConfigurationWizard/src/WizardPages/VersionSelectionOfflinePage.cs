@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 
 namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
 {
@@ -23,7 +22,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                 foreach (object key in descriptionFiles.Keys)
                 {
                     // Key: IEDNameForConnPack_TerminalVersion_IEDRevision.
-                    string name = Path.GetFileNameWithoutExtension(key.ToString());
+                    string name = key.ToString();
                     if (!name.StartsWith(iedName + "_", StringComparison.OrdinalIgnoreCase))
                     {
                         continue;

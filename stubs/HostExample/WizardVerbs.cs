@@ -1,0 +1,85 @@
+// Stand-in for the host engineering tool's part in the wizard jobs J22 (configuration wizard of a new IED)
+// and J23 (licence update tool): it makes a new IED object of the package's object type (properties from
+// the command line, e.g. IP=127.0.0.1), registers the host's service tools (configuration data server, SCL
+// data server, localizer, IED user management with the login given as User=/Password=) and its licence-
+// validation tool, creates the wizard's main class by its name as the host does (the licence update tool's
+// is internal), hands it the host's wizard dialog (SetWizardControl), lets it fill the pages
+// (GetWizardPages), gives it the IED (SetTargetObject) and shows the dialog. Afterwards it prints how the
+// dialog closed, the IED's properties the wizard writes and the IED model in the configuration data server.
+using System;
+using System.Windows.Forms;
+using DRAVEVIO.PCM.PCMConfigurationWizard;
+using DRAVEVIO.PCM.PCMInterfaces;
+using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces;
+using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData;
+using DRAVEVIO.PCM.PCMInterfaces.Tools.IEDUM;
+
+namespace HostExample
+{
+    public static partial class Program
+    {
+        public const string WizardAssembly = "DRAVEVIO.PCM.CP.ConfigurationWizard.dll";
+
+        /// <summary>The kernel with the host's service tools and tools the wizards use.</summary>
+        public static Kernel CreateWizardKernel(string[] args)
+        {
+            Kernel kernel = CreateRelayKernel();
+            kernel.ServiceTools["IEDUMServiceTool"] = new IEDUMServiceTool(Arg(args, "User", null), Arg(args, "Password", null));
+            kernel.ToolDescriptors.Add(new LicenseValidationTool());
+            return kernel;
+        }
+
+        /// <summary>Opens the wizard of that main class on the IED in the host's wizard dialog and shows it.</summary>
+        public static DialogResult ShowWizard(string mainClass, IPCMNavigatorStructureObject ied)
+        {
+            IPCMConfigurationWizard wizard = (IPCMConfigurationWizard)CreateRelayObject(WizardAssembly, mainClass);
+            using (ConfigurationWizardDialog dialog = new ConfigurationWizardDialog())
+            {
+                wizard.SetWizardControl(dialog);
+                wizard.GetWizardPages();
+                wizard.SetTargetObject(ied);
+                return dialog.ShowDialog();
+            }
+        }
+
+        private static void PrintIedModel(Kernel kernel, IPCMNavigatorStructureObject ied)
+        {
+            PrintDso(ied, "IP", "IEDFamily", "TerminalVersion", "IEDRevision", "OrderCode", "FilterInfo", "Description", "IEDSerialNumber", "ConfigurationFinished");
+            IIED model = ((ConfigurationDataServer)kernel.ServiceTools["ConfigurationDataServer"]).GetRootIEDObject(ied);
+            Console.WriteLine("  housing " + (model.Housing == null ? "(none)" : model.Housing.Name));
+            if (model.Housing != null)
+                foreach (IHardwareModule module in model.Housing.HardwareModules)
+                    Console.WriteLine("    slot " + module.SlotIdentifier + ": " + module.Name);
+            Console.WriteLine("  display " + (model.LHMIDisplay == null ? "(none)" : model.LHMIDisplay.Name));
+            foreach (IApplication application in model.Applications)
+                foreach (ITask task in application.Tasks)
+                    foreach (IProgramOrganizationalUnit pou in task.POUs)
+                        foreach (IFunctionBlock block in pou.FunctionBlocks)
+                            Console.WriteLine("  " + application.Name + "/" + task.Name + "/" + pou.Name + ": " + block);
+        }
+
+        /// <summary>J22: the configuration wizard on a new IED (07 ConfigWizardMain).</summary>
+        [Verb("wizard")]
+        private static int Wizard(string[] args)
+        {
+            Kernel kernel = CreateWizardKernel(args);
+            NavigatorObject ied = CreateRelayIed(args, kernel);
+            DialogResult result = ShowWizard("DRAVEVIO.PCM.CP.ConfigurationWizard.WizardMain.ConfigWizardMain", ied);
+            Console.WriteLine("configuration wizard closed: " + result + (ied.Deleted ? " (IED deleted)" : string.Empty));
+            PrintIedModel(kernel, ied);
+            return result == DialogResult.OK && !ied.Deleted ? 0 : 1;
+        }
+
+        /// <summary>J23: the licence update tool on an IED the configuration wizard has set up (07 LicenseUpdateToolMain).</summary>
+        [Verb("lut")]
+        private static int LicenseUpdate(string[] args)
+        {
+            Kernel kernel = CreateWizardKernel(args);
+            NavigatorObject ied = CreateRelayIed(args, kernel);
+            DialogResult result = ShowWizard("DRAVEVIO.PCM.CP.ConfigurationWizard.WizardMain.LicenseUpdateToolMain", ied);
+            Console.WriteLine("licence update tool closed: " + result);
+            PrintIedModel(kernel, ied);
+            return result == DialogResult.OK ? 0 : 1;
+        }
+    }
+}
