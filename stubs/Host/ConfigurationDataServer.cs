@@ -366,6 +366,8 @@ namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces
             if (model.TypeSystem == null)
             {
                 IPCMCDSTypeData typeData = ((IPCMCDSTypeDataBroker)nso.PCMObjectType).GetCDSTypeData(nso);
+                // The host loads the IED's type data (of its version and options) into its type system.
+                if (typeData.HousingTypes == null) typeData.InitializeTypeData(nso);
                 model.TypeSystem = new TypeSystem(typeData);
             }
             return model.TypeSystem;

@@ -29,6 +29,18 @@ namespace HostExample
             return kernel;
         }
 
+        /// <summary>
+        /// Makes a new IED object and hands it to its object type as the host does (InitializeGlobalNSO,
+        /// LoadCPServices); a new IED has no filter of its options yet.
+        /// </summary>
+        public static NavigatorObject CreateWizardIed(string[] args, Kernel kernel)
+        {
+            NavigatorObject ied = CreateIed(args, kernel);
+            Invoke(ied.PCMObjectType, "InitializeGlobalNSO", ied);
+            Invoke(ied.PCMObjectType, "LoadCPServices", new object[] { new bool[] { false, true } });
+            return ied;
+        }
+
         /// <summary>Opens the wizard of that main class on the IED in the host's wizard dialog and shows it.</summary>
         public static DialogResult ShowWizard(string mainClass, IPCMNavigatorStructureObject ied)
         {
@@ -63,7 +75,7 @@ namespace HostExample
         private static int Wizard(string[] args)
         {
             Kernel kernel = CreateWizardKernel(args);
-            NavigatorObject ied = CreateRelayIed(args, kernel);
+            NavigatorObject ied = CreateWizardIed(args, kernel);
             DialogResult result = ShowWizard("DRAVEVIO.PCM.CP.ConfigurationWizard.WizardMain.ConfigWizardMain", ied);
             Console.WriteLine("configuration wizard closed: " + result + (ied.Deleted ? " (IED deleted)" : string.Empty));
             PrintIedModel(kernel, ied);
@@ -75,7 +87,7 @@ namespace HostExample
         private static int LicenseUpdate(string[] args)
         {
             Kernel kernel = CreateWizardKernel(args);
-            NavigatorObject ied = CreateRelayIed(args, kernel);
+            NavigatorObject ied = CreateWizardIed(args, kernel);
             DialogResult result = ShowWizard("DRAVEVIO.PCM.CP.ConfigurationWizard.WizardMain.LicenseUpdateToolMain", ied);
             Console.WriteLine("licence update tool closed: " + result);
             PrintIedModel(kernel, ied);

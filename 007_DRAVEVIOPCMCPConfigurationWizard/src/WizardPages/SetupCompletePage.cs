@@ -876,7 +876,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
 
             try
             {
-                string iedDescriptionFile = this.sharedMethods.GetLocation(nsoObject, CPFileType.IEDFile);
+                string iedDescriptionFile = this.sharedMethods.GetLocation(nsoObject, CPFileType.VarientList);
                 DataSet dsModulePriorityList = this.configWizardFacade.GetInnerXML(iedDescriptionFile, "VarientList//HardwarePriorities");
                 foreach (DataRow dr in dsModulePriorityList.Tables["HardwarePriority"].Rows)
                 {
