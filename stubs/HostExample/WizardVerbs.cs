@@ -70,7 +70,7 @@ namespace HostExample
                             Console.WriteLine("  " + application.Name + "/" + task.Name + "/" + pou.Name + ": " + block);
         }
 
-        /// <summary>J22: the configuration wizard on a new IED (07 ConfigWizardMain).</summary>
+        /// <summary>J22: the configuration wizard on a new IED (007 ConfigWizardMain).</summary>
         [Verb("wizard")]
         private static int Wizard(string[] args)
         {
@@ -82,12 +82,17 @@ namespace HostExample
             return result == DialogResult.OK && !ied.Deleted ? 0 : 1;
         }
 
-        /// <summary>J23: the licence update tool on an IED the configuration wizard has set up (07 LicenseUpdateToolMain).</summary>
+        /// <summary>J23: the licence update tool (007 LicenseUpdateToolMain) on a new IED once the configuration wizard has set it up.</summary>
         [Verb("lut")]
         private static int LicenseUpdate(string[] args)
         {
             Kernel kernel = CreateWizardKernel(args);
             NavigatorObject ied = CreateWizardIed(args, kernel);
+            // The tool updates a configured IED: the new IED is first set up by the configuration wizard.
+            DialogResult setup = ShowWizard("DRAVEVIO.PCM.CP.ConfigurationWizard.WizardMain.ConfigWizardMain", ied);
+            Console.WriteLine("configuration wizard closed: " + setup);
+            PrintIedModel(kernel, ied);
+            if (setup != DialogResult.OK || ied.Deleted) return 1;
             DialogResult result = ShowWizard("DRAVEVIO.PCM.CP.ConfigurationWizard.WizardMain.LicenseUpdateToolMain", ied);
             Console.WriteLine("licence update tool closed: " + result);
             PrintIedModel(kernel, ied);
