@@ -107,6 +107,28 @@ namespace DRAVEVIO.PCM.CP.Tests
                 Pump();
             }
 
+            /// <summary>Runs the action while answering each message box the pages show with its default button; returns their texts.</summary>
+            public List<string> AnsweringMessageBoxes(Action action)
+            {
+                List<string> texts = new List<string>();
+                Timer timer = new Timer { Interval = 200 };
+                timer.Tick += delegate
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                    {
+                        if (form != Dialog && form.Visible && form.GetType().Name.Contains("MessageBox"))
+                        {
+                            texts.Add(string.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text).Where(t => !string.IsNullOrEmpty(t))));
+                            form.Close();
+                        }
+                    }
+                };
+                timer.Start();
+                try { action(); Pump(); }
+                finally { timer.Stop(); timer.Dispose(); }
+                return texts;
+            }
+
             public static void Pump()
             {
                 for (int i = 0; i < 5; i++) Application.DoEvents();
@@ -198,6 +220,31 @@ namespace DRAVEVIO.PCM.CP.Tests
                 Assert.Equal(Status.No, wizard.Dialog.EnableNextButton);
                 wizard.Next();
                 Assert.Equal("Order code", wizard.PageTitle);
+                wizard.Click("_buttonCancel");
+            }
+        }
+
+        /// <summary>REx 650 offline: an order options file of another relay type is refused (message box), the file name is cleared and Next stays disabled; the relay's own file is taken.</summary>
+        [Fact]
+        public void OrderOptionsOfAnotherRelayTypeAreRefused()
+        {
+            NavigatorObject ied = NewIed("REx 650");
+            using (Wizard wizard = OpenConfigurationWizard(ied))
+            {
+                wizard.Next();
+                wizard.Next();
+                wizard.Next();
+                wizard.Select("comboBoxVSOffP", "1.2");
+                wizard.Next();
+                Assert.Equal("Order options", wizard.PageTitle);
+                TextBox file = wizard.Control<TextBox>("textBoxOBP");
+                List<string> messages = wizard.AnsweringMessageBoxes(() => file.Text = Path.Combine(PackageRoot, "OrderOptions", "MOT_1.0_OrderOptions.xml"));
+                Assert.Single(messages);
+                Assert.Equal(string.Empty, file.Text);
+                Assert.Equal(Status.No, wizard.Dialog.EnableNextButton);
+
+                file.Text = Path.Combine(PackageRoot, "OrderOptions", "FDR_1.2_OrderOptions.xml");
+                Assert.Equal(Status.Yes, wizard.Dialog.EnableNextButton);
                 wizard.Click("_buttonCancel");
             }
         }

@@ -57,6 +57,11 @@ namespace HostExample
         private static void PrintIedModel(Kernel kernel, IPCMNavigatorStructureObject ied)
         {
             PrintDso(ied, "IP", "IEDFamily", "TerminalVersion", "IEDRevision", "OrderCode", "FilterInfo", "Description", "IEDSerialNumber", "ConfigurationFinished");
+            System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> filter =
+                ied.Dso.GetPropertyValue("FilterInfoWithFlagNames") as System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>>;
+            if (filter != null)
+                foreach (System.Collections.Generic.KeyValuePair<string, System.Collections.Generic.List<string>> option in filter)
+                    Console.WriteLine("    licensed " + option.Key + ": instances " + string.Join(",", option.Value));
             IIED model = ((ConfigurationDataServer)kernel.ServiceTools["ConfigurationDataServer"]).GetRootIEDObject(ied);
             Console.WriteLine("  housing " + (model.Housing == null ? "(none)" : model.Housing.Name));
             if (model.Housing != null)
