@@ -37,7 +37,7 @@ namespace DRAVEVIO.PCM.CP.Tests
             get { return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(WizardTests).Assembly.Location), "..", "..")); }
         }
 
-        /// <summary>A new IED object of FDR_630 with the host's service tools and licence-validation tool, handed to its object type.</summary>
+        /// <summary>A new IED object of FDR_630 in a bay of the plant structure, with the host's service tools and licence-validation tool, handed to its object type.</summary>
         private static NavigatorObject NewIed(string family)
         {
             Kernel kernel = new Kernel();
@@ -47,8 +47,12 @@ namespace DRAVEVIO.PCM.CP.Tests
             kernel.ServiceTools["ParameterDataServer"] = new ParameterDataServer();
             kernel.ToolDescriptors.Add(new LicenseValidationTool());
             IPCMObjectType objectType = new DRAVEVIO.PCM.CP.ObjectTypeFactory.REx630.Factory().GetObjectTypes().Single(t => t.Name == "FDR_630");
-            NavigatorObject project = new NavigatorObject("Project", DataStructureObjectType.Project, null, kernel, null);
-            NavigatorObject ied = new NavigatorObject("IED1", DataStructureObjectType.Ied, objectType, kernel, project);
+            NavigatorObject parent = new NavigatorObject("Project", DataStructureObjectType.Project, null, kernel, null);
+            parent = new NavigatorObject("Substation", DataStructureObjectType.Substation, null, kernel, parent);
+            parent = new NavigatorObject("Voltage level", DataStructureObjectType.VoltageLevel, null, kernel, parent);
+            parent = new NavigatorObject("Topology", DataStructureObjectType.TopoVoltageSystem, null, kernel, parent);
+            parent = new NavigatorObject("Bay", DataStructureObjectType.Bay, null, kernel, parent);
+            NavigatorObject ied = new NavigatorObject("IED1", DataStructureObjectType.Ied, objectType, kernel, parent);
             foreach (PropertyDescriptor property in objectType.GetProperties(ied))
                 ied.Dso.SetPropertyValue(property.Name, property.GetValue(objectType));
             ied.Dso.SetPropertyValue("IP", "127.0.0.1");

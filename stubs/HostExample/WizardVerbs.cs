@@ -7,6 +7,8 @@
 // (GetWizardPages), gives it the IED (SetTargetObject) and shows the dialog. Afterwards it prints how the
 // dialog closed, the IED's properties the wizard writes and the IED model in the configuration data server.
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Windows.Forms;
 using DRAVEVIO.PCM.PCMConfigurationWizard;
 using DRAVEVIO.PCM.PCMInterfaces;
@@ -35,7 +37,26 @@ namespace HostExample
         /// </summary>
         public static NavigatorObject CreateWizardIed(string[] args, Kernel kernel)
         {
-            NavigatorObject ied = CreateIed(args, kernel);
+            // The IED is made in a bay of the plant structure (project, substation, voltage level and its
+            // topology, bay), as the host places a new IED; the online pages look through that structure.
+            Dictionary<string, string> values = new Dictionary<string, string>();
+            for (int i = 1; i < args.Length; i++)
+            {
+                int eq = args[i].IndexOf('=');
+                if (eq > 0) values[args[i].Substring(0, eq)] = args[i].Substring(eq + 1);
+            }
+            IPCMObjectType objectType = Array.Find(LoadObjectTypes(), t => !values.ContainsKey("Type") || t.Name == values["Type"]);
+            if (objectType == null) throw new ArgumentException("no object type " + values["Type"]);
+            NavigatorObject parent = new NavigatorObject("Project", DataStructureObjectType.Project, null, kernel, null);
+            parent = new NavigatorObject("Substation", DataStructureObjectType.Substation, null, kernel, parent);
+            parent = new NavigatorObject("Voltage level", DataStructureObjectType.VoltageLevel, null, kernel, parent);
+            parent = new NavigatorObject("Topology", DataStructureObjectType.TopoVoltageSystem, null, kernel, parent);
+            parent = new NavigatorObject("Bay", DataStructureObjectType.Bay, null, kernel, parent);
+            NavigatorObject ied = new NavigatorObject(values.ContainsKey("Caption") ? values["Caption"] : "IED1", DataStructureObjectType.Ied, objectType, kernel, parent);
+            foreach (PropertyDescriptor property in objectType.GetProperties(ied))
+                ied.Dso.SetPropertyValue(property.Name, property.GetValue(objectType));
+            foreach (KeyValuePair<string, string> value in values)
+                ied.Dso.SetPropertyValue(value.Key, value.Value);
             Invoke(ied.PCMObjectType, "InitializeGlobalNSO", ied);
             Invoke(ied.PCMObjectType, "LoadCPServices", new object[] { new bool[] { false, true } });
             return ied;

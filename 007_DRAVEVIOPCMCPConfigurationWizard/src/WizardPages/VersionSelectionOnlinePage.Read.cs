@@ -77,12 +77,14 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                 AddPropertyToList("ProductVersion", textBoxVSOnPVersion.Text);
                 Log.Write("IED " + textBoxVSOnPType.Text + " " + textBoxVSOnPVersion.Text + " read from " + ip, SeverityLevel.Info, iedCaption);
 
-                // The handler set on Enter keeps Next disabled until the relay has answered.
-                if (this.tempNextButton != null)
-                {
-                    this.tempNextButton.EnabledChanged -= this.nextButtonEnable;
-                }
+                // Enter subscribes the handler that keeps Next disabled until the relay has answered;
+                // each enabling of Next detaches one subscription and is reverted by it.
                 associatedPCMWizardControl.EnableNextButton = Crownwood.DotNetMagic.Controls.Status.Yes;
+                for (int attempt = 0; attempt < 16 && this.tempNextButton != null && !this.tempNextButton.Enabled; attempt++)
+                {
+                    associatedPCMWizardControl.EnableNextButton = Crownwood.DotNetMagic.Controls.Status.No;
+                    associatedPCMWizardControl.EnableNextButton = Crownwood.DotNetMagic.Controls.Status.Yes;
+                }
             }
             catch (LoginCancelException exp)
             {

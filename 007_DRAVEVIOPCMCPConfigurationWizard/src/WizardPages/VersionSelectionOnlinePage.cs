@@ -199,7 +199,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
          // Both boxes were cleared above, so this condition holds whenever the page is entered.
          if (textBoxVSOnPType.Text == string.Empty && textBoxVSOnPVersion.Text == string.Empty)
          {
-            if (associatedPCMWizardControl.EnableNextButton == Crownwood.DotNetMagic.Controls.Status.Yes)
+            if (associatedPCMWizardControl.EnableNextButton == Crownwood.DotNetMagic.Controls.Status.No)
             {
                foreach (Control ctrl in ((Form)parentWizard).Controls)
                {

@@ -9,7 +9,7 @@
 --                                                          and the .cid name in IEC61850.zip)
 --   IED.DefaultTechnicalKey    (a value, no OID)             'TEMPLATE'
 --   IED.SerialNumber        -> Sys.ProdInfo.1.Param.0.Value   '1000001'
---   IED.OrderCode           -> Sys.ProdInfo.1.Param.1.Value   'RLY_A-1000'
+--   IED.OrderCode           -> Sys.ProdInfo.1.Param.1.Value   'FDRA01S1LNNNNNNNNN' (variant list's OrderCode)
 --   IED.FirmwareVersion     -> SYS.IEDVersions.1.SW.3.1       '1.0.0.1'
 --   IED.TemplateIdentifier  -> Sys.CfgIdent.1.PARAM.1.Value   'RLY_A_TEMPLATE_1'
 --   AppConfig.ModificationTimeParam -> Conf.AppConfig.1.PARAM.1.Value  '2026-12-01 08:00:00'
@@ -32,7 +32,7 @@ INSERT INTO ObjParams (ObjAttrOid, ParamValue) VALUES
     ('Sys.ProdInfo.1.PARAM.3.Value',      'A'),
     ('Conf.IEC61850.1.PARAM.1.Value',     'RLY_A1'),
     ('Sys.ProdInfo.1.Param.0.Value',      '1000001'),
-    ('Sys.ProdInfo.1.Param.1.Value',      'RLY_A-1000'),
+    ('Sys.ProdInfo.1.Param.1.Value',      'FDRA01S1LNNNNNNNNN'),
     ('Sys.ProdInfo.1.Param.2.Value',      '2026-01-15'),
     ('Sys.ProdInfo.1.Param.5.Value',      'A'),
     ('SYS.IEDVersions.1.SW.3.1',          '1.0.0.1'),
@@ -88,4 +88,9 @@ INSERT INTO IEDCommand (ObjOid, AttrOid, Data, Result) VALUES
 INSERT INTO ObjParams (ObjAttrOid, ParamValue) VALUES
     ('Sys.FLAGS.1.PARAM.1.Value', '1'),
     ('Sys.FLAGS.1.PARAM.2.Value', '1'),
-    ('Sys.HWCFG.1.FSEL.1.Value', '1');
+    ('Sys.HWCFG.1.FSEL.0.Value', '1'),
+-- the installed card's slot name (FSEL -> PARAM) and link <card>.<app>.<slot number> (FSEL.0.Value -> CFG.<value>.LINK),
+-- as the configuration wizard's online pages read them (010 CPConfWizardFacade.GetHWConfiguration); the housing option.
+    ('Sys.HWCFG.1.PARAM.0.Value', 'X100'),
+    ('Sys.HWCFG.1.CFG.1.LINK', 'IO8.1.100'),
+    ('Sys.HWCFG.1.HOUSING.1.Value', '1');
