@@ -130,3 +130,27 @@ namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces
         }
     }
 }
+
+namespace DRAVEVIO.PCM.PCMInterfaces.Tools.CRW
+{
+    /// <summary>
+    /// The host's common read/write tool as registered with the kernel (tool descriptor "CommonReadWrite"):
+    /// it holds the user's choice whether the IEC 61850 configuration is written to the relay.
+    /// </summary>
+    public class CommonReadWriteTool : IPCMTool, IPCMCrw
+    {
+        public CommonReadWriteTool(bool write61850ToIED) { Write61850ToIED = write61850ToIED; }
+        public bool Write61850ToIED { get; set; }
+        public string Name { get { return "CommonReadWrite"; } }
+        public string Caption { get { return "Read from / write to IED"; } }
+        public void Exit() { }
+        public PCMVerbCollection GetVerbs(IPCMNavigatorStructureObject nso) { return new PCMVerbCollection(); }
+        public void Initialize(IPCMNavigatorStructureObject selectedObject) { }
+        public bool IsExclusive { get { return false; } }
+        public DataStructureType[] ObjectToolStructures { get { return new DataStructureType[0]; } }
+        public DataStructureObjectType[] ObjectTypeTypes { get { return new[] { DataStructureObjectType.Ied }; } }
+        public PCMToolType Type { get { return PCMToolType.Tool; } }
+        public PCMToolView View { get { return PCMToolView.NoView; } }
+        public object GetToolProperties(IPCMNavigatorStructureObject selectedObject) { return null; }
+    }
+}

@@ -13,6 +13,7 @@ using System.Xml;
 using DRAVEVIO.PCM.PCMInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Connectivity;
 using DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer;
+using DRAVEVIO.PCM.PCMInterfaces.Tools.CRW;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.Localizer;
 
 namespace HostExample
@@ -71,6 +72,7 @@ namespace HostExample
             kernel.ServiceTools["Localizer"] = new Localizer(CultureInfo.GetCultureInfo("en-US"), Terminology.Native);
             kernel.ServiceTools["ParameterDataServer"] = new ParameterDataServer();
             NavigatorObject ied = CreateIed(args, kernel);
+            if (ied.Dso.GetPropertyValue("SCLTechnicalKey") == null) ied.Dso.SetPropertyValue("SCLTechnicalKey", "RLY_A1");
             foreach (string filter in new[] { "FilterInfo", "FilterInfoWithFlagNames" })
                 if (ied.Dso.GetPropertyValue(filter) == null) ied.Dso.SetPropertyValue(filter, string.Empty);
             Invoke(ied.PCMObjectType, "InitializeGlobalNSO", ied);
@@ -87,6 +89,49 @@ namespace HostExample
             Console.WriteLine("read from the relay:");
             foreach (FileInfo file in files ?? new FileInfo[0]) PrintSCLFile(file);
             return files != null && files.Length > 0 && files[0] != null ? 0 : 1;
+        }
+
+        /// <summary>
+        /// J19 write: the host's SCL data server exports the IED's configured CID (here: the relay's CID read
+        /// back, with the IED description Desc=... of the project) and its CCF, and hands both to the
+        /// dispatcher, CCF first. Write61850=0 stands for the user declining the 61850 write in the common
+        /// read/write tool.
+        /// </summary>
+        [Verb("scl-write")]
+        private static int SCLWrite(string[] args)
+        {
+            return RunJob(args, () => SCLWriteJob(args));
+        }
+
+        private static int SCLWriteJob(string[] args)
+        {
+            NavigatorObject ied = CreateConfigurationIed(args);
+            ((Kernel)ied.Kernel).ToolDescriptors.Add(new CommonReadWriteTool(Arg(args, "Write61850", "1") == "1"));
+            ISCLDispatcher_v2 scl = CreateDispatcher<ISCLDispatcher_v2>(SCLDispatcher);
+            FileInfo[] read = scl.ReadIEDSCL(ied, scl.GetFileTypes());
+            if (read == null || read[0] == null) throw new InvalidOperationException("no CID on the relay to start from");
+
+            string folder = Path.Combine(Path.GetTempPath(), "scl-write-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            XmlDocument cid = new XmlDocument();
+            cid.Load(read[0].FullName);
+            XmlElement iedElement = (XmlElement)cid.SelectSingleNode("//*[local-name()='IED']");
+            iedElement.SetAttribute("desc", Arg(args, "Desc", "configured in the project"));
+            string cidPath = Path.Combine(folder, read[0].Name);
+            cid.Save(cidPath);
+            // The CCF: the IED section with its communication, as the data server exports it.
+            XmlDocument ccf = (XmlDocument)cid.CloneNode(true);
+            XmlNode templates = ccf.SelectSingleNode("//*[local-name()='DataTypeTemplates']");
+            if (templates != null) templates.ParentNode.RemoveChild(templates);
+            string ccfPath = Path.Combine(folder, Path.GetFileNameWithoutExtension(read[0].Name) + ".ccf");
+            ccf.Save(ccfPath);
+
+            Console.WriteLine("writing to the relay:");
+            PrintSCLFile(new FileInfo(ccfPath));
+            PrintSCLFile(new FileInfo(cidPath));
+            scl.WriteIEDSCL(ied, new[] { new FileInfo(ccfPath), new FileInfo(cidPath) }, new[] { IEDSCLFileType.CCFFile, IEDSCLFileType.SCLFile });
+            Console.WriteLine("write done");
+            return 0;
         }
     }
 }
