@@ -15,11 +15,13 @@ using DRAVEVIO.PCM.PCMInterfaces.Connectivity;
 using DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.CRW;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.Localizer;
+using DRAVEVIO.PCM.Tools.ACTInterfaces;
 
 namespace HostExample
 {
     public static partial class Program
     {
+        public const string ACTDispatcher = "DRAVEVIO.PCM.CP.InstanceData.Dispatchers.ProxyDispatcher, DRAVEVIO.PCM.CP.InstanceData";
         public const string SCLDispatcher = "DRAVEVIO.PCM.CP.SCLDS.Dispatchers.ProxyDispatcher, DRAVEVIO.PCM.CP.SCLDS";
 
         // ------------------------------------------------------------------ J19 SCL files of the relay
@@ -132,6 +134,84 @@ namespace HostExample
             scl.WriteIEDSCL(ied, new[] { new FileInfo(ccfPath), new FileInfo(cidPath) }, new[] { IEDSCLFileType.CCFFile, IEDSCLFileType.SCLFile });
             Console.WriteLine("write done");
             return 0;
+        }
+    
+
+        // ------------------------------------------------------------------ J15 application configuration tool
+
+        /// <summary>Creates the application configuration tool's dispatcher for the IED, by its class name, as the host does.</summary>
+        private static IPCMACTDispatcher_v4 CreateACT(NavigatorObject ied)
+        {
+            string[] parts = ACTDispatcher.Split(',');
+            string location = Path.GetDirectoryName(typeof(Program).Assembly.Location);
+            Type type = System.Reflection.Assembly.LoadFrom(Path.Combine(location, parts[1].Trim() + ".dll")).GetType(parts[0].Trim(), true);
+            return (IPCMACTDispatcher_v4)Activator.CreateInstance(type, ied);
+        }
+
+        private static void PrintGraphicalData(XmlDocument doc)
+        {
+            Console.WriteLine("  " + doc.DocumentElement.Name + ": " + doc.DocumentElement.ChildNodes.OfType<XmlElement>().Count() + " elements");
+            foreach (XmlElement e in doc.DocumentElement.ChildNodes.OfType<XmlElement>())
+                Console.WriteLine("    " + e.Name + " " + string.Join(" ", e.Attributes.Cast<XmlAttribute>().Select(a => a.Name + "=" + a.Value)));
+        }
+
+        [Verb("act-read")]
+        private static int ACTRead(string[] args)
+        {
+            return RunJob(args, () =>
+            {
+                NavigatorObject ied = CreateConfigurationIed(args);
+                IPCMACTDispatcher_v4 act = CreateACT(ied);
+                XmlDocument doc;
+                bool read = act.ReadGraphicalData(ied, out doc);
+                Console.WriteLine("graphical data read: " + read);
+                if (read && doc.DocumentElement != null) PrintGraphicalData(doc);
+                return read ? 0 : 1;
+            });
+        }
+
+        /// <summary>
+        /// J15 write: the tool's graphical data (read from the relay, with a sheet Sheet=... added) is written
+        /// back; the relay's checksum parameter decides whether anything is sent.
+        /// </summary>
+        [Verb("act-write")]
+        private static int ACTWrite(string[] args)
+        {
+            return RunJob(args, () =>
+            {
+                NavigatorObject ied = CreateConfigurationIed(args);
+                XmlDocument doc;
+                if (!CreateACT(ied).ReadGraphicalData(ied, out doc) || doc.DocumentElement == null)
+                    throw new InvalidOperationException("no graphical data on the relay to start from");
+                string sheet = Arg(args, "Sheet", string.Empty);
+                if (sheet.Length > 0)
+                {
+                    XmlElement element = doc.CreateElement("Sheet");
+                    element.SetAttribute("Name", sheet);
+                    doc.DocumentElement.AppendChild(element);
+                }
+                Console.WriteLine("writing:");
+                PrintGraphicalData(doc);
+                bool written = CreateACT(ied).WriteGraphicalData(ied, doc);
+                Console.WriteLine("graphical data written: " + written);
+                return written ? 0 : 1;
+            });
+        }
+
+        [Verb("act-capabilities")]
+        private static int ACTCapabilities(string[] args)
+        {
+            return RunJob(args, () =>
+            {
+                NavigatorObject ied = CreateConfigurationIed(args);
+                IPCMACTDispatcher_v4 act = CreateACT(ied);
+                Console.WriteLine("can handle constants: " + act.CanHandleConstants(ied));
+                Console.WriteLine("online monitoring supported: " + act.IsOnlineMonitoringSupported(ied));
+                Console.WriteLine("forcing supported: " + act.IsForcingSupported(ied));
+                Console.WriteLine("composite function blocks supported: " + act.IsCompositeFunctionblockSupported);
+                Console.WriteLine("easy GOOSE supported: " + act.IsEasyGOOOSESupported);
+                return 0;
+            });
         }
     }
 }

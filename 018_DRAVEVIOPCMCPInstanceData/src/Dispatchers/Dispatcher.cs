@@ -592,6 +592,10 @@ namespace DRAVEVIO.PCM.CP.InstanceData.Dispatchers
 
                             //update the checksum in IED.
                             this.appConfigFacade.UpdateFileSafeCopyParameter(_safeFileCopyParamName, _newCheckSum);
+                            if (!Convert.ToBoolean(nso.Dso.GetPropertyValue("IsCommonRWEnabled")))
+                            {
+                                appConfigFacade.CommitTransaction();
+                            }
 
                             Log.Write("Graphical data written successfully", SeverityLevel.info, iedCaption);
                         }
