@@ -11,7 +11,9 @@ using System.Globalization;
 using System.Linq;
 using System.Xml;
 using DRAVEVIO.PCM.PCMInterfaces;
+using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData;
 using DRAVEVIO.PCM.PCMInterfaces.Connectivity;
+using DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS;
 using DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.CRW;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.Localizer;
@@ -210,6 +212,76 @@ namespace HostExample
                 Console.WriteLine("forcing supported: " + act.IsForcingSupported(ied));
                 Console.WriteLine("composite function blocks supported: " + act.IsCompositeFunctionblockSupported);
                 Console.WriteLine("easy GOOSE supported: " + act.IsEasyGOOOSESupported);
+                return 0;
+            });
+        }
+    
+        /// <summary>A block as the application configuration tool shows it (the host's own object).</summary>
+        private class ToolBlock : IACTBlock
+        {
+            public double CycleTime { get; set; }
+            public int ExecutionOrder { get; set; }
+            public string InstanceName { get; set; }
+            public int InstanceNumber { get; set; }
+            public Guid TypeID { get; set; }
+            public Guid ID { get; set; }
+            public string TypeName { get; set; }
+            public bool IsHWModule { get; set; }
+            public List<IACTSignal> Inputs = new List<IACTSignal>();
+            public List<IACTSignal> Outputs = new List<IACTSignal>();
+            public IACTSignal[] GetInputSignals() { return Inputs.ToArray(); }
+            public IACTSignal[] GetOutPutSignals() { return Outputs.ToArray(); }
+        }
+
+        /// <summary>A signal of a block in the tool; the package writes its monitored value.</summary>
+        private class ToolSignal : IACTSignal
+        {
+            public string Name { get; set; }
+            public IACTBlock ParentBlock { get; set; }
+            public Guid TypeID { get; set; }
+            public ValueType SignalValue { get; set; }
+            public override string ToString() { return ParentBlock.InstanceName + "." + Name + " = " + SignalValue; }
+        }
+
+        /// <summary>The tool's view of the project's function block Block=... (default OCB) instance Instance=..., with its signals.</summary>
+        private static ToolBlock CreateToolBlock(NavigatorObject ied, string[] args)
+        {
+            IPCMCDSTypeData typeData = ((IPCMCDSTypeDataBroker)ied.PCMObjectType).GetCDSTypeData(ied);
+            typeData.InitializeTypeData(ied);
+            string name = Arg(args, "Block", "OCB");
+            IFunctionBlockType fbType = typeData.FunctionBlockTypes.Values.OfType<IFunctionBlockType>().First(t => t.Name == name);
+            ToolBlock block = new ToolBlock
+            {
+                TypeName = fbType.Name, TypeID = fbType.TypeObjectId, ID = Guid.NewGuid(), InstanceNumber = int.Parse(Arg(args, "Instance", "1")),
+                CycleTime = 5, ExecutionOrder = 1
+            };
+            block.InstanceName = block.TypeName + block.InstanceNumber;
+            foreach (ISignalType signalType in fbType.SignalTypeDescriptors)
+            {
+                ToolSignal signal = new ToolSignal { Name = signalType.Name, ParentBlock = block, TypeID = signalType.TypeObjectId };
+                (signalType.Direction == Direction.Input ? block.Inputs : block.Outputs).Add(signal);
+            }
+            return block;
+        }
+
+        /// <summary>J15 forcing: forces signal Signal=... (default OP) of the block to Value=... and then off again.</summary>
+        [Verb("act-force")]
+        private static int ACTForce(string[] args)
+        {
+            return RunJob(args, () =>
+            {
+                NavigatorObject ied = CreateConfigurationIed(args);
+                ToolBlock block = CreateToolBlock(ied, args);
+                string signalName = Arg(args, "Signal", "OP");
+                IACTSignal signal = block.GetInputSignals().Concat(block.GetOutPutSignals()).First(s => s.Name == signalName);
+                IPCMACTDispatcher_v4 act = CreateACT(ied);
+                // The tool opens the IED's application online first: it reads the graphical data.
+                XmlDocument graphical;
+                act.ReadGraphicalData(ied, out graphical);
+                signal.SignalValue = int.Parse(Arg(args, "Value", "1"));
+                Console.WriteLine("force " + signal + ": " + act.ForceValue(ied, signal));
+                signal.SignalValue = 0;
+                Console.WriteLine("force off " + block.InstanceName + "." + signal.Name + ": " + act.ForceOff(ied, signal));
                 return 0;
             });
         }
