@@ -285,5 +285,36 @@ namespace HostExample
                 return 0;
             });
         }
+    
+        /// <summary>
+        /// J15 online monitoring: the tool activates the block's signals, waits for the first values the
+        /// package reports (at most Seconds=..., default 20) and stops monitoring.
+        /// </summary>
+        [Verb("act-monitor")]
+        private static int ACTMonitor(string[] args)
+        {
+            return RunJob(args, () =>
+            {
+                NavigatorObject ied = CreateConfigurationIed(args);
+                ToolBlock block = CreateToolBlock(ied, args);
+                IPCMACTDispatcher_v4 act = CreateACT(ied);
+                XmlDocument graphical;
+                act.ReadGraphicalData(ied, out graphical);
+                System.Threading.ManualResetEvent reported = new System.Threading.ManualResetEvent(false);
+                act.SignalValueChangeEvent += (sender, e) =>
+                {
+                    Console.WriteLine("values reported:");
+                    foreach (object signal in e.Signals) Console.WriteLine("  " + signal);
+                    reported.Set();
+                };
+                IACTSignal[] active = block.GetInputSignals().Concat(block.GetOutPutSignals()).ToArray();
+                Console.WriteLine("monitoring " + string.Join(", ", active.Select(a => block.InstanceName + "." + a.Name)) + ": "
+                    + act.MonitorSignalValues(ied, new IACTSignal[0], active));
+                bool any = reported.WaitOne(TimeSpan.FromSeconds(int.Parse(Arg(args, "Seconds", "20"))));
+                if (!any) Console.WriteLine("no values reported");
+                Console.WriteLine("stop monitoring: " + act.StopMonitoring());
+                return any ? 0 : 1;
+            });
+        }
     }
 }
