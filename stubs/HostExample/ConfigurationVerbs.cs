@@ -11,6 +11,8 @@ using System.Globalization;
 using System.Linq;
 using System.Xml;
 using DRAVEVIO.PCM.PCMInterfaces;
+using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces;
+using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData;
 using DRAVEVIO.PCM.PCMInterfaces.Connectivity;
 using DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS;
@@ -314,6 +316,76 @@ namespace HostExample
                 if (!any) Console.WriteLine("no values reported");
                 Console.WriteLine("stop monitoring: " + act.StopMonitoring());
                 return any ? 0 : 1;
+            });
+        }
+    
+        // ------------------------------------------------------------------ J20 application, display and hardware configuration
+
+        public const string ConfigurationDispatcherV3 = "DRAVEVIO.PCM.CP.VALBERIX.Dispatchers.ConfigurationDispatcherv3, DRAVEVIO.PCM.CP.VALBERIX";
+
+        /// <summary>
+        /// The configuration dispatcher of the IED: through the object type's broker where it has one,
+        /// else by its class name.
+        /// </summary>
+        private static IPCMConfigurationDispatcher_v3 CreateConfigurationDispatcher(NavigatorObject ied)
+        {
+            System.Reflection.MethodInfo broker = ied.PCMObjectType.GetType().GetMethod("GetPCMConfigurationDispatcher");
+            object dispatcher = broker != null ? broker.Invoke(ied.PCMObjectType, new object[] { ied }) : null;
+            return (dispatcher as IPCMConfigurationDispatcher_v3) ?? CreateDispatcher<IPCMConfigurationDispatcher_v3>(ConfigurationDispatcherV3);
+        }
+
+        /// <summary>The IED object of a configuration job with its (empty) project configuration in the CDS.</summary>
+        private static NavigatorObject CreateConfiguredIed(string[] args, out IIED model)
+        {
+            NavigatorObject ied = CreateConfigurationIed(args);
+            ConfigurationDataServer cds = (ConfigurationDataServer)ied.Kernel.GetServiceTool("ConfigurationDataServer");
+            model = cds.GetRootIEDObject(ied);
+            model.LastModification = DateTime.Parse(Arg(args, "Modified", "2026-12-01 08:00:00"), CultureInfo.InvariantCulture);
+            return ied;
+        }
+
+        private static void PrintHousing(IHousing housing)
+        {
+            if (housing == null)
+            {
+                Console.WriteLine("  (no housing)");
+                return;
+            }
+            Console.WriteLine("  housing " + housing.Name + " " + housing.Description);
+            foreach (IHardwareModule module in housing.HardwareModules)
+                Console.WriteLine("    slot " + module.SlotIdentifier + ": " + module.Name + " (" + module.ModuleIdentifier + ")");
+        }
+
+        [Verb("cfg-hw-read")]
+        private static int ConfigurationHardwareRead(string[] args)
+        {
+            return RunJob(args, () =>
+            {
+                IIED model;
+                NavigatorObject ied = CreateConfiguredIed(args, out model);
+                IPCMConfigurationDispatcher_v3 dispatcher = CreateConfigurationDispatcher(ied);
+                IHousing housing = dispatcher.ReadHWModuleConfigurationFromIED(ied);
+                Console.WriteLine("hardware read from the relay:");
+                PrintHousing(housing);
+                return housing != null ? 0 : 1;
+            });
+        }
+
+        [Verb("cfg-capabilities")]
+        private static int ConfigurationCapabilities(string[] args)
+        {
+            return RunJob(args, () =>
+            {
+                IIED model;
+                NavigatorObject ied = CreateConfiguredIed(args, out model);
+                IPCMConfigurationDispatcher_v3 dispatcher = CreateConfigurationDispatcher(ied);
+                Console.WriteLine("connection status: " + dispatcher.GetConnectionStatus(ied));
+                Console.WriteLine("health status: " + dispatcher.GetIEDHealthStatus(ied));
+                Console.WriteLine("hardware configuration retain supported: " + dispatcher.IsHardwareConfigurationRetainSupported(ied));
+                Console.WriteLine("display change supported: " + dispatcher.GetDisplayChangeSupported(ied));
+                Console.WriteLine("hardware write possible: " + dispatcher.ActivateHWModuleConfigurationInIED(ied, model.Housing));
+                Console.WriteLine("configuration changed on the relay: " + dispatcher.HasIEDConfigurationChanged(ied, model));
+                return 0;
             });
         }
     }

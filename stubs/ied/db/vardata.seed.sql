@@ -45,6 +45,7 @@ INSERT INTO ObjParams (ObjAttrOid, ParamValue) VALUES
     ('Conf.SAFEFILECOPY.1.PARAM.3.Value', 'actgraphical.zip'),
     ('Sys.SGC.1.PARAM.1.Value',           '6'),
     ('Conf.HMI.1.Param.14.Value',         '0'),
+    ('Sys.HWCFG.1.Housing.Value',         '1'),
     ('Sys.CustomerInfo.1.Param.0.Value',  ''),
     ('Sys.CustomerInfo.1.Param.1.Value',  ''),
     ('Sys.CustomerInfo.1.Param.2.Value',  ''),
@@ -88,4 +89,7 @@ INSERT INTO IEDCommand (ObjOid, AttrOid, Data, Result) VALUES
 INSERT INTO ObjParams (ObjAttrOid, ParamValue) VALUES
     ('Sys.FLAGS.1.PARAM.1.Value', '1'),
     ('Sys.FLAGS.1.PARAM.2.Value', '1'),
-    ('Sys.HWCFG.1.FSEL.1.Value', '1');
+    ('Sys.HWCFG.1.FSEL.0.Value', '1'),
+    -- the installed module's architecture (slot after the 'p') and its option link (variant = 3rd part)
+    ('Sys.HWCFG.1.PARAM.0.Value', 'ap1'),
+    ('Sys.HWCFG.1.CFG.1.LINK', 'IO8.V.1');
