@@ -388,5 +388,54 @@ namespace HostExample
                 return 0;
             });
         }
+    
+        /// <summary>Prints an application: its tasks with POUs and blocks, the blocks' signal connections, and worksheets.</summary>
+        private static void PrintApplication(IApplication application)
+        {
+            Console.WriteLine("  application " + application.Name);
+            foreach (ITask task in application.Tasks)
+            {
+                Console.WriteLine("    task " + task.Name + " (" + task.CycleTimeMs + " ms)");
+                foreach (IProgramOrganizationalUnit pou in task.POUs)
+                {
+                    Console.WriteLine("      POU " + pou.Name);
+                    foreach (IFunctionBlock block in pou.FunctionBlocks)
+                    {
+                        Console.WriteLine("        block " + block.Name + " instance " + block.InstanceNumber + ", execution order " + block.ExecutionOrder + ", visibility " + block.Visibility);
+                        foreach (ISignal signal in block.GetSignals(Direction.Output))
+                            foreach (IConnectableObject target in signal.GetTargetObjects())
+                                Console.WriteLine("          " + signal.Name + " -> " + Describe(target));
+                    }
+                }
+            }
+            foreach (IWorksheet worksheet in application.Worksheets)
+                Console.WriteLine("    worksheet " + worksheet.Name + (worksheet.IsDefault ? " (default)" : string.Empty) + ": " + string.Join(", ", worksheet.FunctionBlocks.Select(b => b.Name)));
+        }
+
+        private static string Describe(IConnectableObject target)
+        {
+            ISignal signal = target as ISignal;
+            if (signal != null) return signal.FBlock.Name + "." + signal.Name;
+            IChannel channel = target as IChannel;
+            if (channel != null) return channel.HWModule.Name + "." + channel.Name;
+            return target.ToString();
+        }
+
+        [Verb("cfg-app-read")]
+        private static int ConfigurationApplicationRead(string[] args)
+        {
+            return RunJob(args, () =>
+            {
+                IIED model;
+                NavigatorObject ied = CreateConfiguredIed(args, out model);
+                IPCMConfigurationDispatcher_v3 dispatcher = CreateConfigurationDispatcher(ied);
+                IApplication application = model.CreateApplication(Arg(args, "Application", "Main"));
+                bool read = dispatcher.ReadApplicationFromIED(ied, application);
+                Console.WriteLine("application read from the relay: " + read);
+                PrintApplication(application);
+                Console.WriteLine("  IED last modification " + model.LastModification.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
+                return read ? 0 : 1;
+            });
+        }
     }
 }

@@ -64,6 +64,15 @@ INSERT INTO ObjSettings (ObjOid, SettingGroup, LineId, SetValue) VALUES
 INSERT INTO WorksheetInfo (WorksheetId, WorksheetGuid, Name) VALUES
     (0, '00000000-0000-0000-0000-000000000001', 'Default');
 
+-- Relay stand-in (application configuration, 026): the relay's application 1 places OCB 1 on the
+-- default worksheet, visible, not connected (POU 2).
+INSERT INTO WorksheetObjects (WorksheetId, ObjOid, TypeIndex) VALUES
+    (0, '1.OCB.1', 0);
+INSERT INTO POUInfo (AppId, TypeIndex, POUId, ObjOid) VALUES
+    ('1', 0, 2, '1.OCB.1');
+INSERT INTO VisibilityInfo (Oid, FlagBits, TypeIndex) VALUES
+    ('1.OCB.1', 1, 0);
+
 INSERT INTO Users (UID, Account, FullName, Description, Password) VALUES
     (1, 'Administrator', 'Administrator', 'Relay administrator', 'Administrator');
 
