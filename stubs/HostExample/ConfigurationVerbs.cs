@@ -437,5 +437,36 @@ namespace HostExample
                 return read ? 0 : 1;
             });
         }
+    
+        /// <summary>
+        /// J20 finalize: after the IED's options changed, the dispatcher recomputes the IED's filters from the
+        /// fitted hardware and display and has the CDS reload the type data.
+        /// </summary>
+        [Verb("cfg-finalize")]
+        private static int ConfigurationFinalize(string[] args)
+        {
+            return RunJob(args, () =>
+            {
+                IIED model;
+                NavigatorObject ied = CreateConfiguredIed(args, out model);
+                IPCMConfigurationDispatcher_v3 dispatcher = CreateConfigurationDispatcher(ied);
+                if (Arg(args, "ReadHardware", "0") == "1")
+                {
+                    Console.WriteLine("hardware read into the project: " + dispatcher.ReadHWModuleConfigurationFromIED(ied, model));
+                    PrintHousing(model.Housing);
+                }
+                bool finalized = dispatcher.FinalizeConfigurationUpdate(ied);
+                Console.WriteLine("configuration update finalized: " + finalized);
+                foreach (string name in new[] { "FilterInfo", "FilterInfoWithFlagNames" })
+                {
+                    IDictionary filters = ied.Dso.GetPropertyValue(name) as IDictionary;
+                    Console.WriteLine("  " + name + ":");
+                    if (filters != null)
+                        foreach (DictionaryEntry entry in filters)
+                            Console.WriteLine("    " + entry.Key + " = " + string.Join(",", ((IEnumerable)entry.Value).Cast<object>()));
+                }
+                return finalized ? 0 : 1;
+            });
+        }
     }
 }
