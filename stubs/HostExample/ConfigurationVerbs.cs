@@ -16,6 +16,7 @@ using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData;
 using DRAVEVIO.PCM.PCMInterfaces.Connectivity;
 using DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS;
+using DRAVEVIO.PCM.PCMInterfaces.Data.SCLDSInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.CRW;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.Localizer;
@@ -338,6 +339,7 @@ namespace HostExample
         private static NavigatorObject CreateConfiguredIed(string[] args, out IIED model)
         {
             NavigatorObject ied = CreateConfigurationIed(args);
+            ((IPCMCDSTypeDataBroker)ied.PCMObjectType).GetCDSTypeData(ied).InitializeTypeData(ied);
             ConfigurationDataServer cds = (ConfigurationDataServer)ied.Kernel.GetServiceTool("ConfigurationDataServer");
             model = cds.GetRootIEDObject(ied);
             model.LastModification = DateTime.Parse(Arg(args, "Modified", "2026-12-01 08:00:00"), CultureInfo.InvariantCulture);
@@ -466,6 +468,80 @@ namespace HostExample
                             Console.WriteLine("    " + entry.Key + " = " + string.Join(",", ((IEnumerable)entry.Value).Cast<object>()));
                 }
                 return finalized ? 0 : 1;
+            });
+        }
+    
+        // ------------------------------------------------------------------ J19 SCL type data and SCL parameters
+
+        public const string SCLTypeData = "DRAVEVIO.PCM.CP.SCLDS.Classes.CPSCLTypeData, DRAVEVIO.PCM.CP.SCLDS";
+
+        /// <summary>
+        /// J19 type data: what the host's SCL data server asks the package for an IED: the IED's services
+        /// (mini ICD), the mini ICD of the edition, and for the project's function block Block=... its LN
+        /// definitions, data set definitions and the SCL of its LN types.
+        /// </summary>
+        [Verb("scl-typedata")]
+        private static int SCLTypeDataVerb(string[] args)
+        {
+            return RunJob(args, () =>
+            {
+                IIED model;
+                NavigatorObject ied = CreateConfiguredIed(args, out model);
+                ICDSTypeSystem types = ((ConfigurationDataServer)ied.Kernel.GetServiceTool("ConfigurationDataServer")).GetCDSTypeSystem(ied);
+                ITask task = model.CreateApplication("Main").CreateTask("5");
+                task.CycleTimeMs = 5;
+                IFunctionBlock block = task.CreatePOU("Default").CreateFunctionBlock(types.LookupFBTypeDescriptor(Arg(args, "Block", "OCB")));
+                block.InstanceNumber = 1;
+                ISCLTypeData_v9 typeData = CreateDispatcher<ISCLTypeData_v9>(SCLTypeData);
+                FileInfo services = ((ISCLTypeData)typeData).GetIEDServicesSCL(ied);
+                Console.WriteLine("IED services SCL: " + (services == null ? "-" : services.FullName));
+                FileInfo miniIcd = typeData.GetMiniICDFile(ied, DRAVEVIO.PCM.SCLHandlerCommon.SCLVersion.IEC61850);
+                Console.WriteLine("mini ICD: " + (miniIcd == null ? "-" : miniIcd.FullName));
+                if (miniIcd != null) PrintSCLFile(miniIcd);
+                List<IAccessPointDefinition> definitions = ((ISCLTypeData)typeData).GetLNDefinitions(ied, block);
+                Console.WriteLine("LN definitions of " + block.Name + block.InstanceNumber + ":");
+                foreach (IAccessPointDefinition ap in definitions)
+                {
+                    Console.WriteLine("  access point " + ap.Name);
+                    IAccessPointServerDefinition server = ap as IAccessPointServerDefinition;
+                    if (server == null || server.LogicalDevices == null) continue;
+                    foreach (ILDeviceDefinition ld in server.LogicalDevices)
+                    {
+                        Console.WriteLine("    LD " + ld.Inst + " (LN0 type " + ld.LN0Type + ")");
+                        foreach (ILNDefinition ln in ld.LogicalNodes ?? new List<ILNDefinition>())
+                        {
+                            Console.WriteLine("      LN " + ln.Prefix + " type " + ln.TypeID + " instance " + ln.Instance);
+                            FileInfo lnType = ((ISCLTypeData)typeData).GetLNTypeSCL(ied, ln.TypeID);
+                            Console.WriteLine("        type SCL " + (lnType == null ? "-" : lnType.Name));
+                        }
+                    }
+                }
+                return 0;
+            });
+        }
+
+        /// <summary>
+        /// J19 P-elements: the IED's addresses the SCL data server supervises, and a new IP address
+        /// IP-ELEMENT=... the data server hands back, which the package writes into the IED's parameter.
+        /// </summary>
+        [Verb("scl-pelements")]
+        private static int SCLPElements(string[] args)
+        {
+            return RunJob(args, () =>
+            {
+                NavigatorObject ied = CreateConfigurationIed(args);
+                string[] parts = "DRAVEVIO.PCM.CP.SCLDS.Classes.CPSCLParametersData, DRAVEVIO.PCM.CP.SCLDS".Split(',');
+                string location = Path.GetDirectoryName(typeof(Program).Assembly.Location);
+                Type type = System.Reflection.Assembly.LoadFrom(Path.Combine(location, parts[1].Trim() + ".dll")).GetType(parts[0].Trim(), true);
+                DRAVEVIO.PCM.PCMInterfaces.SCLDataServerInterfaces.IPCMSCLParameters parameters =
+                    (DRAVEVIO.PCM.PCMInterfaces.SCLDataServerInterfaces.IPCMSCLParameters)Activator.CreateInstance(type, ied);
+                foreach (KeyValuePair<string, List<string>> entry in parameters.GetSupervisedSCLPElementsByIED())
+                    Console.WriteLine("supervised by " + entry.Key + ": " + string.Join(", ", entry.Value));
+                string ip = Arg(args, "IP-ELEMENT", "192.0.2.10");
+                parameters.HandleSCLPElementValue(ied.Dso.GetPropertyValue("SCLTechnicalKey").ToString(), "W1", "S1", "IP", ip);
+                ParameterDataServer pads = (ParameterDataServer)ied.Kernel.GetServiceTool("ParameterDataServer");
+                Console.WriteLine("IP element " + ip + " handed to the package");
+                return 0;
             });
         }
     }
