@@ -1,0 +1,324 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Threading;
+using System.Xml;
+using DRAVEVIO.PCM.PCMInterfaces;
+using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces;
+using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData;
+using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData;
+using DRAVEVIO.PCM.PCMInterfaces.Connectivity;
+using DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS;
+using DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer;
+using DRAVEVIO.PCM.PCMInterfaces.Tools.CRW;
+using DRAVEVIO.PCM.PCMInterfaces.Tools.Localizer;
+using DRAVEVIO.PCM.Tools.ACTInterfaces;
+using Xunit;
+
+namespace DRAVEVIO.PCM.CP.Tests
+{
+    /// <summary>
+    /// Jobs J15 (application configuration tool, 018), J19 (SCL files of the relay, 024) and J20
+    /// (application and hardware configuration, 026) through their entry classes, against the relay stand-in
+    /// (stubs/ied/start.sh, run once here). The IED object is made of the package's object type FDR_630 as
+    /// the host makes it; its IP is 127.0.0.1.
+    /// </summary>
+    public class ConfigurationJobTests
+    {
+        private const string IP = "127.0.0.1";
+        private static readonly object StartLock = new object();
+        private static bool _started;
+
+        static ConfigurationJobTests()
+        {
+            // The factory's package path is relative to the root folder (see PLAN.md, Toolchain).
+            Directory.SetCurrentDirectory("/");
+        }
+
+        private static string RepositoryRoot
+        {
+            get { return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(ConfigurationJobTests).Assembly.Location), "..", "..", "..")); }
+        }
+
+        /// <summary>Starts the relay stand-in once per test run (the script is idempotent).</summary>
+        private static void StartRelay()
+        {
+            lock (StartLock)
+            {
+                if (_started) return;
+                ProcessStartInfo start = new ProcessStartInfo("bash", Path.Combine(RepositoryRoot, "stubs", "ied", "start.sh"))
+                {
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true,
+                    RedirectStandardError = true
+                };
+                using (Process process = Process.Start(start))
+                {
+                    string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
+                    process.WaitForExit();
+                    Assert.True(process.ExitCode == 0, "relay stand-in did not start: " + output);
+                }
+                _started = true;
+            }
+        }
+
+        /// <summary>The relay's configuration time (vardata Conf.AppConfig.1.PARAM.1.Value of the stand-in).</summary>
+        private static readonly DateTime RelayConfigurationTime = new DateTime(2026, 12, 1, 8, 0, 0);
+
+        /// <summary>
+        /// An IED object of the relay type FDR_630 with the host's service tools, handed to its object type as
+        /// the host does when an IED is opened; its project configuration was last changed at lastModification.
+        /// </summary>
+        private static NavigatorObject Ied(DateTime lastModification, out IIED model)
+        {
+            StartRelay();
+            Kernel kernel = new Kernel();
+            kernel.ServiceTools["ConfigurationDataServer"] = new ConfigurationDataServer();
+            kernel.ServiceTools["SCLDataServer"] = new DRAVEVIO.PCM.PCMInterfaces.SCLDataServerInterfaces.PCMSCLInterfaces.SCLDataServer();
+            kernel.ServiceTools["ParameterDataServer"] = new ParameterDataServer();
+            kernel.ServiceTools["Localizer"] = new Localizer(CultureInfo.GetCultureInfo("en-US"), Terminology.Native);
+            IPCMObjectType objectType = new DRAVEVIO.PCM.CP.ObjectTypeFactory.REx630.Factory().GetObjectTypes().Single(t => t.Name == "FDR_630");
+            NavigatorObject project = new NavigatorObject("Project", DataStructureObjectType.Project, null, kernel, null);
+            NavigatorObject ied = new NavigatorObject("IED1", DataStructureObjectType.Ied, objectType, kernel, project);
+            foreach (PropertyDescriptor property in objectType.GetProperties(ied))
+                ied.Dso.SetPropertyValue(property.Name, property.GetValue(objectType));
+            ied.Dso.SetPropertyValue("IP", IP);
+            ied.Dso.SetPropertyValue("SCLTechnicalKey", "RLY_A1");
+            ied.Dso.SetPropertyValue("FilterInfo", string.Empty);
+            ied.Dso.SetPropertyValue("FilterInfoWithFlagNames", string.Empty);
+            Invoke(objectType, "InitializeGlobalNSO", ied);
+            Invoke(objectType, "LoadCPServices", new object[] { new bool[] { false, true } });
+            ((IPCMCDSTypeDataBroker)objectType).GetCDSTypeData(ied).InitializeTypeData(ied);
+            model = ((ConfigurationDataServer)kernel.GetServiceTool("ConfigurationDataServer")).GetRootIEDObject(ied);
+            model.LastModification = lastModification;
+            return ied;
+        }
+
+        private static NavigatorObject Ied()
+        {
+            IIED model;
+            return Ied(RelayConfigurationTime, out model);
+        }
+
+        private static void Invoke(object target, string method, params object[] arguments)
+        {
+            try
+            {
+                target.GetType().GetMethod(method).Invoke(target, arguments);
+            }
+            catch (TargetInvocationException ex)
+            {
+                throw ex.InnerException;
+            }
+        }
+
+        /// <summary>An entry class created by its class name, as the host does.</summary>
+        private static T Create<T>(string typeName, Assembly assembly, params object[] arguments)
+        {
+            return (T)Activator.CreateInstance(assembly.GetType(typeName, true), arguments);
+        }
+
+        private static string Md5(string file)
+        {
+            using (MD5 md5 = MD5.Create())
+            using (FileStream stream = File.OpenRead(file))
+                return BitConverter.ToString(md5.ComputeHash(stream)).Replace("-", string.Empty).ToLowerInvariant();
+        }
+
+        // ------------------------------------------------------------------ J19 SCL files of the relay
+
+        private static ISCLDispatcher_v2 SCL()
+        {
+            return Create<ISCLDispatcher_v2>("DRAVEVIO.PCM.CP.SCLDS.Dispatchers.ProxyDispatcher", typeof(DRAVEVIO.PCM.CP.SCLDS.Dispatchers.SCLDispatcher).Assembly);
+        }
+
+        [Fact]
+        public void RelaySCL_IsReadWithTheIEDsAddress()
+        {
+            NavigatorObject ied = Ied();
+            ISCLDispatcher_v2 scl = SCL();
+
+            FileInfo[] files = scl.ReadIEDSCL(ied, scl.GetFileTypes());
+
+            Assert.Equal("RLY_A1.cid", files[0].Name);
+            XmlDocument cid = new XmlDocument();
+            cid.Load(files[0].FullName);
+            XmlNode ip = cid.SelectSingleNode("//*[local-name()='ConnectedAP'][@apName='S1']/*[local-name()='Address']/*[local-name()='P'][@type='IP']");
+            Assert.Equal(IP, ip.InnerText);
+        }
+
+        [Fact]
+        public void RelaySCL_IsWrittenOnlyWhenItsChecksumChanged()
+        {
+            NavigatorObject ied = Ied();
+            ((Kernel)ied.Kernel).ToolDescriptors.Add(new CommonReadWriteTool(true));
+            FileInfo cid = SCL().ReadIEDSCL(ied, SCL().GetFileTypes())[0];
+            string folder = Path.Combine(Path.GetTempPath(), "scl-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            XmlDocument doc = new XmlDocument();
+            doc.Load(cid.FullName);
+            ((XmlElement)doc.SelectSingleNode("//*[local-name()='IED']")).SetAttribute("desc", "changed " + Guid.NewGuid());
+            string cidPath = Path.Combine(folder, "RLY_A1.cid");
+            string ccfPath = Path.Combine(folder, "RLY_A1.ccf");
+            doc.Save(cidPath);
+            doc.Save(ccfPath);
+            string checksum = Md5(ccfPath);
+            string upload = Path.Combine("/tmp/ied-standin/ftp/Tools", "IEC61850.zip");
+            if (File.Exists(upload)) File.Delete(upload);
+
+            SCL().WriteIEDSCL(ied, new[] { new FileInfo(ccfPath), new FileInfo(cidPath) }, new[] { IEDSCLFileType.CCFFile, IEDSCLFileType.SCLFile });
+            Assert.True(File.Exists(upload), "the changed SCL files were not sent to the relay");
+
+            // The relay now holds the checksum of these files: writing them again sends nothing.
+            File.Delete(upload);
+            doc.Save(cidPath);
+            doc.Save(ccfPath);
+            Assert.Equal(checksum, Md5(ccfPath));
+            SCL().WriteIEDSCL(ied, new[] { new FileInfo(ccfPath), new FileInfo(cidPath) }, new[] { IEDSCLFileType.CCFFile, IEDSCLFileType.SCLFile });
+            Assert.False(File.Exists(upload), "unchanged SCL files were sent again");
+        }
+
+        // ------------------------------------------------------------------ J15 application configuration tool
+
+        private static IPCMACTDispatcher_v4 ACT(NavigatorObject ied)
+        {
+            return Create<IPCMACTDispatcher_v4>("DRAVEVIO.PCM.CP.InstanceData.Dispatchers.ProxyDispatcher", typeof(DRAVEVIO.PCM.CP.InstanceData.Dispatchers.ProxyDispatcher).Assembly, ied);
+        }
+
+        [Fact]
+        public void GraphicalData_IsReadAndWrittenBackOnlyWhenChanged()
+        {
+            NavigatorObject ied = Ied();
+            XmlDocument doc;
+            Assert.True(ACT(ied).ReadGraphicalData(ied, out doc));
+            Assert.Equal("ACTGraphical", doc.DocumentElement.Name);
+
+            XmlElement sheet = doc.CreateElement("Sheet");
+            sheet.SetAttribute("Name", "test " + Guid.NewGuid());
+            doc.DocumentElement.AppendChild(sheet);
+            Assert.True(ACT(ied).WriteGraphicalData(ied, doc), "changed graphical data was not written");
+            // The checksum parameter now matches: the same data is not sent again.
+            Assert.False(ACT(ied).WriteGraphicalData(ied, doc), "unchanged graphical data was written again");
+        }
+
+        private class ToolBlock : IACTBlock
+        {
+            public double CycleTime { get; set; }
+            public int ExecutionOrder { get; set; }
+            public string InstanceName { get; set; }
+            public int InstanceNumber { get; set; }
+            public Guid TypeID { get; set; }
+            public Guid ID { get; set; }
+            public string TypeName { get; set; }
+            public bool IsHWModule { get; set; }
+            public List<IACTSignal> Signals = new List<IACTSignal>();
+            public IACTSignal[] GetInputSignals() { return Signals.ToArray(); }
+            public IACTSignal[] GetOutPutSignals() { return new IACTSignal[0]; }
+        }
+
+        private class ToolSignal : IACTSignal
+        {
+            public string Name { get; set; }
+            public IACTBlock ParentBlock { get; set; }
+            public Guid TypeID { get; set; }
+            public ValueType SignalValue { get; set; }
+        }
+
+        private static ToolBlock OCB1(NavigatorObject ied)
+        {
+            IFunctionBlockType ocb = ((IPCMCDSTypeDataBroker)ied.PCMObjectType).GetCDSTypeData(ied).FunctionBlockTypes.Values.OfType<IFunctionBlockType>().Single(t => t.Name == "OCB");
+            ToolBlock block = new ToolBlock { TypeName = "OCB", TypeID = ocb.TypeObjectId, InstanceNumber = 1, InstanceName = "OCB1", CycleTime = 5 };
+            foreach (ISignalType signalType in ocb.SignalTypeDescriptors)
+                block.Signals.Add(new ToolSignal { Name = signalType.Name, ParentBlock = block, TypeID = signalType.TypeObjectId });
+            return block;
+        }
+
+        [Fact]
+        public void SignalValues_AreMonitoredOnline()
+        {
+            NavigatorObject ied = Ied();
+            IPCMACTDispatcher_v4 act = ACT(ied);
+            XmlDocument doc;
+            act.ReadGraphicalData(ied, out doc);
+            ToolBlock block = OCB1(ied);
+            ManualResetEvent reported = new ManualResetEvent(false);
+            ArrayList values = null;
+            act.SignalValueChangeEvent += (s, e) => { values = e.Signals; reported.Set(); };
+
+            Assert.True(act.MonitorSignalValues(ied, new IACTSignal[0], block.GetInputSignals()));
+            bool any = reported.WaitOne(TimeSpan.FromSeconds(20));
+            act.StopMonitoring();
+
+            Assert.True(any, "no values were reported");
+            Assert.Contains(block.Signals, s => s.SignalValue != null);
+        }
+
+        [Fact]
+        public void Signal_IsForcedAndForcedOffWithItsForcingCodes()
+        {
+            NavigatorObject ied = Ied();
+            IPCMACTDispatcher_v4 act = ACT(ied);
+            XmlDocument doc;
+            act.ReadGraphicalData(ied, out doc);
+            IACTSignal op = OCB1(ied).Signals.Single(s => s.Name == "OP");
+            op.SignalValue = 1;
+            Assert.True(act.ForceValue(ied, op));
+            op.SignalValue = 0;
+            Assert.True(act.ForceOff(ied, op));
+        }
+
+        // ------------------------------------------------------------------ J20 application and hardware configuration
+
+        private static IPCMConfigurationDispatcher_v3 Configuration()
+        {
+            return Create<IPCMConfigurationDispatcher_v3>("DRAVEVIO.PCM.CP.VALBERIX.Dispatchers.ConfigurationDispatcherv3", typeof(DRAVEVIO.PCM.CP.VALBERIX.Dispatchers.ConfigurationDispatcherv3).Assembly);
+        }
+
+        [Fact]
+        public void Application_IsReadFromTheRelay()
+        {
+            IIED model;
+            NavigatorObject ied = Ied(RelayConfigurationTime, out model);
+            IApplication application = model.CreateApplication("Main");
+
+            Assert.True(Configuration().ReadApplicationFromIED(ied, application));
+
+            ITask task = Assert.Single(application.Tasks);
+            Assert.Equal(5, task.CycleTimeMs);
+            IFunctionBlock block = Assert.Single(task.POUs.SelectMany(p => p.FunctionBlocks));
+            Assert.Equal("OCB", block.GetTypeDescriptor().Name);
+            Assert.Equal(1, block.InstanceNumber);
+            Assert.Contains(application.Worksheets, w => w.FunctionBlocks.Contains(block));
+        }
+
+        [Fact]
+        public void ConfigurationChange_OnTheRelayIsSeen()
+        {
+            IIED model;
+            NavigatorObject ied = Ied(RelayConfigurationTime, out model);
+            Assert.False(Configuration().HasIEDConfigurationChanged(ied, model));
+
+            model.LastModification = RelayConfigurationTime.AddHours(-1);
+            Assert.True(Configuration().HasIEDConfigurationChanged(ied, model));
+        }
+
+        [Fact]
+        public void Hardware_IsReadFromTheRelay()
+        {
+            NavigatorObject ied = Ied();
+            IHousing housing = Configuration().ReadHWModuleConfigurationFromIED(ied);
+
+            Assert.Equal("Rack4", housing.Name);
+            IHardwareModule module = Assert.Single(housing.HardwareModules);
+            Assert.Equal(1, module.SlotIdentifier);
+            Assert.Equal("IO8 1", module.ModuleIdentifier);
+        }
+    }
+}
