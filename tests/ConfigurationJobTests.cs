@@ -91,6 +91,7 @@ namespace DRAVEVIO.PCM.CP.Tests
                 ied.Dso.SetPropertyValue(property.Name, property.GetValue(objectType));
             ied.Dso.SetPropertyValue("IP", IP);
             ied.Dso.SetPropertyValue("SCLTechnicalKey", "RLY_A1");
+            ied.Dso.SetPropertyValue("IsCommonRWEnabled", false);
             ied.Dso.SetPropertyValue("FilterInfo", string.Empty);
             ied.Dso.SetPropertyValue("FilterInfoWithFlagNames", string.Empty);
             Invoke(objectType, "InitializeGlobalNSO", ied);
@@ -319,6 +320,34 @@ namespace DRAVEVIO.PCM.CP.Tests
             IHardwareModule module = Assert.Single(housing.HardwareModules);
             Assert.Equal(1, module.SlotIdentifier);
             Assert.Equal("IO8 1", module.ModuleIdentifier);
+        }
+    
+        /// <summary>
+        /// Within a common read transaction the application read checks the relay's software licence flags
+        /// against the project's: a flag the relay has that the project lacks stops the read.
+        /// </summary>
+        [Fact]
+        public void Application_IsNotReadWhenTheLicenceFlagsDiffer()
+        {
+            IIED model;
+            NavigatorObject ied = Ied(RelayConfigurationTime, out model);
+            string ocb = ((IPCMCDSTypeDataBroker)ied.PCMObjectType).GetCDSTypeData(ied).FunctionBlockTypes.Values.OfType<IFunctionBlockType>().Single(t => t.Name == "OCB").TypeObjectId.ToString();
+            Dictionary<string, List<string>> flags = new Dictionary<string, List<string>>
+            {
+                { "Sys.FLAGS.1.PARAM.1.Value*1*" + ocb, new List<string> { "1" } }
+            };
+            ied.Dso.SetPropertyValue("FilterInfoWithFlagNames", flags);
+            ITransactionDispatcher transaction = Create<ITransactionDispatcher>("DRAVEVIO.PCM.CP.CommonRW.Dispatcher.ProxyDispatcher", typeof(DRAVEVIO.PCM.CP.CommonRW.Dispatcher.ProxyDispatcher).Assembly);
+            transaction.BeginReadTransaction(ied);
+            try
+            {
+                Exception refused = Assert.ThrowsAny<Exception>(() => Configuration().ReadApplicationFromIED(ied, model.CreateApplication("Main")));
+                Assert.Contains("License Update Tool", refused.Message);
+            }
+            finally
+            {
+                transaction.CancelTransaction(ied);
+            }
         }
     }
 }

@@ -40,7 +40,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
             Dictionary<string, List<string>> FilterInfo = iedNso.Dso.GetPropertyValue("FilterInfo") as Dictionary<string, List<string>>;
             Dictionary<string, List<string>> FilterInfoWithFlagNames = iedNso.Dso.GetPropertyValue("FilterInfoWithFlagNames") as Dictionary<string, List<string>>;
             Dictionary<string, string> FBTypeIdList;
-            Dictionary<string, string> FBTypeIds = appConfigFacade.GetFBTypeIds(sharedMethods.GetLocation(iedNso, Helper.CPFileType.ConfigFile), out FBTypeIdList);
+            Dictionary<string, string> FBTypeIds = appConfigFacade.GetFBTypeIds(sharedMethods.GetLocation(iedNso, Helper.CPFileType.Config), out FBTypeIdList);
             // The regrouping is built before any removal, so it reflects the flag keys as they
             // were on entry. Keys removed or added later are not reflected in it.
             Dictionary<string, List<string>> FilterInfoWithFlagNameForHwUnchecked = new Dictionary<string, List<string>>(StringComparer.InvariantCultureIgnoreCase);
@@ -69,7 +69,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                 }
 
 
-                string osDes = sharedMethods.GetLocation(iedNso, Helper.CPFileType.ConfigFile);
+                string osDes = sharedMethods.GetLocation(iedNso, Helper.CPFileType.Config);
                 //removing HW
                 DataSet dsXMLNodes = appConfigFacade.GetAssociatedBlocks(osDes, "//OrderOptions/HW/FSEL/HWName");
 
@@ -629,7 +629,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                             if (!Convert.ToBoolean(IedNSO.Dso.GetPropertyValue("IsCommonRWEnabled")) && (IedNSO.Dso.HasProperty("IsIEDCompareStarted") && Convert.ToBoolean(IedNSO.Dso.GetPropertyValue("IsIEDCompareStarted"))))
                             {
                                 dsSymbolAttr = _cpGDEFacade.ReadSymbolLibraryAttributesUsingODBC(); 
-                                osDescPath = sharedMethods.GetLocation(IedNSO, Helper.CPFileType.ConfigFile);
+                                osDescPath = sharedMethods.GetLocation(IedNSO, Helper.CPFileType.Config);
                                 configPath = sharedMethods.GetLocation(IedNSO, Helper.CPFileType.TypeDataPath);
                                 typeDescPath = configPath + "\\" + _cpGDEFacade.GetFileName(osDescPath, "Release.AttributeGroupFile");
                                 dtAppSignal = _cpGDEFacade.GetAttributeTypeData(typeDescPath);
