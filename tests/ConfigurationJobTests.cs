@@ -337,8 +337,13 @@ namespace DRAVEVIO.PCM.CP.Tests
                 { "Sys.FLAGS.1.PARAM.1.Value*1*" + ocb, new List<string> { "1" } }
             };
             ied.Dso.SetPropertyValue("FilterInfoWithFlagNames", flags);
-            ITransactionDispatcher transaction = Create<ITransactionDispatcher>("DRAVEVIO.PCM.CP.CommonRW.Dispatcher.ProxyDispatcher", typeof(DRAVEVIO.PCM.CP.CommonRW.Dispatcher.ProxyDispatcher).Assembly);
-            transaction.BeginReadTransaction(ied);
+            // The common read/write tool holds the relay session of the transaction (as 005 opens it).
+            DRAVEVIO.PCM.CP.Utilities.Helper.DataHelper dataHelper = new DRAVEVIO.PCM.CP.Utilities.Helper.CommonHelper().InitializeDataHelper(ied);
+            DRAVEVIO.PCM.CP.CPDataAccess.CPDACommonRWFacade session = new DRAVEVIO.PCM.CP.CPDataAccess.CPDACommonRWFacade();
+            Assert.True(session.BeginSession(dataHelper.DSNMemdbVersion, IP, dataHelper.Uid, dataHelper.Pwd, dataHelper.IsIEDCommandSupported));
+            session.BeginTransaction();
+            dataHelper.CPDACommonRWObject = session;
+            ied.Dso.SetPropertyValue("IsCommonRWEnabled", true);
             try
             {
                 Exception refused = Assert.ThrowsAny<Exception>(() => Configuration().ReadApplicationFromIED(ied, model.CreateApplication("Main")));
@@ -346,7 +351,8 @@ namespace DRAVEVIO.PCM.CP.Tests
             }
             finally
             {
-                transaction.CancelTransaction(ied);
+                session.CancelTransaction();
+                session.EndSession();
             }
         }
     }
