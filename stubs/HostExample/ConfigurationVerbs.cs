@@ -544,5 +544,28 @@ namespace HostExample
                 return 0;
             });
         }
+    
+        /// <summary>
+        /// J20 application write: the project's application (here: the relay's application read back into the
+        /// project, last changed at Modified=...) is written to the relay; the relay refuses when its own
+        /// configuration changed since.
+        /// </summary>
+        [Verb("cfg-app-write")]
+        private static int ConfigurationApplicationWrite(string[] args)
+        {
+            return RunJob(args, () =>
+            {
+                IIED model;
+                NavigatorObject ied = CreateConfiguredIed(args, out model);
+                IApplication application = model.CreateApplication(Arg(args, "Application", "Main"));
+                Console.WriteLine("application read from the relay: " + CreateConfigurationDispatcher(ied).ReadApplicationFromIED(ied, application));
+                model.LastModification = DateTime.Parse(Arg(args, "Modified", model.LastModification.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
+                PrintApplication(application);
+                bool written = CreateConfigurationDispatcher(ied).WriteApplicationToIED(ied, application, model);
+                Console.WriteLine("application written to the relay: " + written);
+                Console.WriteLine("  IED last modification " + model.LastModification.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
+                return written ? 0 : 1;
+            });
+        }
     }
 }
