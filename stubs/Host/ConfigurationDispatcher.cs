@@ -167,3 +167,9 @@ namespace DRAVEVIO.PCM.Utility.Exceptions
         public ConnPackException(string message) : base(message) { }
     }
 }
+
+namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData
+{
+    /// <summary>The type data's display node types are display node types of the type system.</summary>
+    public partial interface IDisplayNodeType_v2 : IDisplayNodeType { }
+}

@@ -269,3 +269,145 @@ namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData
         public string ModuleIdentifier { get; set; }
     }
 }
+
+namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData
+{
+    public partial class IEDObject
+    {
+        /// <summary>Gives the IED its local HMI display of the given display type.</summary>
+        public IDisplay CreateLHMIDisplay(string name, IDisplayType type)
+        {
+            LHMIDisplay = new DisplayObject(Model, name, type);
+            return LHMIDisplay;
+        }
+    }
+
+    /// <summary>The IED's local HMI display: pages of containers of symbol nodes with captions and links.</summary>
+    public class DisplayObject : CDSObject, IDisplay
+    {
+        private readonly IDisplayType _type;
+        private readonly List<IDisplayPage> _pages = new List<IDisplayPage>();
+        public DisplayObject(ConfigurationDataServer.IedModel model, string name, IDisplayType type) : base(model, name) { _type = type; }
+        public string Description { get; set; }
+        public LHMISymbolLibrary SymbolLibrary { get; set; }
+        public IDisplayPage[] Pages { get { return _pages.ToArray(); } }
+        public IDisplayPage CreatePage(int pageType)
+        {
+            PageObject page = new PageObject(Model, pageType);
+            _pages.Add(page);
+            return page;
+        }
+        public void RemovePage(IDisplayPage page) { _pages.Remove(page); }
+        public IDisplayType GetTypeDescriptor() { return _type; }
+    }
+
+    public class CaptionObject : IDisplayCaption
+    {
+        public CaptionObject(ICDSObject parent) { Parent = parent; ObjectId = Guid.NewGuid(); Text = string.Empty; }
+        public int CaptionId { get; set; }
+        public int FontId { get; set; }
+        public Guid ObjectId { get; set; }
+        public ICDSObject Parent { get; private set; }
+        public string Text { get; set; }
+        public int XPos { get; set; }
+        public int YPos { get; set; }
+    }
+
+    public class PageObject : CDSObject, IDisplayPage
+    {
+        private readonly List<IDisplayContainer> _containers = new List<IDisplayContainer>();
+        public PageObject(ConfigurationDataServer.IedModel model, int pageType) : base(model, "Page") { PageTypeEnum = pageType; PageCaption = new CaptionObject(this); }
+        public IDisplayContainer[] Containers { get { return _containers.ToArray(); } }
+        public IDisplayContainer CreateContainer()
+        {
+            ContainerObject container = new ContainerObject(Model);
+            _containers.Add(container);
+            return container;
+        }
+        public IDisplayCaption PageCaption { get; private set; }
+        public int PageId { get; set; }
+        public int PageTypeEnum { get; private set; }
+        public void RemoveContainer(IDisplayContainer dc) { _containers.Remove(dc); }
+    }
+
+    public class ContainerObject : CDSObject, IDisplayContainer
+    {
+        private readonly List<IDisplayNode> _nodes = new List<IDisplayNode>();
+        public ContainerObject(ConfigurationDataServer.IedModel model) : base(model, "Container") { Caption = new CaptionObject(this); }
+        public IDisplayCaption Caption { get; private set; }
+        public int ContainerId { get; set; }
+        public int Height { get; set; }
+        public int Width { get; set; }
+        public int XPos { get; set; }
+        public int YPos { get; set; }
+        public IDisplayNode[] Nodes { get { return _nodes.ToArray(); } }
+        public IDisplayNode CreateNode(IDisplayNodeType nodeType)
+        {
+            NodeObject node = new NodeObject(Model, nodeType);
+            _nodes.Add(node);
+            return node;
+        }
+        public void RemoveNode(IDisplayNode node) { _nodes.Remove(node); }
+    }
+
+    /// <summary>A symbol of a container; connected to the signal it shows (its target).</summary>
+    public class NodeObject : CDSObject, IDisplayNode, IHasConnections
+    {
+        private readonly IDisplayNodeType _type;
+        private readonly List<IDisplayNodeLink> _links = new List<IDisplayNodeLink>();
+        private readonly Connections _connections = new Connections();
+        public NodeObject(ConfigurationDataServer.IedModel model, IDisplayNodeType type) : base(model, type == null ? "Symbol" : type.Name)
+        {
+            _type = type; Caption = new CaptionObject(this); FormatCaption = new CaptionObject(this); UnitCaption = new CaptionObject(this);
+        }
+        public Connections Connections { get { return _connections; } }
+        public IDisplayCaption Caption { get; private set; }
+        public IDisplayCaption FormatCaption { get; private set; }
+        public IDisplayCaption UnitCaption { get; private set; }
+        public IDisplayNodeType GetTypeDescriptor() { return _type; }
+        public LHMILabelPosition LabelPosition { get; set; }
+        public IDisplayNodeLink[] Links { get { return _links.ToArray(); } }
+        public int NodeId { get; set; }
+        public float ScaleFactor { get; set; }
+        public LHMISymbolOrientation SymbolOrientation { get; set; }
+        public int SymbolSize { get; set; }
+        public int TabOrder { get; set; }
+        public int XPos { get; set; }
+        public int YPos { get; set; }
+        public void ClearCaptions() { Caption.Text = FormatCaption.Text = UnitCaption.Text = string.Empty; }
+        public IDisplayNodeLink CreateLink(IDisplayNode destination, int sourceX, int sourceY, int destinationX, int destinationY, int lineWidth)
+        {
+            LinkObject link = new LinkObject { Destination = destination, SourceX = sourceX, SourceY = sourceY, DestinationX = destinationX, DestinationY = destinationY, LineWidth = lineWidth, ObjectId = Guid.NewGuid() };
+            link.Owner = _links;
+            _links.Add(link);
+            return link;
+        }
+        public void CreateLink(IDisplayNode destination, string sourcePortName, string destinationPortname)
+        {
+            LinkObject link = new LinkObject { Destination = destination, SourcePortName = sourcePortName, DestinationPortName = destinationPortname, ObjectId = Guid.NewGuid() };
+            link.Owner = _links;
+            _links.Add(link);
+        }
+        public void RemoveAllDisplayNodeLinks() { _links.Clear(); }
+        public void RemoveLink(IDisplayNode destinationnode) { _links.RemoveAll(l => l.Destination == destinationnode); }
+        public void Connect(IConnectableObject other) { _connections.Connect(this, other); }
+        public bool IsConnected() { return _connections.Targets.Count > 0 || _connections.Sources.Count > 0; }
+        public IConnectableObject[] GetSourceObjects() { return _connections.Sources.ToArray(); }
+        public IConnectableObject[] GetTargetObjects() { return _connections.Targets.ToArray(); }
+    }
+
+    public class LinkObject : IDisplayNodeLink
+    {
+        internal List<IDisplayNodeLink> Owner;
+        public IDisplayNode Destination { get; set; }
+        public string DestinationPortName { get; set; }
+        public int DestinationX { get; set; }
+        public int DestinationY { get; set; }
+        public int LineWidth { get; set; }
+        public Guid ObjectId { get; set; }
+        public string SourcePortName { get; set; }
+        public int SourceX { get; set; }
+        public int SourceY { get; set; }
+        public void Remove() { if (Owner != null) Owner.Remove(this); }
+    }
+}

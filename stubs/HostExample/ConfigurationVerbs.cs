@@ -567,5 +567,45 @@ namespace HostExample
                 return written ? 0 : 1;
             });
         }
+    
+        private static void PrintDisplay(IDisplay display)
+        {
+            Console.WriteLine("  display " + display.Name + ", symbol library " + display.SymbolLibrary);
+            foreach (IDisplayPage page in display.Pages)
+            {
+                Console.WriteLine("    page " + page.PageId + " \"" + page.PageCaption.Text + "\"");
+                foreach (IDisplayContainer container in page.Containers)
+                {
+                    Console.WriteLine("      container " + container.ContainerId + " \"" + container.Caption.Text + "\" at " + container.XPos + "," + container.YPos + " " + container.Width + "x" + container.Height);
+                    foreach (IDisplayNode node in container.Nodes)
+                    {
+                        Console.WriteLine("        symbol " + node.NodeId + " \"" + node.Caption.Text + "\" at " + node.XPos + "," + node.YPos
+                            + (node.UnitCaption.Text.Length > 0 ? ", value " + node.FormatCaption.Text + " " + node.UnitCaption.Text + " x" + node.ScaleFactor : string.Empty)
+                            + (node.IsConnected() ? ", shows " + string.Join(", ", node.GetTargetObjects().Select(Describe)) : string.Empty));
+                        foreach (IDisplayNodeLink link in node.Links)
+                            Console.WriteLine("          line to symbol " + link.Destination.NodeId + " (" + link.SourceX + "," + link.SourceY + " -> " + link.DestinationX + "," + link.DestinationY + ")");
+                    }
+                }
+            }
+        }
+
+        /// <summary>J20 display read: the relay's local HMI display is read into the IED's display in the project.</summary>
+        [Verb("cfg-display-read")]
+        private static int ConfigurationDisplayRead(string[] args)
+        {
+            return RunJob(args, () =>
+            {
+                IIED model;
+                NavigatorObject ied = CreateConfiguredIed(args, out model);
+                IPCMConfigurationDispatcher_v3 dispatcher = CreateConfigurationDispatcher(ied);
+                dispatcher.ReadApplicationFromIED(ied, model.CreateApplication("Main"));
+                IPCMCDSTypeData typeData = ((IPCMCDSTypeDataBroker)ied.PCMObjectType).GetCDSTypeData(ied);
+                IDisplay display = ((IEDObject)model).CreateLHMIDisplay("LHMI", typeData.DisplayTypes.Values.OfType<IDisplayType>().First());
+                bool read = dispatcher.ReadDisplayConfigurationFromIED(ied, display, model);
+                Console.WriteLine("display read from the relay: " + read);
+                PrintDisplay(model.LHMIDisplay);
+                return read ? 0 : 1;
+            });
+        }
     }
 }

@@ -102,3 +102,16 @@ INSERT INTO ObjParams (ObjAttrOid, ParamValue) VALUES
     -- the installed module's architecture (slot after the 'p') and its option link (variant = 3rd part)
     ('Sys.HWCFG.1.PARAM.0.Value', 'ap1'),
     ('Sys.HWCFG.1.CFG.1.LINK', 'IO8.V.1');
+
+-- Relay stand-in (display configuration, 026): the local HMI's one page with one container holding a
+-- measurand symbol (OCB 1 output OP) linked by a line to a second symbol; captions in SldStringTab.
+INSERT INTO PageTab (PageId, PageType, CaptionStrId) VALUES (1, 0, 10);
+INSERT INTO ContTab (ContId, PageId, SortIdx, XPos, YPos, Width, Height, CaptionStrId) VALUES (1, 1, 0, 0, 0, 128, 64, 11);
+INSERT INTO SymTab (SymId, ContId, SortIdx, XPos, YPos, SymType, SymOrientation, SymSize, LabelStrId, LabelXPos, LabelYPos, AttrGrpId) VALUES
+    (1, 1, 0, 10, 10, 1, 0, 16, 12, 10, 2, 1),
+    (2, 1, 1, 60, 10, 0, 1, 16, 15, 60, 2, 0);
+INSERT INTO MeasurandTab (SymId, ValueXPos, ValueYPos, FormatStrId, UnitStrId, ScaleFactorStr) VALUES (1, 40, 10, 13, 14, '1.0');
+INSERT INTO SymLineTab (FromSymId, FromXPos, FromYPos, ToSymId, ToXPos, ToYPos, Width) VALUES (1, 26, 18, 2, 60, 18, 1);
+INSERT INTO SldStringTab (StrId, FontId, Str) VALUES
+    (10, 0, 'Main'), (11, 0, 'Feeder'), (12, 0, 'Trip'), (13, 0, '%5.1f'), (14, 0, 'A'), (15, 0, 'Breaker');
+INSERT INTO AttrGrpTab (AttrGrpId, AttrIdx, CompOidStr, AttrOidStr) VALUES (1, 0, '1.OCB.1', 'out.OP');
