@@ -607,5 +607,37 @@ namespace HostExample
                 return read ? 0 : 1;
             });
         }
+    
+        /// <summary>
+        /// J20 display write: the display read from the relay gets the container caption Caption=... and is
+        /// written back (refused when the relay's configuration changed after Modified=...), then read again.
+        /// </summary>
+        [Verb("cfg-display-write")]
+        private static int ConfigurationDisplayWrite(string[] args)
+        {
+            return RunJob(args, () =>
+            {
+                IIED model;
+                NavigatorObject ied = CreateConfiguredIed(args, out model);
+                DateTime modified = model.LastModification;
+                IPCMConfigurationDispatcher_v3 dispatcher = CreateConfigurationDispatcher(ied);
+                dispatcher.ReadApplicationFromIED(ied, model.CreateApplication("Main"));
+                model.LastModification = modified;
+                IPCMCDSTypeData typeData = ((IPCMCDSTypeDataBroker)ied.PCMObjectType).GetCDSTypeData(ied);
+                IDisplay display = ((IEDObject)model).CreateLHMIDisplay("LHMI", typeData.DisplayTypes.Values.OfType<IDisplayType>().First());
+                dispatcher.ReadDisplayConfigurationFromIED(ied, display, model);
+                model.LastModification = modified;
+                foreach (IDisplayPage page in display.Pages)
+                    foreach (IDisplayContainer container in page.Containers)
+                        container.Caption.Text = Arg(args, "Caption", "Feeder 1");
+                bool written = CreateConfigurationDispatcher(ied).WriteDisplayConfigurationToIED(ied, display, model);
+                Console.WriteLine("display written to the relay: " + written);
+                IDisplay back = ((IEDObject)model).CreateLHMIDisplay("LHMI", display.GetTypeDescriptor());
+                CreateConfigurationDispatcher(ied).ReadDisplayConfigurationFromIED(ied, back, model);
+                Console.WriteLine("read back:");
+                PrintDisplay(back);
+                return written ? 0 : 1;
+            });
+        }
     }
 }

@@ -244,13 +244,13 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                 }
                             }
 
-                            //Set background colour from Page property of CDS project
+                            // The symbol library parameter as the display read takes it: "0" is ANSI, else IEC.
                             if (cdsDisplay.SymbolLibrary == LHMISymbolLibrary.IEC)
-                                SCL = "0";
-                            else
                                 SCL = "1";
+                            else
+                                SCL = "0";
 
-                            //WRITE LCD background Colour to IED.
+                            // Write the symbol library to the IED.
                             _cpGDEFacade.WriteSymbolLibraryAttributesUsingODBC("Conf.HMI.1.Param.14.Value", Constants.UI8, SCL, 0, 18);
 
                             // These three tables are cleared once for the whole display, so rows
