@@ -355,5 +355,48 @@ namespace DRAVEVIO.PCM.CP.Tests
                 session.EndSession();
             }
         }
+    
+        /// <summary>The relay's display read into the project (the application first, as the host does).</summary>
+        private static IDisplay ReadDisplay(NavigatorObject ied, IIED model)
+        {
+            DateTime modified = model.LastModification;
+            Configuration().ReadApplicationFromIED(ied, model.CreateApplication("Main"));
+            IDisplayType type = ((IPCMCDSTypeDataBroker)ied.PCMObjectType).GetCDSTypeData(ied).DisplayTypes.Values.OfType<IDisplayType>().First();
+            IDisplay display = ((IEDObject)model).CreateLHMIDisplay("LHMI", type);
+            Assert.True(Configuration().ReadDisplayConfigurationFromIED(ied, display, model));
+            model.LastModification = modified;
+            return display;
+        }
+
+        [Fact]
+        public void Display_IsWrittenAndReadBackWithItsSymbolLibrary()
+        {
+            IIED model;
+            NavigatorObject ied = Ied(RelayConfigurationTime, out model);
+            IDisplay display = ReadDisplay(ied, model);
+            LHMISymbolLibrary library = display.SymbolLibrary;
+            IDisplayContainer container = display.Pages.Single().Containers.Single();
+            Assert.Equal("Feeder", container.Caption.Text);
+            Assert.Equal(2, container.Nodes.Length);
+            container.Caption.Text = "Feeder 1";
+
+            Assert.True(Configuration().WriteDisplayConfigurationToIED(ied, display, model));
+
+            IDisplay back = ReadDisplay(ied, model);
+            Assert.Equal("Feeder 1", back.Pages.Single().Containers.Single().Caption.Text);
+            Assert.Equal(library, back.SymbolLibrary);
+        }
+
+        [Fact]
+        public void Display_IsNotWrittenWhenTheRelayConfigurationChanged()
+        {
+            IIED model;
+            NavigatorObject ied = Ied(RelayConfigurationTime, out model);
+            IDisplay display = ReadDisplay(ied, model);
+            model.LastModification = RelayConfigurationTime.AddHours(-1);
+
+            Exception refused = Assert.ThrowsAny<Exception>(() => Configuration().WriteDisplayConfigurationToIED(ied, display, model));
+            Assert.Contains("changed", refused.Message);
+        }
     }
 }
