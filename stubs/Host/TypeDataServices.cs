@@ -24,6 +24,18 @@ namespace DRAVEVIO.PCM.PCMInterfaces
     }
 }
 
+namespace DRAVEVIO.PCM.PCMInterfaces
+{
+    /// <summary>The host's own object type of objects inside an IED (function blocks, hardware modules): a name and a kind, no properties.</summary>
+    public class HostObjectType : IPCMObjectType
+    {
+        public HostObjectType(string name, DataStructureObjectType type) { Name = name; Type = type; }
+        public string Name { get; private set; }
+        public DataStructureObjectType Type { get; private set; }
+        public PropertyDescriptorCollection GetProperties(IPCMNavigatorStructureObject nso) { return new PropertyDescriptorCollection(new PropertyDescriptor[0]); }
+    }
+}
+
 namespace DRAVEVIO.PCM.PCMInterfaces.Tools.Localizer
 {
     /// <summary>The host's localizer: every IED is configured in one culture and terminology, set by the host.</summary>

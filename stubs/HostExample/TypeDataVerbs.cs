@@ -8,6 +8,8 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using DRAVEVIO.PCM.PCMInterfaces;
+using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces;
+using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData;
 using DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS;
@@ -85,14 +87,43 @@ namespace HostExample
             return 0;
         }
 
+        /// <summary>
+        /// Adds one instance of the function-block type to the IED's configuration (an application with a
+        /// task and a POU in the configuration data server) and its navigator object under the IED, which
+        /// carries the block's id and names its type by FunctionID.
+        /// </summary>
+        public static NavigatorObject AddFunctionBlock(NavigatorObject ied, string typeName, int instanceNumber, double cycleTimeMs)
+        {
+            ConfigurationDataServer cds = ied.Kernel.GetServiceTool("ConfigurationDataServer") as ConfigurationDataServer;
+            if (cds == null)
+            {
+                cds = new ConfigurationDataServer();
+                ((Kernel)ied.Kernel).ServiceTools["ConfigurationDataServer"] = cds;
+            }
+            IFunctionBlockType type = cds.GetCDSTypeSystem(ied).LookupFBTypeDescriptor(typeName);
+            if (type == null) throw new ArgumentException("no function block type " + typeName);
+            ITask task = cds.GetRootIEDObject(ied).CreateApplication("Application").CreateTask("Task");
+            ((TaskObject)task).CycleTimeMs = cycleTimeMs;
+            FunctionBlockObject block = (FunctionBlockObject)((POUObject)task.CreatePOU("POU")).CreateFunctionBlock(type);
+            block.InstanceNumber = instanceNumber;
+            NavigatorObject blockNso = new NavigatorObject(typeName + instanceNumber, DataStructureObjectType.FunctionBlock,
+                new HostObjectType(typeName, DataStructureObjectType.FunctionBlock), ied.Kernel, ied);
+            blockNso.Dso.SetPropertyValue("FunctionID", type.TypeObjectId.ToString());
+            cds.GetModel(ied).Objects[blockNso.GuidValue] = block;
+            return blockNso;
+        }
+
         [Verb("parameters")]
         private static int Parameters(string[] args)
         {
             NavigatorObject ied = CreateTypeDataIed(args);
             LoadTypeData(ied);
+            NavigatorObject block = AddFunctionBlock(ied, "OCB", 1, 5);
             IPCMParameterTypeDataBroker broker = (IPCMParameterTypeDataBroker)ied.PCMObjectType;
             PrintMenu(broker.GetMenu(ied), "");
-            foreach (IParameterTypeData parameter in broker.GetParameters(ied))
+            IParameterTypeData[] parameters = broker.GetParameters(block);
+            Console.WriteLine(parameters.Length + " parameters of " + block.Caption);
+            foreach (IParameterTypeData parameter in parameters)
                 Console.WriteLine("parameter " + parameter.NativeName + " '" + parameter.Caption + "' " + parameter.Type + " default " + parameter.DefaultValue
                     + " [" + parameter.MinimumValue + ".." + parameter.MaximumValue + "] " + parameter.Unit);
             return 0;

@@ -962,9 +962,9 @@ namespace DRAVEVIO.PCM.CP.TypeData.Dispatchers.PST
             try
             {
                 iedNso = nso;
-                // This walks up to the Root node, which stands for the IED. If a parent lookup
-                // throws, the given node itself is used.
-                while (!iedNso.PCMObjectType.Type.Equals(DataStructureObjectType.Root))
+                // This walks up to the IED node. If a parent lookup throws, the given node itself
+                // is used.
+                while (!iedNso.PCMObjectType.Type.Equals(DataStructureObjectType.Ied))
                 {
                     iedNso = (IPCMNavigatorStructureObject)iedNso.GetParent();
                 }
