@@ -7,9 +7,9 @@ namespace DRAVEVIO.PCM.CP.ObjectTypes.Classes
 {
     /// <summary>
     /// The brokers through which the host and the package's own code reach the type-data dispatchers of
-    /// the object type's IEDs: the relay type system, the hardware-module mapping and the parameter type data.
+    /// the object type's IEDs: the relay type system, the hardware-module mapping, the parameter type data and the setting groups.
     /// </summary>
-    public partial class CPObjectType : IPCMCDSTypeDataBroker, IPCMMappingDispatcherBroker, IPCMParameterTypeDataBroker
+    public partial class CPObjectType : IPCMCDSTypeDataBroker, IPCMMappingDispatcherBroker, IPCMParameterTypeDataBroker, IPCMSettingGroupTypeDataBroker_v2
     {
         private TypeData.Dispatchers.Dispatcher _cdsTypeData;
         private TypeData.Dispatchers.Mapping.Dispatcher _mappingDispatcher;
@@ -53,6 +53,11 @@ namespace DRAVEVIO.PCM.CP.ObjectTypes.Classes
         public IParameterTypeData[] GetParameters(IPCMNavigatorStructureObject nso)
         {
             return ParameterTypeData.GetParameters(nso);
+        }
+
+        public IPCMSettingGroupTypeData GetSettingGroupTypeData(IPCMNavigatorStructureObject nso)
+        {
+            return ParameterTypeData.GetSettingGroupTypeData(nso);
         }
     }
 }

@@ -119,20 +119,27 @@ namespace HostExample
             NavigatorObject ied = CreateTypeDataIed(args);
             LoadTypeData(ied);
             NavigatorObject block = AddFunctionBlock(ied, "OCB", 1, 5);
+            block.Dso.SetPropertyValue("Caption", block.Caption);
             IPCMParameterTypeDataBroker broker = (IPCMParameterTypeDataBroker)ied.PCMObjectType;
-            PrintMenu(broker.GetMenu(ied), "");
             IParameterTypeData[] parameters = broker.GetParameters(block);
             Console.WriteLine(parameters.Length + " parameters of " + block.Caption);
             foreach (IParameterTypeData parameter in parameters)
                 Console.WriteLine("parameter " + parameter.NativeName + " '" + parameter.Caption + "' " + parameter.Type + " default " + parameter.DefaultValue
                     + " [" + parameter.MinimumValue + ".." + parameter.MaximumValue + "] " + parameter.Unit);
+            IPCMSettingGroupTypeData settingGroups = ((IPCMSettingGroupTypeDataBroker)ied.PCMObjectType).GetSettingGroupTypeData(ied);
+            IPCMSettingGroupControlTypeDescriptor control = settingGroups.GetSettingGroupControlTypeDescriptor(ied);
+            Console.WriteLine("setting groups: function specific " + settingGroups.HasFunctionSpecificSettingGroup + ", active " + control.ActiveSettingGroupParameter
+                + ", number " + control.NumberOfSettingGroupParameter);
+            // The user has set the IED to use two setting groups.
+            ((ParameterDataServer)ied.Kernel.GetServiceTool("ParameterDataServer")).SetValue(ied, control.NumberOfSettingGroupParameter, 2);
+            PrintMenu(broker.GetMenu(block), "");
             return 0;
         }
 
         private static void PrintMenu(IParameterMenu menu, string indent)
         {
             if (menu == null) return;
-            Console.WriteLine(indent + "menu " + menu.Caption);
+            Console.WriteLine(indent + (menu.LinkedParameter == null ? "menu " : "item ") + menu.Caption + (menu.LinkedParameter == null ? "" : " -> " + menu.LinkedParameter));
             if (menu.Menus != null)
                 foreach (IParameterMenu child in menu.Menus) PrintMenu(child, indent + "  ");
         }
