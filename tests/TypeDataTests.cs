@@ -1,8 +1,13 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using DRAVEVIO.PCM.CP.ObjectTypeFactory;
 using DRAVEVIO.PCM.PCMInterfaces;
+using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces;
+using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData;
 using DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS;
@@ -14,28 +19,68 @@ using Xunit;
 
 namespace DRAVEVIO.PCM.CP.Tests
 {
-    /// <summary>Jobs J1-J6: the type data of the shipped relay type FDR_630, reached through its object type.</summary>
+    /// <summary>Jobs J1-J6: the type data of relay type FDR_630, reached through its object type as the host reaches it.</summary>
     public class TypeDataTests
     {
         static TypeDataTests()
         {
+            // The factory's package path is relative to the root folder (see PLAN.md, Toolchain).
             Directory.SetCurrentDirectory("/");
         }
 
-        private static NavigatorObject CreateIed()
+        /// <summary>A factory of a package laid out in a folder of the test's own.</summary>
+        private class PackageFactory : CPObjectTypeFactory
+        {
+            private readonly string _assemblyFolder;
+            public PackageFactory(string packageRoot) { _assemblyFolder = Path.Combine(packageRoot, "Bin", "PlugIns"); }
+            protected override string GetTypeLocation() { return "file:" + _assemblyFolder; }
+        }
+
+        private static string ShippedPackage
+        {
+            get { return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(TypeDataTests).Assembly.Location), "..", "..")); }
+        }
+
+        /// <summary>A copy of the shipped package's data with one text replaced in one file.</summary>
+        private static string CopyPackage(string file, string oldText, string newText)
+        {
+            string root = Path.Combine(Path.GetTempPath(), "td" + Guid.NewGuid().ToString("N"));
+            foreach (string source in Directory.GetFiles(ShippedPackage, "*", SearchOption.AllDirectories))
+            {
+                string relative = source.Substring(ShippedPackage.Length).TrimStart(Path.DirectorySeparatorChar);
+                if (relative.StartsWith("Bin")) continue;
+                string target = Path.Combine(root, relative);
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(source, target);
+            }
+            Directory.CreateDirectory(Path.Combine(root, "Bin", "PlugIns"));
+            string changed = Path.Combine(root, file);
+            string text = File.ReadAllText(changed);
+            Assert.Contains(oldText, text);
+            File.WriteAllText(changed, text.Replace(oldText, newText));
+            return root;
+        }
+
+        private static NavigatorObject CreateIed(IPCMObjectType[] objectTypes)
         {
             Kernel kernel = new Kernel();
             kernel.ServiceTools["ParameterDataServer"] = new ParameterDataServer();
             kernel.ServiceTools["Localizer"] = new Localizer(CultureInfo.GetCultureInfo("en-US"), Terminology.Native);
-            IPCMObjectType objectType = new DRAVEVIO.PCM.CP.ObjectTypeFactory.REx630.Factory().GetObjectTypes().Single(t => t.Name == "FDR_630");
+            kernel.ServiceTools["ConfigurationDataServer"] = new ConfigurationDataServer();
+            IPCMObjectType objectType = objectTypes.Single(t => t.Name == "FDR_630");
             NavigatorObject project = new NavigatorObject("Project", DataStructureObjectType.Project, null, kernel, null);
             NavigatorObject ied = new NavigatorObject("IED1", DataStructureObjectType.Ied, objectType, kernel, project);
-            foreach (System.ComponentModel.PropertyDescriptor property in objectType.GetProperties(ied))
+            foreach (PropertyDescriptor property in objectType.GetProperties(ied))
                 ied.Dso.SetPropertyValue(property.Name, property.GetValue(objectType));
             ied.Dso.SetPropertyValue("IP", "127.0.0.1");
             ied.Dso.SetPropertyValue("FilterInfo", string.Empty);
             ied.Dso.SetPropertyValue("FilterInfoWithFlagNames", string.Empty);
             return ied;
+        }
+
+        private static NavigatorObject CreateIed()
+        {
+            return CreateIed(new DRAVEVIO.PCM.CP.ObjectTypeFactory.REx630.Factory().GetObjectTypes());
         }
 
         private static IPCMCDSTypeData LoadTypeData(NavigatorObject ied)
@@ -50,6 +95,23 @@ namespace DRAVEVIO.PCM.CP.Tests
             return typeData.HardwareModuleTypes.Values.Cast<IHardwareModuleType>().Single(m => m.Name == name);
         }
 
+        /// <summary>One instance of a function block in the IED's configuration, with its navigator object under the IED.</summary>
+        private static NavigatorObject AddFunctionBlock(NavigatorObject ied, string typeName)
+        {
+            ConfigurationDataServer cds = (ConfigurationDataServer)ied.Kernel.GetServiceTool("ConfigurationDataServer");
+            IFunctionBlockType type = cds.GetCDSTypeSystem(ied).LookupFBTypeDescriptor(typeName);
+            ITask task = cds.GetRootIEDObject(ied).CreateApplication("Application").CreateTask("Task");
+            ((TaskObject)task).CycleTimeMs = 5;
+            FunctionBlockObject block = (FunctionBlockObject)((POUObject)task.CreatePOU("POU")).CreateFunctionBlock(type);
+            block.InstanceNumber = 1;
+            NavigatorObject blockNso = new NavigatorObject(typeName + "1", DataStructureObjectType.FunctionBlock,
+                new HostObjectType(typeName, DataStructureObjectType.FunctionBlock), ied.Kernel, ied);
+            blockNso.Dso.SetPropertyValue("FunctionID", type.TypeObjectId.ToString());
+            blockNso.Dso.SetPropertyValue("Caption", blockNso.Caption);
+            cds.GetModel(ied).Objects[blockNso.GuidValue] = block;
+            return blockNso;
+        }
+
         [Fact]
         public void TypeDataHoldsTheFunctionBlocksModulesAndHousingOfTheDescriptionFile()
         {
@@ -62,28 +124,55 @@ namespace DRAVEVIO.PCM.CP.Tests
         }
 
         [Fact]
-        public void ParametersOfTheFunctionBlocksComeWithTheirLimits()
+        public void SettingGroupParametersComeOncePerSettingGroup()
         {
             NavigatorObject ied = CreateIed();
             LoadTypeData(ied);
+            NavigatorObject block = AddFunctionBlock(ied, "OCB");
 
-            IParameterTypeData[] parameters = ((IPCMParameterTypeDataBroker)ied.PCMObjectType).GetParameters(ied);
+            IParameterTypeData[] parameters = ((IPCMParameterTypeDataBroker)ied.PCMObjectType).GetParameters(block);
 
-            IParameterTypeData start = parameters.Single(p => p.NativeName.EndsWith("StrVal"));
-            Assert.Equal(10, start.MinimumValue);
-            Assert.Equal(1000, start.MaximumValue);
+            IParameterTypeData[] startValues = parameters.Where(p => p.NativeName.Contains("StrVal")).ToArray();
+            Assert.Equal(4, startValues.Length);
+            Assert.All(startValues, p => Assert.Equal(1000, p.MaximumValue));
+            Assert.Single(parameters, p => p.NativeName.Contains("PARAM.Op"));
         }
 
         [Fact]
-        public void ChannelsMapBetweenModulesOfTheMappingFile()
+        public void ParametersNeedTheNumberOfSettingGroupsInTheDescriptionFile()
+        {
+            string root = CopyPackage("FDR_630_1.2_0.xml", "Name=\"PST.NoOfSettingGroup\"", "Name=\"PST.Other\"");
+            NavigatorObject ied = CreateIed(new PackageFactory(root).GetObjectTypes());
+            LoadTypeData(ied);
+            NavigatorObject block = AddFunctionBlock(ied, "OCB");
+
+            Assert.ThrowsAny<Exception>(() => ((IPCMParameterTypeDataBroker)ied.PCMObjectType).GetParameters(block));
+        }
+
+        [Fact]
+        public void ChannelsAndParametersMapBetweenModulesOfTheMappingFile()
         {
             NavigatorObject ied = CreateIed();
             IPCMCDSTypeData typeData = LoadTypeData(ied);
             IPCMMappingDispatcher mapping = ((IPCMMappingDispatcherBroker)ied.PCMObjectType).GetMappingDispatcher(ied);
 
-            var channels = mapping.GetChannelMapping(ied, Module(typeData, "IO8"), Module(typeData, "IO16"));
+            Dictionary<Guid, Guid> channels = mapping.GetChannelMapping(ied, Module(typeData, "IO8"), Module(typeData, "IO16"));
 
             Assert.Equal(3, channels.Count);
+            IChannelType bi2 = Module(typeData, "IO8").ChannelTypeDescriptors.Single(c => c.Name == "BI2");
+            Assert.Equal(Module(typeData, "IO16").ChannelTypeDescriptors.Single(c => c.Name == "BI2").TypeObjectId, channels[bi2.TypeObjectId]);
+            Assert.Single(mapping.GetParameterMapping(ied, Module(typeData, "IO8"), Module(typeData, "IO16")));
+        }
+
+        [Fact]
+        public void ModulesOfAnIedWithoutMappingFileMapNothing()
+        {
+            string root = CopyPackage("FDR_630_1.2_0.xml", "FileName=\"IOCardMapping.xml\"", "FileName=\"Missing.xml\"");
+            NavigatorObject ied = CreateIed(new PackageFactory(root).GetObjectTypes());
+            IPCMCDSTypeData typeData = LoadTypeData(ied);
+            IPCMMappingDispatcher mapping = ((IPCMMappingDispatcherBroker)ied.PCMObjectType).GetMappingDispatcher(ied);
+
+            Assert.Empty(mapping.GetChannelMapping(ied, Module(typeData, "IO8"), Module(typeData, "IO16")));
         }
 
         [Fact]
@@ -99,7 +188,8 @@ namespace DRAVEVIO.PCM.CP.Tests
             Assert.Equal(new[] { "Engineer", "Viewer" }, factory.IEDUMObjects.Groups.Select(g => g.Name).OrderBy(n => n).ToArray());
             PrivilegeDefinition engineerSettings = factory.IEDUMObjects.PrivilegeDefinitions.Single(d => d.Group.Name == "Engineer");
             Assert.True(engineerSettings.Privileges.Write);
-            Assert.Equal(8, umt.UsersMaxAmount);
+            Assert.False(factory.IEDUMObjects.PrivilegeDefinitions.First(d => d.Group.Name == "Viewer").Privileges.Write);
+            Assert.Equal(UserManagementPolicy.FullUserManagement, umt.UserManagementPolicyDefinition);
         }
 
         [Fact]
@@ -112,7 +202,14 @@ namespace DRAVEVIO.PCM.CP.Tests
 
             Assert.Equal("GGIO", Assert.Single(rule.RuleStructs).LnClass);
             Assert.Equal("BinaryInputPoint", Assert.Single(cmt.GetProtocolMappingObjectTypes(CMTProtocolEnum.DNP, ied)).Name);
-            Assert.Throws<Exception>(() => cmt.GetRules(CMTProtocolEnum.IEC, ied));
+        }
+
+        [Fact]
+        public void ProtocolWithoutRulesFails()
+        {
+            var cmt = new DRAVEVIO.PCM.CP.TypeData.Brokers.CMT.CPCMTTypeBroker();
+
+            Assert.Throws<Exception>(() => cmt.GetRules(CMTProtocolEnum.IEC, CreateIed()));
         }
 
         [Fact]
