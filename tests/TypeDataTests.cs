@@ -205,11 +205,26 @@ namespace DRAVEVIO.PCM.CP.Tests
         }
 
         [Fact]
-        public void ProtocolWithoutRulesFails()
+        public void IedHoldingTheProtocolBlockSupportsTheProtocolsOfItsDescription()
         {
+            NavigatorObject ied = CreateIed();
+            LoadTypeData(ied);
+            AddFunctionBlock(ied, "OCB");
+
+            CMTProtocolEnum[] protocols = new DRAVEVIO.PCM.CP.TypeData.Brokers.CMT.CPCMTTypeBroker().GetSupportedProtocolsForIed(ied);
+
+            Assert.Equal(new[] { CMTProtocolEnum.DNP }, protocols);
+        }
+
+        [Fact]
+        public void RulesFileAgainstItsSchemaIsNotRead()
+        {
+            string root = CopyPackage(Path.Combine("CMT", "CmtRules.xml"), "<MappingRules value=\"0\">", "<MappingRules>");
+            NavigatorObject ied = CreateIed(new PackageFactory(root).GetObjectTypes());
             var cmt = new DRAVEVIO.PCM.CP.TypeData.Brokers.CMT.CPCMTTypeBroker();
 
-            Assert.Throws<Exception>(() => cmt.GetRules(CMTProtocolEnum.IEC, CreateIed()));
+            Exception error = Assert.Throws<Exception>(() => cmt.GetRules(CMTProtocolEnum.DNP, ied));
+            Assert.Contains("schema", error.Message);
         }
 
         [Fact]

@@ -197,6 +197,11 @@ namespace HostExample
             }
             foreach (IPCMObjectType objectType in cmt.GetProtocolMappingObjectTypes(protocol, ied))
                 Console.WriteLine("protocol object type " + objectType.Name + " (" + objectType.Type + ")");
+            // The IED supports protocol mapping once it holds an instance of the block its description names (CMT.DNP30).
+            LoadTypeData(ied);
+            AddFunctionBlock(ied, "OCB", 1, 5);
+            foreach (CMTProtocolEnum supported in cmt.GetSupportedProtocolsForIed(ied))
+                Console.WriteLine("supported protocol " + supported);
             return 0;
         }
 
