@@ -43,7 +43,6 @@ namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData
         string GetTextValue(Guid objectId);
         string GetTextValue(int enumIndex);
         EnumElement[] Enums { get; }
-        void AddElement(EnumElement element);
     }
 
     public partial interface ICDSTypeDescriptor
@@ -81,8 +80,6 @@ namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData
         Dictionary<string, List<Dictionary<string, string>>> PrimitiveDataAttributes { get; set; }
         IFBCreationRule[] GetCreationRules();
         ISignalType[] GetSignalTypeDescriptors(Direction direction);
-        void Addsignal(ISignalType signal);
-        void AddCreationRule(IFBCreationRule createRule);
     }
     public partial interface IFunctionBlockType_v2 : IFunctionBlockType { }
 
@@ -109,15 +106,11 @@ namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData
         string[] ForceValueOIDs { get; }
         string ForceAppl { get; }
         bool IsSignalSupportEasyGOOSE { get; }
-        void AddAllowed61850InputDataTypes(IEC61850DataType iecDataType);
-        void AddAllowedInputDataTypes(int inputDataType);
-        void AddForceValueOIDs(string strDataType);
     }
     public partial interface ISignalType_v4 : ISignalType { }
 
     public partial interface IChannelType : ICDSTypeDescriptor
     {
-        void AddAllowedInputDataTypes(int inputDataType);
         int SymbolType { get; }
         int ConnectionType { get; }
         int HwChannelNr { get; }
@@ -167,11 +160,6 @@ namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData
         string FilterId { get; }
         List<Guid> AssociatedBlocksParameters { get; }
         IFBCreationRule[] GetCreationRules();
-        void AddCreationRule(IFBCreationRule createRule);
-        void AddOutputChannel(IChannelType channel);
-        void AddInputChannel(IChannelType channel);
-        void AddForceOutputChannel(IChannelType channel);
-        void AddAssociatedBlocksParameterTypeIds(string typeId);
     }
     public partial interface IHardwareModuleType_v2 : IHardwareModuleType { }
     public partial interface IHardwareModuleType_v3 : IHardwareModuleType_v2
@@ -187,7 +175,6 @@ namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData
         int MaxNumberOfInstances { get; }
         string APPID { get; set; }
         PIDFnInstance[] GetPIDInstanceList();
-        void AddElement(PIDFnInstance[] elements);
     }
 
     public partial interface IDisplayType : ICDSTypeDescriptor
@@ -211,7 +198,6 @@ namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData
         int TextMaxChars { get; }
         string LHMIFontsPath { get; }
         IDisplayFontType[] DisplayFontTypes { get; }
-        void AddDisplayFontType(IDisplayFontType displayFontType);
     }
     public partial interface IDisplayType_v2 : IDisplayType { }
     public partial interface IDisplayType_v3 : IDisplayType_v2
@@ -232,8 +218,6 @@ namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData
         IFunctionBlockType[] FunctionTypes { get; }
         LHMINodeType Type { get; }
         ISignalType[] ConnectableSignalType { get; }
-        void AddFunctionBlockTypes(IFunctionBlockType fbType);
-        void AddConncectableSignalTypes(ISignalType sgType);
     }
 
     public partial interface IHousingType : ICDSTypeDescriptor
@@ -245,8 +229,6 @@ namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData
         int Type { get; }
         System.Collections.ArrayList ValidHousingConfigurations { get; }
         IHardwareModuleType[] ModuleTypes { get; }
-        void AddModuleType(IHardwareModuleType hardwareModule);
-        void AddHousingConfiguration(ISlotConfigurationDescriptor slotConfiguration);
     }
 
     public partial interface ISlotConfigurationDescriptor : ICDSTypeDescriptor

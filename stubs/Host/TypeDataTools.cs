@@ -57,9 +57,6 @@ namespace DRAVEVIO.PCM.PCMInterfaces.Tools.SMTInterfaces.SMTCapability
         List<Type> TargetModuleTypes { get; }
         List<IEC61850DataType> SourceGooseDataTypes { get; }
         bool IsGooseGridSupportMoreConnections { get; }
-        void AddSourceModuleType(Type moduleType);
-        void AddTargetModuleType(Type moduleType);
-        void AddSourceGooseDataType(IEC61850DataType iec61850DataType);
     }
     public partial interface IPCMSMTGridSettings_V1 : IPCMSMTGridSettings { }
 
