@@ -193,6 +193,21 @@ namespace DRAVEVIO.PCM.CP.Tests
         }
 
         [Fact]
+        public void PrivilegeOfAnUndefinedCategoryIsLeftOut()
+        {
+            string root = CopyPackage(Path.Combine("UserDefinitions", "UserManagement.xml"), "<PrivilegeDefinition CID=\"1\" PID=\"11\" />", "<PrivilegeDefinition CID=\"7\" PID=\"11\" />");
+            NavigatorObject ied = CreateIed(new PackageFactory(root).GetObjectTypes());
+            var umt = new DRAVEVIO.PCM.CP.TypeData.Dispatchers.UMT.Dispatcher();
+            umt.Initialize(ied);
+            IEDUMObjectFactory factory = new IEDUMObjectFactory();
+
+            umt.GenerateFactorySettings(factory);
+
+            Assert.Equal(new[] { "Engineer:Settings", "Viewer:Settings" },
+                factory.IEDUMObjects.PrivilegeDefinitions.Select(d => d.Group + ":" + d.Function).OrderBy(n => n).ToArray());
+        }
+
+        [Fact]
         public void ProtocolRulesAreReadForTheProtocolsValue()
         {
             NavigatorObject ied = CreateIed();
@@ -236,6 +251,15 @@ namespace DRAVEVIO.PCM.CP.Tests
 
             Assert.Contains(grids, g => g.GridType == SMTGridType.PhysicalBinaryInput);
             Assert.DoesNotContain(grids, g => g.GridType == SMTGridType.PhysicalAnalogInput);
+        }
+
+        [Fact]
+        public void CapabilityOtherThanTrueOrFalseIsRefused()
+        {
+            string root = CopyPackage("IEDCapability.xml", "<Tool Name=\"LED\" Value=\"True\" />", "<Tool Name=\"LED\" Value=\"Yes\" />");
+            NavigatorObject ied = CreateIed(new PackageFactory(root).GetObjectTypes());
+
+            Assert.Throws<FormatException>(() => new DRAVEVIO.PCM.CP.SMTCapability.Dispatchers.CPSMTCapability().GetSMTGridSettings(ied));
         }
     }
 }
