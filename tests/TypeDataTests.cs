@@ -139,6 +139,24 @@ namespace DRAVEVIO.PCM.CP.Tests
         }
 
         [Fact]
+        public void StartValuesAreHiddenWhileTheBlockIsOff()
+        {
+            NavigatorObject ied = CreateIed();
+            LoadTypeData(ied);
+            NavigatorObject block = AddFunctionBlock(ied, "OCB");
+            IParameterTypeData[] parameters = ((IPCMParameterTypeDataBroker)ied.PCMObjectType).GetParameters(block);
+            ParameterDataServer pds = (ParameterDataServer)ied.Kernel.GetServiceTool("ParameterDataServer");
+            pds.LoadParameters(block, parameters);
+            IParameterTypeData_v15 startValue = (IParameterTypeData_v15)parameters.First(p => p.NativeName.Contains("StrVal"));
+            Assert.True(startValue.IsParameterVisibleInFunction);
+
+            pds.SetValue(block, parameters.Single(p => p.NativeName.Contains("PARAM.Op")).NativeName, 0);
+
+            Assert.False(startValue.IsParameterVisibleInFunction);
+            Assert.True(((IParameterTypeData_v15)parameters.Single(p => p.NativeName.Contains("PARAM.Op"))).IsParameterVisibleInFunction);
+        }
+
+        [Fact]
         public void ParametersNeedTheNumberOfSettingGroupsInTheDescriptionFile()
         {
             string root = CopyPackage("FDR_630_1.2_0.xml", "Name=\"PST.NoOfSettingGroup\"", "Name=\"PST.Other\"");

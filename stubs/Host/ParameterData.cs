@@ -139,6 +139,8 @@ namespace DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer
             if (editedParameterChanged != null) editedParameterChanged(nativeName, nso, oldValue, newValue, userName, computerName);
         }
         public bool IsEdited { get; private set; }
+        /// <summary>The value the parameter starts with, before any edit.</summary>
+        public void SetDefault(object value) { _value = value; }
         public void Save() { IsEdited = false; }
         public object GetValue() { return _value; }
         public object GetValue(PresentationFormat presentationFormat) { return _value; }
@@ -158,6 +160,24 @@ namespace DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer
     public class ParameterDataServer : IParameterDataServer
     {
         private readonly Dictionary<Guid, Dictionary<string, HostParameter>> _parameters = new Dictionary<Guid, Dictionary<string, HostParameter>>();
+
+        /// <summary>
+        /// Loads the parameters of an object from their type data, each with its default value, and hands
+        /// each type data its parameter, as the host does when the object's parameters are first shown.
+        /// </summary>
+        public void LoadParameters(IPCMNavigatorStructureObject owner, IParameterTypeData[] typeData)
+        {
+            List<HostParameter> loaded = new List<HostParameter>();
+            foreach (IParameterTypeData parameterTypeData in typeData)
+            {
+                HostParameter parameter = (HostParameter)GetEditedParameter(owner, parameterTypeData.NativeName, true);
+                parameter.TypeData = parameterTypeData;
+                parameter.SetDefault(parameterTypeData.DefaultValue);
+                loaded.Add(parameter);
+            }
+            foreach (HostParameter parameter in loaded)
+                parameter.TypeData.Parameter = parameter;
+        }
 
         /// <summary>Sets a parameter's value as the user would in the host's parameter setting tool.</summary>
         public void SetValue(IPCMNavigatorStructureObject owner, string nativeName, object value)

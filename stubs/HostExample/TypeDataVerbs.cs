@@ -6,6 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using DRAVEVIO.PCM.PCMInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces;
@@ -130,10 +131,24 @@ namespace HostExample
             IPCMSettingGroupControlTypeDescriptor control = settingGroups.GetSettingGroupControlTypeDescriptor(ied);
             Console.WriteLine("setting groups: function specific " + settingGroups.HasFunctionSpecificSettingGroup + ", active " + control.ActiveSettingGroupParameter
                 + ", number " + control.NumberOfSettingGroupParameter);
+            // The host loads the block's parameters; the start values are shown only while the block is on.
+            ParameterDataServer pds = (ParameterDataServer)ied.Kernel.GetServiceTool("ParameterDataServer");
+            pds.LoadParameters(block, parameters);
+            PrintVisibility(parameters);
+            string operation = parameters.First(p => p.NativeName.Contains("PARAM.Op")).NativeName;
+            Console.WriteLine("user sets " + operation + " = 0");
+            pds.SetValue(block, operation, 0);
+            PrintVisibility(parameters);
             // The user has set the IED to use two setting groups.
             ((ParameterDataServer)ied.Kernel.GetServiceTool("ParameterDataServer")).SetValue(ied, control.NumberOfSettingGroupParameter, 2);
             PrintMenu(broker.GetMenu(block), "");
             return 0;
+        }
+
+        private static void PrintVisibility(IParameterTypeData[] parameters)
+        {
+            foreach (IParameterTypeData parameter in parameters)
+                Console.WriteLine("  " + parameter.NativeName + (((IParameterTypeData_v15)parameter).IsParameterVisibleInFunction ? " shown" : " hidden"));
         }
 
         private static void PrintMenu(IParameterMenu menu, string indent)
