@@ -72,6 +72,9 @@ namespace HostExample
                 Console.WriteLine("function block " + fb.Name + " (" + fb.IECName + "), max " + fb.MaxNumberOfInstances);
                 foreach (ISignalType signal in fb.SignalTypeDescriptors)
                     Console.WriteLine("  " + signal.Direction + " " + signal.Name + " data type " + signal.DataType);
+                foreach (IFBCreationRule rule in fb.GetCreationRules())
+                    Console.WriteLine("  creation rule: cycle " + rule.CycleTimeMs + " ms, instances "
+                        + string.Join(",", Array.ConvertAll(rule.GetPIDInstanceList(), i => i.InstanceNumber + "@" + i.ExecutionOrder)));
             }
             foreach (IHardwareModuleType hw in typeData.HardwareModuleTypes.Values)
             {
@@ -85,6 +88,10 @@ namespace HostExample
                 Console.WriteLine("display " + display.Name + " " + display.DisplayWidth + "x" + display.DisplayHeight);
             foreach (IVariableType variable in typeData.VariableTypes.Values)
                 Console.WriteLine("variable " + variable.Name);
+            foreach (IDisplayNodeType_v2 node in typeData.DisplayNodeTypes.Values)
+                Console.WriteLine("display node " + node.Name + " for " + string.Join(",", Array.ConvertAll(node.FunctionTypes, f => f.Name)));
+            Console.WriteLine("function types: " + string.Join(", ", Array.ConvertAll(typeData.FunctionTypeEnums.Enums, e => e.Index + "=" + e.Value)));
+            Console.WriteLine("unit types: " + string.Join(", ", Array.ConvertAll(typeData.UnitTypeEnums.Enums, e => e.Index + "=" + e.Value)));
             return 0;
         }
 
