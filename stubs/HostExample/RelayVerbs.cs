@@ -149,5 +149,28 @@ namespace HostExample
             Console.WriteLine("GetChangeFlag61850NamespaceLNPath: " + lct.GetChangeFlag61850NamespaceLNPath(out path) + " '" + path + "'");
             return written ? 0 : 1;
         }
+
+        /// <summary>
+        /// J7: the common read/write transaction of the whole IED (005 ProxyDispatcher): Mode=read (default)
+        /// or write begins it and commits, Mode=cancel begins a read and cancels it.
+        /// </summary>
+        [Verb("rwtransaction")]
+        private static int RwTransaction(string[] args)
+        {
+            Kernel kernel = CreateRelayKernel();
+            NavigatorObject ied = CreateRelayIed(args, kernel);
+            DRAVEVIO.PCM.PCMInterfaces.Tools.CRW.ITransactionDispatcher crw = (DRAVEVIO.PCM.PCMInterfaces.Tools.CRW.ITransactionDispatcher)
+                CreateRelayObject("DRAVEVIO.PCM.CP.CommonRW.Dispatcher.dll", "DRAVEVIO.PCM.CP.CommonRW.Dispatcher.ProxyDispatcher");
+            string mode = Arg(args, "Mode", "read");
+            crw.JobReady(ied);
+            DRAVEVIO.PCM.PCMInterfaces.Tools.CRW.ConfigurationDataType[] parts = mode == "write" ? crw.BeginWriteTransaction(ied) : crw.BeginReadTransaction(ied);
+            Console.WriteLine((mode == "write" ? "BeginWriteTransaction" : "BeginReadTransaction") + ": " + (parts == null ? "refused (null)" : string.Join(", ", parts)));
+            PrintDso(ied, "IsCommonRWEnabled", "IsCancelOperation");
+            if (parts == null) return 1;
+            bool ended = mode == "cancel" ? crw.CancelTransaction(ied) : crw.Commit(ied);
+            Console.WriteLine((mode == "cancel" ? "CancelTransaction" : "Commit") + ": " + ended);
+            PrintDso(ied, "IsCommonRWEnabled", "IsCancelOperation", "TemplateIdentifier", "IEDInteractionTimeStamp");
+            return ended ? 0 : 1;
+        }
     }
 }
