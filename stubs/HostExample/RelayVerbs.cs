@@ -172,5 +172,38 @@ namespace HostExample
             PrintDso(ied, "IsCommonRWEnabled", "IsCancelOperation", "TemplateIdentifier", "IEDInteractionTimeStamp");
             return ended ? 0 : 1;
         }
+
+        /// <summary>
+        /// J13: the configuration identifier (016 ConfigurationIdentifierForm, the verb handler the host calls):
+        /// reads the relay's identifier and shows it beside the project's; Id=new writes a generated one,
+        /// Id=&lt;text&gt; writes that text, no Id only looks.
+        /// </summary>
+        [Verb("configid")]
+        private static int ConfigId(string[] args)
+        {
+            Kernel kernel = CreateRelayKernel();
+            NavigatorObject ied = CreateRelayIed(args, kernel);
+            string id = Arg(args, "Id", null);
+            object entry = CreateRelayObject("DRAVEVIO.PCM.CP.IEDConfigurationIdentifier.dll", "DRAVEVIO.PCM.CP.IEDConfigurationIdentifier.Classes.ConfigurationIdentifierForm", ied);
+            using (FormDriver driver = new FormDriver())
+            {
+                driver.On("TemplateIdentifier", form =>
+                {
+                    if (id == null)
+                    {
+                        FormDriver.Click(FormDriver.Get<System.Windows.Forms.Button>(form, "btnCancel"));
+                        return;
+                    }
+                    FormDriver.Click(FormDriver.Get<System.Windows.Forms.Button>(form, "btnNew"));
+                    if (id == "new") FormDriver.Click(FormDriver.Get<System.Windows.Forms.Button>(form, "btnGenerate"));
+                    else FormDriver.Get<System.Windows.Forms.TextBox>(form, "txtIdentifier").Text = id;
+                    Console.WriteLine("  new identifier: " + FormDriver.Get<System.Windows.Forms.TextBox>(form, "txtIdentifier").Text);
+                    FormDriver.Click(FormDriver.Get<System.Windows.Forms.Button>(form, "btnSave"));
+                });
+                Invoke(entry, "ShowConfigurationIdentifierForm", null, new PCMVerbEventArgs(ied));
+            }
+            PrintDso(ied, "TemplateIdentifier");
+            return 0;
+        }
     }
 }
