@@ -16,10 +16,10 @@ namespace HostExample
 {
     public static partial class Program
     {
-        /// <summary>The kernel with the host's service tools the relay jobs use.</summary>
+        /// <summary>The kernel with the host's service tools the relay jobs use (those of the type-data jobs, the CDS, the SCL data server).</summary>
         public static Kernel CreateRelayKernel()
         {
-            Kernel kernel = new Kernel();
+            Kernel kernel = CreateTypeDataKernel();
             kernel.ServiceTools["ConfigurationDataServer"] = new ConfigurationDataServer();
             kernel.ServiceTools["SCLDataServer"] = new SCLDataServer();
             return kernel;
@@ -32,13 +32,15 @@ namespace HostExample
         public static NavigatorObject CreateRelayIed(string[] args, Kernel kernel)
         {
             NavigatorObject ied = CreateIed(args, kernel);
+            foreach (string filter in new[] { "FilterInfo", "FilterInfoWithFlagNames" })
+                if (ied.Dso.GetPropertyValue(filter) == null) ied.Dso.SetPropertyValue(filter, string.Empty);
             Invoke(ied.PCMObjectType, "InitializeGlobalNSO", ied);
             Invoke(ied.PCMObjectType, "LoadCPServices", new object[] { new bool[] { false, true } });
             return ied;
         }
 
         /// <summary>Creates a package class by its full name from the package's assemblies (public or internal).</summary>
-        public static object CreatePackageObject(string assemblyFile, string typeName, params object[] ctorArgs)
+        public static object CreateRelayObject(string assemblyFile, string typeName, params object[] ctorArgs)
         {
             string location = Path.GetDirectoryName(typeof(Program).Assembly.Location);
             Assembly assembly = Assembly.LoadFrom(Path.Combine(location, assemblyFile));
@@ -86,7 +88,7 @@ namespace HostExample
         {
             Kernel kernel = CreateRelayKernel();
             NavigatorObject ied = CreateRelayIed(args, kernel);
-            object status = CreatePackageObject("DRAVEVIO.PCM.CP.IEDConnection.dll", "DRAVEVIO.PCM.CP.IEDConnection.Dispatchers.ConnectionStatus");
+            object status = CreateRelayObject("DRAVEVIO.PCM.CP.IEDConnection.dll", "DRAVEVIO.PCM.CP.IEDConnection.Dispatchers.ConnectionStatus");
             bool online = (bool)Invoke(status, "GetConnectionStatus", (object)ied);
             Console.WriteLine("connection status of " + ied.Caption + " at " + ied.Dso.GetPropertyValue("IP") + ": " + (online ? "online" : "offline"));
             Console.WriteLine("health status: " + Invoke(status, "GetIEDHealthStatus", (object)ied));
@@ -127,7 +129,7 @@ namespace HostExample
         {
             Kernel kernel = CreateRelayKernel();
             NavigatorObject ied = CreateRelayIed(args, kernel);
-            DRAVEVIO.PCM.Tools.LCT.ILCTDispatcher lct = (DRAVEVIO.PCM.Tools.LCT.ILCTDispatcher)CreatePackageObject("DRAVEVIO.PCM.CP.LCT.dll", "DRAVEVIO.PCM.CP.LCT.LCTDispatcher");
+            DRAVEVIO.PCM.Tools.LCT.ILCTDispatcher lct = (DRAVEVIO.PCM.Tools.LCT.ILCTDispatcher)CreateRelayObject("DRAVEVIO.PCM.CP.LCT.dll", "DRAVEVIO.PCM.CP.LCT.LCTDispatcher");
             DRAVEVIO.PCM.Tools.LCT.SiteInformation site = new DRAVEVIO.PCM.Tools.LCT.SiteInformation
             {
                 CustomerName = Arg(args, "Customer", "Grid Operator"),
@@ -146,6 +148,62 @@ namespace HostExample
             string path;
             Console.WriteLine("GetChangeFlag61850NamespaceLNPath: " + lct.GetChangeFlag61850NamespaceLNPath(out path) + " '" + path + "'");
             return written ? 0 : 1;
+        }
+
+        /// <summary>
+        /// J7: the common read/write transaction of the whole IED (005 ProxyDispatcher): Mode=read (default)
+        /// or write begins it and commits, Mode=cancel begins a read and cancels it.
+        /// </summary>
+        [Verb("rwtransaction")]
+        private static int RwTransaction(string[] args)
+        {
+            Kernel kernel = CreateRelayKernel();
+            NavigatorObject ied = CreateRelayIed(args, kernel);
+            DRAVEVIO.PCM.PCMInterfaces.Tools.CRW.ITransactionDispatcher crw = (DRAVEVIO.PCM.PCMInterfaces.Tools.CRW.ITransactionDispatcher)
+                CreateRelayObject("DRAVEVIO.PCM.CP.CommonRW.Dispatcher.dll", "DRAVEVIO.PCM.CP.CommonRW.Dispatcher.ProxyDispatcher");
+            string mode = Arg(args, "Mode", "read");
+            crw.JobReady(ied);
+            DRAVEVIO.PCM.PCMInterfaces.Tools.CRW.ConfigurationDataType[] parts = mode == "write" ? crw.BeginWriteTransaction(ied) : crw.BeginReadTransaction(ied);
+            Console.WriteLine((mode == "write" ? "BeginWriteTransaction" : "BeginReadTransaction") + ": " + (parts == null ? "refused (null)" : string.Join(", ", parts)));
+            PrintDso(ied, "IsCommonRWEnabled", "IsCancelOperation");
+            if (parts == null) return 1;
+            bool ended = mode == "cancel" ? crw.CancelTransaction(ied) : crw.Commit(ied);
+            Console.WriteLine((mode == "cancel" ? "CancelTransaction" : "Commit") + ": " + ended);
+            PrintDso(ied, "IsCommonRWEnabled", "IsCancelOperation", "TemplateIdentifier", "IEDInteractionTimeStamp");
+            return ended ? 0 : 1;
+        }
+
+        /// <summary>
+        /// J13: the configuration identifier (016 ConfigurationIdentifierForm, the verb handler the host calls):
+        /// reads the relay's identifier and shows it beside the project's; Id=new writes a generated one,
+        /// Id=&lt;text&gt; writes that text, no Id only looks.
+        /// </summary>
+        [Verb("configid")]
+        private static int ConfigId(string[] args)
+        {
+            Kernel kernel = CreateRelayKernel();
+            NavigatorObject ied = CreateRelayIed(args, kernel);
+            string id = Arg(args, "Id", null);
+            object entry = CreateRelayObject("DRAVEVIO.PCM.CP.IEDConfigurationIdentifier.dll", "DRAVEVIO.PCM.CP.IEDConfigurationIdentifier.Classes.ConfigurationIdentifierForm", ied);
+            using (FormDriver driver = new FormDriver())
+            {
+                driver.On("TemplateIdentifier", form =>
+                {
+                    if (id == null)
+                    {
+                        FormDriver.Click(FormDriver.Get<System.Windows.Forms.Button>(form, "btnCancel"));
+                        return;
+                    }
+                    FormDriver.Click(FormDriver.Get<System.Windows.Forms.Button>(form, "btnNew"));
+                    if (id == "new") FormDriver.Click(FormDriver.Get<System.Windows.Forms.Button>(form, "btnGenerate"));
+                    else FormDriver.Get<System.Windows.Forms.TextBox>(form, "txtIdentifier").Text = id;
+                    Console.WriteLine("  new identifier: " + FormDriver.Get<System.Windows.Forms.TextBox>(form, "txtIdentifier").Text);
+                    FormDriver.Click(FormDriver.Get<System.Windows.Forms.Button>(form, "btnSave"));
+                });
+                Invoke(entry, "ShowConfigurationIdentifierForm", null, new PCMVerbEventArgs(ied));
+            }
+            PrintDso(ied, "TemplateIdentifier");
+            return 0;
         }
     }
 }
