@@ -181,7 +181,8 @@ namespace HostExample
             if (oldModule == null || newModule == null) { Console.WriteLine("no hardware module " + (oldModule == null ? args[1] : args[2])); return 1; }
             IPCMMappingDispatcher mapping = ((IPCMMappingDispatcherBroker)ied.PCMObjectType).GetMappingDispatcher(ied);
             foreach (KeyValuePair<Guid, Guid> pair in mapping.GetChannelMapping(ied, oldModule, newModule))
-                Console.WriteLine("channel " + pair.Key + " -> " + pair.Value);
+                Console.WriteLine("channel " + oldModule.Name + "." + Array.Find(oldModule.ChannelTypeDescriptors, c => c.TypeObjectId == pair.Key).Name
+                    + " -> " + newModule.Name + "." + Array.Find(newModule.ChannelTypeDescriptors, c => c.TypeObjectId == pair.Value).Name);
             foreach (KeyValuePair<Guid, Guid> pair in mapping.GetParameterMapping(ied, oldModule, newModule))
                 Console.WriteLine("parameter " + pair.Key + " -> " + pair.Value);
             return 0;
