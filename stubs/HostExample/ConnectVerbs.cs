@@ -33,12 +33,14 @@ namespace HostExample
             }
             try
             {
-                object connection = GetProperty(helper, "VardataDBConnection");
+                object connection = GetProperty(helper, "VardataDBConnectionODBC");
                 Console.WriteLine("interfaces of the relay match the package: " + Invoke(common, "CheckIEDInterfaces", ied, helper));
-                Console.WriteLine("relay matches the project's IED: " + Invoke(common, "CheckIEDVersion", ied, connection, helper, false));
                 string[] nameAndVersion = (string[])GetProperty(helper, "IEDNameAndVersion");
-                Console.WriteLine("relay name: " + nameAndVersion[0]);
-                Console.WriteLine("relay version: " + nameAndVersion[1]);
+                Console.WriteLine("project IED: " + string.Join(" ", nameAndVersion) + ", technical key " + ied.Dso.GetPropertyValue("SCLTechnicalKey"));
+                Console.WriteLine("relay matches the project's IED: " + Invoke(common, "CheckIEDVersion", ied, connection, helper, false));
+                string[] typeAndVersion = (string[])Invoke(common, "ReadIEDProdyctTypeAndVersion", ied, connection);
+                Console.WriteLine("relay name: " + typeAndVersion[0]);
+                Console.WriteLine("relay version: " + typeAndVersion[1]);
                 Console.WriteLine("serial number: " + ied.Dso.GetPropertyValue("IEDSerialNumber"));
                 string descriptionFile = (string)Invoke(common, "GetLocation", ied, Enum.Parse(common.GetType().Assembly.GetType("DRAVEVIO.PCM.CP.Utilities.Helper.CPFileType"), "IEDDescriptionFile"));
                 Console.WriteLine("technical key: " + Invoke(common, "ReadTechnicalKeyFromIed", descriptionFile, connection, false));

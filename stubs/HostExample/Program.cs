@@ -50,6 +50,7 @@ namespace HostExample
             {
                 if (ex is TargetInvocationException) ex = ex.InnerException;
                 Console.WriteLine("failed: " + ex.Message);
+                if (Environment.GetEnvironmentVariable("HOSTEXAMPLE_TRACE") != null) Console.WriteLine(ex);
                 return 1;
             }
         }
