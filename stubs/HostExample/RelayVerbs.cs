@@ -205,5 +205,38 @@ namespace HostExample
             PrintDso(ied, "TemplateIdentifier");
             return 0;
         }
+
+        /// <summary>
+        /// J21: the technical key (027 IEDTechnicalKeySetter, the verb handler the host calls): reads the relay's
+        /// key, then Use=ied puts it into the project, Use=project writes the project's key (SCLTechnicalKey) to
+        /// the relay, Use=user with Key=... sets that key in both; no Use cancels the dialog.
+        /// </summary>
+        [Verb("techkey")]
+        private static int TechKey(string[] args)
+        {
+            Kernel kernel = CreateRelayKernel();
+            NavigatorObject ied = CreateRelayIed(args, kernel);
+            string use = Arg(args, "Use", null);
+            object entry = CreateRelayObject("DRAVEVIO.PCM.CP.TechnicalKey.dll", "DRAVEVIO.PCM.CP.TechnicalKey.Classes.IEDTechnicalKeySetter", ied);
+            using (FormDriver driver = new FormDriver())
+            {
+                driver.On("TechKeySetter", form =>
+                {
+                    string radio = use == "ied" ? "_currentNameRadio" : use == "project" ? "_pcmNameRadio" : use == "user" ? "_uDefinedRadio" : null;
+                    if (radio == null)
+                    {
+                        FormDriver.Click(FormDriver.Get<System.Windows.Forms.Button>(form, "_cancelButton"));
+                        return;
+                    }
+                    FormDriver.Get<System.Windows.Forms.RadioButton>(form, radio).Checked = true;
+                    if (use == "user") FormDriver.Get<System.Windows.Forms.TextBox>(form, "_udefinedtxt").Text = Arg(args, "Key", string.Empty);
+                    Console.WriteLine("  chosen: " + radio + (use == "user" ? " " + Arg(args, "Key", string.Empty) : ""));
+                    FormDriver.Click(FormDriver.Get<System.Windows.Forms.Button>(form, "_okButton"));
+                });
+                Invoke(entry, "ShowTechnicalKeyForm", null, new PCMVerbEventArgs(ied));
+            }
+            PrintDso(ied, "SCLTechnicalKey");
+            return 0;
+        }
     }
 }

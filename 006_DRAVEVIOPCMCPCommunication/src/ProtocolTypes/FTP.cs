@@ -290,7 +290,8 @@ namespace DRAVEVIO.PCM.CP.Communication.ProtocolTypes
         /// </summary>
         public virtual void EndSession()
         {
-            _ftpSession.End();
+            // No session to end when none was begun (the technical-key write ends it after using the new FTP client).
+            _ftpSession?.End();
         }
 
         /// <summary>
