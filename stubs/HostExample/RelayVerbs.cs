@@ -10,6 +10,8 @@ using System.Linq;
 using System.Reflection;
 using DRAVEVIO.PCM.PCMInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces;
+using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData;
+using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData;
 using DRAVEVIO.PCM.PCMInterfaces.SCLDataServerInterfaces.PCMSCLInterfaces;
 
 namespace HostExample
@@ -34,6 +36,7 @@ namespace HostExample
             NavigatorObject ied = CreateIed(args, kernel);
             foreach (string filter in new[] { "FilterInfo", "FilterInfoWithFlagNames" })
                 if (ied.Dso.GetPropertyValue(filter) == null) ied.Dso.SetPropertyValue(filter, string.Empty);
+            if (ied.Dso.GetPropertyValue("Name") == null) ied.Dso.SetPropertyValue("Name", ied.Dso.GetPropertyValue("IEDNameForConnPack"));
             Invoke(ied.PCMObjectType, "InitializeGlobalNSO", ied);
             Invoke(ied.PCMObjectType, "LoadCPServices", new object[] { new bool[] { false, true } });
             return ied;
@@ -237,6 +240,119 @@ namespace HostExample
             }
             PrintDso(ied, "SCLTechnicalKey");
             return 0;
+        }
+
+        /// <summary>
+        /// The IED's configuration in the project as the configuration tools left it, built from its type data:
+        /// application "Application", one task per cycle time with POU "Default" holding one instance per
+        /// instance number of each creation rule (fixed instances only when asked for), the hardware modules of
+        /// the relay's hardware function blocks in their slots, and the time of the last change.
+        /// </summary>
+        public static void BuildRelayConfiguration(IPCMNavigatorStructureObject ied, bool withFixedInstances, DateTime lastModification)
+        {
+            LoadTypeData(ied);
+            ConfigurationDataServer cds = (ConfigurationDataServer)ied.Kernel.GetServiceTool("ConfigurationDataServer");
+            IIED model = cds.GetRootIEDObject(ied);
+            ICDSTypeSystem types = cds.GetCDSTypeSystem(ied);
+            IApplication application = model.CreateApplication("Application");
+            foreach (object type in types.TypeData.FunctionBlockTypes.Values)
+            {
+                IFunctionBlockType fbType = (IFunctionBlockType)type;
+                foreach (IFBCreationRule rule in fbType.GetCreationRules())
+                {
+                    ITask task = application.Tasks.FirstOrDefault(t => t.CycleTimeMs.Equals(rule.CycleTimeMs));
+                    if (task == null)
+                    {
+                        task = application.CreateTask(rule.CycleTimeMs.ToString());
+                        task.CycleTimeMs = rule.CycleTimeMs;
+                        task.CreatePOU("Default");
+                    }
+                    foreach (PIDFnInstance instance in rule.GetPIDInstanceList())
+                    {
+                        if (instance.FixedInstance && !withFixedInstances) continue;
+                        IFunctionBlock block = task.POUs[0].CreateFunctionBlock(fbType);
+                        block.InstanceNumber = instance.InstanceNumber;
+                        block.ExecutionOrder = instance.ExecutionOrder;
+                    }
+                }
+            }
+            foreach (object type in types.TypeData.HardwareModuleTypes.Values)
+            {
+                IHardwareModuleType hwType = (IHardwareModuleType)type;
+                IFunctionBlockType function = types.LookupFBTypeDescriptor(hwType.Name);
+                if (function == null) continue;
+                foreach (IFBCreationRule rule in function.GetCreationRules())
+                    foreach (PIDFnInstance instance in rule.GetPIDInstanceList())
+                        ((HousingObject)model.Housing).AddHardwareModule(hwType, instance.InstanceNumber);
+            }
+            model.LastModification = lastModification;
+        }
+
+        private static NavigatorObject CreateConfiguredRelayIed(string[] args, Kernel kernel)
+        {
+            NavigatorObject ied = CreateRelayIed(args, kernel);
+            BuildRelayConfiguration(ied, Arg(args, "Fixed", "false") == "true",
+                DateTime.Parse(Arg(args, "Modified", "2026-12-01 08:00:00"), System.Globalization.CultureInfo.InvariantCulture));
+            return ied;
+        }
+
+        /// <summary>
+        /// The project's SCL file of the IED as the previous package version made it (IED named by the technical
+        /// key, older services and settings), loaded into the SCL data server.
+        /// </summary>
+        public static void LoadRelaySCL(IPCMNavigatorStructureObject ied)
+        {
+            string key = Convert.ToString(ied.Dso.GetPropertyValue("SCLTechnicalKey"));
+            string path = Path.Combine(Path.GetTempPath(), "project-" + ied.Dso.GuidValue + ".scd");
+            File.WriteAllText(path,
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<SCL xmlns=\"http://www.iec.ch/61850/2003/SCL\">\n" +
+                "  <IED name=\"" + key + "\" type=\"FDR\" manufacturer=\"DRAVEVIO\" configVersion=\"1.1\">\n" +
+                "    <Services><DynAssociation /></Services>\n" +
+                "    <AccessPoint name=\"AP1\"><Server><Authentication none=\"false\" /><LDevice inst=\"LD0\">" +
+                "<LN0 lnClass=\"LLN0\" inst=\"\" lnType=\"LLN0_T\"><SettingControl numOfSGs=\"1\" actSG=\"1\" /></LN0></LDevice></Server></AccessPoint>\n" +
+                "  </IED>\n</SCL>\n");
+            ((SCLDataServer)ied.Kernel.GetServiceTool("SCLDataServer")).Load(ied, path);
+        }
+
+        /// <summary>
+        /// J9: IED configuration migration after a package upgrade (008 ProxyDispatcher): the IED's current and
+        /// supported versions, the configuration update (SCL round trip through the SCL data server, fixed
+        /// instances, IED properties, store), and To=&lt;version&gt; sets the IED's version.
+        /// </summary>
+        [Verb("migrate")]
+        private static int Migrate(string[] args)
+        {
+            Kernel kernel = CreateRelayKernel();
+            NavigatorObject ied = CreateConfiguredRelayIed(args, kernel);
+            LoadRelaySCL(ied);
+            DRAVEVIO.PCM.Tools.ICMInterfaces.IIEDConfigurationMigration_V2 icm = (DRAVEVIO.PCM.Tools.ICMInterfaces.IIEDConfigurationMigration_V2)
+                CreateRelayObject("DRAVEVIO.PCM.CP.ConfMigration.Dispatchers.dll", "DRAVEVIO.PCM.CP.ConfMigration.Dispatchers.ProxyDispatcher");
+            Console.WriteLine("GetCurrentIEDVersion: " + icm.GetCurrentIEDVersion(ied));
+            Console.WriteLine("GetSupportedIEDVersions: " + string.Join(", ", icm.GetSupportedIEDVersions(ied)));
+            bool updated = icm.CompleteConfigurationUpdate(ied);
+            Console.WriteLine("CompleteConfigurationUpdate: " + updated);
+            ConfigurationDataServer cds = (ConfigurationDataServer)kernel.GetServiceTool("ConfigurationDataServer");
+            Console.WriteLine("  stored by: " + string.Join(", ", cds.GetModel(ied).StoredBy));
+            foreach (IFunctionBlock block in cds.GetRootIEDObject(ied).GetFunctions(cds.GetRootIEDObject(ied).Applications[0]))
+                Console.WriteLine("  function " + block.Name + "-" + block.InstanceNumber + " in task " + block.POU.Task.CycleTimeMs + " ms");
+            PrintDso(ied, "IsICMPerformed", "Description", "Family", "IEDSeries");
+            string export = Path.Combine(Path.GetTempPath(), "migrated-" + ied.Dso.GuidValue + ".scd");
+            ((SCLDataServer)kernel.GetServiceTool("SCLDataServer")).ExportSCL(ied, export, null);
+            System.Xml.XmlDocument scl = new System.Xml.XmlDocument();
+            scl.Load(export);
+            System.Xml.XmlElement sclIed = (System.Xml.XmlElement)scl.GetElementsByTagName("IED")[0];
+            Console.WriteLine("  SCL IED " + sclIed.GetAttribute("name") + ": configVersion " + sclIed.GetAttribute("configVersion")
+                + ", services " + sclIed.GetElementsByTagName("Services")[0].InnerXml.Length + " chars, numOfSGs "
+                + ((System.Xml.XmlElement)sclIed.GetElementsByTagName("SettingControl")[0]).GetAttribute("numOfSGs"));
+            string to = Arg(args, "To", null);
+            if (to != null)
+            {
+                bool set = icm.SetCurrentIEDVersion(ied, to);
+                Console.WriteLine("SetCurrentIEDVersion(" + to + "): " + set);
+                PrintDso(ied, "TerminalVersion", "IEDRevision");
+                if (!set) return 1;
+            }
+            return updated ? 0 : 1;
         }
     }
 }
