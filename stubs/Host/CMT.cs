@@ -206,3 +206,37 @@ namespace DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces
         }
     }
 }
+
+namespace DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces
+{
+    using DRAVEVIO.PCM.ObjectTypeFactory;
+    using DRAVEVIO.PCM.PropertyDescriptors;
+
+    /// <summary>
+    /// The CMT tool's object type of a protocol point (e.g. a DNP3 binary input): its protocol properties,
+    /// each an ObjectTypePropertyDescriptor (the point type "Object" with its enumerated values), and their
+    /// export under the protocol's name.
+    /// </summary>
+    public class CMTProtocolObjectType : IPCMObjectType, ISclExports
+    {
+        private readonly string _exportName;
+        private readonly PropertyDescriptorCollection _properties;
+
+        public CMTProtocolObjectType(string name, string exportName, params ObjectTypePropertyDescriptor[] properties)
+        {
+            Name = name; _exportName = exportName; _properties = new PropertyDescriptorCollection(properties);
+        }
+
+        public string Name { get; private set; }
+        public DataStructureObjectType Type { get { return DataStructureObjectType.FunctionBlock; } }
+        public PropertyDescriptorCollection GetProperties(IPCMNavigatorStructureObject nso) { return _properties; }
+        public string[] GetExportNames() { return new[] { _exportName }; }
+
+        public string[] GetExportedPropertyNames(string exportName)
+        {
+            List<string> names = new List<string>();
+            if (exportName == _exportName) foreach (PropertyDescriptor property in _properties) names.Add(property.Name);
+            return names.ToArray();
+        }
+    }
+}

@@ -354,5 +354,86 @@ namespace HostExample
             }
             return updated ? 0 : 1;
         }
+
+        /// <summary>The CMT tool's DNP3 point object type (binary or analog input) with the point-list properties.</summary>
+        public static DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces.CMTProtocolObjectType CreateDnpPointType()
+        {
+            DRAVEVIO.PCM.PropertyDescriptors.EnumeratedValueList objects = new DRAVEVIO.PCM.PropertyDescriptors.EnumeratedValueList
+            {
+                new DRAVEVIO.PCM.PropertyDescriptors.EnumeratedValue(1, "Binary input"),
+                new DRAVEVIO.PCM.PropertyDescriptors.EnumeratedValue(30, "Analog input"),
+            };
+            List<DRAVEVIO.PCM.PropertyDescriptors.ObjectTypePropertyDescriptor> properties = new List<DRAVEVIO.PCM.PropertyDescriptors.ObjectTypePropertyDescriptor>
+            {
+                new DRAVEVIO.PCM.PropertyDescriptors.ObjectTypePropertyDescriptor("Object", typeof(int), 1, objects),
+            };
+            foreach (string name in new[] { "Index", "Class", "Equation", "DestRegSize", "Justification", "ByteSwap", "MinSourceVal", "MaxSourceVal", "MinDestVal", "MaxDestVal" })
+                properties.Add(new DRAVEVIO.PCM.PropertyDescriptors.ObjectTypePropertyDescriptor(name, typeof(int), 0, null));
+            return new DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces.CMTProtocolObjectType("DNP3 point", "DNP", properties.ToArray());
+        }
+
+        /// <summary>
+        /// One CMT signal per output signal of the first instance of each function block, mapped to every master
+        /// with point index 0, 1, ... and class 1 (as the user sets them up in the CMT tool).
+        /// </summary>
+        public static void MapOutputSignals(IPCMNavigatorStructureObject ied, DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces.CMTObjects objects, bool connect)
+        {
+            ConfigurationDataServer cds = (ConfigurationDataServer)ied.Kernel.GetServiceTool("ConfigurationDataServer");
+            IIED model = cds.GetRootIEDObject(ied);
+            DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces.CMTProtocolObjectType pointType = CreateDnpPointType();
+            int index = 0;
+            foreach (IFunctionBlock block in model.GetFunctions(model.Applications[0]).Where(b => b.InstanceNumber == 1))
+            {
+                foreach (ISignal signal in block.GetSignals(Direction.Output))
+                {
+                    DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces.CMTSignalObject cmtSignal = new DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces.CMTSignalObject(signal.ObjectId, block.Name + "-" + block.InstanceNumber + "." + signal.Name, string.Empty, objects);
+                    cmtSignal.BaseSignal.PcmObjectTypeForThis = pointType;
+                    foreach (DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces.CMTMasterObject master in objects.CMTMasterObjectCollection)
+                    {
+                        cmtSignal.SetInitialValues(master.Name, new Hashtable { { "Object", 1 }, { "Index", index }, { "Class", 1 } });
+                        if (connect) cmtSignal.AddToMaster(master);
+                    }
+                    index++;
+                }
+            }
+        }
+
+        private static void PrintPointList(DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces.CMTObjects objects, DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces.PropertyValueSource source)
+        {
+            foreach (DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces.CMTMasterObject master in objects.CMTMasterObjectCollection)
+            {
+                Console.WriteLine("  master " + master.Index + " " + master.Name + ": " + master.Signals.Length + " points");
+                foreach (DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces.CMTSignalObject signal in master.Signals)
+                    Console.WriteLine("    " + signal.Caption + " index " + signal.GetPropertyValue(master, "Index", source) + " class " + signal.GetPropertyValue(master, "Class", source)
+                        + (signal.SignalStatus == DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces.SignalStatus.AddedFromIED ? " (added from the IED)" : ""));
+            }
+        }
+
+        /// <summary>
+        /// J8: the DNP3 point list (002 ProxyDispatcher): the initial masters, then the mapped output signals
+        /// written to the relay and read back into a fresh set of CMT objects. Modified=... gives the project a
+        /// different time of last change than the relay's (the time-stamp check refuses then).
+        /// </summary>
+        [Verb("dnp3")]
+        private static int Dnp3(string[] args)
+        {
+            Kernel kernel = CreateRelayKernel();
+            NavigatorObject ied = CreateConfiguredRelayIed(args, kernel);
+            DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces.ICMTDispatcher cmt = (DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces.ICMTDispatcher)
+                CreateRelayObject("DRAVEVIO.PCM.CP.CMT.Dispatcher.dll", "DRAVEVIO.PCM.CP.CMT.Dispatcher.ProxyDispatcher");
+            cmt.DataTransmissionEvent += e => Console.WriteLine("  progress " + e.MainCompletion + "% " + e.Status);
+            DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces.CMTObjects objects = cmt.GetInitialCMTObjects(ied);
+            Console.WriteLine("GetInitialCMTObjects: " + string.Join(", ", objects.CMTMasterObjectCollection.Select(m => m.Index + " " + m.Name)));
+            MapOutputSignals(ied, objects, true);
+            cmt.WriteProtocolConfigurationToIed(ied, DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces.CMTProtocolEnum.DNP, objects);
+            Console.WriteLine("WriteProtocolConfigurationToIed:");
+            PrintPointList(objects, DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces.PropertyValueSource.FromTool);
+            DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces.CMTObjects read = cmt.GetInitialCMTObjects(ied);
+            MapOutputSignals(ied, read, false);
+            read = cmt.ReadProtocolConfigurationFromIed(ied, DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces.CMTProtocolEnum.DNP, read);
+            Console.WriteLine("ReadProtocolConfigurationFromIed:");
+            PrintPointList(read, DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces.PropertyValueSource.FromIED);
+            return 0;
+        }
     }
 }
