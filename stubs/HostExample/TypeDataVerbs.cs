@@ -6,8 +6,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using DRAVEVIO.PCM.PCMInterfaces;
+using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces;
+using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData;
 using DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.TypeData;
 using DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS;
@@ -69,6 +72,9 @@ namespace HostExample
                 Console.WriteLine("function block " + fb.Name + " (" + fb.IECName + "), max " + fb.MaxNumberOfInstances);
                 foreach (ISignalType signal in fb.SignalTypeDescriptors)
                     Console.WriteLine("  " + signal.Direction + " " + signal.Name + " data type " + signal.DataType);
+                foreach (IFBCreationRule rule in fb.GetCreationRules())
+                    Console.WriteLine("  creation rule: cycle " + rule.CycleTimeMs + " ms, instances "
+                        + string.Join(",", Array.ConvertAll(rule.GetPIDInstanceList(), i => i.InstanceNumber + "@" + i.ExecutionOrder)));
             }
             foreach (IHardwareModuleType hw in typeData.HardwareModuleTypes.Values)
             {
@@ -82,7 +88,37 @@ namespace HostExample
                 Console.WriteLine("display " + display.Name + " " + display.DisplayWidth + "x" + display.DisplayHeight);
             foreach (IVariableType variable in typeData.VariableTypes.Values)
                 Console.WriteLine("variable " + variable.Name);
+            foreach (IDisplayNodeType_v2 node in typeData.DisplayNodeTypes.Values)
+                Console.WriteLine("display node " + node.Name + " for " + string.Join(",", Array.ConvertAll(node.FunctionTypes, f => f.Name)));
+            Console.WriteLine("function types: " + string.Join(", ", Array.ConvertAll(typeData.FunctionTypeEnums.Enums, e => e.Index + "=" + e.Value)));
+            Console.WriteLine("unit types: " + string.Join(", ", Array.ConvertAll(typeData.UnitTypeEnums.Enums, e => e.Index + "=" + e.Value)));
             return 0;
+        }
+
+        /// <summary>
+        /// Adds one instance of the function-block type to the IED's configuration (an application with a
+        /// task and a POU in the configuration data server) and its navigator object under the IED, which
+        /// carries the block's id and names its type by FunctionID.
+        /// </summary>
+        public static NavigatorObject AddFunctionBlock(NavigatorObject ied, string typeName, int instanceNumber, double cycleTimeMs)
+        {
+            ConfigurationDataServer cds = ied.Kernel.GetServiceTool("ConfigurationDataServer") as ConfigurationDataServer;
+            if (cds == null)
+            {
+                cds = new ConfigurationDataServer();
+                ((Kernel)ied.Kernel).ServiceTools["ConfigurationDataServer"] = cds;
+            }
+            IFunctionBlockType type = cds.GetCDSTypeSystem(ied).LookupFBTypeDescriptor(typeName);
+            if (type == null) throw new ArgumentException("no function block type " + typeName);
+            ITask task = cds.GetRootIEDObject(ied).CreateApplication("Application").CreateTask("Task");
+            ((TaskObject)task).CycleTimeMs = cycleTimeMs;
+            FunctionBlockObject block = (FunctionBlockObject)((POUObject)task.CreatePOU("POU")).CreateFunctionBlock(type);
+            block.InstanceNumber = instanceNumber;
+            NavigatorObject blockNso = new NavigatorObject(typeName + instanceNumber, DataStructureObjectType.FunctionBlock,
+                new HostObjectType(typeName, DataStructureObjectType.FunctionBlock), ied.Kernel, ied);
+            blockNso.Dso.SetPropertyValue("FunctionID", type.TypeObjectId.ToString());
+            cds.GetModel(ied).Objects[blockNso.GuidValue] = block;
+            return blockNso;
         }
 
         [Verb("parameters")]
@@ -90,18 +126,42 @@ namespace HostExample
         {
             NavigatorObject ied = CreateTypeDataIed(args);
             LoadTypeData(ied);
+            NavigatorObject block = AddFunctionBlock(ied, "OCB", 1, 5);
+            block.Dso.SetPropertyValue("Caption", block.Caption);
             IPCMParameterTypeDataBroker broker = (IPCMParameterTypeDataBroker)ied.PCMObjectType;
-            PrintMenu(broker.GetMenu(ied), "");
-            foreach (IParameterTypeData parameter in broker.GetParameters(ied))
+            IParameterTypeData[] parameters = broker.GetParameters(block);
+            Console.WriteLine(parameters.Length + " parameters of " + block.Caption);
+            foreach (IParameterTypeData parameter in parameters)
                 Console.WriteLine("parameter " + parameter.NativeName + " '" + parameter.Caption + "' " + parameter.Type + " default " + parameter.DefaultValue
                     + " [" + parameter.MinimumValue + ".." + parameter.MaximumValue + "] " + parameter.Unit);
+            IPCMSettingGroupTypeData settingGroups = ((IPCMSettingGroupTypeDataBroker)ied.PCMObjectType).GetSettingGroupTypeData(ied);
+            IPCMSettingGroupControlTypeDescriptor control = settingGroups.GetSettingGroupControlTypeDescriptor(ied);
+            Console.WriteLine("setting groups: function specific " + settingGroups.HasFunctionSpecificSettingGroup + ", active " + control.ActiveSettingGroupParameter
+                + ", number " + control.NumberOfSettingGroupParameter);
+            // The host loads the block's parameters; the start values are shown only while the block is on.
+            ParameterDataServer pds = (ParameterDataServer)ied.Kernel.GetServiceTool("ParameterDataServer");
+            pds.LoadParameters(block, parameters);
+            PrintVisibility(parameters);
+            string operation = parameters.First(p => p.NativeName.Contains("PARAM.Op")).NativeName;
+            Console.WriteLine("user sets " + operation + " = 0");
+            pds.SetValue(block, operation, 0);
+            PrintVisibility(parameters);
+            // The user has set the IED to use two setting groups.
+            ((ParameterDataServer)ied.Kernel.GetServiceTool("ParameterDataServer")).SetValue(ied, control.NumberOfSettingGroupParameter, 2);
+            PrintMenu(broker.GetMenu(block), "");
             return 0;
+        }
+
+        private static void PrintVisibility(IParameterTypeData[] parameters)
+        {
+            foreach (IParameterTypeData parameter in parameters)
+                Console.WriteLine("  " + parameter.NativeName + (((IParameterTypeData_v15)parameter).IsParameterVisibleInFunction ? " shown" : " hidden"));
         }
 
         private static void PrintMenu(IParameterMenu menu, string indent)
         {
             if (menu == null) return;
-            Console.WriteLine(indent + "menu " + menu.Caption);
+            Console.WriteLine(indent + (menu.LinkedParameter == null ? "menu " : "item ") + menu.Caption + (menu.LinkedParameter == null ? "" : " -> " + menu.LinkedParameter));
             if (menu.Menus != null)
                 foreach (IParameterMenu child in menu.Menus) PrintMenu(child, indent + "  ");
         }
@@ -121,7 +181,8 @@ namespace HostExample
             if (oldModule == null || newModule == null) { Console.WriteLine("no hardware module " + (oldModule == null ? args[1] : args[2])); return 1; }
             IPCMMappingDispatcher mapping = ((IPCMMappingDispatcherBroker)ied.PCMObjectType).GetMappingDispatcher(ied);
             foreach (KeyValuePair<Guid, Guid> pair in mapping.GetChannelMapping(ied, oldModule, newModule))
-                Console.WriteLine("channel " + pair.Key + " -> " + pair.Value);
+                Console.WriteLine("channel " + oldModule.Name + "." + Array.Find(oldModule.ChannelTypeDescriptors, c => c.TypeObjectId == pair.Key).Name
+                    + " -> " + newModule.Name + "." + Array.Find(newModule.ChannelTypeDescriptors, c => c.TypeObjectId == pair.Value).Name);
             foreach (KeyValuePair<Guid, Guid> pair in mapping.GetParameterMapping(ied, oldModule, newModule))
                 Console.WriteLine("parameter " + pair.Key + " -> " + pair.Value);
             return 0;
@@ -159,6 +220,11 @@ namespace HostExample
             }
             foreach (IPCMObjectType objectType in cmt.GetProtocolMappingObjectTypes(protocol, ied))
                 Console.WriteLine("protocol object type " + objectType.Name + " (" + objectType.Type + ")");
+            // The IED supports protocol mapping once it holds an instance of the block its description names (CMT.DNP30).
+            LoadTypeData(ied);
+            AddFunctionBlock(ied, "OCB", 1, 5);
+            foreach (CMTProtocolEnum supported in cmt.GetSupportedProtocolsForIed(ied))
+                Console.WriteLine("supported protocol " + supported);
             return 0;
         }
 
