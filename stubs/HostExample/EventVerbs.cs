@@ -48,14 +48,6 @@ namespace HostExample
             return (T)Activator.CreateInstance(type, true);
         }
 
-        /// <summary>The value of a Name=Value argument, else the default.</summary>
-        private static string Arg(string[] args, string name, string defaultValue)
-        {
-            string prefix = name + "=";
-            string found = args.Skip(1).FirstOrDefault(a => a.StartsWith(prefix, StringComparison.Ordinal));
-            return found == null ? defaultValue : found.Substring(prefix.Length);
-        }
-
         /// <summary>
         /// The IED object of a job that talks to the relay (properties from the command line), with the
         /// host's service tools the relay jobs use and its configuration in the project: application 1
