@@ -201,7 +201,10 @@ namespace DRAVEVIO.PCM.CP.Tests
             IPCMDRDispatcher_v3 dr = DR(ied);
             List<CancelIEDCompleteStatus> status = new List<CancelIEDCompleteStatus>();
             dr.OnCancelIEDCompletedStatus += (s, e) => status.Add(e.Status);
+            // Cancelling after a delete of a chosen recording, which used the DR facade's FTP channel.
+            dr.DeleteRecordings(ied, new ArrayList { "drec2h.zip" });
             dr.CancelIEDOperation(ied);
+            RestoreRecording("drec2");
             Assert.Equal(new[] { CancelIEDCompleteStatus.Cancelled }, status.ToArray());
         }
 

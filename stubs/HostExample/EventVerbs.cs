@@ -185,11 +185,17 @@ namespace HostExample
             return 0;
         }
 
+        /// <summary>Cancels the relay operation of the DR tool (after deleting the recordings given, if any).</summary>
         [Verb("dr-cancel")]
         private static int DRCancel(string[] args)
         {
             NavigatorObject ied = CreateRelayIed(args);
-            CreateDR(ied).CancelIEDOperation(ied);
+            IPCMDRDispatcher_v3 dr = CreateDR(ied);
+            if (Recordings(args).Count > 0)
+            {
+                dr.DeleteRecordings(ied, Recordings(args));
+            }
+            dr.CancelIEDOperation(ied);
             return 0;
         }
 

@@ -806,6 +806,10 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
                                         // so the matching data file is still deleted if it exists.
                                         if (drAllFileArray.Contains(strdrHeaderFileName))
                                         {
+                                            if (count > 0)
+                                            {
+                                                cpDRFacade.InitialiseFTPSession(ipAddress, dataObject.FTPPort, dataObject.Uid, dataObject.Pwd);
+                                            }
                                             cpDRFacade.DeleteDRFile(strdrHeaderFileName, strSource);
                                         }
                                         else
@@ -823,6 +827,8 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
                                         strdrDataFileName = selectedRecordings[count].ToString().Remove(strLocation, 1);
                                         if (drAllFileArray.Contains(strdrDataFileName))
                                         {
+                                            // Each delete ends the FTP session, so the next one opens it again.
+                                            cpDRFacade.InitialiseFTPSession(ipAddress, dataObject.FTPPort, dataObject.Uid, dataObject.Pwd);
                                             cpDRFacade.DeleteDRFile(strdrDataFileName, strSource);
                                         }
                                         else
