@@ -381,6 +381,7 @@ namespace DRAVEVIO.PCM.CP.IEDCompare.Dispatcher
                     }
                     /* update the object property PCMTimestampInIEDDB, IsPCMInIED*/
                     _sharedMethods.UpdateIEDInteractionTimeStamp(nso, _dataHelperObject.IsIEDCommandSupported, _dataHelperObject.DefaultUid, "900911");
+                    result = true;
                 }
 
 

@@ -215,24 +215,47 @@ namespace HostExample
 
         // ------------------------------------------------------------------ J12 IED compare
 
+        /// <summary>
+        /// Starts and finishes an IED compare. The project's licence is ProjectFlags=flag,flag (software
+        /// flags of the IED description's order options, default the first one): each flag brings the OCB
+        /// instances the order options give it.
+        /// </summary>
         [Verb("compare")]
         private static int Compare(string[] args)
         {
             NavigatorObject ied = CreateRelayIed(args);
+            IPCMCDSTypeData typeData = ((IPCMCDSTypeDataBroker)ied.PCMObjectType).GetCDSTypeData(ied);
+            string ocbType = typeData.FunctionBlockTypes.Values.OfType<IFunctionBlockType>().Single(t => t.Name == "OCB").TypeObjectId.ToString();
+            Dictionary<string, List<string>> flags = new Dictionary<string, List<string>> { { "$", new List<string> { "0" } } };
+            List<string> instances = new List<string>();
+            foreach (string flag in Arg(args, "ProjectFlags", "Sys.FLAGS.1.PARAM.1.Value").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string instance = flag.EndsWith("PARAM.1.Value") ? "1" : "2";
+                flags[flag + "*1*" + ocbType] = new List<string> { instance };
+                instances.Add(instance);
+            }
+            ied.Dso.SetPropertyValue("FilterInfoWithFlagNames", flags);
+            ied.Dso.SetPropertyValue("FilterInfo", new Dictionary<string, List<string>> { { "1*" + ocbType, instances } });
+
             IPCMIEDCompareDispatcher compare = CreateDispatcher<IPCMIEDCompareDispatcher>(IEDCompareDispatcher);
-            PrintFilters(ied, "before");
+            PrintFilters(ied, "project");
             Console.WriteLine("start: " + compare.StartIEDCompareTransaction(ied, true));
             Console.WriteLine("IsIEDCompareStarted = " + ied.Dso.GetPropertyValue("IsIEDCompareStarted"));
-            PrintFilters(ied, "during");
+            PrintFilters(ied, "during the compare");
             Console.WriteLine("finish: " + compare.FinishIEDCompareTransaction(ied, true));
             Console.WriteLine("IsIEDCompareStarted present: " + ied.Dso.HasProperty("IsIEDCompareStarted"));
-            PrintFilters(ied, "after");
+            PrintFilters(ied, "after the compare");
             return 0;
         }
 
         private static void PrintFilters(NavigatorObject ied, string when)
         {
-            Console.WriteLine(when + ": FilterInfo = " + ied.Dso.GetPropertyValue("FilterInfo") + "; FilterInfoWithFlagNames = " + ied.Dso.GetPropertyValue("FilterInfoWithFlagNames"));
+            Console.WriteLine(when + ":");
+            foreach (string name in new[] { "FilterInfo", "FilterInfoWithFlagNames" })
+            {
+                Dictionary<string, List<string>> filter = ied.Dso.GetPropertyValue(name) as Dictionary<string, List<string>>;
+                Console.WriteLine("  " + name + ": " + (filter == null ? "(none)" : string.Join("; ", filter.OrderBy(f => f.Key).Select(f => f.Key + " = " + string.Join(",", f.Value)))));
+            }
         }
 
         // ------------------------------------------------------------------ J17 signal monitoring and forcing
