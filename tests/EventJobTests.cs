@@ -153,23 +153,26 @@ namespace DRAVEVIO.PCM.CP.Tests
             Assert.Contains(ReadRecordingsStatus.Success, progress);
 
             // Deleting a chosen recording (its header and data zip) leaves the others.
+            Dictionary<string, byte[]> drec2 = SaveRecording("drec2");
             dr.DeleteRecordings(ied, new ArrayList { "drec2h.zip" });
-            Assert.Equal(count - 1, dr.GetNumberOfRecordings(ied, ref more));
-            RestoreRecording("drec2");
+            int left = dr.GetNumberOfRecordings(ied, ref more);
+            bool dataDeleted = !File.Exists(drec2.Keys.Single(f => f.EndsWith("drec2.zip")));
+            RestoreRecording(drec2);
+            Assert.Equal(count - 1, left);
+            Assert.True(dataDeleted);
         }
 
-        /// <summary>Puts a recording back into the relay stand-in's served files.</summary>
-        private static void RestoreRecording(string name)
+        /// <summary>The relay stand-in's served zip files of a recording (header and data), to put back later.</summary>
+        private static Dictionary<string, byte[]> SaveRecording(string name)
         {
             string served = Path.Combine(Environment.GetEnvironmentVariable("IED_RUN_DIR") ?? "/tmp/ied-standin", "ftp", "drec");
-            foreach (string folder in new[] { name + ".zip", name + "h.zip" })
-            {
-                string source = Path.Combine(RepositoryRoot, "stubs", "ied", "ftp", "drec", folder);
-                string target = Path.Combine(served, folder);
-                Directory.CreateDirectory(target);
-                foreach (string file in Directory.GetFiles(source))
-                    File.Copy(file, Path.Combine(target, Path.GetFileName(file)), true);
-            }
+            return new[] { name + ".zip", name + "h.zip" }.ToDictionary(f => Path.Combine(served, f), f => File.ReadAllBytes(Path.Combine(served, f)));
+        }
+
+        private static void RestoreRecording(Dictionary<string, byte[]> files)
+        {
+            foreach (KeyValuePair<string, byte[]> file in files)
+                File.WriteAllBytes(file.Key, file.Value);
         }
 
         [Fact]
@@ -202,9 +205,10 @@ namespace DRAVEVIO.PCM.CP.Tests
             List<CancelIEDCompleteStatus> status = new List<CancelIEDCompleteStatus>();
             dr.OnCancelIEDCompletedStatus += (s, e) => status.Add(e.Status);
             // Cancelling after a delete of a chosen recording, which used the DR facade's FTP channel.
+            Dictionary<string, byte[]> drec2 = SaveRecording("drec2");
             dr.DeleteRecordings(ied, new ArrayList { "drec2h.zip" });
             dr.CancelIEDOperation(ied);
-            RestoreRecording("drec2");
+            RestoreRecording(drec2);
             Assert.Equal(new[] { CancelIEDCompleteStatus.Cancelled }, status.ToArray());
         }
 
@@ -320,13 +324,13 @@ namespace DRAVEVIO.PCM.CP.Tests
         }
 
         [Fact]
-        public void Monitoring_RelayOfflineRaisesDeviceOffline()
+        public void Monitoring_RelayOfflineGivesTheDefaultPageAndReportsTheError()
         {
             // An address of the loopback network that nothing answers on.
             NavigatorObject ied = Ied(IP.Substring(0, IP.LastIndexOf('.')) + ".2", RelayConfigurationTime);
             IPCMSignalMonitoringDispatcher_v20 monitoring = new DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring.ProxyDispatcher();
-            int offline = 0;
-            monitoring.OnDeviceOffline += () => offline++;
+            List<string> errors = new List<string>();
+            monitoring.OnCriticalErrorReport += e => errors.Add(e.Message);
             monitoring.InitSignalMonitoringHandling(ied);
             Page[] pages = null;
             ValueMode mode = ValueMode.FunctionValues;
@@ -334,7 +338,10 @@ namespace DRAVEVIO.PCM.CP.Tests
             bool online = false;
             Assert.False(monitoring.GetPagesAndDefaultConfiguration(ied, ref pages, ref mode, ref capability, ref online, FunctionNamingStyle.IEC));
             Assert.False(online);
-            Assert.True(offline > 0);
+            Assert.Equal(0, capability);
+            Assert.Single(pages);
+            Assert.Empty(Signals(pages[0].Modules));
+            Assert.Single(errors);
         }
 
         // ------------------------------------------------------------------ J18
