@@ -344,6 +344,45 @@ namespace DRAVEVIO.PCM.CP.Tests
             Assert.Single(errors);
         }
 
+        /// <summary>Sets the relay stand-in's test-mode switch (its present value in the dynamic database).</summary>
+        private static void SetRelayTestMode(bool on)
+        {
+            string connect = "DSN=IEDMemDb_1;DATABASE=dynamic;SERVER=" + IP
+                + ";UID=[" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("Administrator")) + "]"
+                + ";PWD=[" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("Administrator")) + "]";
+            using (System.Data.Odbc.OdbcConnection connection = new System.Data.Odbc.OdbcConnection(connect))
+            {
+                connection.Open();
+                using (System.Data.Odbc.OdbcCommand command = new System.Data.Odbc.OdbcCommand("UPDATE LiveValues SET Data = ? WHERE Object = 'Sys.TestMode.1'", connection))
+                {
+                    command.Parameters.AddWithValue("Data", on ? "1" : "0");
+                    command.ExecuteNonQuery();
+                }
+            }
+        }
+
+        [Fact]
+        public void Monitoring_ForcingOutsideTestModeIsRefused()
+        {
+            NavigatorObject ied = Ied();
+            Page[] pages;
+            bool result;
+            IPCMSignalMonitoringDispatcher_v20 monitoring = Monitoring(ied, out pages, out result);
+            Signal op = Signals(pages.SelectMany(p => p.Modules)).Single(s => s.Name == "OP");
+            SetRelayTestMode(false);
+            try
+            {
+                Assert.False(monitoring.BeginForcingTransaction(ied));
+                op.Value = "1";
+                Assert.False(monitoring.ForceSignalValue(ref op));
+                Assert.False(op.IsForced);
+            }
+            finally
+            {
+                SetRelayTestMode(true);
+            }
+        }
+
         // ------------------------------------------------------------------ J18
 
         [Fact]
