@@ -60,7 +60,8 @@ namespace HostExample
             }
             catch (TargetInvocationException ex)
             {
-                throw ex.InnerException;
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+                throw;
             }
         }
 
@@ -148,6 +149,62 @@ namespace HostExample
             string path;
             Console.WriteLine("GetChangeFlag61850NamespaceLNPath: " + lct.GetChangeFlag61850NamespaceLNPath(out path) + " '" + path + "'");
             return written ? 0 : 1;
+        }
+
+        /// <summary>
+        /// J7: the common read/write transaction of the whole IED (005 ProxyDispatcher): Mode=read (default)
+        /// or write begins it and commits, Mode=cancel begins a read and cancels it.
+        /// </summary>
+        [Verb("rwtransaction")]
+        private static int RwTransaction(string[] args)
+        {
+            Kernel kernel = CreateRelayKernel();
+            NavigatorObject ied = CreateRelayIed(args, kernel);
+            DRAVEVIO.PCM.PCMInterfaces.Tools.CRW.ITransactionDispatcher crw = (DRAVEVIO.PCM.PCMInterfaces.Tools.CRW.ITransactionDispatcher)
+                CreateRelayObject("DRAVEVIO.PCM.CP.CommonRW.Dispatcher.dll", "DRAVEVIO.PCM.CP.CommonRW.Dispatcher.ProxyDispatcher");
+            string mode = Arg(args, "Mode", "read");
+            crw.JobReady(ied);
+            DRAVEVIO.PCM.PCMInterfaces.Tools.CRW.ConfigurationDataType[] parts = mode == "write" ? crw.BeginWriteTransaction(ied) : crw.BeginReadTransaction(ied);
+            Console.WriteLine((mode == "write" ? "BeginWriteTransaction" : "BeginReadTransaction") + ": " + (parts == null ? "refused (null)" : string.Join(", ", parts)));
+            PrintDso(ied, "IsCommonRWEnabled", "IsCancelOperation");
+            if (parts == null) return 1;
+            bool ended = mode == "cancel" ? crw.CancelTransaction(ied) : crw.Commit(ied);
+            Console.WriteLine((mode == "cancel" ? "CancelTransaction" : "Commit") + ": " + ended);
+            PrintDso(ied, "IsCommonRWEnabled", "IsCancelOperation", "TemplateIdentifier", "IEDInteractionTimeStamp");
+            return ended ? 0 : 1;
+        }
+
+        /// <summary>
+        /// J13: the configuration identifier (016 ConfigurationIdentifierForm, the verb handler the host calls):
+        /// reads the relay's identifier and shows it beside the project's; Id=new writes a generated one,
+        /// Id=&lt;text&gt; writes that text, no Id only looks.
+        /// </summary>
+        [Verb("configid")]
+        private static int ConfigId(string[] args)
+        {
+            Kernel kernel = CreateRelayKernel();
+            NavigatorObject ied = CreateRelayIed(args, kernel);
+            string id = Arg(args, "Id", null);
+            object entry = CreateRelayObject("DRAVEVIO.PCM.CP.IEDConfigurationIdentifier.dll", "DRAVEVIO.PCM.CP.IEDConfigurationIdentifier.Classes.ConfigurationIdentifierForm", ied);
+            using (FormDriver driver = new FormDriver())
+            {
+                driver.On("TemplateIdentifier", form =>
+                {
+                    if (id == null)
+                    {
+                        FormDriver.Click(FormDriver.Get<System.Windows.Forms.Button>(form, "btnCancel"));
+                        return;
+                    }
+                    FormDriver.Click(FormDriver.Get<System.Windows.Forms.Button>(form, "btnNew"));
+                    if (id == "new") FormDriver.Click(FormDriver.Get<System.Windows.Forms.Button>(form, "btnGenerate"));
+                    else FormDriver.Get<System.Windows.Forms.TextBox>(form, "txtIdentifier").Text = id;
+                    Console.WriteLine("  new identifier: " + FormDriver.Get<System.Windows.Forms.TextBox>(form, "txtIdentifier").Text);
+                    FormDriver.Click(FormDriver.Get<System.Windows.Forms.Button>(form, "btnSave"));
+                });
+                Invoke(entry, "ShowConfigurationIdentifierForm", null, new PCMVerbEventArgs(ied));
+            }
+            PrintDso(ied, "TemplateIdentifier");
+            return 0;
         }
     }
 }
