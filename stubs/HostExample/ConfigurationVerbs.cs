@@ -369,6 +369,11 @@ namespace HostExample
                 IHousing housing = dispatcher.ReadHWModuleConfigurationFromIED(ied);
                 Console.WriteLine("hardware read from the relay:");
                 PrintHousing(housing);
+                IHousing housingV3 = null;
+                IDisplay displayV3 = null;
+                Console.WriteLine("hardware and display read from the relay: " + dispatcher.ReadHWModuleConfigurationFromIED(ied, ref housingV3, ref displayV3));
+                PrintHousing(housingV3);
+                Console.WriteLine("  display " + (displayV3 == null ? "-" : displayV3.Name + " (" + displayV3.Description + ")"));
                 return housing != null ? 0 : 1;
             });
         }

@@ -73,6 +73,13 @@ namespace HostExample
             return target.GetType().GetProperty(property, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target, null);
         }
 
+        private static string Arg(string[] args, string name, string fallback)
+        {
+            string prefix = name + "=";
+            string found = args.Skip(1).FirstOrDefault(a => a.StartsWith(prefix, StringComparison.Ordinal));
+            return found == null ? fallback : found.Substring(prefix.Length);
+        }
+
         private static void PrintDso(IPCMNavigatorStructureObject ied, params string[] names)
         {
             foreach (string name in names)
