@@ -45,6 +45,7 @@ INSERT INTO ObjParams (ObjAttrOid, ParamValue) VALUES
     ('Conf.SAFEFILECOPY.1.PARAM.3.Value', 'actgraphical.zip'),
     ('Sys.SGC.1.PARAM.1.Value',           '6'),
     ('Conf.HMI.1.Param.14.Value',         '0'),
+    ('Sys.HWCFG.1.Housing.Value',         '1'),
     ('Sys.CustomerInfo.1.Param.0.Value',  ''),
     ('Sys.CustomerInfo.1.Param.1.Value',  ''),
     ('Sys.CustomerInfo.1.Param.2.Value',  ''),
@@ -62,6 +63,15 @@ INSERT INTO ObjSettings (ObjOid, SettingGroup, LineId, SetValue) VALUES
 
 INSERT INTO WorksheetInfo (WorksheetId, WorksheetGuid, Name) VALUES
     (0, '00000000-0000-0000-0000-000000000001', 'Default');
+
+-- Relay stand-in (application configuration, 026): the relay's application 1 places OCB 1 on the
+-- default worksheet, visible, not connected (POU 2).
+INSERT INTO WorksheetObjects (WorksheetId, ObjOid, TypeIndex) VALUES
+    (0, '1.OCB.1', 0);
+INSERT INTO POUInfo (AppId, TypeIndex, POUId, ObjOid) VALUES
+    ('1', 0, 2, '1.OCB.1');
+INSERT INTO VisibilityInfo (Oid, FlagBits, TypeIndex) VALUES
+    ('1.OCB.1', 1, 0);
 
 INSERT INTO Users (UID, Account, FullName, Description, Password) VALUES
     (1, 'Administrator', 'Administrator', 'Relay administrator', 'Administrator');
@@ -89,8 +99,19 @@ INSERT INTO ObjParams (ObjAttrOid, ParamValue) VALUES
     ('Sys.FLAGS.1.PARAM.1.Value', '1'),
     ('Sys.FLAGS.1.PARAM.2.Value', '1'),
     ('Sys.HWCFG.1.FSEL.0.Value', '1'),
--- the installed card's slot name (FSEL -> PARAM) and link <card>.<app>.<slot number> (FSEL.0.Value -> CFG.<value>.LINK),
--- as the configuration wizard's online pages read them (010 CPConfWizardFacade.GetHWConfiguration); the housing option.
-    ('Sys.HWCFG.1.PARAM.0.Value', 'X100'),
-    ('Sys.HWCFG.1.CFG.1.LINK', 'IO8.1.100'),
-    ('Sys.HWCFG.1.HOUSING.1.Value', '1');
+    -- the installed module's architecture (slot after the 'p') and its option link (variant = 3rd part)
+    ('Sys.HWCFG.1.PARAM.0.Value', 'ap1'),
+    ('Sys.HWCFG.1.CFG.1.LINK', 'IO8.V.1');
+
+-- Relay stand-in (display configuration, 026): the local HMI's one page with one container holding a
+-- measurand symbol (OCB 1 output OP) linked by a line to a second symbol; captions in SldStringTab.
+INSERT INTO PageTab (PageId, PageType, CaptionStrId) VALUES (1, 0, 10);
+INSERT INTO ContTab (ContId, PageId, SortIdx, XPos, YPos, Width, Height, CaptionStrId) VALUES (1, 1, 0, 0, 0, 128, 64, 11);
+INSERT INTO SymTab (SymId, ContId, SortIdx, XPos, YPos, SymType, SymOrientation, SymSize, LabelStrId, LabelXPos, LabelYPos, AttrGrpId) VALUES
+    (1, 1, 0, 10, 10, 1, 0, 16, 12, 10, 2, 1),
+    (2, 1, 1, 60, 10, 0, 1, 16, 15, 60, 2, 0);
+INSERT INTO MeasurandTab (SymId, ValueXPos, ValueYPos, FormatStrId, UnitStrId, ScaleFactorStr) VALUES (1, 40, 10, 13, 14, '1.0');
+INSERT INTO SymLineTab (FromSymId, FromXPos, FromYPos, ToSymId, ToXPos, ToYPos, Width) VALUES (1, 26, 18, 2, 60, 18, 1);
+INSERT INTO SldStringTab (StrId, FontId, Str) VALUES
+    (10, 0, 'Main'), (11, 0, 'Feeder'), (12, 0, 'Trip'), (13, 0, '%5.1f'), (14, 0, 'A'), (15, 0, 'Breaker');
+INSERT INTO AttrGrpTab (AttrGrpId, AttrIdx, CompOidStr, AttrOidStr) VALUES (1, 0, '1.OCB.1', 'out.OP');
