@@ -1,6 +1,6 @@
 // Stand-in for the parts of the host's configuration data server (CDS) instance model that the configuration
 // wizard (007) uses: an IED's housing and local HMI display created from, removed and replaced by their type,
-// the housing, module and channel texts the licence update copies, the lock and disconnection of connectable
+// the housing, module and channel texts the licence update copies (the display is ConfigurationModel.cs's DisplayObject), the lock and disconnection of connectable
 // objects, the removal of a function block from its POU; the host's mapping service and dispatcher broker
 // interfaces, the localizer's v2 interface and the navigator's active tool and object deletion. Added as
 // partial parts to the in-memory classes of ConfigurationDataServer.cs.
@@ -93,7 +93,7 @@ namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData
 
         public IDisplay CreateDisplay(IDisplayType displayType)
         {
-            LHMIDisplay = new DisplayObject(Model, displayType);
+            LHMIDisplay = new DisplayObject(Model, displayType.Name, displayType);
             return LHMIDisplay;
         }
 
@@ -158,21 +158,6 @@ namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData
             FunctionBlockObject block = functionBlock as FunctionBlockObject;
             if (block != null && Blocks.Remove(block)) Model.Objects.Remove(block.ObjectId);
         }
-    }
-
-    /// <summary>The IED's local HMI display of a display type; its pages are made by whoever lays the display out.</summary>
-    public class DisplayObject : CDSObject, IDisplay
-    {
-        private readonly IDisplayType _type;
-        private readonly List<IDisplayPage> _pages = new List<IDisplayPage>();
-
-        public DisplayObject(ConfigurationDataServer.IedModel model, IDisplayType type) : base(model, type.Name) { _type = type; }
-        public string Description { get; set; }
-        public LHMISymbolLibrary SymbolLibrary { get; set; }
-        public IDisplayPage[] Pages { get { return _pages.ToArray(); } }
-        public IDisplayPage CreatePage(int pageType) { throw new NotSupportedException("the wizard's host model lays out no display pages"); }
-        public void RemovePage(IDisplayPage page) { _pages.Remove(page); }
-        public IDisplayType GetTypeDescriptor() { return _type; }
     }
 }
 
