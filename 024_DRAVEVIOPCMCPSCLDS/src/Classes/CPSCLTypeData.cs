@@ -2501,7 +2501,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
                 {
                     temp_miniicd_path = utilityMethods.GetTempFolder(iedNso);
                     // The file name is taken after the last backslash of the path.
-                    array = miniicd_path.Split('\\');
+                    array = miniicd_path.Split('\\', Path.DirectorySeparatorChar);
                     temp_miniicd_name = temp_miniicd_path + Path.DirectorySeparatorChar + array.GetValue(array.Length - 1);
                     // The copy overwrites any earlier temp copy. It is made writable so the IP and
                     // desc edits can be saved even if the source is read-only.
