@@ -91,7 +91,6 @@ namespace DRAVEVIO.PCM.CP.Tests
                 ied.Dso.SetPropertyValue(property.Name, property.GetValue(objectType));
             ied.Dso.SetPropertyValue("IP", IP);
             ied.Dso.SetPropertyValue("SCLTechnicalKey", "RLY_A1");
-            ied.Dso.SetPropertyValue("IsCommonRWEnabled", false);
             ied.Dso.SetPropertyValue("FilterInfo", string.Empty);
             ied.Dso.SetPropertyValue("FilterInfoWithFlagNames", string.Empty);
             Invoke(objectType, "InitializeGlobalNSO", ied);
@@ -220,8 +219,9 @@ namespace DRAVEVIO.PCM.CP.Tests
             public string TypeName { get; set; }
             public bool IsHWModule { get; set; }
             public List<IACTSignal> Signals = new List<IACTSignal>();
-            public IACTSignal[] GetInputSignals() { return Signals.ToArray(); }
-            public IACTSignal[] GetOutPutSignals() { return new IACTSignal[0]; }
+            public List<IACTSignal> Outputs = new List<IACTSignal>();
+            public IACTSignal[] GetInputSignals() { return Signals.Except(Outputs).ToArray(); }
+            public IACTSignal[] GetOutPutSignals() { return Outputs.ToArray(); }
         }
 
         private class ToolSignal : IACTSignal
@@ -237,7 +237,11 @@ namespace DRAVEVIO.PCM.CP.Tests
             IFunctionBlockType ocb = ((IPCMCDSTypeDataBroker)ied.PCMObjectType).GetCDSTypeData(ied).FunctionBlockTypes.Values.OfType<IFunctionBlockType>().Single(t => t.Name == "OCB");
             ToolBlock block = new ToolBlock { TypeName = "OCB", TypeID = ocb.TypeObjectId, InstanceNumber = 1, InstanceName = "OCB1", CycleTime = 5 };
             foreach (ISignalType signalType in ocb.SignalTypeDescriptors)
-                block.Signals.Add(new ToolSignal { Name = signalType.Name, ParentBlock = block, TypeID = signalType.TypeObjectId });
+            {
+                ToolSignal signal = new ToolSignal { Name = signalType.Name, ParentBlock = block, TypeID = signalType.TypeObjectId };
+                block.Signals.Add(signal);
+                if (signalType.Direction == Direction.Output) block.Outputs.Add(signal);
+            }
             return block;
         }
 
@@ -253,7 +257,7 @@ namespace DRAVEVIO.PCM.CP.Tests
             ArrayList values = null;
             act.SignalValueChangeEvent += (s, e) => { values = e.Signals; reported.Set(); };
 
-            Assert.True(act.MonitorSignalValues(ied, new IACTSignal[0], block.GetInputSignals()));
+            Assert.True(act.MonitorSignalValues(ied, new IACTSignal[0], block.Signals.ToArray()));
             bool any = reported.WaitOne(TimeSpan.FromSeconds(20));
             act.StopMonitoring();
 
