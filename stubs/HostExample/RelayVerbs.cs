@@ -63,7 +63,8 @@ namespace HostExample
             }
             catch (TargetInvocationException ex)
             {
-                throw ex.InnerException;
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+                throw;
             }
         }
 
