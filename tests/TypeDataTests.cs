@@ -22,67 +22,6 @@ namespace DRAVEVIO.PCM.CP.Tests
     /// <summary>Jobs J1-J6: the type data of relay type FDR_630, reached through its object type as the host reaches it.</summary>
     public class TypeDataTests
     {
-        static TypeDataTests()
-        {
-            // The factory's package path is relative to the root folder (see PLAN.md, Toolchain).
-            Directory.SetCurrentDirectory("/");
-        }
-
-        /// <summary>A factory of a package laid out in a folder of the test's own.</summary>
-        private class PackageFactory : CPObjectTypeFactory
-        {
-            private readonly string _assemblyFolder;
-            public PackageFactory(string packageRoot) { _assemblyFolder = Path.Combine(packageRoot, "Bin", "PlugIns"); }
-            protected override string GetTypeLocation() { return "file:" + _assemblyFolder; }
-        }
-
-        private static string ShippedPackage
-        {
-            get { return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(TypeDataTests).Assembly.Location), "..", "..")); }
-        }
-
-        /// <summary>A copy of the shipped package's data with one text replaced in one file.</summary>
-        private static string CopyPackage(string file, string oldText, string newText)
-        {
-            string root = Path.Combine(Path.GetTempPath(), "td" + Guid.NewGuid().ToString("N"));
-            foreach (string source in Directory.GetFiles(ShippedPackage, "*", SearchOption.AllDirectories))
-            {
-                string relative = source.Substring(ShippedPackage.Length).TrimStart(Path.DirectorySeparatorChar);
-                if (relative.StartsWith("Bin")) continue;
-                string target = Path.Combine(root, relative);
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(source, target);
-            }
-            Directory.CreateDirectory(Path.Combine(root, "Bin", "PlugIns"));
-            string changed = Path.Combine(root, file);
-            string text = File.ReadAllText(changed);
-            Assert.Contains(oldText, text);
-            File.WriteAllText(changed, text.Replace(oldText, newText));
-            return root;
-        }
-
-        private static NavigatorObject CreateIed(IPCMObjectType[] objectTypes)
-        {
-            Kernel kernel = new Kernel();
-            kernel.ServiceTools["ParameterDataServer"] = new ParameterDataServer();
-            kernel.ServiceTools["Localizer"] = new Localizer(CultureInfo.GetCultureInfo("en-US"), Terminology.Native);
-            kernel.ServiceTools["ConfigurationDataServer"] = new ConfigurationDataServer();
-            IPCMObjectType objectType = objectTypes.Single(t => t.Name == "FDR_630");
-            NavigatorObject project = new NavigatorObject("Project", DataStructureObjectType.Project, null, kernel, null);
-            NavigatorObject ied = new NavigatorObject("IED1", DataStructureObjectType.Ied, objectType, kernel, project);
-            foreach (PropertyDescriptor property in objectType.GetProperties(ied))
-                ied.Dso.SetPropertyValue(property.Name, property.GetValue(objectType));
-            ied.Dso.SetPropertyValue("IP", "127.0.0.1");
-            ied.Dso.SetPropertyValue("FilterInfo", string.Empty);
-            ied.Dso.SetPropertyValue("FilterInfoWithFlagNames", string.Empty);
-            return ied;
-        }
-
-        private static NavigatorObject CreateIed()
-        {
-            return CreateIed(new DRAVEVIO.PCM.CP.ObjectTypeFactory.REx630.Factory().GetObjectTypes());
-        }
-
         private static IPCMCDSTypeData LoadTypeData(NavigatorObject ied)
         {
             IPCMCDSTypeData typeData = ((IPCMCDSTypeDataBroker)ied.PCMObjectType).GetCDSTypeData(ied);
@@ -115,7 +54,7 @@ namespace DRAVEVIO.PCM.CP.Tests
         [Fact]
         public void TypeDataHoldsTheFunctionBlocksModulesAndHousingOfTheDescriptionFile()
         {
-            IPCMCDSTypeData typeData = LoadTypeData(CreateIed());
+            IPCMCDSTypeData typeData = LoadTypeData(Package.CreateIed());
 
             IFunctionBlockType block = typeData.FunctionBlockTypes.Values.Cast<IFunctionBlockType>().Single(f => f.Name == "OCB");
             Assert.Equal(new[] { "BLOCK", "OP", "START" }, block.SignalTypeDescriptors.Select(s => s.Name).OrderBy(n => n).ToArray());
@@ -126,7 +65,7 @@ namespace DRAVEVIO.PCM.CP.Tests
         [Fact]
         public void SettingGroupParametersComeOncePerSettingGroup()
         {
-            NavigatorObject ied = CreateIed();
+            NavigatorObject ied = Package.CreateIed();
             LoadTypeData(ied);
             NavigatorObject block = AddFunctionBlock(ied, "OCB");
 
@@ -141,7 +80,7 @@ namespace DRAVEVIO.PCM.CP.Tests
         [Fact]
         public void StartValuesAreHiddenWhileTheBlockIsOff()
         {
-            NavigatorObject ied = CreateIed();
+            NavigatorObject ied = Package.CreateIed();
             LoadTypeData(ied);
             NavigatorObject block = AddFunctionBlock(ied, "OCB");
             IParameterTypeData[] parameters = ((IPCMParameterTypeDataBroker)ied.PCMObjectType).GetParameters(block);
@@ -159,8 +98,8 @@ namespace DRAVEVIO.PCM.CP.Tests
         [Fact]
         public void ParametersNeedTheNumberOfSettingGroupsInTheDescriptionFile()
         {
-            string root = CopyPackage("FDR_630_1.2_0.xml", "Name=\"PST.NoOfSettingGroup\"", "Name=\"PST.Other\"");
-            NavigatorObject ied = CreateIed(new PackageFactory(root).GetObjectTypes());
+            string root = Package.CopyPackage("FDR_630_1.2_0.xml", "Name=\"PST.NoOfSettingGroup\"", "Name=\"PST.Other\"");
+            NavigatorObject ied = Package.CreateIed(new Package.Factory(root).GetObjectTypes());
             LoadTypeData(ied);
             NavigatorObject block = AddFunctionBlock(ied, "OCB");
 
@@ -170,7 +109,7 @@ namespace DRAVEVIO.PCM.CP.Tests
         [Fact]
         public void ChannelsAndParametersMapBetweenModulesOfTheMappingFile()
         {
-            NavigatorObject ied = CreateIed();
+            NavigatorObject ied = Package.CreateIed();
             IPCMCDSTypeData typeData = LoadTypeData(ied);
             IPCMMappingDispatcher mapping = ((IPCMMappingDispatcherBroker)ied.PCMObjectType).GetMappingDispatcher(ied);
 
@@ -185,8 +124,8 @@ namespace DRAVEVIO.PCM.CP.Tests
         [Fact]
         public void ModulesOfAnIedWithoutMappingFileMapNothing()
         {
-            string root = CopyPackage("FDR_630_1.2_0.xml", "FileName=\"IOCardMapping.xml\"", "FileName=\"Missing.xml\"");
-            NavigatorObject ied = CreateIed(new PackageFactory(root).GetObjectTypes());
+            string root = Package.CopyPackage("FDR_630_1.2_0.xml", "FileName=\"IOCardMapping.xml\"", "FileName=\"Missing.xml\"");
+            NavigatorObject ied = Package.CreateIed(new Package.Factory(root).GetObjectTypes());
             IPCMCDSTypeData typeData = LoadTypeData(ied);
             IPCMMappingDispatcher mapping = ((IPCMMappingDispatcherBroker)ied.PCMObjectType).GetMappingDispatcher(ied);
 
@@ -196,7 +135,7 @@ namespace DRAVEVIO.PCM.CP.Tests
         [Fact]
         public void UserManagementFactorySettingsGiveGroupsFunctionsAndPrivileges()
         {
-            NavigatorObject ied = CreateIed();
+            NavigatorObject ied = Package.CreateIed();
             var umt = new DRAVEVIO.PCM.CP.TypeData.Dispatchers.UMT.Dispatcher();
             umt.Initialize(ied);
             IEDUMObjectFactory factory = new IEDUMObjectFactory();
@@ -213,8 +152,8 @@ namespace DRAVEVIO.PCM.CP.Tests
         [Fact]
         public void PrivilegeOfAnUndefinedCategoryIsLeftOut()
         {
-            string root = CopyPackage(Path.Combine("UserDefinitions", "UserManagement.xml"), "<PrivilegeDefinition CID=\"1\" PID=\"11\" />", "<PrivilegeDefinition CID=\"7\" PID=\"11\" />");
-            NavigatorObject ied = CreateIed(new PackageFactory(root).GetObjectTypes());
+            string root = Package.CopyPackage(Path.Combine("UserDefinitions", "UserManagement.xml"), "<PrivilegeDefinition CID=\"1\" PID=\"11\" />", "<PrivilegeDefinition CID=\"7\" PID=\"11\" />");
+            NavigatorObject ied = Package.CreateIed(new Package.Factory(root).GetObjectTypes());
             var umt = new DRAVEVIO.PCM.CP.TypeData.Dispatchers.UMT.Dispatcher();
             umt.Initialize(ied);
             IEDUMObjectFactory factory = new IEDUMObjectFactory();
@@ -228,7 +167,7 @@ namespace DRAVEVIO.PCM.CP.Tests
         [Fact]
         public void ProtocolRulesAreReadForTheProtocolsValue()
         {
-            NavigatorObject ied = CreateIed();
+            NavigatorObject ied = Package.CreateIed();
             var cmt = new DRAVEVIO.PCM.CP.TypeData.Brokers.CMT.CPCMTTypeBroker();
 
             ICMTRule rule = Assert.Single(cmt.GetRules(CMTProtocolEnum.DNP, ied));
@@ -240,7 +179,7 @@ namespace DRAVEVIO.PCM.CP.Tests
         [Fact]
         public void IedHoldingTheProtocolBlockSupportsTheProtocolsOfItsDescription()
         {
-            NavigatorObject ied = CreateIed();
+            NavigatorObject ied = Package.CreateIed();
             LoadTypeData(ied);
             AddFunctionBlock(ied, "OCB");
 
@@ -252,8 +191,8 @@ namespace DRAVEVIO.PCM.CP.Tests
         [Fact]
         public void RulesFileAgainstItsSchemaIsNotRead()
         {
-            string root = CopyPackage(Path.Combine("CMT", "CmtRules.xml"), "<MappingRules value=\"0\">", "<MappingRules>");
-            NavigatorObject ied = CreateIed(new PackageFactory(root).GetObjectTypes());
+            string root = Package.CopyPackage(Path.Combine("CMT", "CmtRules.xml"), "<MappingRules value=\"0\">", "<MappingRules>");
+            NavigatorObject ied = Package.CreateIed(new Package.Factory(root).GetObjectTypes());
             var cmt = new DRAVEVIO.PCM.CP.TypeData.Brokers.CMT.CPCMTTypeBroker();
 
             Exception error = Assert.Throws<Exception>(() => cmt.GetRules(CMTProtocolEnum.DNP, ied));
@@ -263,7 +202,7 @@ namespace DRAVEVIO.PCM.CP.Tests
         [Fact]
         public void SignalMatrixGridsFollowTheCapabilityFile()
         {
-            NavigatorObject ied = CreateIed();
+            NavigatorObject ied = Package.CreateIed();
 
             var grids = new DRAVEVIO.PCM.CP.SMTCapability.Dispatchers.CPSMTCapability().GetSMTGridSettings(ied);
 
@@ -274,8 +213,8 @@ namespace DRAVEVIO.PCM.CP.Tests
         [Fact]
         public void CapabilityOtherThanTrueOrFalseIsRefused()
         {
-            string root = CopyPackage("IEDCapability.xml", "<Tool Name=\"LED\" Value=\"True\" />", "<Tool Name=\"LED\" Value=\"Yes\" />");
-            NavigatorObject ied = CreateIed(new PackageFactory(root).GetObjectTypes());
+            string root = Package.CopyPackage("IEDCapability.xml", "<Tool Name=\"LED\" Value=\"True\" />", "<Tool Name=\"LED\" Value=\"Yes\" />");
+            NavigatorObject ied = Package.CreateIed(new Package.Factory(root).GetObjectTypes());
 
             Assert.Throws<FormatException>(() => new DRAVEVIO.PCM.CP.SMTCapability.Dispatchers.CPSMTCapability().GetSMTGridSettings(ied));
         }
