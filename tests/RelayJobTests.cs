@@ -37,8 +37,7 @@ namespace DRAVEVIO.PCM.CP.Tests
 
         static RelayJobTests()
         {
-            Directory.SetCurrentDirectory("/");
-            string root = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(RelayJobTests).Assembly.Location), "..", "..", ".."));
+            string root = Path.GetFullPath(Path.Combine(Package.ShippedPackage, ".."));
             using (Process start = Process.Start(new ProcessStartInfo("bash", Path.Combine(root, "stubs", "ied", "start.sh")) { UseShellExecute = false }))
             {
                 start.WaitForExit();
@@ -46,26 +45,15 @@ namespace DRAVEVIO.PCM.CP.Tests
             }
         }
 
-        /// <summary>An IED of relay type FDR_630 at 127.0.0.1, opened as the host opens it (services loaded).</summary>
+        /// <summary>An IED of relay type FDR_630 at 127.0.0.1 (Package.CreateIed), opened as the host opens it (services loaded).</summary>
         private static NavigatorObject CreateIed()
         {
-            Kernel kernel = new Kernel();
-            kernel.ServiceTools["ParameterDataServer"] = new ParameterDataServer();
-            kernel.ServiceTools["Localizer"] = new Localizer(CultureInfo.GetCultureInfo("en-US"), Terminology.Native);
-            kernel.ServiceTools["ConfigurationDataServer"] = new ConfigurationDataServer();
-            kernel.ServiceTools["SCLDataServer"] = new SCLDataServer();
-            IPCMObjectType objectType = new DRAVEVIO.PCM.CP.ObjectTypeFactory.REx630.Factory().GetObjectTypes().Single(t => t.Name == "FDR_630");
-            NavigatorObject project = new NavigatorObject("Project", DataStructureObjectType.Project, null, kernel, null);
-            NavigatorObject ied = new NavigatorObject("IED1", DataStructureObjectType.Ied, objectType, kernel, project);
-            foreach (System.ComponentModel.PropertyDescriptor property in objectType.GetProperties(ied))
-                ied.Dso.SetPropertyValue(property.Name, property.GetValue(objectType));
-            ied.Dso.SetPropertyValue("IP", "127.0.0.1");
+            NavigatorObject ied = Package.CreateIed();
+            ((Kernel)ied.Kernel).ServiceTools["SCLDataServer"] = new SCLDataServer();
             ied.Dso.SetPropertyValue("SCLTechnicalKey", TechKey);
             ied.Dso.SetPropertyValue("OrderCode", "FDR-630-ADBX");
             ied.Dso.SetPropertyValue("Name", "FDR_630");
-            ied.Dso.SetPropertyValue("FilterInfo", string.Empty);
-            ied.Dso.SetPropertyValue("FilterInfoWithFlagNames", string.Empty);
-            ICPObjectType cpObjectType = (ICPObjectType)objectType;
+            ICPObjectType cpObjectType = (ICPObjectType)ied.PCMObjectType;
             cpObjectType.InitializeGlobalNSO(ied);
             cpObjectType.LoadCPServices(false, true);
             return ied;
