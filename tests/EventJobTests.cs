@@ -38,15 +38,9 @@ namespace DRAVEVIO.PCM.CP.Tests
         private static readonly object StartLock = new object();
         private static bool _started;
 
-        static EventJobTests()
-        {
-            // The factory's package path is relative to the root folder (see PLAN.md, Toolchain).
-            Directory.SetCurrentDirectory("/");
-        }
-
         private static string RepositoryRoot
         {
-            get { return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(EventJobTests).Assembly.Location), "..", "..", "..")); }
+            get { return Path.GetFullPath(Path.Combine(Package.ShippedPackage, "..")); }
         }
 
         /// <summary>Starts the relay stand-in once per test run (the script is idempotent).</summary>
@@ -78,25 +72,16 @@ namespace DRAVEVIO.PCM.CP.Tests
         private static NavigatorObject Ied(string ip, DateTime lastModification)
         {
             StartRelay();
-            Kernel kernel = new Kernel();
-            kernel.ServiceTools["ConfigurationDataServer"] = new ConfigurationDataServer();
-            kernel.ServiceTools["Localizer"] = new Localizer(CultureInfo.GetCultureInfo("en-US"), Terminology.Native);
-            IPCMObjectType objectType = new DRAVEVIO.PCM.CP.ObjectTypeFactory.REx630.Factory().GetObjectTypes().Single(t => t.Name == "FDR_630");
-            NavigatorObject project = new NavigatorObject("Project", DataStructureObjectType.Project, null, kernel, null);
-            NavigatorObject ied = new NavigatorObject("IED1", DataStructureObjectType.Ied, objectType, kernel, project);
-            foreach (PropertyDescriptor property in objectType.GetProperties(ied))
-                ied.Dso.SetPropertyValue(property.Name, property.GetValue(objectType));
+            NavigatorObject ied = Package.CreateIed();
             ied.Dso.SetPropertyValue("IP", ip);
             ied.Dso.SetPropertyValue("SCLTechnicalKey", "RLY_A1");
             ied.Dso.SetPropertyValue("OPCObjectType", "IEC61850 IED");
             ied.Dso.SetPropertyValue("IsCommonRWEnabled", false);
             ied.Dso.SetPropertyValue("LoginUserName", string.Empty);
             ied.Dso.SetPropertyValue("IEDInteractionTimeStamp", string.Empty);
-            ied.Dso.SetPropertyValue("FilterInfo", string.Empty);
-            ied.Dso.SetPropertyValue("FilterInfoWithFlagNames", string.Empty);
 
-            ((IPCMCDSTypeDataBroker)objectType).GetCDSTypeData(ied).InitializeTypeData(ied);
-            ConfigurationDataServer cds = (ConfigurationDataServer)kernel.GetServiceTool("ConfigurationDataServer");
+            ((IPCMCDSTypeDataBroker)ied.PCMObjectType).GetCDSTypeData(ied).InitializeTypeData(ied);
+            ConfigurationDataServer cds = (ConfigurationDataServer)ied.Kernel.GetServiceTool("ConfigurationDataServer");
             IIED model = cds.GetRootIEDObject(ied);
             ICDSTypeSystem types = cds.GetCDSTypeSystem(ied);
             ITask task = model.CreateApplication("Protection").CreateTask("5 ms");
