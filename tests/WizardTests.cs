@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -46,6 +47,7 @@ namespace DRAVEVIO.PCM.CP.Tests
             kernel.ServiceTools["Localizer"] = new Localizer(CultureInfo.GetCultureInfo("en-US"), Terminology.Native);
             kernel.ServiceTools["ParameterDataServer"] = new ParameterDataServer();
             kernel.ToolDescriptors.Add(new LicenseValidationTool());
+            kernel.ServiceTools["IEDUMServiceTool"] = new DRAVEVIO.PCM.PCMInterfaces.Tools.IEDUM.IEDUMServiceTool("Administrator", "Administrator");
             IPCMObjectType objectType = new DRAVEVIO.PCM.CP.ObjectTypeFactory.REx630.Factory().GetObjectTypes().Single(t => t.Name == "FDR_630");
             NavigatorObject parent = new NavigatorObject("Project", DataStructureObjectType.Project, null, kernel, null);
             parent = new NavigatorObject("Substation", DataStructureObjectType.Substation, null, kernel, parent);
@@ -61,6 +63,31 @@ namespace DRAVEVIO.PCM.CP.Tests
             objectType.GetType().GetMethod("InitializeGlobalNSO").Invoke(objectType, new object[] { ied });
             objectType.GetType().GetMethod("LoadCPServices").Invoke(objectType, new object[] { new bool[] { false, true } });
             return ied;
+        }
+
+        private static readonly object StartLock = new object();
+        private static bool _relayStarted;
+
+        /// <summary>Starts the relay stand-in once per test run (the script is idempotent).</summary>
+        private static void StartRelay()
+        {
+            lock (StartLock)
+            {
+                if (_relayStarted) return;
+                ProcessStartInfo start = new ProcessStartInfo("bash", Path.Combine(PackageRoot, "..", "stubs", "ied", "start.sh"))
+                {
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true,
+                    RedirectStandardError = true
+                };
+                using (Process process = Process.Start(start))
+                {
+                    string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
+                    process.WaitForExit();
+                    Assert.True(process.ExitCode == 0, "relay stand-in did not start: " + output);
+                }
+                _relayStarted = true;
+            }
         }
 
         /// <summary>The wizard opened in the host's wizard dialog, shown (not modal) so that the test drives it.</summary>
@@ -206,6 +233,43 @@ namespace DRAVEVIO.PCM.CP.Tests
             Assert.Equal(100, module.SlotIdentifier);
             Assert.Equal("SmallDisplay", model.LHMIDisplay.Name);
             Assert.Contains("Configuration Wizard", ((ConfigurationDataServer)ied.Kernel.GetServiceTool("ConfigurationDataServer")).GetModel(ied).StoredBy);
+        }
+
+        /// <summary>J22, REx 630 online: type, version and order code are read from the relay (stand-in: FDR 1.2, order code FDRA01S1LNNNNNNNNN) and set the IED up; the order code's card goes to its slot.</summary>
+        [Fact]
+        public void ConfigurationWizard630OnlineSetsUpTheIedFromTheRelay()
+        {
+            StartRelay();
+            NavigatorObject ied = NewIed(null);
+            using (Wizard wizard = OpenConfigurationWizard(ied))
+            {
+                wizard.Control<RadioButton>("radioButtonMSPOnline").Checked = true;
+                Wizard.Pump();
+                wizard.Next();
+                wizard.Next();
+                wizard.Next();
+                Assert.Equal("IED version", wizard.PageTitle);
+                Assert.Equal(Status.No, wizard.Dialog.EnableNextButton);
+                Assert.Empty(wizard.AnsweringMessageBoxes(() => wizard.Control<Button>("buttonVSOnP").PerformClick()));
+                Assert.Equal("FDR", wizard.Control<TextBox>("textBoxVSOnPType").Text);
+                Assert.Equal("1.2", wizard.Control<TextBox>("textBoxVSOnPVersion").Text);
+                wizard.Next();
+                Assert.Equal("Order code", wizard.PageTitle);
+                Assert.Empty(wizard.AnsweringMessageBoxes(() => wizard.Control<Button>("buttonOCSOnP").PerformClick()));
+                Assert.Equal(Status.Yes, wizard.Dialog.EnableNextButton);
+                wizard.Next();
+                Assert.Equal("Complete", wizard.PageTitle);
+                wizard.Click("_buttonFinish");
+                Assert.True(wizard.Closed);
+            }
+
+            Assert.False(ied.Deleted);
+            Assert.Equal("FDRA01S1LNNNNNNNNN", ied.Dso.GetPropertyValue("OrderCode"));
+            IIED model = Model(ied);
+            Assert.Equal("Rack4", model.Housing.Name);
+            IHardwareModule module = model.Housing.HardwareModules.Single();
+            Assert.Equal("IO8", module.GetTypeDescriptor().Name);
+            Assert.Equal(100, module.SlotIdentifier);
         }
 
         /// <summary>An order code that breaks a rule of the variant list (the IO16 card needs the local display) leaves the position invalid and Next disabled.</summary>
