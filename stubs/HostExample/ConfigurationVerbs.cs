@@ -322,17 +322,10 @@ namespace HostExample
     
         // ------------------------------------------------------------------ J20 application, display and hardware configuration
 
-        public const string ConfigurationDispatcherV3 = "DRAVEVIO.PCM.CP.VALBERIX.Dispatchers.ConfigurationDispatcherv3, DRAVEVIO.PCM.CP.VALBERIX";
-
-        /// <summary>
-        /// The configuration dispatcher of the IED: through the object type's broker where it has one,
-        /// else by its class name.
-        /// </summary>
+        /// <summary>The configuration dispatcher of the IED, through the object type's broker.</summary>
         private static IPCMConfigurationDispatcher_v3 CreateConfigurationDispatcher(NavigatorObject ied)
         {
-            System.Reflection.MethodInfo broker = ied.PCMObjectType.GetType().GetMethod("GetPCMConfigurationDispatcher");
-            object dispatcher = broker != null ? broker.Invoke(ied.PCMObjectType, new object[] { ied }) : null;
-            return (dispatcher as IPCMConfigurationDispatcher_v3) ?? CreateDispatcher<IPCMConfigurationDispatcher_v3>(ConfigurationDispatcherV3);
+            return (IPCMConfigurationDispatcher_v3)((IPCMCDSDispatcherBroker)ied.PCMObjectType).GetPCMConfigurationDispatcher(ied);
         }
 
         /// <summary>The IED object of a configuration job with its (empty) project configuration in the CDS.</summary>
