@@ -184,6 +184,25 @@ namespace DRAVEVIO.PCM.Tools.HWModuleMappingInterface
     {
         void ValidateDisplayConfiguration(IPCMNavigatorStructureObject nso, IDisplayType oldDisplayType);
     }
+
+    /// <summary>
+    /// The host's mapping service as a plain stand-in: it reports the hardware modules and the display that the
+    /// licence update replaced and accepts them; the signal connections it would move stay as they are.
+    /// </summary>
+    public class MappingService : IPCMMappingService_v1
+    {
+        public bool MapHardwareConfiguraion(IPCMNavigatorStructureObject nso, Dictionary<IHardwareModule, KeyValuePair<ISlotConfigurationDescriptor, IHardwareModuleType>> hardwareModuleMapping)
+        {
+            foreach (KeyValuePair<IHardwareModule, KeyValuePair<ISlotConfigurationDescriptor, IHardwareModuleType>> module in hardwareModuleMapping)
+                Console.WriteLine("mapping service: " + module.Key.GetTypeDescriptor().Name + " in slot " + module.Key.SlotIdentifier + " -> " + module.Value.Value.Name + " in slot " + module.Value.Key.InternalTypeName);
+            return true;
+        }
+
+        public void ValidateDisplayConfiguration(IPCMNavigatorStructureObject nso, IDisplayType oldDisplayType)
+        {
+            Console.WriteLine("mapping service: display " + oldDisplayType.Name + " replaced");
+        }
+    }
 }
 
 namespace DRAVEVIO.PCM.PCMInterfaces.Tools.Localizer

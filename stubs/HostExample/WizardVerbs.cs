@@ -28,6 +28,7 @@ namespace HostExample
             Kernel kernel = CreateRelayKernel();
             kernel.ServiceTools["IEDUMServiceTool"] = new IEDUMServiceTool(Arg(args, "User", null), Arg(args, "Password", null));
             kernel.ToolDescriptors.Add(new LicenseValidationTool());
+            kernel.ServiceTools["MappingSerivce"] = new DRAVEVIO.PCM.Tools.HWModuleMappingInterface.MappingService();
             return kernel;
         }
 
