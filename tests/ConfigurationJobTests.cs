@@ -33,40 +33,10 @@ namespace DRAVEVIO.PCM.CP.Tests
     public class ConfigurationJobTests
     {
         private const string IP = "127.0.0.1";
-        private static readonly object StartLock = new object();
-        private static bool _started;
 
         static ConfigurationJobTests()
         {
-            // The factory's package path is relative to the root folder (see PLAN.md, Toolchain).
-            Directory.SetCurrentDirectory("/");
-        }
-
-        private static string RepositoryRoot
-        {
-            get { return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(ConfigurationJobTests).Assembly.Location), "..", "..", "..")); }
-        }
-
-        /// <summary>Starts the relay stand-in once per test run (the script is idempotent).</summary>
-        private static void StartRelay()
-        {
-            lock (StartLock)
-            {
-                if (_started) return;
-                ProcessStartInfo start = new ProcessStartInfo("bash", Path.Combine(RepositoryRoot, "stubs", "ied", "start.sh"))
-                {
-                    UseShellExecute = false,
-                    RedirectStandardOutput = true,
-                    RedirectStandardError = true
-                };
-                using (Process process = Process.Start(start))
-                {
-                    string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
-                    process.WaitForExit();
-                    Assert.True(process.ExitCode == 0, "relay stand-in did not start: " + output);
-                }
-                _started = true;
-            }
+            Package.StartRelay();
         }
 
         /// <summary>The relay's configuration time (vardata Conf.AppConfig.1.PARAM.1.Value of the stand-in).</summary>
@@ -78,7 +48,6 @@ namespace DRAVEVIO.PCM.CP.Tests
         /// </summary>
         private static NavigatorObject Ied(DateTime lastModification, out IIED model)
         {
-            StartRelay();
             Kernel kernel = new Kernel();
             kernel.ServiceTools["ConfigurationDataServer"] = new ConfigurationDataServer();
             kernel.ServiceTools["SCLDataServer"] = new DRAVEVIO.PCM.PCMInterfaces.SCLDataServerInterfaces.PCMSCLInterfaces.SCLDataServer();

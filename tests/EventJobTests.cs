@@ -35,34 +35,10 @@ namespace DRAVEVIO.PCM.CP.Tests
     public class EventJobTests
     {
         private const string IP = "127.0.0.1";
-        private static readonly object StartLock = new object();
-        private static bool _started;
 
-        private static string RepositoryRoot
+        static EventJobTests()
         {
-            get { return Path.GetFullPath(Path.Combine(Package.ShippedPackage, "..")); }
-        }
-
-        /// <summary>Starts the relay stand-in once per test run (the script is idempotent).</summary>
-        private static void StartRelay()
-        {
-            lock (StartLock)
-            {
-                if (_started) return;
-                ProcessStartInfo start = new ProcessStartInfo("bash", Path.Combine(RepositoryRoot, "stubs", "ied", "start.sh"))
-                {
-                    UseShellExecute = false,
-                    RedirectStandardOutput = true,
-                    RedirectStandardError = true
-                };
-                using (Process process = Process.Start(start))
-                {
-                    string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
-                    process.WaitForExit();
-                    Assert.True(process.ExitCode == 0, "relay stand-in did not start: " + output);
-                }
-                _started = true;
-            }
+            Package.StartRelay();
         }
 
         /// <summary>
@@ -71,7 +47,6 @@ namespace DRAVEVIO.PCM.CP.Tests
         /// </summary>
         private static NavigatorObject Ied(string ip, DateTime lastModification)
         {
-            StartRelay();
             NavigatorObject ied = Package.CreateIed();
             ied.Dso.SetPropertyValue("IP", ip);
             ied.Dso.SetPropertyValue("SCLTechnicalKey", "RLY_A1");

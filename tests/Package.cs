@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -24,6 +25,26 @@ namespace DRAVEVIO.PCM.CP.Tests
         public static string ShippedPackage
         {
             get { return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(Package).Assembly.Location), "..", "..")); }
+        }
+
+        /// <summary>
+        /// Starts the relay stand-in (stubs/ied/start.sh, idempotent), which loads its databases afresh: a test class
+        /// that changes the relay calls it once from its static constructor.
+        /// </summary>
+        public static void StartRelay()
+        {
+            ProcessStartInfo start = new ProcessStartInfo("bash", Path.Combine(ShippedPackage, "..", "stubs", "ied", "start.sh"))
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true
+            };
+            using (Process process = Process.Start(start))
+            {
+                string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
+                process.WaitForExit();
+                if (process.ExitCode != 0) throw new InvalidOperationException("relay stand-in did not start: " + output);
+            }
         }
 
         /// <summary>A factory of a package laid out in a folder of the test's own, as a relay series subclasses it.</summary>

@@ -37,12 +37,7 @@ namespace DRAVEVIO.PCM.CP.Tests
 
         static RelayJobTests()
         {
-            string root = Path.GetFullPath(Path.Combine(Package.ShippedPackage, ".."));
-            using (Process start = Process.Start(new ProcessStartInfo("bash", Path.Combine(root, "stubs", "ied", "start.sh")) { UseShellExecute = false }))
-            {
-                start.WaitForExit();
-                Assert.Equal(0, start.ExitCode);
-            }
+            Package.StartRelay();
         }
 
         /// <summary>An IED of relay type FDR_630 at 127.0.0.1 (Package.CreateIed), opened as the host opens it (services loaded).</summary>

@@ -29,14 +29,9 @@ namespace DRAVEVIO.PCM.CP.Tests
     {
         static WizardTests()
         {
-            // The factory's package path is relative to the root folder (see PLAN.md, Toolchain).
-            Directory.SetCurrentDirectory("/");
+            Package.StartRelay();
         }
 
-        private static string PackageRoot
-        {
-            get { return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(WizardTests).Assembly.Location), "..", "..")); }
-        }
 
         /// <summary>A new IED object of FDR_630 in a bay of the plant structure, with the host's service tools and licence-validation tool, handed to its object type.</summary>
         private static NavigatorObject NewIed(string family)
@@ -63,31 +58,6 @@ namespace DRAVEVIO.PCM.CP.Tests
             objectType.GetType().GetMethod("InitializeGlobalNSO").Invoke(objectType, new object[] { ied });
             objectType.GetType().GetMethod("LoadCPServices").Invoke(objectType, new object[] { new bool[] { false, true } });
             return ied;
-        }
-
-        private static readonly object StartLock = new object();
-        private static bool _relayStarted;
-
-        /// <summary>Starts the relay stand-in once per test run (the script is idempotent).</summary>
-        private static void StartRelay()
-        {
-            lock (StartLock)
-            {
-                if (_relayStarted) return;
-                ProcessStartInfo start = new ProcessStartInfo("bash", Path.Combine(PackageRoot, "..", "stubs", "ied", "start.sh"))
-                {
-                    UseShellExecute = false,
-                    RedirectStandardOutput = true,
-                    RedirectStandardError = true
-                };
-                using (Process process = Process.Start(start))
-                {
-                    string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
-                    process.WaitForExit();
-                    Assert.True(process.ExitCode == 0, "relay stand-in did not start: " + output);
-                }
-                _relayStarted = true;
-            }
         }
 
         /// <summary>The wizard opened in the host's wizard dialog, shown (not modal) so that the test drives it.</summary>
@@ -239,7 +209,6 @@ namespace DRAVEVIO.PCM.CP.Tests
         [Fact]
         public void ConfigurationWizard630OnlineSetsUpTheIedFromTheRelay()
         {
-            StartRelay();
             NavigatorObject ied = NewIed(null);
             using (Wizard wizard = OpenConfigurationWizard(ied))
             {
@@ -306,12 +275,12 @@ namespace DRAVEVIO.PCM.CP.Tests
                 wizard.Next();
                 Assert.Equal("Order options", wizard.PageTitle);
                 TextBox file = wizard.Control<TextBox>("textBoxOBP");
-                List<string> messages = wizard.AnsweringMessageBoxes(() => file.Text = Path.Combine(PackageRoot, "OrderOptions", "MOT_1.0_OrderOptions.xml"));
+                List<string> messages = wizard.AnsweringMessageBoxes(() => file.Text = Path.Combine(Package.ShippedPackage, "OrderOptions", "MOT_1.0_OrderOptions.xml"));
                 Assert.Single(messages);
                 Assert.Equal(string.Empty, file.Text);
                 Assert.Equal(Status.No, wizard.Dialog.EnableNextButton);
 
-                file.Text = Path.Combine(PackageRoot, "OrderOptions", "FDR_1.2_OrderOptions.xml");
+                file.Text = Path.Combine(Package.ShippedPackage, "OrderOptions", "FDR_1.2_OrderOptions.xml");
                 Assert.Equal(Status.Yes, wizard.Dialog.EnableNextButton);
                 wizard.Click("_buttonCancel");
             }
