@@ -54,27 +54,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                 _isEndSessionNeeded = true;
                 if (isTestMode)
                 {
-                    if (_dataObject.IsIEDCommandSupported)
-                    {
-                        _isEndSessionNeeded = false;
-                        if (_dataObject.VardataDBConnectionODBC != null)
-                        {
-                            ((CPDADebugFacade)_commonDebugFacade).VardataDBConnection = _dataObject.VardataDBConnectionODBC;
-                            ((CPDADebugFacade)_commonDebugFacade).BeginTransactionForVardataDB();
-                            isStarted = true;
-                        }
-                        else
-                        {
-                            isStarted = _dataObject.BeginSessionForVardataDB(_dataObject.DSNMemdbVersion, _ipAddress, _dataObject.Uid, _dataObject.Pwd, _dataObject.IsIEDCommandSupported, false);
-                            ((CPDADebugFacade)_commonDebugFacade).VardataDBConnection = _dataObject.VardataDBConnectionODBC;
-                            ((CPDADebugFacade)_commonDebugFacade).BeginTransactionForVardataDB();
-                        }
-                    }
-                    else
-                    {
-                        isStarted = ((CPDADebugFacade)_commonDebugFacade).BeginSessionForVardataDB(_dataObject.DSNMemdbVersion, _ipAddress, _dataObject.Uid, _dataObject.Pwd, _dataObject.IsIEDCommandSupported);
-                        ((CPDADebugFacade)_commonDebugFacade).BeginTransactionForVardataDB();
-                    }
+                    isStarted = BeginForcingTransaction();
                     if (isStarted)
                     {
                         if (signal.IsForcingPossible)
@@ -134,6 +114,31 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                     Thread.CurrentThread.CurrentCulture = _setCulture;
                 }
             }
+        }
+
+        /// <summary>
+        /// Opens the vardata session and its transaction for forcing or unforcing. An IED with IED
+        /// commands reuses the shared vardata connection when one exists, otherwise opens it on the data
+        /// object so later calls can share it (and the session is not ended afterwards); other IEDs get a
+        /// session of the debug facade's own.
+        /// </summary>
+        private bool BeginForcingTransaction()
+        {
+            CPDADebugFacade debugFacade = (CPDADebugFacade)_commonDebugFacade;
+            bool isStarted;
+            if (_dataObject.IsIEDCommandSupported)
+            {
+                _isEndSessionNeeded = false;
+                isStarted = _dataObject.VardataDBConnectionODBC != null
+                    || _dataObject.BeginSessionForVardataDB(_dataObject.DSNMemdbVersion, _ipAddress, _dataObject.Uid, _dataObject.Pwd, _dataObject.IsIEDCommandSupported, false);
+                debugFacade.VardataDBConnection = _dataObject.VardataDBConnectionODBC;
+            }
+            else
+            {
+                isStarted = debugFacade.BeginSessionForVardataDB(_dataObject.DSNMemdbVersion, _ipAddress, _dataObject.Uid, _dataObject.Pwd, _dataObject.IsIEDCommandSupported);
+            }
+            debugFacade.BeginTransactionForVardataDB();
+            return isStarted;
         }
 
         /// <summary>
