@@ -186,9 +186,10 @@ namespace DRAVEVIO.PCM.CP.Tests
             CMTObjects read = cmt.GetInitialCMTObjects(ied);
             MapOutputs(model, read, false);
             read = cmt.ReadProtocolConfigurationFromIed(ied, CMTProtocolEnum.DNP, read);
-            ICMTSignalObject op = read.CMTMasterObjectCollection[0].Signals.First();
-            Assert.Equal("OCB.OP", op.Caption);
-            Assert.Equal(SignalStatus.AddedFromIED, ((CMTSignalObject)op).SignalStatus);
+            CMTMasterObject readMaster = read.CMTMasterObjectCollection[0];
+            Assert.Equal(new[] { "OCB.OP 0", "OCB.START 1" },
+                readMaster.Signals.Cast<CMTSignalObject>().Select(s => s.Caption + " " + s.GetPropertyValue(readMaster, "Index", PropertyValueSource.FromIED)));
+            Assert.Equal(SignalStatus.AddedFromIED, ((CMTSignalObject)readMaster.Signals.First()).SignalStatus);
         }
 
         [Fact]

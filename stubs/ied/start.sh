@@ -2,6 +2,7 @@
 # Relay stand-in (stubs/ied): starts the stand-in for the relay (IED) on this machine.
 #   - PostgreSQL (Debian's) on 127.0.0.1 with the relay's databases vardata, dynamic, runtime and
 #     actlog, freshly loaded from db/*.schema.sql and db/*.seed.sql on every run;
+#   - db/case_proxy.py between the driver and PostgreSQL: column names in their declared case;
 #   - the ODBC DSN the package connects through (unixODBC, Debian's odbc-postgresql driver);
 #   - the relay's FTP server (ftp_server.py, pyftpdlib) on a fresh copy of ftp/;
 #   - the SPA responder, if stubs/ied/spa/ provides one (see "SPA responder" below).
@@ -13,6 +14,7 @@
 #                                  (DataHelper's default: Administrator / Administrator)
 #   IED_DSN_NAMES                  DSN names to register, "<DSN Name>_<MemDbDriver.Version>" of
 #                                  ConnPackConfigV13.xml (default IEDMemDb_1)
+#   IED_DB_PORT                    port of db/case_proxy.py, which the DSN names (5442)
 #   IED_FTP_PORT                   FTP port, as //FTP/FTPInfo/@Port of the IED description (2121)
 #   IED_FTP_USER / IED_FTP_PASSWORD  FTP login (Administrator / Administrator)
 #   IED_RUN_DIR                    served FTP copy, logs, pid file (/tmp/ied-standin)
@@ -22,6 +24,7 @@ HERE="$(cd "$(dirname "${BASH_SOURCE[0]}")" && pwd)"
 DB_USER="${IED_DB_USER:-Administrator}"
 DB_PASSWORD="${IED_DB_PASSWORD:-Administrator}"
 DSN_NAMES="${IED_DSN_NAMES:-IEDMemDb_1}"
+DB_PORT="${IED_DB_PORT:-5442}"
 FTP_PORT="${IED_FTP_PORT:-2121}"
 FTP_USER="${IED_FTP_USER:-Administrator}"
 FTP_PASSWORD="${IED_FTP_PASSWORD:-Administrator}"
@@ -68,6 +71,26 @@ SELECT format('GRANT ALL ON ALL TABLES IN SCHEMA public TO %I', :'role') \gexec
 SQL
 done
 
+# ---------------------------------------------------------------- column-name case
+stop_pid() {
+    if [ -f "$RUN_DIR/$1.pid" ]; then
+        pid="$(cat "$RUN_DIR/$1.pid")"
+        if grep -q "$2" "/proc/$pid/cmdline" 2>/dev/null; then
+            kill "$pid"
+            while kill -0 "$pid" 2>/dev/null; do sleep 0.2; done
+        fi
+        rm -f "$RUN_DIR/$1.pid"
+    fi
+}
+stop_pid db case_proxy.py
+nohup /usr/bin/python3 "$HERE/db/case_proxy.py" --port "$DB_PORT" --pg-port "$PG_PORT" "$HERE"/db/*.schema.sql \
+    >>"$RUN_DIR/db.log" 2>&1 < /dev/null &
+echo $! > "$RUN_DIR/db.pid"
+for _ in $(seq 1 50); do
+    (exec 3<>"/dev/tcp/127.0.0.1/$DB_PORT") 2>/dev/null && break
+    sleep 0.2
+done
+
 # ---------------------------------------------------------------- ODBC
 DRIVER="PostgreSQL Unicode"
 if ! odbcinst -q -d -n "$DRIVER" >/dev/null 2>&1; then
@@ -80,7 +103,7 @@ fi
 for dsn in $DSN_NAMES; do
     odbcinst -u -s -l -n "$dsn" >/dev/null 2>&1 || true
     printf '[%s]\nDescription=Relay stand-in databases (stubs/ied)\nDriver=%s\nServername=127.0.0.1\nPort=%s\nTextAsLongVarchar=0\n' \
-        "$dsn" "$DRIVER" "$PG_PORT" > "$RUN_DIR/dsn.ini"
+        "$dsn" "$DRIVER" "$DB_PORT" > "$RUN_DIR/dsn.ini"
     odbcinst -i -s -l -f "$RUN_DIR/dsn.ini" >/dev/null
     # The connect string in the package's own form must reach every database.
     for db in $DATABASES; do
@@ -89,14 +112,7 @@ for dsn in $DSN_NAMES; do
 done
 
 # ---------------------------------------------------------------- FTP
-if [ -f "$RUN_DIR/ftp.pid" ]; then
-    pid="$(cat "$RUN_DIR/ftp.pid")"
-    if grep -q ftp_server.py "/proc/$pid/cmdline" 2>/dev/null; then
-        kill "$pid"
-        while kill -0 "$pid" 2>/dev/null; do sleep 0.2; done
-    fi
-    rm -f "$RUN_DIR/ftp.pid"
-fi
+stop_pid ftp ftp_server.py
 nohup /usr/bin/python3 "$HERE/ftp_server.py" --source "$HERE/ftp" --serve "$RUN_DIR/ftp" \
     --host 127.0.0.1 --port "$FTP_PORT" --user "$FTP_USER" --password "$FTP_PASSWORD" \
     --log "$RUN_DIR/ftp.log" >>"$RUN_DIR/ftp.log" 2>&1 < /dev/null &
@@ -122,4 +138,4 @@ if [ -x "$HERE/spa/start.sh" ]; then
 fi
 # <<< SPA responder
 
-echo "relay stand-in ready: PostgreSQL 127.0.0.1:$PG_PORT (${DATABASES// /, }), DSN ${DSN_NAMES}, FTP 127.0.0.1:$FTP_PORT"
+echo "relay stand-in ready: PostgreSQL 127.0.0.1:$PG_PORT (through 127.0.0.1:$DB_PORT) (${DATABASES// /, }), DSN ${DSN_NAMES}, FTP 127.0.0.1:$FTP_PORT"

@@ -2,7 +2,8 @@
 -- parameter data). Tables, columns and keys as the package uses them: keys from 006
 -- ProtocolTypes/IEDMetaData.cs, columns from the SQL text and AutoSQLGen row calls in 010
 -- (CPDA*Facade, CPCMTFacade, CPCommonHelperFacade, ...), 002, 005, 018, 019, 020, 024, 026, 027.
--- Names are unquoted (folded to lower case), so the package's mixed-case SQL finds them.
+-- Names are unquoted (folded to lower case), so the package's mixed-case SQL finds them; result
+-- columns come back in the case declared here through db/case_proxy.py.
 -- Column order matters where the package inserts rows by position (InsertOneRow).
 -- Every table has a primary key: OdbcCommandBuilder needs one to build its UPDATE/DELETE.
 
