@@ -256,7 +256,7 @@ namespace DRAVEVIO.PCM.CP.Tests
         }
 
         [Fact]
-        public void Application_IsReadFromTheRelay()
+        public void Application_IsReadFromTheRelayWithItsConnections()
         {
             IIED model;
             NavigatorObject ied = Ied(RelayConfigurationTime, out model);
@@ -266,10 +266,13 @@ namespace DRAVEVIO.PCM.CP.Tests
 
             ITask task = Assert.Single(application.Tasks);
             Assert.Equal(5, task.CycleTimeMs);
-            IFunctionBlock block = Assert.Single(task.POUs.SelectMany(p => p.FunctionBlocks));
-            Assert.Equal("OCB", block.GetTypeDescriptor().Name);
-            Assert.Equal(1, block.InstanceNumber);
-            Assert.Contains(application.Worksheets, w => w.FunctionBlocks.Contains(block));
+            IFunctionBlock[] blocks = task.POUs.SelectMany(p => p.FunctionBlocks).OrderBy(b => b.InstanceNumber).ToArray();
+            Assert.Equal(new[] { "OCB 1", "OCB 2" }, blocks.Select(b => b.GetTypeDescriptor().Name + " " + b.InstanceNumber));
+            Assert.Contains(application.Worksheets, w => w.FunctionBlocks.Contains(blocks[0]));
+            ISignal op = blocks[0].GetSignals(Direction.Output).Single(s => s.Name == "OP");
+            ISignal input = (ISignal)Assert.Single(op.GetTargetObjects());
+            Assert.Equal("BLOCK", input.Name);
+            Assert.Same(blocks[1], input.FBlock);
         }
 
         [Fact]

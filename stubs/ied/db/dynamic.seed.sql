@@ -23,9 +23,9 @@ INSERT INTO LiveValues (Object, Attribute, Data) VALUES
 -- <AppId>.<FuncOID>.<instance>, attribute = the signal's AttribOID of ConnPack/TypeDefinitions
 -- (function block OCB 1 of application 1; the IO8 card in slot 1).
 INSERT INTO LiveValues (Object, Attribute, Data) VALUES
-    ('1.OCB.1', 'OCB.BLOCK', '0'),
-    ('1.OCB.1', 'OCB.OP', '0'),
-    ('1.OCB.1', 'OCB.START', '1'),
+    ('1.OCB.1', 'IN.1.Source', '0'),
+    ('1.OCB.1', 'OUT.1.Value', '0'),
+    ('1.OCB.1', 'OUT.2.Value', '1'),
     ('1.IO8.1', 'IO8.BI1', '1'),
     ('1.IO8.1', 'IO8.BI2', '0'),
     ('1.IO8.1', 'IO8.BO1', '0');

@@ -64,14 +64,20 @@ INSERT INTO ObjSettings (ObjOid, SettingGroup, LineId, SetValue) VALUES
 INSERT INTO WorksheetInfo (WorksheetId, WorksheetGuid, Name) VALUES
     (0, '00000000-0000-0000-0000-000000000001', 'Default');
 
--- Relay stand-in (application configuration, 026): the relay's application 1 places OCB 1 on the
--- default worksheet, visible, not connected (POU 2).
+-- Relay stand-in (application configuration, 026): the relay's application 1 places OCB 1 and 2 on
+-- the default worksheet, visible (POU 2); OCB 1's OP (OUT.1.Value) drives OCB 2's BLOCK input (line 1,
+-- IN.1.Source): RTConnections holds the receiving object and line, and the source's address.
 INSERT INTO WorksheetObjects (WorksheetId, ObjOid, TypeIndex) VALUES
-    (0, '1.OCB.1', 0);
+    (0, '1.OCB.1', 0),
+    (0, '1.OCB.2', 0);
 INSERT INTO POUInfo (AppId, TypeIndex, POUId, ObjOid) VALUES
-    ('1', 0, 2, '1.OCB.1');
+    ('1', 0, 2, '1.OCB.1'),
+    ('1', 0, 2, '1.OCB.2');
 INSERT INTO VisibilityInfo (Oid, FlagBits, TypeIndex) VALUES
-    ('1.OCB.1', 1, 0);
+    ('1.OCB.1', 1, 0),
+    ('1.OCB.2', 1, 0);
+INSERT INTO RTConnections (ObjOid, LineId, SourceOid) VALUES
+    ('1.OCB.2', 1, '1.OCB.1.OUT.1.Value');
 
 INSERT INTO Users (UID, Account, FullName, Description, Password) VALUES
     (1, 'Administrator', 'Administrator', 'Relay administrator', 'Administrator');
@@ -90,7 +96,7 @@ INSERT INTO IEDCommand (ObjOid, AttrOid, Data, Result) VALUES
 -- attribute (ForceAttribOID of ConnPack/TypeDefinitions) of the forceable signal OCB.OP of function
 -- block 1.OCB.1.
 INSERT INTO IEDCommand (ObjOid, AttrOid, Data, Result) VALUES
-    ('1.OCB.1', 'OCB.OP', '0', 0),
+    ('1.OCB.1', 'OUT.1.Value', '0', 0),
     ('1.OCB.1', 'OCB.OP.Force', '0', 0);
 
 -- Relay stand-in: licence flags of the relay (IED compare, 014): software flags Sys.FLAGS.* and
