@@ -154,6 +154,41 @@ namespace DRAVEVIO.PCM.CP.Tests
             Assert.False(File.Exists(upload), "unchanged SCL files were sent again");
         }
 
+        [Fact]
+        public void SCLTypeData_GivesTheBlocksLogicalNodesAndTheirDataSets()
+        {
+            IIED model;
+            NavigatorObject ied = Ied(RelayConfigurationTime, out model);
+            ICDSTypeSystem types = ((ConfigurationDataServer)ied.Kernel.GetServiceTool("ConfigurationDataServer")).GetCDSTypeSystem(ied);
+            ITask task = model.CreateApplication("Main").CreateTask("5");
+            IFunctionBlock block = task.CreatePOU("Default").CreateFunctionBlock(types.LookupFBTypeDescriptor("OCB"));
+            block.InstanceNumber = 1;
+            var typeData = Create<DRAVEVIO.PCM.PCMInterfaces.Data.SCLDSInterfaces.ISCLTypeData>("DRAVEVIO.PCM.CP.SCLDS.Classes.CPSCLTypeData", typeof(DRAVEVIO.PCM.CP.SCLDS.Dispatchers.SCLDispatcher).Assembly);
+
+            var ld = ((IAccessPointServerDefinition)typeData.GetLNDefinitions(ied, block).Single()).LogicalDevices.Single();
+            Assert.Equal(new[] { "LLN0_T", "PTOC_T" }, ld.LogicalNodes.Select(ln => ln.TypeID));
+            Assert.Equal("PTOC_T.xml", typeData.GetLNTypeSCL(ied, "PTOC_T").Name);
+            var ld0 = ((IAccessPointServerDefinition)((DRAVEVIO.PCM.PCMInterfaces.Data.SCLDSInterfaces.ISCLTypeData_v2)typeData).GetDataSetLNDefinitions(ied, block).Single()).LogicalDevices.Single();
+            var dataSet = ld0.LogicalNodes.Where(ln => ln.DataSets != null).SelectMany(ln => ln.DataSets).Single();
+            Assert.Equal("StatNrml", dataSet.Name);
+            Assert.Equal("Op.general", dataSet.FCDAEntries.Single().DOName + "." + dataSet.FCDAEntries.Single().DAName);
+        }
+
+        [Fact]
+        public void SCLPElement_HandedBackByTheDataServerBecomesTheIEDsParameter()
+        {
+            NavigatorObject ied = Ied();
+            var parameters = Create<DRAVEVIO.PCM.PCMInterfaces.SCLDataServerInterfaces.IPCMSCLParameters>("DRAVEVIO.PCM.CP.SCLDS.Classes.CPSCLParametersData", typeof(DRAVEVIO.PCM.CP.SCLDS.Dispatchers.SCLDispatcher).Assembly, ied);
+
+            parameters.HandleSCLPElementValue("RLY_A1", "W1", "S1", "IP", "192.0.2.44");
+            parameters.HandleSCLPElementValue("RLY_A1", "W1", "S1", "IP-GATEWAY", "192.0.2.1");
+            parameters.HandleSCLPElementValue("OTHER1", "W1", "S1", "IP", "192.0.2.99");
+
+            ParameterDataServer pads = (ParameterDataServer)ied.Kernel.GetServiceTool("ParameterDataServer");
+            Assert.Equal("192.0.2.44", pads.GetParameter(ied, "Comm.LAN.1.PARAM.1.Value*Parameter*LANIP*").GetValue());
+            Assert.Equal("192.0.2.1", pads.GetParameter(ied, "Comm.LAN.1.PARAM.3.Value*Parameter*LANROUTE*").GetValue());
+        }
+
         // ------------------------------------------------------------------ J15 application configuration tool
 
         private static IPCMACTDispatcher_v4 ACT(NavigatorObject ied)

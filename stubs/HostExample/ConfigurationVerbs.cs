@@ -514,13 +514,19 @@ namespace HostExample
                         }
                     }
                 }
+                foreach (IAccessPointDefinition ap in ((ISCLTypeData_v2)typeData).GetDataSetLNDefinitions(ied, block))
+                    foreach (ILDeviceDefinition ld in ((IAccessPointServerDefinition)ap).LogicalDevices)
+                        foreach (ILNDefinition ln in ld.LogicalNodes)
+                            foreach (IDataSetDefinition dataSet in ln.DataSets ?? new List<IDataSetDefinition>())
+                                Console.WriteLine("  data set " + ld.Inst + "/" + dataSet.Name + ": " + string.Join(", ", dataSet.FCDAEntries.Select(f => f.DOName + "." + f.DAName + " [" + f.FC + "]")));
                 return 0;
             });
         }
 
         /// <summary>
         /// J19 P-elements: the IED's addresses the SCL data server supervises, and a new IP address
-        /// IP-ELEMENT=... the data server hands back, which the package writes into the IED's parameter.
+        /// IP-ELEMENT=... the data server hands back, which the package writes into the IED's parameter
+        /// (Parameter=... its native name in the parameter data server).
         /// </summary>
         [Verb("scl-pelements")]
         private static int SCLPElements(string[] args)
@@ -539,6 +545,8 @@ namespace HostExample
                 parameters.HandleSCLPElementValue(ied.Dso.GetPropertyValue("SCLTechnicalKey").ToString(), "W1", "S1", "IP", ip);
                 ParameterDataServer pads = (ParameterDataServer)ied.Kernel.GetServiceTool("ParameterDataServer");
                 Console.WriteLine("IP element " + ip + " handed to the package");
+                string nativeName = Arg(args, "Parameter", "Comm.LAN.1.PARAM.1.Value*Parameter*LANIP*");
+                Console.WriteLine("  parameter " + nativeName + " = " + pads.GetParameter(ied, nativeName).GetValue());
                 return 0;
             });
         }
