@@ -329,8 +329,8 @@ namespace DRAVEVIO.PCM.CP.Tests
 
             Assert.Equal("Rack4", housing.Name);
             IHardwareModule module = Assert.Single(housing.HardwareModules);
-            Assert.Equal(1, module.SlotIdentifier);
-            Assert.Equal("IO8 1", module.ModuleIdentifier);
+            Assert.Equal(100, module.SlotIdentifier);
+            Assert.Equal("IO8 100", module.ModuleIdentifier);
         }
     
         /// <summary>

@@ -328,5 +328,45 @@ namespace DRAVEVIO.PCM.CP.Tests
             Assert.Contains("licence validation asked for IED1 (order code FDRA01S2LNNNNNNNNN)", output.ToString());
             Assert.Contains("hardware module IO8_100", output.ToString());
         }
+
+        /// <summary>J23, REx 650 online: the set-up IED (order options file: IO16 in slot 100) is updated from the relay, which reports IO8 there; the module is replaced.</summary>
+        [Fact]
+        public void LicenseUpdateTool650OnlineReplacesTheHardwareTheRelayReports()
+        {
+            NavigatorObject ied = NewIed("REx 650");
+            using (Wizard wizard = OpenConfigurationWizard(ied))
+            {
+                wizard.Next();
+                wizard.Next();
+                wizard.Next();
+                wizard.Select("comboBoxVSOffP", "1.2");
+                wizard.Next();
+                // What the page's browse button does with the file chosen in its file dialog.
+                string file = Path.Combine(Package.ShippedPackage, "OrderOptions", "FDR_1.2_OrderOptions.xml");
+                wizard.Control<TextBox>("textBoxOBP").Text = file;
+                ((DRAVEVIO.PCM.CP.ConfigurationWizard.UserControls.CPWizardPage)wizard.Page).AssociatedWizardMediator.ConfigWizardPropertyList["OrderOption"] = file;
+                wizard.Next();
+                Assert.Equal("Rack4", wizard.Control<ComboBox>("comboBoxHSOffPHousing").Text);
+                wizard.Next();
+                wizard.Click("_buttonFinish");
+            }
+            Assert.Equal("IO16_100", Model(ied).Housing.HardwareModules.Single().Name);
+
+            ied.Dso.SetPropertyValue("SCLTechnicalKey", "RLY_A1");
+            using (Wizard tool = OpenLicenseUpdateTool(ied))
+            {
+                tool.Control<RadioButton>("radioButtonOnlineUpdate").Checked = true;
+                tool.Next();
+                Assert.Equal("Order options", tool.PageTitle);
+                tool.AnsweringMessageBoxes(() => tool.Control<Button>("buttonScanOrderOptions").PerformClick());
+                tool.Next();
+                Assert.Equal("Complete", tool.PageTitle);
+                tool.Click("_buttonFinish");
+                Assert.True(tool.Closed);
+            }
+            IHardwareModule module = Model(ied).Housing.HardwareModules.Single();
+            Assert.Equal("IO8_100", module.Name);
+            Assert.Equal(100, module.SlotIdentifier);
+        }
     }
 }

@@ -46,6 +46,7 @@ INSERT INTO ObjParams (ObjAttrOid, ParamValue) VALUES
     ('Sys.SGC.1.PARAM.1.Value',           '6'),
     ('Conf.HMI.1.Param.14.Value',         '0'),
     ('Sys.HWCFG.1.Housing.Value',         '1'),
+    ('Sys.HWCFG.1.Display.Value',         '1'),
     ('Sys.CustomerInfo.1.Param.0.Value',  ''),
     ('Sys.CustomerInfo.1.Param.1.Value',  ''),
     ('Sys.CustomerInfo.1.Param.2.Value',  ''),
@@ -104,10 +105,11 @@ INSERT INTO IEDCommand (ObjOid, AttrOid, Data, Result) VALUES
 INSERT INTO ObjParams (ObjAttrOid, ParamValue) VALUES
     ('Sys.FLAGS.1.PARAM.1.Value', '1'),
     ('Sys.FLAGS.1.PARAM.2.Value', '1'),
-    ('Sys.HWCFG.1.FSEL.0.Value', '1'),
-    -- the installed module's architecture (slot after the 'p') and its option link (variant = 3rd part)
-    ('Sys.HWCFG.1.PARAM.0.Value', 'ap1'),
-    ('Sys.HWCFG.1.CFG.1.LINK', 'IO8.V.1');
+    ('Sys.HWCFG.100.FSEL.0.Value', '1'),
+    -- the installed module's slot (the housing's slot name, the slot after the 'p') and its option link
+    -- (the slot's internal number = 3rd part)
+    ('Sys.HWCFG.100.PARAM.0.Value', 'ap100'),
+    ('Sys.HWCFG.100.CFG.1.LINK', 'IO8.V.100');
 
 -- Relay stand-in (display configuration, 026): the local HMI's one page with one container holding a
 -- measurand symbol (OCB 1 output OP) linked by a line to a second symbol; captions in SldStringTab.
