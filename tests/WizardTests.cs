@@ -168,6 +168,17 @@ namespace DRAVEVIO.PCM.CP.Tests
             Assert.Equal("Order code", wizard.PageTitle);
         }
 
+        /// <summary>REx 650, mode offline, the host's communication pages, version 1.2: the order options page is shown.</summary>
+        private static void ToOrderOptionsPage(Wizard wizard)
+        {
+            wizard.Next();
+            wizard.Next();
+            wizard.Next();
+            wizard.Select("comboBoxVSOffP", "1.2");
+            wizard.Next();
+            Assert.Equal("Order options", wizard.PageTitle);
+        }
+
         private static IIED Model(NavigatorObject ied)
         {
             return ((ConfigurationDataServer)ied.Kernel.GetServiceTool("ConfigurationDataServer")).GetRootIEDObject(ied);
@@ -268,12 +279,7 @@ namespace DRAVEVIO.PCM.CP.Tests
             NavigatorObject ied = NewIed("REx 650");
             using (Wizard wizard = OpenConfigurationWizard(ied))
             {
-                wizard.Next();
-                wizard.Next();
-                wizard.Next();
-                wizard.Select("comboBoxVSOffP", "1.2");
-                wizard.Next();
-                Assert.Equal("Order options", wizard.PageTitle);
+                ToOrderOptionsPage(wizard);
                 TextBox file = wizard.Control<TextBox>("textBoxOBP");
                 List<string> messages = wizard.AnsweringMessageBoxes(() => file.Text = Path.Combine(Package.ShippedPackage, "OrderOptions", "MOT_1.0_OrderOptions.xml"));
                 Assert.Single(messages);
@@ -336,11 +342,7 @@ namespace DRAVEVIO.PCM.CP.Tests
             NavigatorObject ied = NewIed("REx 650");
             using (Wizard wizard = OpenConfigurationWizard(ied))
             {
-                wizard.Next();
-                wizard.Next();
-                wizard.Next();
-                wizard.Select("comboBoxVSOffP", "1.2");
-                wizard.Next();
+                ToOrderOptionsPage(wizard);
                 // What the page's browse button does with the file chosen in its file dialog.
                 string file = Path.Combine(Package.ShippedPackage, "OrderOptions", "FDR_1.2_OrderOptions.xml");
                 wizard.Control<TextBox>("textBoxOBP").Text = file;
