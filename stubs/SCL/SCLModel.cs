@@ -75,6 +75,14 @@ namespace ABBSCLMODEL_V1_0
             XmlElement p = Parent();
             return (XmlElement)p.AppendChild(M.Doc.CreateElement(tag, SCLNode.Ns));
         }
+        /// <summary>A DO or DA type template: its id and, when given, the IED type it belongs to.</summary>
+        internal XmlElement AppendType(string tag, string id, string iedTypeName)
+        {
+            XmlElement e = Append(tag);
+            e.SetAttribute("id", id);
+            if (!string.IsNullOrEmpty(iedTypeName)) e.SetAttribute("iedType", iedTypeName);
+            return e;
+        }
     }
 
     public interface SCLModel
@@ -446,13 +454,7 @@ namespace ABBSCLMODEL_V1_0
     {
         internal SCLDOTypes(SCLModelClass m) : base(m, () => m.Templates, e => new SCLDOType(m, e), "DOType") { }
         public SCLDOType get_DOType(int index) { return Item(index); }
-        public SCLDOType Add(string name, string iedTypeName)
-        {
-            XmlElement e = Append("DOType");
-            e.SetAttribute("id", name);
-            if (!string.IsNullOrEmpty(iedTypeName)) e.SetAttribute("iedType", iedTypeName);
-            return new SCLDOType(M, e);
-        }
+        public SCLDOType Add(string name, string iedTypeName) { return new SCLDOType(M, AppendType("DOType", name, iedTypeName)); }
     }
 
     public class SCLDOType : SCLNode
@@ -490,13 +492,7 @@ namespace ABBSCLMODEL_V1_0
     {
         internal SCLDATypes(SCLModelClass m) : base(m, () => m.Templates, e => new SCLDAType(m, e), "DAType") { }
         public SCLDAType get_DAType(int index) { return Item(index); }
-        public SCLDAType Add(string name, string iedTypeName)
-        {
-            XmlElement e = Append("DAType");
-            e.SetAttribute("id", name);
-            if (!string.IsNullOrEmpty(iedTypeName)) e.SetAttribute("iedType", iedTypeName);
-            return new SCLDAType(M, e);
-        }
+        public SCLDAType Add(string name, string iedTypeName) { return new SCLDAType(M, AppendType("DAType", name, iedTypeName)); }
     }
 
     public class SCLDAType : SCLNode
