@@ -141,18 +141,26 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
             return isStarted;
         }
 
-        /// <summary>
-        /// Forces each of the given signals; true when every one was forced.
-        /// </summary>
-        public bool ForceMultipleSignalValue(ref Signal[] signals)
+        private delegate bool SignalAction(ref Signal signal);
+
+        /// <summary>Runs the action on each of the given signals; true when there are signals and it succeeded for every one.</summary>
+        private static bool ForEachSignal(Signal[] signals, SignalAction action)
         {
             bool retVal = signals != null && signals.Length > 0;
             for (int i = 0; signals != null && i < signals.Length; i++)
             {
                 Signal signal = signals[i];
-                retVal = ForceSignalValue(ref signal) && retVal;
+                retVal = action(ref signal) && retVal;
             }
             return retVal;
+        }
+
+        /// <summary>
+        /// Forces each of the given signals; true when every one was forced.
+        /// </summary>
+        public bool ForceMultipleSignalValue(ref Signal[] signals)
+        {
+            return ForEachSignal(signals, ForceSignalValue);
         }
 
         /// <summary>
@@ -160,13 +168,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
         /// </summary>
         public bool UnForceMultipleSignalValue(ref Signal[] signals)
         {
-            bool retVal = signals != null && signals.Length > 0;
-            for (int i = 0; signals != null && i < signals.Length; i++)
-            {
-                Signal signal = signals[i];
-                retVal = UnForceSignalValue(ref signal) && retVal;
-            }
-            return retVal;
+            return ForEachSignal(signals, UnForceSignalValue);
         }
 
         /// <summary>
