@@ -310,6 +310,34 @@ namespace DRAVEVIO.PCM.CP.Tests
             Assert.Same(blocks[1], input.FBlock);
         }
 
+        /// <summary>The relay's application read into a new project: its blocks with their execution order and the links of their outputs.</summary>
+        private static string[] ReadApplication()
+        {
+            IIED model;
+            NavigatorObject ied = Ied(RelayConfigurationTime, out model);
+            IApplication application = model.CreateApplication("Main");
+            Assert.True(Configuration().ReadApplicationFromIED(ied, application));
+            return application.Tasks.SelectMany(t => t.POUs).SelectMany(p => p.FunctionBlocks).OrderBy(b => b.InstanceNumber)
+                .Select(b => b.Name + " " + b.InstanceNumber + " " + b.ExecutionOrder + " " + string.Join(",", b.GetSignals(Direction.Output)
+                    .SelectMany(s => s.GetTargetObjects().OfType<ISignal>().Select(i => s.Name + "->" + i.FBlock.InstanceNumber + "." + i.Name))))
+                .Concat(application.Worksheets.Select(w => w.Name + ": " + w.FunctionBlocks.Length)).ToArray();
+        }
+
+        [Fact]
+        public void Application_WrittenBackUnchanged_ReadsBackTheSame()
+        {
+            string[] before = ReadApplication();
+            IIED model;
+            NavigatorObject ied = Ied(RelayConfigurationTime, out model);
+            IApplication application = model.CreateApplication("Main");
+            Configuration().ReadApplicationFromIED(ied, application);
+
+            Assert.True(Configuration().WriteApplicationToIED(ied, application, model));
+
+            Assert.Contains("OCB 1 1 OP->2.BLOCK", before);
+            Assert.Equal(before, ReadApplication());
+        }
+
         [Fact]
         public void ConfigurationChange_OnTheRelayIsSeen()
         {

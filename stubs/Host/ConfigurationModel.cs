@@ -138,12 +138,16 @@ namespace DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData
         public readonly List<IConnectableObject> Targets = new List<IConnectableObject>();
         public readonly List<IConnectableObject> Sources = new List<IConnectableObject>();
 
-        /// <summary>Connects owner (source) to other (target), recording the reverse side on other.</summary>
+        /// <summary>
+        /// Connects owner (source) to other (target), recording the reverse side on other: as in the host's model,
+        /// each end lists the other among its connected (target) objects, and other lists owner as its source.
+        /// </summary>
         public void Connect(IConnectableObject owner, IConnectableObject other)
         {
             if (!Targets.Contains(other)) Targets.Add(other);
             IHasConnections target = other as IHasConnections;
             if (target != null && !target.Connections.Sources.Contains(owner)) target.Connections.Sources.Add(owner);
+            if (target != null && !target.Connections.Targets.Contains(owner)) target.Connections.Targets.Add(owner);
         }
     }
 

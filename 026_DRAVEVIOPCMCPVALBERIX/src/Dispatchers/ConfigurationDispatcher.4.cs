@@ -329,14 +329,15 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                                 }
                                             }
                                         }
-                                        // The output address "nso_OID.ipInstanceNumber" identifies
-                                        // the link source. A connection is written only when no
-                                        // basic connection already exists for it, so an output
-                                        // shared by several inputs is not written twice from here.
-                                        outputAttrOId = nso_OID + "." + ipInstanceNumber;
-                                        if (!BasicConnectionExist(outputAttrOId))
+                                        // A row holds the receiving block and its input line, with
+                                        // the output's address "nso_OID.attrOid" as its source, as
+                                        // the read takes it. It is written only when the input has
+                                        // no basic connection.
+                                        string[] inputParts = inputInstanceInputAr.Split('.');
+                                        outputAttrOId = nso_OID + "." + targetConnectedObjsAttrOid;
+                                        if (!BasicConnectionExist(inputParts[0] + "." + inputParts[1] + "." + inputParts[2] + "." + inputParts[4]))
                                         {
-                                            appConfigFacade.WriteConnections(nso_OID, ipInstanceNumber, inputInstanceInputAr);
+                                            appConfigFacade.WriteConnections(inputParts[0] + "." + inputParts[1] + "." + inputParts[2], Convert.ToInt32(inputParts[4]), outputAttrOId);
                                         }
                                     }
                                 }

@@ -465,7 +465,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                         sAttrOid = GetAttrbOidFromTypeData(functionBlockTypeObject, signal.GetTypeDescriptor().TypeObjectId, tranDirection);
                         moduleCoolie = appID + "." + functionBlockTypeObject.FuncOID + "." + newFunctionBlock.InstanceNumber + "." + sAttrOid;
                         attribProManaged = "";
-                        if (visibleInfo != null && visibleInfo[0].Table.Rows.Count > 0)
+                        if (visibleInfo != null && visibleInfo.Length > 0)
                         {
                             // A row whose Oid equals "appID.funcOID.instance.attrOid" and whose
                             // TypeIndex equals the type overrides the signal's visibility with its
