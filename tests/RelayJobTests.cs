@@ -290,14 +290,18 @@ namespace DRAVEVIO.PCM.CP.Tests
         // ------------------------------------------------------------------ J16 site information
 
         [Fact]
-        public void J16_SiteInformation_IsWrittenAndAnInvalidAddressRefused()
+        public void J16_SiteInformation_IsWrittenAndReadBackAndAnInvalidAddressRefused()
         {
             NavigatorObject ied = CreateIed();
             ILCTDispatcher lct = new DRAVEVIO.PCM.CP.LCT.LCTDispatcher();
             SiteInformation site = new SiteInformation { CustomerName = "Utility", Street = "Grid Road", HouseNumber = "7", ZipCode = "99999", City = "Town", Country = "Land" };
             Assert.True(lct.WriteLCTSiteInfo(ied, site));
-            bool changed;
-            Assert.True(lct.IsLCTSiteInfoChanged(ied, out changed));
+            ISiteInformation back;
+            Assert.True(lct.ReadLCTSiteInfo(ied, out back));
+            Assert.Equal(new[] { "Utility", "Grid Road", "7", "99999", "Town", "Land" }, new[] { back.CustomerName, back.Street, back.HouseNumber, back.ZipCode, back.City, back.Country });
+            IIEDInformation iedInfo;
+            Assert.True(lct.ReadLCTIEDInfo(ied, out iedInfo));
+            Assert.Equal(new[] { "FDR", "1.2", "1000001", "FDRA01S1LNNNNNNNNN" }, new[] { iedInfo.IEDType, iedInfo.SWVersion, iedInfo.SerialNumber, iedInfo.OrderNumber });
             ied.Dso.SetPropertyValue("IP", "300.1.1.1");
             Exception ex = Assert.ThrowsAny<Exception>(() => new DRAVEVIO.PCM.CP.LCT.LCTDispatcher().WriteLCTSiteInfo(ied, site));
             Assert.Contains("IPAddress", ex.Message);

@@ -178,7 +178,16 @@ namespace DRAVEVIO.PCM.CP.LCT
             iedInfo = null;
             if (InitiateReadWrite(nso))
             {
-                retVal = true;
+                // Read through the facade in a session of its own, as WriteLCTSiteInfo writes.
+                _objLCTFacade.BeginSession(_dataObject.DSNMemdbVersion, _IPAddress, _dataObject.Uid, _dataObject.Pwd, _dataObject.IsIEDCommandSupported);
+                string iedType, hwRevision, swVersion, swRevision, swBuildDate, serialNumber, productionDate, orderNumber;
+                if (_objLCTFacade.GetIEDInfo(out iedType, out hwRevision, out swVersion, out swRevision, out swBuildDate, out serialNumber, out productionDate, out orderNumber))
+                {
+                    iedInfo = new IEDInformation { IEDType = iedType, HWRevision = hwRevision, SWVersion = swVersion, SWRevision = swRevision,
+                        SWBuildDate = swBuildDate, SerialNumber = serialNumber, ProductionDate = productionDate, OrderNumber = orderNumber };
+                    retVal = true;
+                }
+                _objLCTFacade.EndSession();
             }
             return retVal;
         }
@@ -189,7 +198,15 @@ namespace DRAVEVIO.PCM.CP.LCT
             siteInfo = null;
             if (InitiateReadWrite(nso))
             {
-                retVal = true;
+                // Read through the facade in a session of its own, as WriteLCTSiteInfo writes.
+                _objLCTFacade.BeginSession(_dataObject.DSNMemdbVersion, _IPAddress, _dataObject.Uid, _dataObject.Pwd, _dataObject.IsIEDCommandSupported);
+                string customerName, street, houseNumber, zipCode, city, state, country;
+                if (_objLCTFacade.GetSiteInfo(out customerName, out street, out houseNumber, out zipCode, out city, out state, out country))
+                {
+                    siteInfo = new SiteInformation { CustomerName = customerName, Street = street, HouseNumber = houseNumber, ZipCode = zipCode, City = city, Country = country };
+                    retVal = true;
+                }
+                _objLCTFacade.EndSession();
             }
             return retVal;
         }

@@ -64,7 +64,19 @@ namespace DRAVEVIO.PCM.Tools.LCT
     public partial interface IApplicationInformation { }
     public partial interface IFirmWareInformation { }
     public partial interface IHardWareInformation { }
-    public partial interface IIEDInformation { }
+
+    /// <summary>The identity of the IED: its type, hardware and software, serial and order numbers.</summary>
+    public partial interface IIEDInformation
+    {
+        string IEDType { get; }
+        string HWRevision { get; }
+        string SWVersion { get; }
+        string SWRevision { get; }
+        string SWBuildDate { get; }
+        string SerialNumber { get; }
+        string ProductionDate { get; }
+        string OrderNumber { get; }
+    }
 
     /// <summary>Where the IED is installed.</summary>
     public partial interface ISiteInformation
@@ -86,6 +98,19 @@ namespace DRAVEVIO.PCM.Tools.LCT
         public string ZipCode { get; set; }
         public string City { get; set; }
         public string Country { get; set; }
+    }
+
+    /// <summary>A plain IED identity record, as a package reads it from the IED.</summary>
+    public class IEDInformation : IIEDInformation
+    {
+        public string IEDType { get; set; }
+        public string HWRevision { get; set; }
+        public string SWVersion { get; set; }
+        public string SWRevision { get; set; }
+        public string SWBuildDate { get; set; }
+        public string SerialNumber { get; set; }
+        public string ProductionDate { get; set; }
+        public string OrderNumber { get; set; }
     }
 
     /// <summary>Life-cycle traceability data of an IED: read what changed, write the site.</summary>

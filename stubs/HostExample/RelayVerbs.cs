@@ -126,7 +126,7 @@ namespace HostExample
 
         /// <summary>
         /// J16: life-cycle traceability: write the site information of the relay (Customer=, Street=, House=,
-        /// Zip=, City=, Country=), then ask what the dispatcher offers to read.
+        /// Zip=, City=, Country=), read it back with the IED's identity, then ask what else the dispatcher offers.
         /// </summary>
         [Verb("siteinfo")]
         private static int SiteInfo(string[] args)
@@ -146,7 +146,11 @@ namespace HostExample
             bool written = lct.WriteLCTSiteInfo(ied, site);
             Console.WriteLine("WriteLCTSiteInfo: " + written);
             DRAVEVIO.PCM.Tools.LCT.ISiteInformation readSite;
-            Console.WriteLine("ReadLCTSiteInfo: " + lct.ReadLCTSiteInfo(ied, out readSite) + ", site " + (readSite == null ? "(none)" : readSite.CustomerName));
+            Console.WriteLine("ReadLCTSiteInfo: " + lct.ReadLCTSiteInfo(ied, out readSite) + ", site " + (readSite == null ? "(none)" : string.Join(", ",
+                readSite.CustomerName, readSite.Street, readSite.HouseNumber, readSite.ZipCode, readSite.City, readSite.Country)));
+            DRAVEVIO.PCM.Tools.LCT.IIEDInformation iedInfo;
+            Console.WriteLine("ReadLCTIEDInfo: " + lct.ReadLCTIEDInfo(ied, out iedInfo) + ", IED " + (iedInfo == null ? "(none)" : string.Join(", ",
+                iedInfo.IEDType, iedInfo.HWRevision, iedInfo.SWVersion, iedInfo.SWRevision, iedInfo.SWBuildDate, iedInfo.SerialNumber, iedInfo.ProductionDate, iedInfo.OrderNumber)));
             bool changed;
             Console.WriteLine("IsLCTSiteInfoChanged: " + lct.IsLCTSiteInfoChanged(ied, out changed) + ", changed " + changed);
             string path;
