@@ -712,9 +712,56 @@ namespace DRAVEVIO.PCM.CP.Common.FTPClient
 			if(ValidateResponse())
 			{
 				
-				string incoming_str = ReadFileListing();
-				if(incoming_str != null)
+				//set the Transfer mode to Binary
+				col = new DRAVEVIO.PCM.CP.Common.FTPClient.Collections.CommandCollection("TypeAndPassive",Enums.FTPResponses.PassiveModeEntered);
+				col.AddFTPCommand(new DRAVEVIO.PCM.CP.Common.FTPClient.FTPCommands.TransferTypeCommand("I"));
+				//Set to Passive Transferring Mode
+				col.AddFTPCommand(new DRAVEVIO.PCM.CP.Common.FTPClient.FTPCommands.PassiveModeCommand());
+				Execute(col);				
+				if(ValidateResponse())
 				{
+					//create the data connection for the passive transfer
+					_dataSocket = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork
+						,System.Net.Sockets.SocketType.Stream,System.Net.Sockets.ProtocolType.Tcp);
+					//set the host address as well as the dataport value
+					System.Net.IPEndPoint endPoint = new System.Net.IPEndPoint(System.Net.IPAddress.Parse(_ip),_dataport);
+					
+					try
+					{
+						//connect to the datasocket
+						_dataSocket.Connect(endPoint);
+					}
+					catch(System.Exception)
+					{
+						throw new System.Exception("Host Machine Not Available");
+					}
+					//get the file list 
+					col = new DRAVEVIO.PCM.CP.Common.FTPClient.Collections.CommandCollection("File List",Enums.FTPResponses.TransferComplete);
+					col.AddFTPCommand(new DRAVEVIO.PCM.CP.Common.FTPClient.FTPCommands.FileListCommand());
+				  Execute(col);
+
+
+					int byte_count=0;
+					byte[] blockoutgoing = new byte[512];
+					//string to receive the file list
+					string incoming_str=string.Empty;
+					//read the inbund stream and traverse it to blocks of 512 bytes
+					do
+					{
+						//receive the incoming stream from the server 
+						byte_count=_dataSocket.Receive(blockoutgoing,blockoutgoing.Length, System.Net.Sockets.SocketFlags.None);
+						//add the data to the sring object
+						incoming_str +=System.Text.Encoding.ASCII.GetString(blockoutgoing,0,byte_count);
+						//breaok if all data us transferred
+						if(byte_count<=0)
+						{
+							break;
+						}
+					}
+					//continue the loop while data is still being received
+					while(byte_count>0);
+					//close the data connection
+					_dataSocket.Close();
 					//iterate through the string to get a file name list
 					try
 					{
@@ -763,9 +810,56 @@ namespace DRAVEVIO.PCM.CP.Common.FTPClient
 			FTPFileList fileList = new FTPFileList();
 			
 				
-				string incoming_str = ReadFileListing();
-				if(incoming_str != null)
+				//set the Transfer mode to Binary
+				col = new DRAVEVIO.PCM.CP.Common.FTPClient.Collections.CommandCollection("TypeAndPassive",Enums.FTPResponses.PassiveModeEntered);
+				col.AddFTPCommand(new DRAVEVIO.PCM.CP.Common.FTPClient.FTPCommands.TransferTypeCommand("I"));
+				//Set to Passive Transferring Mode
+				col.AddFTPCommand(new DRAVEVIO.PCM.CP.Common.FTPClient.FTPCommands.PassiveModeCommand());
+				Execute(col);				
+				if(ValidateResponse())
 				{
+					//create the data connection for the passive transfer
+					_dataSocket = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork
+						,System.Net.Sockets.SocketType.Stream,System.Net.Sockets.ProtocolType.Tcp);
+					//set the host address as well as the dataport value
+					System.Net.IPEndPoint endPoint = new System.Net.IPEndPoint(System.Net.IPAddress.Parse(_ip),_dataport);
+					
+					try
+					{
+						//connect to the datasocket
+						_dataSocket.Connect(endPoint);
+					}
+					catch(System.Exception)
+					{
+						throw new System.Exception("Host Machine Not Available");
+					}
+					//get the file list 
+					col = new DRAVEVIO.PCM.CP.Common.FTPClient.Collections.CommandCollection("File List",Enums.FTPResponses.TransferComplete);
+					col.AddFTPCommand(new DRAVEVIO.PCM.CP.Common.FTPClient.FTPCommands.FileListCommand());
+					Execute(col);
+
+
+					int byte_count=0;
+					byte[] blockoutgoing = new byte[512];
+					//string to receive the file list
+					string incoming_str=string.Empty;
+					//read the inbund stream and traverse it to blocks of 512 bytes
+					do
+					{
+						//receive the incoming stream from the server 
+						byte_count=_dataSocket.Receive(blockoutgoing,blockoutgoing.Length, System.Net.Sockets.SocketFlags.None);
+						//add the data to the sring object
+						incoming_str +=System.Text.Encoding.ASCII.GetString(blockoutgoing,0,byte_count);
+						//breaok if all data us transferred
+						if(byte_count<=0)
+						{
+							break;
+						}
+					}
+						//continue the loop while data is still being received
+					while(byte_count>0);
+					//close the data connection
+					_dataSocket.Close();
 					//iterate through the string to get a file name list
 					try
 					{
@@ -828,48 +922,6 @@ namespace DRAVEVIO.PCM.CP.Common.FTPClient
 		}
 
 		/// <summary>
-		/// Lists the working folder: binary passive mode, then the listing read from the data connection until the
-		/// server closes it; null when the server refuses passive mode.
-		/// </summary>
-		private string ReadFileListing()
-		{
-			//set the Transfer mode to Binary and enter the Passive mode
-			col = new DRAVEVIO.PCM.CP.Common.FTPClient.Collections.CommandCollection("TypeAndPassive",Enums.FTPResponses.PassiveModeEntered);
-			col.AddFTPCommand(new DRAVEVIO.PCM.CP.Common.FTPClient.FTPCommands.TransferTypeCommand("I"));
-			col.AddFTPCommand(new DRAVEVIO.PCM.CP.Common.FTPClient.FTPCommands.PassiveModeCommand());
-			Execute(col);
-			if(!ValidateResponse())
-			{
-				return null;
-			}
-			_dataSocket = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork
-				,System.Net.Sockets.SocketType.Stream,System.Net.Sockets.ProtocolType.Tcp);
-			System.Net.IPEndPoint endPoint = new System.Net.IPEndPoint(System.Net.IPAddress.Parse(_ip),_dataport);
-			try
-			{
-				_dataSocket.Connect(endPoint);
-			}
-			catch(System.Exception)
-			{
-				throw new System.Exception("Host Machine Not Available");
-			}
-			col = new DRAVEVIO.PCM.CP.Common.FTPClient.Collections.CommandCollection("File List",Enums.FTPResponses.TransferComplete);
-			col.AddFTPCommand(new DRAVEVIO.PCM.CP.Common.FTPClient.FTPCommands.FileListCommand());
-			Execute(col);
-			int byte_count=0;
-			byte[] blockoutgoing = new byte[512];
-			System.IO.MemoryStream incoming = new System.IO.MemoryStream();
-			do
-			{
-				byte_count=_dataSocket.Receive(blockoutgoing,blockoutgoing.Length, System.Net.Sockets.SocketFlags.None);
-				incoming.Write(blockoutgoing,0,byte_count);
-			}
-			while(byte_count>0);
-			_dataSocket.Close();
-			return System.Text.Encoding.ASCII.GetString(incoming.ToArray());
-		}
-
-		/// <summary>
 		/// Changes the working folder in the FTP Server
 		/// </summary>
 		/// <param name="TargetFolder">Folder in the server</param>
@@ -902,13 +954,41 @@ namespace DRAVEVIO.PCM.CP.Common.FTPClient
 			{
 				return fileList.FTPFileCollection;
 			}
-			string listing = ReadFileListing();
-			if(listing == null)
+			//set the Transfer mode to Binary and enter the Passive mode
+			col = new DRAVEVIO.PCM.CP.Common.FTPClient.Collections.CommandCollection("TypeAndPassive",Enums.FTPResponses.PassiveModeEntered);
+			col.AddFTPCommand(new DRAVEVIO.PCM.CP.Common.FTPClient.FTPCommands.TransferTypeCommand("I"));
+			col.AddFTPCommand(new DRAVEVIO.PCM.CP.Common.FTPClient.FTPCommands.PassiveModeCommand());
+			Execute(col);
+			if(!ValidateResponse())
 			{
 				return fileList.FTPFileCollection;
 			}
+			_dataSocket = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork
+				,System.Net.Sockets.SocketType.Stream,System.Net.Sockets.ProtocolType.Tcp);
+			System.Net.IPEndPoint endPoint = new System.Net.IPEndPoint(System.Net.IPAddress.Parse(_ip),_dataport);
+			try
+			{
+				_dataSocket.Connect(endPoint);
+			}
+			catch(System.Exception)
+			{
+				throw new System.Exception("Host Machine Not Available");
+			}
+			col = new DRAVEVIO.PCM.CP.Common.FTPClient.Collections.CommandCollection("File List",Enums.FTPResponses.TransferComplete);
+			col.AddFTPCommand(new DRAVEVIO.PCM.CP.Common.FTPClient.FTPCommands.FileListCommand());
+			Execute(col);
+			int byte_count=0;
+			byte[] blockoutgoing = new byte[512];
+			System.IO.MemoryStream incoming = new System.IO.MemoryStream();
+			do
+			{
+				byte_count=_dataSocket.Receive(blockoutgoing,blockoutgoing.Length, System.Net.Sockets.SocketFlags.None);
+				incoming.Write(blockoutgoing,0,byte_count);
+			}
+			while(byte_count>0);
+			_dataSocket.Close();
 			ValidateResponse();
-			string[] filelist = listing.Split('\n');
+			string[] filelist = System.Text.Encoding.ASCII.GetString(incoming.ToArray()).Split('\n');
 			foreach (string value in filelist)
 			{
 				string filevalue = value.Trim();

@@ -487,7 +487,29 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                 _isEndSessionNeeded = true;
                 if (isSessionActive)
                 {
-                    isStarted = BeginForcingTransaction();
+                    if (_dataObject.IsIEDCommandSupported)
+                    {
+                        _isEndSessionNeeded = false;
+                        // Reuses the shared vardata connection when one exists, otherwise opens it
+                        // on the data object so later calls can share it.
+                        if (_dataObject.VardataDBConnectionODBC != null)
+                        {
+                            ((CPDADebugFacade)_commonDebugFacade).VardataDBConnection = _dataObject.VardataDBConnectionODBC;
+                            ((CPDADebugFacade)_commonDebugFacade).BeginTransactionForVardataDB();
+                            isStarted = true;
+                        }
+                        else
+                        {
+                            isStarted = _dataObject.BeginSessionForVardataDB(_dataObject.DSNMemdbVersion, _ipAddress,_dataObject.Uid, _dataObject.Pwd, _dataObject.IsIEDCommandSupported, false);
+                            ((CPDADebugFacade)_commonDebugFacade).VardataDBConnection = _dataObject.VardataDBConnectionODBC;
+                            ((CPDADebugFacade)_commonDebugFacade).BeginTransactionForVardataDB();
+                        }
+                    }
+                    else
+                    {
+                        isStarted = ((CPDADebugFacade)_commonDebugFacade).BeginSessionForVardataDB(_dataObject.DSNMemdbVersion, _ipAddress,_dataObject.Uid, _dataObject.Pwd, _dataObject.IsIEDCommandSupported);
+                        ((CPDADebugFacade)_commonDebugFacade).BeginTransactionForVardataDB();
+                    }
                     if (isStarted)
                     {
                         // Only a signal currently marked as forced is written; otherwise
