@@ -327,5 +327,16 @@ namespace DRAVEVIO.PCM.CP.Tests
                 keys.SetTechKeyInIED(ied, TechKey);
             }
         }
+
+        // ------------------------------------------------------------------ J24 GPST setting data
+
+        [Fact]
+        public void J24_SettingNames_AreExpandedPerSettingGroup()
+        {
+            DRAVEVIO.PCM.PCMInterfaces.Tools.GPST.IDistanceProtectionSettingData_650 data = new DRAVEVIO.PCM.CP.GPST.Classes.DistanceProtectionSettingData_650();
+            ((DRAVEVIO.PCM.PCMInterfaces.Tools.GPST.IDistanceProtectionSettingData)data).NumberOfSettingsGroups = 3;
+            data.ZMOPDIS_LineAngValue = new System.Collections.Generic.List<string> { "LineAng" };
+            Assert.Equal(new[] { "LineAng_SG_1", "LineAng_SG_2", "LineAng_SG_3" }, data.ZMOPDIS_LineAng);
+        }
     }
 }

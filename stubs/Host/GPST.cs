@@ -1,11 +1,23 @@
 // Stand-in for the host's graphical protection-setting tool (GPST) interfaces and enums that the package's
-// distance-protection setting holders (013) implement and name. Only the members the package uses: the
-// package implements these interfaces and uses the enums as dictionary keys, but calls no member of them
-// and names no enum value, so they declare none.
+// distance-protection setting holders (013) implement and name. Only the members used: the package uses the
+// enums as dictionary keys and names no enum value, so they declare none; the interfaces declare only what
+// the host's part (HostExample's gpst verb) calls through them: the number of setting groups, and one raw
+// setting name list with the names per setting group the package expands from it.
+using System.Collections.Generic;
+
 namespace DRAVEVIO.PCM.PCMInterfaces.Tools.GPST
 {
-    public partial interface IDistanceProtectionSettingData { }
-    public partial interface IDistanceProtectionSettingData_650 { }
+    public partial interface IDistanceProtectionSettingData
+    {
+        int NumberOfSettingsGroups { get; set; }
+    }
+
+    public partial interface IDistanceProtectionSettingData_650
+    {
+        List<string> ZMOPDIS_LineAngValue { get; set; }
+        List<string> ZMOPDIS_LineAng { get; }
+    }
+
     public partial interface IDistanceProtectionSettingData_650_B { }
     public partial interface IDistanceProtectionSettingData_650_Zone { }
     public partial interface IDistanceProtectionSettingData_650_B_Zone { }

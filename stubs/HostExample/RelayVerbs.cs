@@ -159,6 +159,26 @@ namespace HostExample
         }
 
         /// <summary>
+        /// J24: the host's part in the graphical protection-setting tool (013): it fills a distance-protection
+        /// setting holder with the number of setting groups (Groups=) and one raw setting name (Name=, none for an
+        /// empty list), and reads the names per setting group that the package expands from it.
+        /// </summary>
+        [Verb("gpst")]
+        private static int GraphicalProtectionSettings(string[] args)
+        {
+            DRAVEVIO.PCM.PCMInterfaces.Tools.GPST.IDistanceProtectionSettingData_650 data = (DRAVEVIO.PCM.PCMInterfaces.Tools.GPST.IDistanceProtectionSettingData_650)
+                CreateRelayObject("DRAVEVIO.PCM.CP.GPST.dll", "DRAVEVIO.PCM.CP.GPST.Classes.DistanceProtectionSettingData_650");
+            ((DRAVEVIO.PCM.PCMInterfaces.Tools.GPST.IDistanceProtectionSettingData)data).NumberOfSettingsGroups = int.Parse(Arg(args, "Groups", "4"));
+            string name = Arg(args, "Name", null);
+            data.ZMOPDIS_LineAngValue = name == null ? new List<string>() : new List<string> { name };
+            List<string> names = data.ZMOPDIS_LineAng;
+            Console.WriteLine("ZMOPDIS_LineAng: " + (names == null ? "null (no raw name)" : names.Count + " name(s)"));
+            foreach (string expanded in names ?? new List<string>())
+                Console.WriteLine("  " + expanded);
+            return 0;
+        }
+
+        /// <summary>
         /// J7: the common read/write transaction of the whole IED (005 ProxyDispatcher): Mode=read (default)
         /// or write begins it and commits, Mode=cancel begins a read and cancels it.
         /// </summary>
