@@ -290,14 +290,21 @@ namespace DRAVEVIO.PCM.CP.Tests
             return Create<IPCMConfigurationDispatcher_v3>("DRAVEVIO.PCM.CP.VALBERIX.Dispatchers.ConfigurationDispatcherv3", typeof(DRAVEVIO.PCM.CP.VALBERIX.Dispatchers.ConfigurationDispatcherv3).Assembly);
         }
 
+        /// <summary>The relay's application read into a new project.</summary>
+        private static IApplication ReadApplication(out NavigatorObject ied, out IIED model)
+        {
+            ied = Ied(RelayConfigurationTime, out model);
+            IApplication application = model.CreateApplication("Main");
+            Assert.True(Configuration().ReadApplicationFromIED(ied, application));
+            return application;
+        }
+
         [Fact]
         public void Application_IsReadFromTheRelayWithItsConnections()
         {
+            NavigatorObject ied;
             IIED model;
-            NavigatorObject ied = Ied(RelayConfigurationTime, out model);
-            IApplication application = model.CreateApplication("Main");
-
-            Assert.True(Configuration().ReadApplicationFromIED(ied, application));
+            IApplication application = ReadApplication(out ied, out model);
 
             ITask task = Assert.Single(application.Tasks);
             Assert.Equal(5, task.CycleTimeMs);
@@ -310,13 +317,9 @@ namespace DRAVEVIO.PCM.CP.Tests
             Assert.Same(blocks[1], input.FBlock);
         }
 
-        /// <summary>The relay's application read into a new project: its blocks with their execution order and the links of their outputs.</summary>
-        private static string[] ReadApplication()
+        /// <summary>An application's blocks with their execution order and the links of their outputs, and its worksheets.</summary>
+        private static string[] Describe(IApplication application)
         {
-            IIED model;
-            NavigatorObject ied = Ied(RelayConfigurationTime, out model);
-            IApplication application = model.CreateApplication("Main");
-            Assert.True(Configuration().ReadApplicationFromIED(ied, application));
             return application.Tasks.SelectMany(t => t.POUs).SelectMany(p => p.FunctionBlocks).OrderBy(b => b.InstanceNumber)
                 .Select(b => b.Name + " " + b.InstanceNumber + " " + b.ExecutionOrder + " " + string.Join(",", b.GetSignals(Direction.Output)
                     .SelectMany(s => s.GetTargetObjects().OfType<ISignal>().Select(i => s.Name + "->" + i.FBlock.InstanceNumber + "." + i.Name))))
@@ -326,16 +329,15 @@ namespace DRAVEVIO.PCM.CP.Tests
         [Fact]
         public void Application_WrittenBackUnchanged_ReadsBackTheSame()
         {
-            string[] before = ReadApplication();
+            NavigatorObject ied;
             IIED model;
-            NavigatorObject ied = Ied(RelayConfigurationTime, out model);
-            IApplication application = model.CreateApplication("Main");
-            Configuration().ReadApplicationFromIED(ied, application);
+            IApplication application = ReadApplication(out ied, out model);
+            string[] before = Describe(application);
 
             Assert.True(Configuration().WriteApplicationToIED(ied, application, model));
 
             Assert.Contains("OCB 1 1 OP->2.BLOCK", before);
-            Assert.Equal(before, ReadApplication());
+            Assert.Equal(before, Describe(ReadApplication(out ied, out model)));
         }
 
         [Fact]

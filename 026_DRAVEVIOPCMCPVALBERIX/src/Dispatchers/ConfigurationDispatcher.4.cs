@@ -334,10 +334,11 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                         // the read takes it. It is written only when the input has
                                         // no basic connection.
                                         string[] inputParts = inputInstanceInputAr.Split('.');
+                                        string inputObjOid = inputParts[0] + "." + inputParts[1] + "." + inputParts[2];
                                         outputAttrOId = nso_OID + "." + targetConnectedObjsAttrOid;
-                                        if (!BasicConnectionExist(inputParts[0] + "." + inputParts[1] + "." + inputParts[2] + "." + inputParts[4]))
+                                        if (!BasicConnectionExist(inputObjOid + "." + inputParts[4]))
                                         {
-                                            appConfigFacade.WriteConnections(inputParts[0] + "." + inputParts[1] + "." + inputParts[2], Convert.ToInt32(inputParts[4]), outputAttrOId);
+                                            appConfigFacade.WriteConnections(inputObjOid, Convert.ToInt32(inputParts[4]), outputAttrOId);
                                         }
                                     }
                                 }
