@@ -142,6 +142,9 @@ namespace DRAVEVIO.PCM.CP.Tests
             ICMTDispatcher cmt = new DRAVEVIO.PCM.CP.CMT.Dispatcher.ProxyDispatcher();
             Exception ex = Assert.ThrowsAny<Exception>(() => cmt.ReadProtocolConfigurationFromIed(ied, CMTProtocolEnum.DNP, null));
             Assert.Contains("cancelled", ex.Message);
+            // A write that is the new dispatcher's first call reports the cancel too.
+            ex = Assert.ThrowsAny<Exception>(() => new DRAVEVIO.PCM.CP.CMT.Dispatcher.ProxyDispatcher().WriteProtocolConfigurationToIed(ied, CMTProtocolEnum.DNP, new CMTObjects()));
+            Assert.Contains("cancelled", ex.Message);
         }
 
         // ------------------------------------------------------------------ J8 DNP3 point list

@@ -186,7 +186,11 @@ namespace DRAVEVIO.PCM.CP.CMT.Dispatcher
                                 (cmtSignalObject as CMTSignalObject).SignalStatus = (signal as CMTSignalObject).SignalStatus;
                                 foreach (ICMTMasterObject master in cmtSignalObject.MasterObjects)
                                 {
-                                    (cmtSignalObject as CMTSignalObject).SetInitialValues(master.Name, ((CMTSignalObject)signal).GetToolValues(dict[master.Name]));
+                                    string oldMasterName;
+                                    if (dict.TryGetValue(master.Name, out oldMasterName))
+                                    {
+                                        (cmtSignalObject as CMTSignalObject).SetInitialValues(master.Name, ((CMTSignalObject)signal).GetToolValues(oldMasterName));
+                                    }
 
                                     if (signal.IsMasterConnected(master.Index))
                                     {
@@ -391,6 +395,16 @@ namespace DRAVEVIO.PCM.CP.CMT.Dispatcher
                             }
 
                         }
+                        else if (!Convert.ToBoolean(nso.Dso.GetPropertyValue("IsCommonRWEnabled")))
+                        {
+                            _cmtFacade.RollBackTransaction();
+                            Log.Write(_cmtFacade.DebugMessage, SeverityLevel.Debug, _iedCaption);
+                            if (_isEndSessionNeeded)
+                            {
+                                _cmtFacade.EndSession();
+                            }
+                            Log.Write(_cmtFacade.DebugMessage, SeverityLevel.Debug, _iedCaption);
+                        }
                     }
                     else
                     {
@@ -515,7 +529,7 @@ namespace DRAVEVIO.PCM.CP.CMT.Dispatcher
                     _cmtFacade.RollBackTransaction();
                     Log.Write(_cmtFacade.DebugMessage, SeverityLevel.Debug, _iedCaption);
                     _cmtFacade.EndSession();
-                    if (_dataObject.IsIEDCommandSupported)
+                    if (_dataObject != null && _dataObject.IsIEDCommandSupported)
                     {
                         _dataObject.EndSessionForAllDB();
                         _sharedMethods.ClearSessionManagement(nso);
@@ -722,6 +736,16 @@ namespace DRAVEVIO.PCM.CP.CMT.Dispatcher
                                                                              _dataObject.DefaultUid, "900905");
                             }
                         }
+                        else if (!Convert.ToBoolean(nso.Dso.GetPropertyValue("IsCommonRWEnabled")))
+                        {
+                            _cmtFacade.RollBackTransaction();
+                            Log.Write(_cmtFacade.DebugMessage, SeverityLevel.Debug, _iedCaption);
+                            if (_isEndSessionNeeded)
+                            {
+                                _cmtFacade.EndSession();
+                            }
+                            Log.Write(_cmtFacade.DebugMessage, SeverityLevel.Debug, _iedCaption);
+                        }
                     }
                     else
                     {
@@ -861,7 +885,7 @@ namespace DRAVEVIO.PCM.CP.CMT.Dispatcher
                     _cmtFacade.RollBackTransaction();
                     Log.Write(_cmtFacade.DebugMessage, SeverityLevel.Debug, _iedCaption);
                     _cmtFacade.EndSession();
-                    if (_dataObject.IsIEDCommandSupported)
+                    if (_dataObject != null && _dataObject.IsIEDCommandSupported)
                     {
                         _dataObject.EndSessionForAllDB();
                         _sharedMethods.ClearSessionManagement(nso);
