@@ -31,7 +31,7 @@ namespace DRAVEVIO.PCM.CP.Common.FTPClient.FTPCommands
 		public RetriveFileCommand(string RetriveFile):base()
 		{
 			//format the command with retrived path name
-			Command = "RETR " +RetriveFile;
+			Command = "RETR " +SanitizeArgument(RetriveFile);
 			//description for the command
 			CommandText="Retrive the File from the Server";
 		}
@@ -40,7 +40,7 @@ namespace DRAVEVIO.PCM.CP.Common.FTPClient.FTPCommands
 	{
 		public DeleteCommand(string FileName):base()
 		{
-			Command = "DELE "+FileName;
+			Command = "DELE "+SanitizeArgument(FileName);
 			CommandText ="Deletes the specified file";
 		}
 	}
