@@ -118,6 +118,20 @@ namespace DRAVEVIO.PCM.CP.Tests
         }
 
         [Fact]
+        public void J7_ReadAfterAWriteOnTheSameDispatcher_IsCommittedAsARead()
+        {
+            NavigatorObject ied = CreateIed();
+            ied.Dso.SetPropertyValue("TemplateIdentifier", RelayTemplate);
+            ITransactionDispatcher crw = Crw();
+            crw.BeginWriteTransaction(ied);
+            Assert.True(crw.Commit(ied));
+            ied.Dso.SetPropertyValue("TemplateIdentifier", "");
+            crw.BeginReadTransaction(ied);
+            Assert.True(crw.Commit(ied));
+            Assert.Equal(RelayTemplate, ied.Dso.GetPropertyValue("TemplateIdentifier"));
+        }
+
+        [Fact]
         public void J7_ReadTransaction_StopsOnATechnicalKeyMismatch()
         {
             NavigatorObject ied = CreateIed();

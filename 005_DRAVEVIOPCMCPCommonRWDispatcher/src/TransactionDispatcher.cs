@@ -144,6 +144,7 @@ namespace DRAVEVIO.PCM.CP.CommonRW.Dispatcher
                 // Reset on every begin; only an IED that supports the IED command clears it, and
                 // CancelTransaction and Commit read it to decide whether to end the session.
                 isEndSessionNeeded = true;
+                isWriteOperation = false;
 
                 // Get list of tools present in the PCM Terminal
                 Hashtable pcmtoolList = sharedMethods.GetToolList(iedNso);
@@ -470,8 +471,8 @@ namespace DRAVEVIO.PCM.CP.CommonRW.Dispatcher
                     // PST Config
                     lstDataTypesToWrite.Add(ConfigurationDataType.PST_CONFIG);
                 }
-                // Set before the session is opened and never cleared in the code shown, so once
-                // this instance has run a write, a later read is also committed as a write.
+                // Set before the session is opened; BeginReadTransaction clears it again, so a
+                // later read on this instance is committed as a read.
                 isWriteOperation = true;
 
                 isEndSessionNeeded = true;
