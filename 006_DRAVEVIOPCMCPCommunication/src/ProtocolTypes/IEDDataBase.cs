@@ -54,8 +54,9 @@ namespace DRAVEVIO.PCM.CP.Communication.ProtocolTypes
             {
                 if (currentODBCConnection == null)
                 {
-                    currentODBCConnection = new OdbcConnection(odbcConnectionString);
-                    currentODBCConnection.Open();
+                    OdbcConnection connection = new OdbcConnection(odbcConnectionString);
+                    connection.Open();
+                    currentODBCConnection = connection;
                 }
             }
             catch (OdbcException odbcE)
@@ -78,6 +79,7 @@ namespace DRAVEVIO.PCM.CP.Communication.ProtocolTypes
                     // Cached tables refer to this connection, so they are dropped together with
                     // it.
                     iedDataTableCollections = null;
+                    currentODBCTransaction = null;
                     currentODBCConnection = null;
                 }
             }
