@@ -140,7 +140,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard
                     // Next stays disabled until something is selected. If the list fills below,
                     // the first item is auto-selected, which raises SelectedIndexChanged and
                     // enables Next again.
-                    if ((comboBoxVSOffP.SelectedIndex < 0) && (_associatedPCMWizardControl.EnableNextButton == Status.Yes))
+                    if (comboBoxVSOffP.SelectedIndex < 0)
                     {
                         _associatedPCMWizardControl.EnableNextButton = Status.No;
                         _associatedPCMWizardControl.EnableNextButton = Status.No;
