@@ -51,6 +51,9 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
 
         IPCMConfigurationWizardControl _associatedPCMWizardControl = null;
 
+        //Result of the most recent option parse
+        bool _optionsParsed = false;
+
         #endregion Private Member Variables        
 
         #region Constructor
@@ -366,8 +369,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
 
                     // ParseOrderOptionsInOffline sets both option fields to String.Empty at its
                     // start, so they are never null after it returns. These blocks therefore
-                    // always run: an option that could not be resolved leaves an empty list, or
-                    // one empty housing entry.
+                    // always run: an option that could not be resolved leaves an empty list.
                     if (_displayOption != null)
                     {
                         comboBoxHSOffPDisplay.Items.Clear();
@@ -411,9 +413,12 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                     if (_housingOption != null)
                     {                        
                         comboBoxHSOffPHousing.Items.Clear();
-                        comboBoxHSOffPHousing.Items.Add(_housingOption);
+                        if (!String.IsNullOrEmpty(_housingOption))
+                        {
+                            comboBoxHSOffPHousing.Items.Add(_housingOption);
+                        }
 
-                        // This is always true after the Add above, so the single housing is always
+                        // This is true when a housing was added above, so the single housing is
                         // selected. That raises the handler, which parses the order options again.
                         if (comboBoxHSOffPHousing.Items.Count == 1)
                         {
@@ -422,9 +427,10 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                     }
                 }
 
-                // Next is allowed only when a housing is selected; the display choice does not
-                // affect it. This overrides whatever the parse calls above set.
-                if (comboBoxHSOffPHousing.SelectedIndex == -1)
+                // Next is allowed only when a housing is selected and the last parse succeeded;
+                // the display choice does not affect it. This overrides whatever the parse calls
+                // above set.
+                if (comboBoxHSOffPHousing.SelectedIndex == -1 || !_optionsParsed)
                 {
                     _associatedPCMWizardControl.EnableNextButton = Status.No;
                 }
@@ -551,12 +557,14 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                         DataTable displayTable = AssociatedCPWizardPage.AssociatedWizardMediator.AssociatedWizardFacade.GetDisplayFromXML(fileName);
 
                         String displayName = String.Empty;
-                        // The display's internal Name is found by comparing Description with the
-                        // shown text. If the shown text came from a localized DescStrId, nothing
-                        // matches, displayName stays empty, and the display Value is not set.
+                        // The display's internal Name is found by comparing the shown text with
+                        // Description or with the localized DescStrId string. If nothing matches,
+                        // displayName stays empty, and the display Value is not set.
                         foreach (DataRow row in displayTable.Rows)
                         {
-                            if (row["Description"].ToString().Equals(comboBoxHSOffPDisplay.Text))
+                            if (row["Description"].ToString().Equals(comboBoxHSOffPDisplay.Text) ||
+                                (displayTable.Columns.Contains("DescStrId") && !String.IsNullOrEmpty(row["DescStrId"].ToString()) &&
+                                 comboBoxHSOffPDisplay.Text.Equals(_fileBasedSupport.GetResourceString(row["DescStrId"].ToString()))))
                             {
                                 displayName = row["Name"].ToString();
 
@@ -970,6 +978,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                 new PCMToolMessage(ex.Message, Utility.Logging.Category.Debug, "", _nsoObject.Caption);
             }
 
+            _optionsParsed = isRefreshed;
             return isRefreshed;
         }
 
