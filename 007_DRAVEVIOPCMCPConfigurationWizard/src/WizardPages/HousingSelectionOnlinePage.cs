@@ -201,9 +201,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages {
 						if (!string.IsNullOrEmpty(_housingOption)) {
 							textBoxHSOnPHousing.Text = _housingOption;
 						} else {
-							// An empty housing option leaves Next disabled here, but line 233
-							// re-enables it unconditionally further down. So this only holds if an
-							// exception is thrown in between.
+							// An empty housing option leaves Next disabled.
 							_associatedPCMWizardControl.EnableNextButton = Crownwood.DotNetMagic.Controls.Status.Disabled;
 						}
 
@@ -248,7 +246,9 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages {
 							textBoxHSOnPDisplay.Text = display_text;
 						}
 
-						_associatedPCMWizardControl.EnableNextButton = Crownwood.DotNetMagic.Controls.Status.Enabled;
+						if (!string.IsNullOrEmpty(_housingOption)) {
+							_associatedPCMWizardControl.EnableNextButton = Crownwood.DotNetMagic.Controls.Status.Enabled;
+						}
 
 						//Reading TechincalKey from IED
 						string _techKey =  string.Empty;
@@ -412,8 +412,8 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages {
 						_swFalgParam[0].Table.Columns["ObjAttrOid"].ColumnName = "Name";
 						_swFalgParam[0].Table.Columns["ParamValue"].ColumnName = "Value";
 					}
-					_rSw = _swFalgParam;
 				} 
+				_rSw = _swFalgParam;
 				if (_hwFselParam.Length != 0) {
 					_hselNameRows = _hwFselParam;
 				} 
@@ -596,9 +596,8 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages {
 
 				#region For SW flag
 
-				// The filter dictionaries are written to the DSO only inside this branch. With no
-				// SW rows, FilterInfo keeps its previous value even if hardware rows added
-				// entries.
+				// The filter dictionaries are written to the DSO in this branch, also when there
+				// are no SW rows.
 				if (_rSw != null) {//Checking for SW Flag
 					foreach (DataRow _selectedRow in _rSw) {
 						// A failure for one SW flag, such as an unknown flag name, is swallowed so
