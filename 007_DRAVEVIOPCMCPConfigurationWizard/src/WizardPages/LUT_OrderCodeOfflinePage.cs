@@ -158,9 +158,9 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                     }
                     // Restores the code saved on the device only once per page instance, and only
                     // when it is not empty. RetainSelectedOrderCodes reads characters 1 to 18.
-                    if (!_nsoOrdercodesAssigned && _nsoObject.Dso.GetPropertyValue("OrderCode").ToString() != string.Empty)
+                    if (!_nsoOrdercodesAssigned && Convert.ToString(_nsoObject.Dso.GetPropertyValue("OrderCode")) != string.Empty)
                     {
-                        RetainSelectedOrderCodes(_nsoObject.Dso.GetPropertyValue("OrderCode").ToString());
+                        RetainSelectedOrderCodes(Convert.ToString(_nsoObject.Dso.GetPropertyValue("OrderCode")));
                     }
                 }
                 else
@@ -1016,15 +1016,16 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
         private void LoadandPreselectOrdercodes()
         {
             //The NSO Order codes are used to retain the selected order codes , if any.
-            char[] nsoordercodes = null;
+            char[] nsoordercodes = new string(' ', 18).ToCharArray();
             try
             {
                 if (_nsoObject.Dso.HasProperty("OrderCode"))
                 {
                     // Positions used below: index 1 and 2 for digits 2 and 3, index 3 for digit 4,
                     // indices 4-5 and 6-7 for slots 5 and 6, then index n + 1 for slot n (slot 16
-                    // reads index 17). The saved code therefore needs at least 18 characters.
-                    nsoordercodes = _nsoObject.Dso.GetPropertyValue("OrderCode").ToString().ToCharArray();
+                    // reads index 17). A missing or shorter saved code is padded with spaces to 18
+                    // characters.
+                    nsoordercodes = Convert.ToString(_nsoObject.Dso.GetPropertyValue("OrderCode")).PadRight(18).ToCharArray();
                 }
                 // Keeps text box 1 in step with the new digit 1 before the other lists change.
                 if (!textOrderCode_1.Text.Equals(comboOrderCode_1.Text, StringComparison.InvariantCultureIgnoreCase))
@@ -2290,9 +2291,9 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
         {
             // Pushes a saved order code into the slots by character position. Indices 0 to 3 go to
             // digits 1 to 4, 4-5 and 6-7 to slots 5 and 6, and index n + 1 to slot n from slot 7
-            // on. The code must have at least 18 characters. Digit 1 is set first; its change
+            // on. A shorter code is padded with spaces. Digit 1 is set first; its change
             // event rebuilds the other lists before they are set here.
-            char[] nsoordercodes = selectedOrderCodes.ToCharArray();
+            char[] nsoordercodes = selectedOrderCodes.PadRight(18).ToCharArray();
             // Set before the selections so the restore happens at most once per page instance.
             _nsoOrdercodesAssigned = true;
             if (comboOrderCode_1.Items.Count > 0)
