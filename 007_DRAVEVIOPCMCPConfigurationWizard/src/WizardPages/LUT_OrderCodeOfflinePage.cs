@@ -814,6 +814,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
             DataSet varientListDataSet = new DataSet();
             try
             {
+                _plusCode = string.Empty;
                 DataRow[] codedatarows;
                 string ordercodemask;
                 varientListDataSet = _configWizardFacade.GetInnerXML(_varientListPath, "VarientList/MappedPlusCodes");

@@ -39,7 +39,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
         private string varientListPath = string.Empty;        
         private string[] assemblyInfo;      
         /// <summary>
-        /// Plus codes joined with '+'. It is replaced or extended on each GenerateOrdercode call.
+        /// Plus codes joined with '+'. It is rebuilt from empty on each GenerateOrdercode call.
         /// </summary>
         private string plusCode = string.Empty;     
         private PCM.CP.CommonResources.NativeLangSupport langSupport = new PCM.CP.CommonResources.NativeLangSupport();
@@ -1521,6 +1521,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
             {
                 DataRow[] name = null;
                 string actualOrderCode = string.Empty;
+                this.plusCode = string.Empty;
                 plusOrderInfo = this.configWizardFacade.GetInnerXML(this.varientListPath, "VarientList/MappedPlusCodes");
 
                 if(this.valueOrderCode_1.Text != string.Empty)

@@ -821,6 +821,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
             DataSet mapplingList = new DataSet();
             try
             {
+                _plusCode = string.Empty;
                 DataRow[] descriptionList = null;
 
                 string mask = string.Empty;

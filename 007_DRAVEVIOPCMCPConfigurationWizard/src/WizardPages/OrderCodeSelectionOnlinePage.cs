@@ -811,6 +811,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
             DataSet plusCodeSet = new DataSet();
             try
             {
+                plusCode = string.Empty;
                 DataRow[] plusCodeRows = null;
                 string totalCords = string.Empty;
                 plusCodeSet = configWizardFacade.GetInnerXML(varientListPath, "VarientList/MappedPlusCodes");
