@@ -778,10 +778,6 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                 {
                     result = iedUMServiceTool.GetUser(_nsoObject.Dso.GuidValue, LoginType.NotFilegroup, ref _user, false);
                 }
-                if (!isValidSession)
-                {
-                    result = iedUMServiceTool.GetUser(_nsoObject.Dso.GuidValue, LoginType.NotFilegroup, ref _user, false);
-                }
 
                 // Any result other than Ok or Cancel skips both branches, and ValidateUser returns
                 // false.
