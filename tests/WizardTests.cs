@@ -333,6 +333,19 @@ namespace DRAVEVIO.PCM.CP.Tests
             Assert.Equal(new[] { "1", "2" }, filter.Single(f => f.Key.StartsWith("1*4630aa19")).Value);
             Assert.Contains("licence validation asked for IED1 (order code FDRA01S2LNNNNNNNNN)", output.ToString());
             Assert.Contains("hardware module IO8_100", output.ToString());
+
+            // An IED whose licence filters are empty has no filter backup; the update still goes through.
+            ied.Dso.SetPropertyValue("FilterInfo", new Dictionary<string, List<string>>());
+            ied.Dso.SetPropertyValue("FilterInfoWithFlagNames", new Dictionary<string, List<string>>());
+            using (Wizard tool = OpenLicenseUpdateTool(ied))
+            {
+                tool.Next();
+                tool.Select("comboOrderCode_6", "S1");
+                tool.Next();
+                Assert.Empty(tool.AnsweringMessageBoxes(() => tool.Click("_buttonFinish")));
+                Assert.True(tool.Closed);
+            }
+            Assert.Equal("FDRA01S1LNNNNNNNNN", ied.Dso.GetPropertyValue("OrderCode"));
         }
 
         /// <summary>J23, REx 650 online: the set-up IED (order options file: IO16 in slot 100) is updated from the relay, which reports IO8 there; the module is replaced.</summary>

@@ -448,6 +448,15 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                     _nsoObject.Dso.SetPropertyValue("OrderCode", configWizardPropertyList["OrderCode"].ToString());
                 }
 
+                if (existingOptions == null)
+                {
+                    existingOptions = new Dictionary<string, List<string>>();
+                }
+                if (existingOptionsWithFlags == null)
+                {
+                    existingOptionsWithFlags = existingOptions;
+                }
+
                 bool isOptionsChanged = false;
 
                 // Any difference counts as a change: a different key count, a missing key, or a
@@ -1746,6 +1755,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                     try
                     {
                         cds.Store(nso, tool);
+                        break;
                     }
                     catch (Exception e)
                     {
