@@ -1247,8 +1247,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                 }
 
                 // The current filters are backed up before being overwritten. The object overload
-                // only stores Dictionary<string,string> values, so these List-valued dictionaries
-                // are never stored by it.
+                // stores these List-valued dictionaries when they are present.
                 AddPropertyToList("BackupFilterInfo", (Dictionary<String, List<string>>)nsoObject.Dso.GetPropertyValue("FilterInfo"));
                 AddPropertyToList("BackupFilterInfoWithFlagNames", (Dictionary<String, List<string>>)nsoObject.Dso.GetPropertyValue("FilterInfoWithFlagNames"));
 
@@ -1347,7 +1346,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
         private void AddPropertyToList(string propetyName, object propertyValue)
         {
             // Values of any other type, including null, are ignored without notice.
-            if (propertyValue != null && (propertyValue is Dictionary<string, string>))
+            if (propertyValue != null && (propertyValue is Dictionary<string, string> || propertyValue is Dictionary<string, List<string>>))
             {
                 if (!AssociatedCPWizardPage.AssociatedWizardMediator.ConfigWizardPropertyList.ContainsKey(propetyName))
                 {
