@@ -1346,8 +1346,9 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                                         identifiedSlots.Add(slot.Position,
                                             new KeyValuePair
                                             <ISlotConfigurationDescriptor, IHardwareModuleType>(slot, hardwareType));
-                                        hardwareOption_Actual = hardwareOption_Actual.Remove(
-                                            hardwareOption_Actual.IndexOf(slotComplexType), slotComplexType.Length);
+                                        List<string> remainingOptions = new List<string>(hardwareOption_Actual.Split(':'));
+                                        remainingOptions.Remove(slotComplexType);
+                                        hardwareOption_Actual = string.Join(":", remainingOptions.ToArray());
                                         isFound = true;
                                         break;
                                     }
@@ -1388,8 +1389,9 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                                             identifiedSlots.Add(slot.Position,
                                                 new KeyValuePair
                                                 <ISlotConfigurationDescriptor, IHardwareModuleType>(slot, hardwareType));
-                                            hardwareOption_Actual = hardwareOption_Actual.Remove(
-                                                                        hardwareOption_Actual.IndexOf(slotComplexType), slotComplexType.Length);
+                                            List<string> remainingOptions = new List<string>(hardwareOption_Actual.Split(':'));
+                                            remainingOptions.Remove(slotComplexType);
+                                            hardwareOption_Actual = string.Join(":", remainingOptions.ToArray());
                                             isFound = true;                                    
                                         }
 

@@ -849,7 +849,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                 {
                     if (slot.HwModuleType.Equals(hardwareModuleType.Type))
                     {
-                        if (this.hardwareOption.Contains(hardwareModuleType.Name))
+                        if (Array.IndexOf(this.hardwareOption.Split(':'), hardwareModuleType.Name) >= 0)
                         {
                             if (!hardwareModulesListPerPos.ContainsKey(slot.Position))
                             {
@@ -956,9 +956,9 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                     string hwLongName = actualHardwareinfo[1];
                     string internalTypeName = actualHardwareinfo[2];
 
-                    // Contains is a substring test, so a short module name also matches inside a
-                    // longer one in the option string.
-                    if (hardwareOptions.Contains(hwName))    
+                    // The option string is compared entry by entry, so a short module name does
+                    // not match inside a longer one in the option string.
+                    if (Array.IndexOf(hardwareOptions.Split(':'), hwName) >= 0)    
                     {
                         foreach (IHardwareModuleType hardwareModuleType in typeData.HardwareModuleTypes.Values)
                         {
@@ -981,8 +981,9 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                                 // Remove the matched name from the working copy of the option
                                 // string, so a name listed twice can fill two slots and whatever
                                 // is left over is reported as not created.
-                                int index = hardwareOptions.IndexOf(hwName);
-                                hardwareOptions = hardwareOptions.Remove(index, hwName.Length);
+                                List<string> remainingOptions = new List<string>(hardwareOptions.Split(':'));
+                                remainingOptions.Remove(hwName);
+                                hardwareOptions = string.Join(":", remainingOptions.ToArray());
                                 success = true;
                                 break;
                             }
@@ -1231,6 +1232,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                         try
                         {
                             this.cds.Store(this.nsoObject, this.toolWizard);
+                            break;
                         }
                         catch (Exception ex)
                         {
