@@ -249,8 +249,12 @@ namespace DRAVEVIO.PCM.CP.ConfMigration.Dispatchers
                 }
 
                 IPCMConfigurationDataServer cds = nso.Kernel.GetServiceTool("ConfigurationDataServer") as IPCMConfigurationDataServer;
-                // Only the first application is examined; an IED with no applications fails here,
-                // before CreateFixedInstanceBlocks can add one.
+                // Only the first application is examined; an IED with no applications has nothing
+                // to relate yet, so the version is returned before CreateFixedInstanceBlocks adds one.
+                if (cds.GetRootIEDObject(nso).Applications.Length == 0)
+                {
+                    return iedVersion;
+                }
                 IWorksheet[] worksheet = cds.GetRootIEDObject(nso).Applications[0].Worksheets;
                 IApplication app = cds.GetRootIEDObject(nso).Applications[0];
                 IFunctionBlock[] functions = cds.GetRootIEDObject(nso).GetFunctions(app);
