@@ -31,12 +31,17 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
 
             try
             {
-                // The session must be open before the write and is closed only when the write
-                // returns; if the write throws, EndSession is skipped.
+                // The session must be open before the write and is closed once the write
+                // returns or throws.
                 communicationViaSPA.BeginSession(nso);
-                response = communicationViaSPA.WriteParameter(param);
-
-                communicationViaSPA.EndSession();
+                try
+                {
+                    response = communicationViaSPA.WriteParameter(param);
+                }
+                finally
+                {
+                    communicationViaSPA.EndSession();
+                }
             }
             catch (Exception ex) { throw new Exception(ex.Message); }
 

@@ -966,8 +966,14 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
             // A separate SPA session is opened and closed around each write, so calls do not share
             // a session.
             communicationViaSPA.BeginSession(nso);
-            result = communicationViaSPA.WriteParameter(param);
-            communicationViaSPA.EndSession();
+            try
+            {
+                result = communicationViaSPA.WriteParameter(param);
+            }
+            finally
+            {
+                communicationViaSPA.EndSession();
+            }
             return result;
         }
 

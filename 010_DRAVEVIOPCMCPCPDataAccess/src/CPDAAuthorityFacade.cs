@@ -436,8 +436,14 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
         {
             object result = null;
             communicationViaSPA.BeginSession(nso);
-            result = communicationViaSPA.WriteParameter(parm);
-            communicationViaSPA.EndSession();
+            try
+            {
+                result = communicationViaSPA.WriteParameter(parm);
+            }
+            finally
+            {
+                communicationViaSPA.EndSession();
+            }
             return result;
         }
 

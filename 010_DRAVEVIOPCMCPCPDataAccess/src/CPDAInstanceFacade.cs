@@ -491,8 +491,14 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
             object retObject = null;
             // Each forced write opens and closes its own SPA session.
             _communicationViaSPA.BeginSession(nso);
-            retObject = _communicationViaSPA.WriteParameter(param);
-            _communicationViaSPA.EndSession();
+            try
+            {
+                retObject = _communicationViaSPA.WriteParameter(param);
+            }
+            finally
+            {
+                _communicationViaSPA.EndSession();
+            }
             return retObject;
         }
 
@@ -533,8 +539,14 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
         {
             object retObject = null;
             _communicationViaSPA.BeginSession(nso);
-            retObject = _communicationViaSPA.WriteParameter(param);
-            _communicationViaSPA.EndSession();
+            try
+            {
+                retObject = _communicationViaSPA.WriteParameter(param);
+            }
+            finally
+            {
+                _communicationViaSPA.EndSession();
+            }
             return retObject;
         }
 

@@ -215,11 +215,16 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
         public object ForceSignal(object nso, object param)
         {
             object obj = null;
-            // Each call opens and closes its own SPA session. If WriteParameter throws, EndSession
-            // is skipped and the session stays open.
+            // Each call opens and closes its own SPA session, also when WriteParameter throws.
             communicationViaSPA.BeginSession(nso);
-            obj = communicationViaSPA.WriteParameter(param);
-            communicationViaSPA.EndSession();
+            try
+            {
+                obj = communicationViaSPA.WriteParameter(param);
+            }
+            finally
+            {
+                communicationViaSPA.EndSession();
+            }
             return obj;
         }
         /// <summary>

@@ -1168,8 +1168,14 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                 // A new serial object is created for every write and replaces the shared field.
                 communicationViaSPA = new CPCommunicationFactory().GetPCMCPCommunication(ProtocolEnum.PCMCP_SERIAL_PROTOCOL);
                 communicationViaSPA.BeginSession(nso);
-                result=communicationViaSPA.WriteParameter(param);
-                communicationViaSPA.EndSession();
+                try
+                {
+                    result=communicationViaSPA.WriteParameter(param);
+                }
+                finally
+                {
+                    communicationViaSPA.EndSession();
+                }
             }
             catch(Exception)
             {

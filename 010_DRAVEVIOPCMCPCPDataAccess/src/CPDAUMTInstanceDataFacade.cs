@@ -319,8 +319,14 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
             object ret = null;
             //establish the spa connection with device
             communicationViaSPA.BeginSession(nso);
-            ret = communicationViaSPA.WriteParameter(parm);
-            communicationViaSPA.EndSession();
+            try
+            {
+                ret = communicationViaSPA.WriteParameter(parm);
+            }
+            finally
+            {
+                communicationViaSPA.EndSession();
+            }
             return ret;
         }
 
