@@ -68,14 +68,25 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
 
             if (_communicationObject.GetType().Name.Equals(ProtocolEnum.VDIDProtocol.ToString()))
             {
-                // One query fetches all three values, and the rows are read back by position as
-                // name, version, technical key. That mapping holds only if the provider returns
-                // rows in this order and each key matches exactly one row.
-                DataSet depParams = _communicationObject.ExecuteSelect(@"SELECT ParamValue FROM ObjParams WHERE ObjAttrOid IN ( '" + EscapeQuotes(nameConPackTag) + "', '" + EscapeQuotes(versionConPackTag) + "','" + EscapeQuotes(technicalKeyConPackTag) + "')");
-
-                nameInIED = depParams.Tables[0].Rows[0]["ParamValue"].ToString();
-                versionInIED = depParams.Tables[0].Rows[1]["ParamValue"].ToString();
-                techKeyInIED = depParams.Tables[0].Rows[2]["ParamValue"].ToString();
+                // The IN query does not fix the row order, so each row is matched to the name, the
+                // version or the technical key by its object id.
+                DataSet depParams = _communicationObject.ExecuteSelect(@"SELECT ObjAttrOid, ParamValue FROM ObjParams WHERE ObjAttrOid IN ( '" + EscapeQuotes(nameConPackTag) + "', '" + EscapeQuotes(versionConPackTag) + "','" + EscapeQuotes(technicalKeyConPackTag) + "')");
+                foreach (DataRow row in depParams.Tables[0].Rows)
+                {
+                    string rowOid = row["ObjAttrOid"].ToString();
+                    if (rowOid.Equals(nameConPackTag, StringComparison.OrdinalIgnoreCase))
+                    {
+                        nameInIED = row["ParamValue"].ToString();
+                    }
+                    if (rowOid.Equals(versionConPackTag, StringComparison.OrdinalIgnoreCase))
+                    {
+                        versionInIED = row["ParamValue"].ToString();
+                    }
+                    if (rowOid.Equals(technicalKeyConPackTag, StringComparison.OrdinalIgnoreCase))
+                    {
+                        techKeyInIED = row["ParamValue"].ToString();
+                    }
+                }
 
             }
             else
@@ -416,6 +427,12 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                             {
                                 throw new InvalidDataException("Zip entry '" + theEntry.Name + "' points outside the extraction folder.");
                             }
+                            if (theEntry.IsDirectory)
+                            {
+                                Directory.CreateDirectory(extractFilePath);
+                                continue;
+                            }
+                            Directory.CreateDirectory(Path.GetDirectoryName(extractFilePath));
                             // The read-only attribute is cleared first because File.Delete throws
                             // on read-only files.
                             if (File.Exists(extractFilePath))
