@@ -45,16 +45,16 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
             TextReader objReader = new StreamReader(miniICDFilePath);
             string objText = objReader.ReadToEnd();
             objReader.Close();
-            // Matches from "configVersion" to the last word boundary on the same line. The version
+            // Matches the quoted configVersion attribute only. The version
             // is extracted only when the file contains exactly one match; otherwise an empty
             // string is returned.
-            MatchCollection configVersions = Regex.Matches(objText, "\\bconfigVersion.+\\b", RegexOptions.IgnorePatternWhitespace);
+            MatchCollection configVersions = Regex.Matches(objText, "\\bconfigVersion=\"[^\"]*\"", RegexOptions.IgnorePatternWhitespace);
 
             if (configVersions.Count == 1)
             {
                 // Takes the text after the first "=" and strips quotes. For example,
-                // configVersion="1.2" yields 1.2. Further attributes on the same line would remain
-                // in the result, because the match runs to the end of the line.
+                // configVersion="1.2" yields 1.2. Further attributes on the same line are not
+                // part of the match.
                 configVersion = configVersions[0].Value.Split('=')[1];
                 configVersion = configVersion.Trim('"');
             }
