@@ -202,10 +202,10 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                     catch
                     {
                         // The loop allows up to four inserts: the first try plus three retries.
-                        // After the fourth failure it stops and returns the last generated key.
+                        // After the fourth failure the error is passed up to the caller.
                         if (queryTry >= 3)
                         {
-                            tryQueryAgain = false;
+                            throw;
                         }
                         ++queryTry;
                     }
@@ -694,13 +694,20 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                                 {
                                     retValue = int.Parse(ds.Tables[0].Rows[0]["Result"].ToString());
 
-                                    // A nonzero Result keeps the loop polling without counting a
-                                    // try. Only a null Result or a failing query counts toward the
-                                    // limit of three.
+                                    // A nonzero Result counts as a try, like a null Result or a
+                                    // failing query, toward the limit of three.
                                     if (retValue == 0)
                                     {
                                         returnData = true;
                                         iedCommandQueryTryAgain = false;
+                                    }
+                                    else
+                                    {
+                                        ++iedCommandQueryCount;
+                                        if (iedCommandQueryCount >= 3)
+                                        {
+                                            iedCommandQueryTryAgain = false;
+                                        }
                                     }
                                 }
                                 else
