@@ -804,11 +804,17 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
             _dataAcessEnum = DataAccessEnum.Binary;
             string accessPointName = string.Empty;
             OpenConnection(fileName);
-            // Returns the name attribute of the first AccessPoint element that has any attributes.
-            // If that element lacks name the result is null, and if no such element exists it is
-            // an empty string.
-            accessPointName = ExecuteSelect("AccessPoint", "name");
-            CloseConnection();
+            try
+            {
+                // Returns the name attribute of the first AccessPoint element that has any attributes.
+                // If that element lacks name the result is null, and if no such element exists it is
+                // an empty string.
+                accessPointName = ExecuteSelect("AccessPoint", "name");
+            }
+            finally
+            {
+                CloseConnection();
+            }
             return accessPointName;
         }
 
@@ -899,6 +905,10 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
             // Only the reference for the current mode is dropped.
             if (_dataAcessEnum == DataAccessEnum.Binary)
             {
+                if (_xmlTextReader != null)
+                {
+                    _xmlTextReader.Close();
+                }
                 _xmlTextReader = null;
             }
             else if (_dataAcessEnum == DataAccessEnum.XML)
