@@ -872,12 +872,13 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                 FolderName = "/flash/Active";
             }
 
-            // The session is not ended in this method, unlike PutGraphicalFile.
+            // The session is ended once the get has run, like PutGraphicalFile.
             if (communicationViaFTP.GetFile(graphicalFileName, FolderName, sourceFolder, 0))
             {
                 bRetValue = true;
             }
 
+            communicationViaFTP.EndSession();
             return bRetValue;
         }
 

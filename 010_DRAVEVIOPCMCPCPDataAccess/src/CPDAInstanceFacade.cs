@@ -278,7 +278,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
             bool status = false;
             _cpFTPObject.Server = server;
             _cpFTPObject.Port = port;
-            // Each call opens a new FTP session; this method never ends it, unlike the put path.
+            // Each call opens a new FTP session and ends it once the get has run, like the put path.
             _communicationViaFTP.BeginSession(_cpFTPObject);
             _communicationViaFTP.LogIn(userName, passWord);
             //Tools folder can be referred with out "/flash/" in old IEDs(IED640) and HardIedsVersions.Tools with "/flash" works
@@ -292,6 +292,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
             // through as is.
             if (_communicationViaFTP.GetFile("actgraphical.zip", targetFolder, sourceFolder, 0))
                 status = true;
+            _communicationViaFTP.EndSession();
             return status;
         }
 
