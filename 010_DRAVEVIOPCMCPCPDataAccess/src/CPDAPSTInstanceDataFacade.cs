@@ -1439,7 +1439,8 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
             DataSet orderOptionsDataSet = new DataSet();
             try
             {
-                // Reads from whichever file is currently open on dataAccess. filePath is not used.
+                // Opens the given description file on dataAccess and reads its order options.
+                dataAccess.OpenConnection(filePath);
                 orderOptionsDataSet = dataAccess.ExecuteSelect("//OrderOptions");
             }
             catch (FileNotFoundException)
