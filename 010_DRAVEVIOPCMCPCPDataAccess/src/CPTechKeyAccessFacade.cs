@@ -562,11 +562,21 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
 
             if (communicationObject.GetType().Name.Equals(ProtocolEnum.PCMCPParallelTrans.ToString()))
             {
-                // The IN query does not fix the row order. The code assumes row 0 is the name and
-                // row 1 the version; if the ids match fewer than two rows, Rows[1] throws.
-                DataSet lockPMDataSet = communicationObject.ExecuteSelect("SELECT ParamValue FROM ObjParams WHERE ObjAttrOid IN ( '" + EscapeQuotes(iedNameFilter) + "', '" + EscapeQuotes(iedVersionFilter) + "')");
-                iedName = lockPMDataSet.Tables[0].Rows[0]["ParamValue"].ToString();
-                iedVersion = lockPMDataSet.Tables[0].Rows[1]["ParamValue"].ToString();
+                // The IN query does not fix the row order, so each row is matched to the name or
+                // the version by its object id.
+                DataSet lockPMDataSet = communicationObject.ExecuteSelect("SELECT ObjAttrOid, ParamValue FROM ObjParams WHERE ObjAttrOid IN ( '" + EscapeQuotes(iedNameFilter) + "', '" + EscapeQuotes(iedVersionFilter) + "')");
+                foreach (DataRow row in lockPMDataSet.Tables[0].Rows)
+                {
+                    string rowOid = row["ObjAttrOid"].ToString();
+                    if (rowOid.Equals(iedNameFilter, StringComparison.OrdinalIgnoreCase))
+                    {
+                        iedName = row["ParamValue"].ToString();
+                    }
+                    if (rowOid.Equals(iedVersionFilter, StringComparison.OrdinalIgnoreCase))
+                    {
+                        iedVersion = row["ParamValue"].ToString();
+                    }
+                }
             }
             else
             {
@@ -909,8 +919,13 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                         {
                             throw new IOException("Zip entry " + ctrlZipEntry.Name + " is outside the extraction folder.");
                         }
-                        // Existing files are overwritten, even read-only ones. Directory entries
-                        // are not handled and would fail at File.Create.
+                        if (ctrlZipEntry.IsDirectory)
+                        {
+                            Directory.CreateDirectory(targetExtractedFilePath);
+                            continue;
+                        }
+                        Directory.CreateDirectory(Path.GetDirectoryName(targetExtractedFilePath));
+                        // Existing files are overwritten, even read-only ones.
                         if (File.Exists(targetExtractedFilePath))
                         {
                             File.SetAttributes(targetExtractedFilePath, FileAttributes.Normal);
