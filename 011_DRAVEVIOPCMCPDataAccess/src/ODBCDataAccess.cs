@@ -116,8 +116,8 @@ namespace DRAVEVIO.PCM.CP.DataAccess
             try
             {
                 ds = new DataSet();
-                // This command is never enlisted in the transaction, even while one is open.
-                dataAdapter.SelectCommand = new OdbcCommand(query, connection);
+                // The command joins the open transaction, if any, as the provider requires.
+                dataAdapter.SelectCommand = new OdbcCommand(query, connection, odbcTransaction);
                 dataAdapter.Fill(ds);
             }
             catch (OdbcException dbException)
@@ -157,11 +157,13 @@ namespace DRAVEVIO.PCM.CP.DataAccess
                     if (dataAdapterforIEDStatus == null)
                     {
                         dataAdapterforIEDStatus = new OdbcDataAdapter();
-                        dataAdapterforIEDStatus.SelectCommand = new OdbcCommand(query, connection);
+                        dataAdapterforIEDStatus.SelectCommand = new OdbcCommand(query, connection, odbcTransaction);
                         dataAdapterforIEDStatus.Fill(ds);
                     }
                     else
                     {
+                        dataAdapterforIEDStatus.SelectCommand.Connection = connection;
+                        dataAdapterforIEDStatus.SelectCommand.Transaction = odbcTransaction;
                         dataAdapterforIEDStatus.Fill(ds);
                     }
                 }
@@ -170,11 +172,13 @@ namespace DRAVEVIO.PCM.CP.DataAccess
                     if (dataAdapterforIEDCommStatus == null)
                     {
                         dataAdapterforIEDCommStatus = new OdbcDataAdapter();
-                        dataAdapterforIEDCommStatus.SelectCommand = new OdbcCommand(query, connection);
+                        dataAdapterforIEDCommStatus.SelectCommand = new OdbcCommand(query, connection, odbcTransaction);
                         dataAdapterforIEDCommStatus.Fill(ds);
                     }
                     else
                     {
+                        dataAdapterforIEDCommStatus.SelectCommand.Connection = connection;
+                        dataAdapterforIEDCommStatus.SelectCommand.Transaction = odbcTransaction;
                         dataAdapterforIEDCommStatus.Fill(ds);
                     }
                 }               
