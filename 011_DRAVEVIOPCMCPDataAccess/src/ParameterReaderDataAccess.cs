@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using System.Xml;
@@ -255,6 +256,8 @@ namespace DRAVEVIO.PCM.CP.DataAccess
                                 parData.AddValueElement(valuesEnumElement);
 
                                 parData.ValuesType = tempValuesType;
+                                // Step onto the Values end tag, where the singleChoice branch also stops.
+                                reader.Read();
                             }
                         }
                         else
@@ -320,6 +323,7 @@ namespace DRAVEVIO.PCM.CP.DataAccess
             reader.Read();
             CompositeNode tempNode, parentNode;
             CompositeNode prevNode = null;
+            Dictionary<int, CompositeNode> entryParents = new Dictionary<int, CompositeNode>();
             // When the expected Menu start tag is absent, no menu node is added.
             if ((reader.LocalName == "Menu") && (reader.IsStartElement()))
             {
@@ -359,11 +363,12 @@ namespace DRAVEVIO.PCM.CP.DataAccess
                             }
                             else
                             {
-                                if (prevDepth == currDepth)
+                                if (prevDepth >= currDepth)
                                 {
-                                    //a new leaf connected to the prev node's parent (i.e. a sibling to prev node)
+                                    //a new leaf connected to the parent recorded for its depth (i.e. a sibling to prev node or to one of its ancestors)
                                     tempNode = new CompositeNode(reader.LocalName, reader.Prefix + ":" + reader.LocalName, NodeTypeEnum.MenuData);
-                                    prevNode.Add(tempNode);
+                                    entryParents[currDepth].Add(tempNode);
+                                    prevNode = tempNode;
 
                                     string tempMenuName = "", tempMenuID = "", tempParamLink = string.Empty;
 
@@ -386,6 +391,7 @@ namespace DRAVEVIO.PCM.CP.DataAccess
                                     // a new leaf connected to prev node (i.e. to be child of prev node)
                                     tempNode = new CompositeNode(reader.LocalName, reader.Prefix + ":" + reader.LocalName, NodeTypeEnum.MenuData);
                                     prevNode.Add(tempNode);
+                                    entryParents[currDepth] = prevNode;
                                     prevNode = tempNode;
 
                                     string tempMenuName = "", tempMenuID = "", tempParamLink = string.Empty;
