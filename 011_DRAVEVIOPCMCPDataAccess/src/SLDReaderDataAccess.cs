@@ -166,11 +166,10 @@ namespace DRAVEVIO.PCM.CP.DataAccess
 
                 //Move to the DATA element, skipping CLEAR if present
                 reader.Read();
-                // Two reads are needed: one into the table and one onto its first child. When a
-                // CLEAR element is present, a third read moves on to DATA.
-                reader.Read();
+                // One read moves onto the table's first child. When a CLEAR element is present,
+                // it is skipped whole to move on to DATA.
                 if (reader.Name == "CLEAR")
-                    reader.Read();
+                    reader.Skip();
 
                 // AddData returns on the node that stopped it. If that node is a TABLE, control
                 // goes back to the caller without reading further, so the caller sees that node
