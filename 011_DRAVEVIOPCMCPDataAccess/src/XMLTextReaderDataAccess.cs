@@ -108,9 +108,14 @@ namespace DRAVEVIO.PCM.CP.DataAccess
                         {
                             if (_xmlTextReader.GetAttribute(attrNameArray[Constants.NumericValue.Zero]) == attrValueArray[Constants.NumericValue.Zero])
                             {
+                                int parentDepth = _xmlTextReader.Depth;
                                 while (_xmlTextReader.Read())
                                 {
                                     _xmlTextReader.MoveToContent();
+                                    if (_xmlTextReader.Depth <= parentDepth)
+                                    {
+                                        break;
+                                    }
                                     if (_xmlTextReader.Name == nodesArray[Constants.NumericValue.One])
                                     {
                                         if (_xmlTextReader.HasAttributes)
@@ -123,7 +128,7 @@ namespace DRAVEVIO.PCM.CP.DataAccess
                                         }
                                         // A second-level element whose attribute does not match
                                         // has its whole subtree passed over.
-                                        _xmlTextReader.Skip();
+                                        SkipToEndOfElement();
                                     }
                                 }
                                 // The search ends after the first matching first-level element,
@@ -133,7 +138,7 @@ namespace DRAVEVIO.PCM.CP.DataAccess
                         }
                         // A same-named element with the wrong attribute is skipped along with its
                         // descendants, so nested candidates inside it are never tested.
-                        _xmlTextReader.Skip();
+                        SkipToEndOfElement();
                     }
                 }
                 dsXMLFile = new DataSet();
@@ -151,6 +156,15 @@ namespace DRAVEVIO.PCM.CP.DataAccess
             }
             return dsXMLFile;
             
+        }
+
+        private void SkipToEndOfElement()
+        {
+            if (_xmlTextReader.NodeType == XmlNodeType.Element && !_xmlTextReader.IsEmptyElement)
+            {
+                int depth = _xmlTextReader.Depth;
+                while (_xmlTextReader.Read() && _xmlTextReader.Depth > depth) { }
+            }
         }
 
         public bool ExecuteQuery(string Query)
