@@ -23,12 +23,12 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
         IAuthorityService authorityService = null;
         private CommonHelper sharedMethods = null;
         /// <summary>
-        /// Set by DoAuthorityServices and never reset here, so once one action needed a logon,
-        /// every later action on this instance also logs on and off.
+        /// Set by DoAuthorityServices and reset when the connection is initialised, so once one
+        /// action needed a logon, every later action on that connection also logs on and off.
         /// </summary>
         private bool spaLogonRequired = false;
         private bool needRecordingInfo = false;
-        AutoResetEvent autoEvent = null;
+        AutoResetEvent autoEvent = new AutoResetEvent(false);
         protected DataHelper dataHelperObject = null;
         /// <summary>
         /// Static, so this flag and refresh are shared by every instance; they let the rights check
@@ -176,10 +176,9 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
         {
             try
             {
-                // A new event is made on each call; the upload signals whichever instance is
-                // stored in the field at that moment.
-                autoEvent = new AutoResetEvent(false);
-                if (needRecordingInfo)
+                // One event is shared by all calls; each released reader signals it again so the
+                // next waiting reader wakes and checks the flag once more.
+                while (needRecordingInfo)
                 {
                     autoEvent.WaitOne();
                 }
@@ -263,6 +262,7 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
                 // Must come before any action that checks rights, because it supplies the rights
                 // service and the IED command support flag.
                 this.dataHelperObject = this.sharedMethods.InitializeDataHelper(nso);
+                this.spaLogonRequired = false;
                 ((IPCMDRDispatcher)dispatcher).InitializeDRConn(nso);
             }
             catch (Exception)
@@ -380,11 +380,11 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
             finally
             {
                 // Releases any list read that is waiting, whether or not the upload succeeded.
+                needRecordingInfo = false;
                 if (autoEvent != null)
                 {
                     autoEvent.Set();
                 }
-                needRecordingInfo = false;
             }
         }
 
