@@ -225,9 +225,8 @@ namespace DRAVEVIO.PCM.CP.IEDCompare.Dispatcher
                                         // in the catch blocks and in FinishIEDCompareTransaction.
                                         if (IsIEDandPCMLicenseMismatching(nso))
                                         {
-                                            // These backups are instance fields and are not
-                                            // cleared after being restored, so a later call on the
-                                            // same Dispatcher may restore them again.
+                                            // These backups are instance fields. They are cleared
+                                            // after being restored in FinishIEDCompareTransaction.
                                             _swFilterInfoBackup = nso.Dso.GetPropertyValue("FilterInfo") as Dictionary<string, List<string>>;
 
                                             _swFilterInfoWithFlagNameBackup = nso.Dso.GetPropertyValue("FilterInfoWithFlagNames") as Dictionary<string, List<string>>;
@@ -416,6 +415,8 @@ namespace DRAVEVIO.PCM.CP.IEDCompare.Dispatcher
                     nso.Dso.SetPropertyValue("FilterInfoWithFlagNames", _swFilterInfoWithFlagNameBackup);
                     InitializeCDS(true, nso);
                 }
+                _swFilterInfoBackup = null;
+                _swFilterInfoWithFlagNameBackup = null;
                 // The plain IPCMConfigurationDataServer interface is enough here. If the tool is
                 // not found, cds is null and the loop below throws.
                 IPCMConfigurationDataServer cds = nso.Kernel.GetServiceTool("ConfigurationDataServer") as IPCMConfigurationDataServer;
