@@ -150,8 +150,11 @@ namespace DRAVEVIO.PCM.CP.IEDConfigurationIdentifier.Classes
 
                 // On any failure, the transaction, the session and all data-helper database
                 // sessions are ended before the exception propagates.
-                this._configIdentifierFacade.RollBackTransaction();
-                this._configIdentifierFacade.EndSession();
+                if (this._defaultUsers)
+                {
+                    this._configIdentifierFacade.RollBackTransaction();
+                    this._configIdentifierFacade.EndSession();
+                }
                  this._dataObject.EndSessionForAllDB();
 
                 throw ex;
@@ -254,8 +257,11 @@ namespace DRAVEVIO.PCM.CP.IEDConfigurationIdentifier.Classes
             catch (System.Exception ex)
             {
 
-                this._configIdentifierFacade.RollBackTransaction();
-                this._configIdentifierFacade.EndSession();
+                if (this._defaultUsers)
+                {
+                    this._configIdentifierFacade.RollBackTransaction();
+                    this._configIdentifierFacade.EndSession();
+                }
                  this._dataObject.EndSessionForAllDB();
 
                 throw ex;
