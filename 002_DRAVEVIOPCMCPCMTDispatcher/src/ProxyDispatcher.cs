@@ -167,11 +167,13 @@ namespace DRAVEVIO.PCM.CP.CMT.Dispatcher
 
     protected virtual void DoAuthorityServices(IPCMNavigatorStructureObject nso, CP.Core.Interfaces.Tool tool, CP.Core.Interfaces.Operation operation)
     {
-      // IsValidUser is expected to signal refusal by throwing AccessdeniedException, which the
-      // callers turn into a localized AuthorizationException; its return value is not used here.
+      // A refusal from IsValidUser, as a false result or as an exception, stops the operation.
       if (_authorityService.IsUserManagementEnabled(nso))
       {
-        _authorityService.IsValidUser(nso, tool, operation);
+        if (!_authorityService.IsValidUser(nso, tool, operation))
+        {
+          throw new UnauthorizedAccessException("The user is not authorized to perform this operation on the IED.");
+        }
       }
     }
 

@@ -192,9 +192,11 @@ namespace DRAVEVIO.PCM.CP.CommonRW.Dispatcher
             // Authority services verified because here START READ operation will be done so need Write Access to file after successful read.
             if (authorityService.IsUserManagementEnabled(nso))
             {
-                // The return value is ignored, so this check can only stop the operation by
-                // throwing.
-                authorityService.IsValidUser(nso, tool, operation);
+                // A false result, or an exception from the check, stops the operation.
+                if (!authorityService.IsValidUser(nso, tool, operation))
+                {
+                    throw new UnauthorizedAccessException("The user is not authorized to perform this operation on the IED.");
+                }
             }
         }
     }

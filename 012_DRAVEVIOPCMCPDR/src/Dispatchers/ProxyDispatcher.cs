@@ -416,9 +416,11 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
         {
             if (authorityService.IsUserManagementEnabled(nso))
             {
-                // The result is not used, so any refusal must come as an exception for the action
-                // to be stopped.
-                authorityService.IsValidUser(nso, tool, operation);
+                // A false result, or an exception from the check, stops the action.
+                if (!authorityService.IsValidUser(nso, tool, operation))
+                {
+                    throw new UnauthorizedAccessException("The user is not authorized to perform this operation on the IED.");
+                }
                 if (this.dataHelperObject.IsIEDCommandSupported == false)
                 {
                     this.spaLogonRequired = true;

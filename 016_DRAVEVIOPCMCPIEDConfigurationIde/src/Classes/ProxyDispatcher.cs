@@ -58,8 +58,8 @@ namespace DRAVEVIO.PCM.CP.IEDConfigurationIdentifier.Classes
                 this._authorityService = (CPCF.IAuthorityService) this._dataObject.AuthorityHandlingService;
                 if (this._authorityService != null)
                 {
-                    // Read rights are checked before the device is contacted. The check has no
-                    // return value to test, so only an exception from it stops the read.
+                    // Read rights are checked before the device is contacted. A false result, or
+                    // an exception from the check, stops the read.
                     this.DoAuthorityServices(nso, CPCF.Tool.ConfigurationIdentifier, CPCF.Operation.Read);
                 }
                 templateIdentifier = base.GetConfigIdentifierFromIED(nso);
@@ -146,11 +146,14 @@ namespace DRAVEVIO.PCM.CP.IEDConfigurationIdentifier.Classes
         /// <param name="operation">Operation</param>
         protected virtual void DoAuthorityServices(PCMI.IPCMNavigatorStructureObject nso, CPCF.Tool tool, CPCF.Operation operation)
         {
-            // Rights are checked only when user management is enabled for this object. The result
-            // of IsValidUser is not used, so only an exception from it blocks the operation.
+            // Rights are checked only when user management is enabled for this object. A false
+            // result from IsValidUser, or an exception from it, blocks the operation.
             if (this._authorityService.IsUserManagementEnabled(nso))
             {
-                this._authorityService.IsValidUser(nso, tool, operation);
+                if (!this._authorityService.IsValidUser(nso, tool, operation))
+                {
+                    throw new UnauthorizedAccessException("The user is not authorized to perform this operation on the IED.");
+                }
             }
         }
         #endregion

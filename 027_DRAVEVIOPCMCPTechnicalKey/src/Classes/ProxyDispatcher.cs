@@ -81,8 +81,8 @@ namespace DRAVEVIO.PCM.CP.TechnicalKey.Classes
                 Thread.CurrentThread.CurrentUICulture = new CultureInfo(nso.Dso.GetPropertyValue("CurrentCultureName").ToString());
                 _dataObject = _sharedMethods.InitializeDataHelper(nso);
                 _authorityService = (IAuthorityService)_dataObject.AuthorityHandlingService;
-                // A failed rights check is expected to throw out of IsValidUser, since its result
-                // is ignored and the write otherwise proceeds.
+                // A failed rights check, a false result or an exception from IsValidUser, stops
+                // the write.
                 if (_authorityService != null)
                 {
                     ArrayList toolList = new ArrayList();
@@ -116,7 +116,10 @@ namespace DRAVEVIO.PCM.CP.TechnicalKey.Classes
             // Otherwise every user may proceed.
             if (_authorityService.IsUserManagementEnabled(nso))
             {
-                _authorityService.IsValidUser((object)nso, tool, operation);
+                if (!_authorityService.IsValidUser((object)nso, tool, operation))
+                {
+                    throw new UnauthorizedAccessException("The user is not authorized to perform this operation on the IED.");
+                }
             }
         }
 
@@ -130,7 +133,10 @@ namespace DRAVEVIO.PCM.CP.TechnicalKey.Classes
         {
             if (_authorityService.IsUserManagementEnabled(nso))
             {
-                _authorityService.IsValidUser((object)nso, toolList, operation);
+                if (!_authorityService.IsValidUser((object)nso, toolList, operation))
+                {
+                    throw new UnauthorizedAccessException("The user is not authorized to perform this operation on the IED.");
+                }
             }
         }
     }

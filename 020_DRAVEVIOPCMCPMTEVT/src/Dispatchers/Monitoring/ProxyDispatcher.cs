@@ -567,7 +567,10 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
         {
             if (_authorityService.IsUserManagementEnabled(nso))
             {
-                _authorityService.IsValidUser(nso, tool, operation);
+                if (!_authorityService.IsValidUser(nso, tool, operation))
+                {
+                    throw new UnauthorizedAccessException("The user is not authorized to perform this operation on the IED.");
+                }
             }
 
         }

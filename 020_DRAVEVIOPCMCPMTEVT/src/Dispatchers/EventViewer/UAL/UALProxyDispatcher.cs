@@ -85,8 +85,8 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer.UAL
                 // With no authority service the read goes ahead without any permission check.
                 if (_authorityService != null)
                 {
-                    // Runs before the read; the result of the validity check is not used here, so
-                    // only an exception from it stops the read.
+                    // Runs before the read; a false result of the validity check, or an exception
+                    // from it, stops the read.
                     DoAuthorityServices(nso, Tool.UAL, Operation.View);
                 }
 
@@ -148,7 +148,10 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer.UAL
         {
             if (_authorityService.IsUserManagementEnabled(nso))
             {
-                _authorityService.IsValidUser(nso, tool, operation);
+                if (!_authorityService.IsValidUser(nso, tool, operation))
+                {
+                    throw new UnauthorizedAccessException("The user is not authorized to perform this operation on the IED.");
+                }
             }
         }
     }
