@@ -79,6 +79,8 @@ namespace DRAVEVIO.PCM.CP.InstanceData.Classes
 
         public ACTBlock()
         {
+            _inputSignalTypes = new List<ACTSignal>();
+            _outputSignalTypes = new List<ACTSignal>();
         }
 
         #endregion
