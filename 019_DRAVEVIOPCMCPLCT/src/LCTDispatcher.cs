@@ -252,6 +252,8 @@ namespace DRAVEVIO.PCM.CP.LCT
             // false.
             bool retVal = false;
             _objLCTFacade = new CPDALCTFacade();
+            _dataObjectList = null;
+            _dataObject = null;
             InitializeDataHelper(nso);
             // The device address comes from the "IP" property of the navigator object; a missing
             // property fails at ToString.
@@ -301,8 +303,8 @@ namespace DRAVEVIO.PCM.CP.LCT
         {
             try
             {
-                // The lookup runs only while _dataObjectList is null, so after the first call
-                // later calls keep the DataHelper found then, whatever nso they pass.
+                // The lookup runs only while _dataObjectList is null; InitiateReadWrite clears it
+                // before each call so the DataHelper matches the nso passed.
                 if (_dataObjectList == null)
                 {
                     // The cache key is the project root GUID, a "$" separator and the device
@@ -335,9 +337,10 @@ namespace DRAVEVIO.PCM.CP.LCT
             }
             catch (Exception ex)
             {
-                // Errors during lookup or initialization become a message and are not rethrown, so
-                // the caller goes on with whatever _dataObject holds.
+                // Errors during lookup or initialization become a message and are rethrown to the
+                // caller.
                 var m = new PCMToolMessage(ex.Message, Category.Error);
+                throw;
             }
         }
 
