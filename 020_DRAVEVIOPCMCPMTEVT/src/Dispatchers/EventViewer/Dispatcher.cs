@@ -276,6 +276,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
                     }
                     else
                     {
+                        _eventFacade.SPAEndSession();
                         Log.Write("IED Offline/SPA Communication with IED failed", SeverityLevel.Minor, _iedCaption);
                         new PCMToolMessage(_langSupport.GetMessages("100141", _cultureName), Category.Critical, string.Empty, _iedCaption);
                         return cleared;
@@ -583,11 +584,11 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
                     _cultureName = _langSupport.GetCurrentCulture(nso);
                 }
 
-                // The version check runs again only when the IP differs from the one last checked.
-                // For the same IP, the stored validation result is reused. A missing IP property
-                // throws here.
+                // The version check runs again when the IP differs from the one last checked or
+                // the stored result is not valid. For the same IP, a valid stored result is reused.
+                // A missing IP property throws here.
                 ip = nso.Dso.GetPropertyValue("IP").ToString();
-                if (ipAddress != ip)
+                if (ipAddress != ip || !_isIEDValidation)
                 {
                     _isIEDValidation = CheckIEDVersion(nso);
                 }
@@ -1672,8 +1673,8 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
             systemEvents = returnListEntries.ToArray();
             // The relay's system event buffer is treated as exactly 40 slots. The system part
             // counts as complete when the 40 slots are all parsed events, all empty, or a mix
-            // adding up to 40. Any other total is reported as partial, with the number that was
-            // read.
+            // adding up to 40. A single-event read counts as complete when its one slot was read.
+            // Any other total is reported as partial, with the number that was read.
             if (systemEvents.Length == 40)
             {
                 gotSystemEvents = true;
@@ -1684,7 +1685,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
                 gotSystemEvents = true;
                 new PCMToolMessage(_langSupport.GetMessages("900723", _cultureName), Category.Information, string.Empty, _iedCaption);
             }
-            else if (systemEvents.Length + _empSysEvents.Count == 40)
+            else if (systemEvents.Length + _empSysEvents.Count == 40 || (singleEvent && systemEvents.Length + _empSysEvents.Count == 1))
             {
                 gotSystemEvents = true;
                 new PCMToolMessage(_langSupport.GetMessages("100510", _cultureName), Category.Information, string.Empty, _iedCaption);
@@ -1788,7 +1789,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
                 sec = dateTime.Second;
                 milSec = dateTime.Millisecond;
                 //Format should be in yyyy-mm-dd hh.mm;ss.fff
-                eventTime = year + "-" + month + "-" + day + " " + hour + "." + min + ";" + sec + "." + milSec;
+                eventTime = year.ToString("0000") + "-" + month.ToString("00") + "-" + day.ToString("00") + " " + hour.ToString("00") + "." + min.ToString("00") + ";" + sec.ToString("00") + "." + milSec.ToString("000");
             }
             catch (Exception)
             {
