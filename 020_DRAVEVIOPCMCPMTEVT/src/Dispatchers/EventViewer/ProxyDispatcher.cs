@@ -21,8 +21,8 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
         CommonHelper _sharedMethods = null;
         /// <summary>
         /// Set by DoAuthorityServices when user management is on and the device has no command
-        /// support. It is never reset here, so once set it stays true for later calls on this
-        /// instance.
+        /// support. It is reset at the start of each clear request, so it reflects only that
+        /// request.
         /// </summary>
         bool _spaLogonRequired = false;
         /// <summary>
@@ -58,6 +58,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
             // Cleared first so a service from an earlier device is not reused if the new data
             // helper yields none.
             _authorityService = null;
+            _spaLogonRequired = false;
             try
             {
                 _dataHelperObject = _sharedMethods.InitializeDataHelper(nso);
@@ -69,8 +70,8 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
                     // device. An unauthorized user gets an exception here and nothing is cleared.
                     DoAuthorityServices(nso, Tool.EVT, Operation.Control);
                 }
-                // Only reached as true after a check on a device without command support, though a
-                // flag left over from an earlier call also counts. LogonUser is called on
+                // Only reached as true after a check in this call on a device without command
+                // support. LogonUser is called on
                 // _authorityService without a null check, so this path needs a service to be
                 // present.
                 if (_spaLogonRequired)
@@ -270,8 +271,8 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
 
 
 
-                // Without command support, the single-event read is forwarded with no rights check
-                // at all.
+                // Without command support, the single-event read is still checked before it is
+                // forwarded.
                 if (_dataHelperObject.IsIEDCommandSupported)
                 {
                     //Handle UAC with CmdEx
@@ -282,6 +283,11 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
                     }
                     return _dispatcher.GetSingleEventFromIED(nso, eventType, out eventEntry, out moreEventsAvailable);
 
+                }
+                _authorityService = (IAuthorityService)_dataHelperObject.AuthorityHandlingService;
+                if (_authorityService != null)
+                {
+                    DoAuthorityServices(nso, Tool.EVT, Operation.Read);
                 }
                 return _dispatcher.GetSingleEventFromIED(nso,eventType,out eventEntry, out moreEventsAvailable);
 
@@ -305,8 +311,8 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
             try
             {
                 _dataHelperObject = _sharedMethods.InitializeDataHelper(nso);
-                // Without command support the read goes straight to the inner dispatcher
-                // unchecked.
+                // Without command support the read is checked before it goes to the inner
+                // dispatcher.
                 if (_dataHelperObject.IsIEDCommandSupported)
                 {
                     //Handle UAC with CmdEx
@@ -318,6 +324,11 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
 
                     return _dispatcher.GetSingleEventFromIED(nso, out eventEntry, out moreEventsAvailable);
 
+                }
+                _authorityService = (IAuthorityService)_dataHelperObject.AuthorityHandlingService;
+                if (_authorityService != null)
+                {
+                    DoAuthorityServices(nso, Tool.EVT, Operation.Read);
                 }
                 return _dispatcher.GetSingleEventFromIED(nso, out eventEntry, out moreEventsAvailable);
 
