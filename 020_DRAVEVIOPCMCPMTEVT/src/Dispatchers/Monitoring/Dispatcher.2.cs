@@ -223,7 +223,10 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                         if (isStarted)
                         {
                             // Every signal that can be forced has its force flag set to "0",
-                            // whether or not it was forced, and is marked unforced locally.
+                            // whether or not it was forced, and is marked unforced locally once
+                            // all updates are committed.
+                            bool allUpdated = true;
+                            System.Collections.Generic.List<Signal> unforcedSignals = new System.Collections.Generic.List<Signal>();
                             foreach (Module module in _ModuleList)
                             {
                                 foreach (Channel channel in module.Channels)
@@ -238,18 +241,27 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                                             lastsetvalue = string.Empty;
                                             GetForceAttributeOIDAndAttributeOID(signal, ref attributeOID, ref forceAttributeOID, ref lastsetvalue);
                                             isSuccessfull = ((CPDADebugFacade)_commonDebugFacade).UpdateCommandsInIEDCommandTable(attributeOID, forceAttributeOID, "0");
-                                            signal.IsForced = false;
+                                            allUpdated = allUpdated && isSuccessfull;
+                                            unforcedSignals.Add(signal);
                                         }
                                     }
                                 }
                             }
-                            // Only the result of the last update decides the commit; if it failed,
-                            // the earlier updates are not committed here.
-                            if (isSuccessfull)
+                            // The updates are committed only when every one succeeded; otherwise
+                            // they are rolled back.
+                            if (isSuccessfull && allUpdated)
                             {
                                 ((CPDADebugFacade)_commonDebugFacade).CommitTransactionForVardataDB();
+                                foreach (Signal unforced in unforcedSignals)
+                                {
+                                    unforced.IsForced = false;
+                                }
                                 Log.Write("Forcing Session ended", SeverityLevel.Warning, _iedCaption);
                                 new PCMToolMessage(_langSupport.GetMessages("900841", _cultureName), Category.Information, _iedCaption, "");
+                            }
+                            else
+                            {
+                                ((CPDADebugFacade)_commonDebugFacade).RollBackTransactionForVardataDB();
                             }
                             // Only a session opened by this call is closed; a shared session stays
                             // open.
@@ -353,8 +365,8 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                     }
                     if (isStarted)
                     {
-                        // This value is overwritten with true below once the transaction is
-                        // committed, so a failed StopMonitoring does not change the return value.
+                        // The result of StopMonitoring is returned, and the key is kept when it
+                        // fails.
                         retVal = _commonDebugFacade.StopMonitoring(_newClientKey);
                         _commonDebugFacade.CommitDebugTransaction();
                         // A kept shared session gets its interaction timestamp updated, so the
@@ -367,12 +379,14 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                         {
                             _commonDebugFacade.EndDebugSession();
                         }
-                        _newClientKey = 0;
+                        if (retVal)
+                        {
+                            _newClientKey = 0;
+                        }
                         // The display units and the timer are disposed here, so monitoring cannot
                         // restart on this instance without recreating them.
                         _displayUnits.Dispose();
                         _timerForMT.Dispose();
-                        retVal = true;
                         
                     }
                     else
@@ -513,8 +527,8 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                     if (isStarted)
                     {
                         // Only a signal currently marked as forced is written; otherwise
-                        // isSuccessful stays false, nothing is committed and the method returns
-                        // false.
+                        // isSuccessful stays false, the transaction is rolled back and the method
+                        // returns false.
                         if (signal.IsForcingPossible && signal.IsForced)
                         {
                             attributeOID = string.Empty;
@@ -522,14 +536,18 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                             lastSetValue = string.Empty;
                             GetForceAttributeOIDAndAttributeOID(signal, ref attributeOID, ref forceAttributeOID, ref lastSetValue);
                             isSuccessful = ((CPDADebugFacade)_commonDebugFacade).UpdateCommandsInIEDCommandTable(attributeOID, forceAttributeOID, "0");
-                            signal.IsForced = false;
                         }
                         if (isSuccessful)
                         {
                             ((CPDADebugFacade)_commonDebugFacade).CommitTransactionForVardataDB();
+                            signal.IsForced = false;
                             retVal = true;
                             Log.Write("Signal Values are unforced successfully", SeverityLevel.Info,_iedCaption);
                             new PCMToolMessage(_langSupport.GetMessages("900840", _cultureName), Category.Information,_iedCaption, "");
+                        }
+                        else
+                        {
+                            ((CPDADebugFacade)_commonDebugFacade).RollBackTransactionForVardataDB();
                         }
                     }
                     else
