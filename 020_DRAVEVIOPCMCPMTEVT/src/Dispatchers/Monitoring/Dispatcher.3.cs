@@ -232,7 +232,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                                         {
                                             //If the signal has a DisplayUnit,then Get signalValue including DisplayUnit
                                             unitSignalRow = ds.Tables[0].Select("Key='" + mappedSignalKey + "~" + signalToBeMonitored.QtyOID + "'");
-                                            if ((unitSignalRow[0]["Result"].ToString() == "0") && (_newClientKey != 0))
+                                            if ((unitSignalRow.Length != 0) && (unitSignalRow[0]["Result"].ToString() == "0") && (_newClientKey != 0))
                                             {
                                                 unitSignalValue = unitSignalRow[0]["Data"].ToString();
                                                 // MapDispalyUnits fills unitName and multiple by
@@ -320,7 +320,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                                                                 signalToBeMonitored.Value = _langSupport.GetMessages("900643", _cultureName);
 
                                                             else
-                                                                signalToBeMonitored.Value = Convert.ToInt32(enumString);
+                                                                signalToBeMonitored.Value = Convert.ToInt32(val);
                                                         }
 
                                                         else
@@ -356,7 +356,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                                                     signalToBeMonitored.Value = _langSupport.GetMessages("900643", _cultureName);
                                                 }
                                                 else
-                                                    signalToBeMonitored.Value = Convert.ToInt32(enumString);
+                                                    signalToBeMonitored.Value = Convert.ToInt32(val);
                                             }
                                             else
                                             {
@@ -533,7 +533,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                                         }
                                         else
                                         {
-                                            isDbConnection = _dataObject.BeginSessionForVardataDB(_dataObject.DSNMemdbVersion, _ipAddress, _dataObject.Uid,
+                                            isDbConnection = _dataObject.BeginSessionForVardataDB(_dataObject.DSNMemdbVersion, iedIpAddress, _dataObject.Uid,
                                               _dataObject.Pwd, _dataObject.IsIEDCommandSupported, true);
                                             _monitoringFacade.Connection = _dataObject.VardataDBConnection;
                                             _monitoringFacade.Connection.BeginTransaction();
@@ -549,7 +549,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                                     }
                                     else
                                     {
-                                        isDbConnection = _monitoringFacade.BeginSession(_dataObject.DSNMemdbVersion, _ipAddress, _dataObject.Uid,
+                                        isDbConnection = _monitoringFacade.BeginSession(_dataObject.DSNMemdbVersion, iedIpAddress, _dataObject.Uid,
                                                    _dataObject.Pwd, _dataObject.IsIEDCommandSupported);
                                     }
                                 }
@@ -562,6 +562,8 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                                             _monitoringFacade.Connection, _dataObject, false))
                                     {
                                         _isIEDValidation = true;
+                                        _ipAddress = iedIpAddress;
+                                        _techKey = iedTechKey;
                                     }
 
                                 }
@@ -844,7 +846,8 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                 }
 
                 // If iedApplications is null, iedFnbs stays null here.
-                fnbandHwm.AddRange(iedFnbs);
+                if (iedFnbs != null)
+                    fnbandHwm.AddRange(iedFnbs);
                 ArrayList currentfnb = new ArrayList();
                 // This copy is kept so that a failed sort falls back to the original order.
                 // SortFunctionBlockType may have reordered fnbandHwm by reference before failing.
