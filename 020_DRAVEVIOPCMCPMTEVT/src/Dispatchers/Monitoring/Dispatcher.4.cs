@@ -488,9 +488,17 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                                         break;
                                     }
                                     // No break follows here. If no row gives data and no row
-                                    // fails, loopForTestMode stays true and the loop polls again
-                                    // with no delay and no retry limit.
+                                    // fails, the loop polls again after a 2 s wait and shares the
+                                    // retry limit used for failing rows.
                                     Log.Write("Data value is empty since IED is not updated TestMode status value", SeverityLevel.Warning, _iedCaption);
+                                    Thread.Sleep(2000);
+                                    if (retryCount >= 3)
+                                    {
+                                        loopForTestMode = false;
+                                        new PCMToolMessage(_langSupport.GetMessages("900912", _cultureName), Category.Failure, "", _iedCaption);
+                                        throw new Exception(_langSupport.GetMessages("900912", _cultureName));
+                                    }
+                                    retryCount++;
                                 }
                                 else
                                 {
