@@ -812,6 +812,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                 {
                     Log.Write("Value to be Monitored Array is Null", SeverityLevel.Warning, this._iedCaption);
                     new PCMToolMessage(this._langSupport.GetMessages("100159", this._cultureName), Category.Warning, "", this._iedCaption);
+                    return status;
                 }
 
                 // A non-empty array reads values. An empty array only tests that the device can be
