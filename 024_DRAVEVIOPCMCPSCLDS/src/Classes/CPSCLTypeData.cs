@@ -657,6 +657,11 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
                     }
                 }
 
+                if (signal == null)
+                {
+                    return null;
+                }
+
                 //get block instances and then match signal type guid
                 IPCMConfigurationDataServer iPCMConfigurationDataServer =
                     nso.Kernel.GetServiceTool("ConfigurationDataServer") as
@@ -1532,10 +1537,11 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
                             {
                                 foreach (DataRow bType in autoConnectdataset.Tables["DAEntry"].Rows)
                                 {
-                                    // The first DAEntry row anywhere in the table whose first
-                                    // column equals the basic type is taken. The DAValue loop does
-                                    // not narrow which entries are searched.
-                                    if (bType[0].ToString().Equals(basicType.ToString()) && autoConnectDataRow[1].ToString() == cdc)
+                                    // The first DAEntry row under a DAValue of this CDC whose
+                                    // first column equals the basic type is taken.
+                                    if (bType[0].ToString().Equals(basicType.ToString()) && autoConnectDataRow[1].ToString() == cdc
+                                        && dr["CDC_Id"].ToString() == autoConnectDataRow["CDC_Id"].ToString()
+                                        && bType["DAValue_Id"].ToString() == dr["DAValue_Id"].ToString())
                                     {
                                         daiName = bType["DMCDQualifier"].ToString();
                                         break;
@@ -1661,7 +1667,8 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
             {
                 Signal signal = (Signal)item;
                 //the below adds up the OUT signals into the parameter info,though the signals do not have defaultValues, adding it with a null so that only the relationOid is compared further down.
-                attribOidAndValues.Add(signal.SignalObjOid, signal.DefaultValue);
+                if (!attribOidAndValues.ContainsKey(signal.SignalObjOid))
+                    attribOidAndValues.Add(signal.SignalObjOid, signal.DefaultValue);
             }
             return attribOidAndValues;
         }
@@ -2116,7 +2123,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
                                     // rebuilt for that block.
                                     if (!string.IsNullOrEmpty(logicalNodeFromFunction.FuncRef))
                                     {
-                                        if (!string.IsNullOrEmpty(lphdNode))
+                                        if (string.IsNullOrEmpty(lphdNode))
                                         {
                                             GetProductInfoAndTerminalIDblocknames(iedNso);
                                         }
@@ -2155,6 +2162,10 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
                                                 functionAttribRelation.Append(doDASignal.SAddress);
                                                 //in terms of the dataAttribName exists
                                                 sDAIsAddr = sDAAddr + functionAttribRelation.ToString();
+                                            }
+                                            else
+                                            {
+                                                sDAIsAddr = sDAAddr + sSAddr;
                                             }
                                             #endregion
                                             break;
@@ -2302,7 +2313,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
                                     if (!logicalNodeFromFunction.FuncRef.Equals(string.Empty))
                                     {
                                         IPCMNavigatorStructureObject iedNso1 = GetIedNso(nsoFunction);
-                                        if (!string.IsNullOrEmpty(lphdNode))
+                                        if (string.IsNullOrEmpty(lphdNode))
                                             //LPHD:if LPHD its name is changed from PRODINF to something else).
                                         {
                                             GetProductInfoAndTerminalIDblocknames(iedNso1);
@@ -2411,7 +2422,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
                                     if (!logicalNodeFromFunction.FuncRef.Equals(string.Empty))
                                     {
                                         IPCMNavigatorStructureObject iedNso1 = GetIedNso(nsoFunction);
-                                        if (!string.IsNullOrEmpty(lphdNode))
+                                        if (string.IsNullOrEmpty(lphdNode))
                                         {
                                             GetProductInfoAndTerminalIDblocknames(iedNso1);
                                         }
