@@ -1045,9 +1045,18 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
                                        proceedToWrite = false;
                                        Log.Write("IEC 61850 configuration is not written to the IED,since Write61850ToIED selection in CRW tool is : " + Write61850ToIED.ToString(), SeverityLevel.Info, iedCaption);
                                        new PCMToolMessage(langSupport.GetMessages("901064", cultureName), Category.Information, "", iedCaption);
-                                       // Returns before the session-end step near 1090. The
+                                       // Returns before the session-end step near 1090, so the
+                                       // transaction and session are closed here. The
                                        // finally block still restores the culture, deletes the
                                        // temp folder and disconnects FTP.
+                                       if (!Convert.ToBoolean(nso.Dso.GetPropertyValue("IsCommonRWEnabled")))
+                                       {
+                                          this.objSCLFacade.CancelTransaction();
+                                          if (isEndSessionNeeded)
+                                          {
+                                             this.objSCLFacade.EndSession();
+                                          }
+                                       }
                                        return;
                                     }
                                     Log.Write("IEC 61850 configuration will be written to the IED,since Write61850ToIED selection in CRW tool is : " + Write61850ToIED.ToString(), SeverityLevel.Info, iedCaption);
@@ -1665,9 +1674,10 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
          {
             if (!(IsIEDExist(iedSCLModel.IEDs.get_IED(i), pcmSCLModel)))
             {
-               // Removing while iterating forward shifts later IEDs down one place, and the index
-               // is not stepped back here.
+               // Removing while iterating forward shifts later IEDs down one place, so the index
+               // is stepped back here.
                this.DeleteIEDfromIEDModel(iedSCLModel.IEDs.get_IED(i), iedSCLModel);
+               i--;
             }
          }
       }
