@@ -108,7 +108,7 @@ namespace DRAVEVIO.PCM.CP.SMTCapability.Classes
             _isInverterFunctionalitySupported = isInverterFunctionalitySupported;
 
             // For Now Let us assume the following settings are available by default if the unit supports SMT
-            _gridGUID = new Guid();
+            _gridGUID = Guid.NewGuid();
             // The following settings are the same for every grid this constructor builds.
             _isResizeRows = true;
             _isResizeColumns = true;
