@@ -19,11 +19,14 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Classes
         System.Collections.Generic.List<IFunctionBlock> _functionBlocks;
 
         /// <summary>
-        /// Creates no lists. Constants, Variables, FunctionBlocks and CreateFunctionBlock(type)
-        /// rely on the lists that only the (task, name) constructor creates.
+        /// Creates empty lists. Constants, Variables, FunctionBlocks and CreateFunctionBlock(type)
+        /// rely on the lists that both constructors create.
         /// </summary>
         public ProgramOrganizationalUnit()
         {
+            this._constants = new System.Collections.Generic.List<IConstant>();
+            this._variables = new System.Collections.Generic.List<IVariable>();
+            this._functionBlocks = new System.Collections.Generic.List<IFunctionBlock>();
         }
 
         public ProgramOrganizationalUnit(ITask_v2 task, string name)
