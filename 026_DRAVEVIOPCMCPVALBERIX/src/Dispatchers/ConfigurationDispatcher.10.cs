@@ -450,7 +450,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                 {
                     _cpGDEFacade.CancelTransaction();
                     _cpGDEFacade.EndSession();
-                    if (dataHelperObject.IsIEDCommandSupported)
+                    if (dataHelperObject != null && dataHelperObject.IsIEDCommandSupported)
                     {
                         dataHelperObject.EndSessionForAllDB();
                         sharedMethods.ClearSessionManagement(nso);

@@ -251,7 +251,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                 {
                     appConfigFacade.CancelTransaction();
                     appConfigFacade.EndSession();
-                    if (dataHelperObject.IsIEDCommandSupported)
+                    if (dataHelperObject != null && dataHelperObject.IsIEDCommandSupported)
                     {
                         dataHelperObject.EndSessionForAllDB();
                         sharedMethods.ClearSessionManagement(nso);
@@ -452,7 +452,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                 {
                     appConfigFacade.CancelTransaction();
                     appConfigFacade.EndSession();
-                    if (dataHelperObject.IsIEDCommandSupported)
+                    if (dataHelperObject != null && dataHelperObject.IsIEDCommandSupported)
                     {
                         dataHelperObject.EndSessionForAllDB();
                         sharedMethods.ClearSessionManagement(nso);

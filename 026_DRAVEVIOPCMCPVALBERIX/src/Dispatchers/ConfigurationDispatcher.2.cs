@@ -885,7 +885,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                     }
                     // Removes the dummy modules that were added for the IED compare, so a failed
                     // compare does not leave them in the project.
-                    if (dataHelperObject.HWModulesforIEDCompare != null)
+                    if (dataHelperObject != null && dataHelperObject.HWModulesforIEDCompare != null)
                     {
                         foreach (IHardwareModule hw in dataHelperObject.HWModulesforIEDCompare.Keys)
                         {
@@ -899,7 +899,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                 {
                     this.appConfigFacade.CancelTransaction();
                     this.appConfigFacade.EndSession();
-                    if (dataHelperObject.IsIEDCommandSupported)
+                    if (dataHelperObject != null && dataHelperObject.IsIEDCommandSupported)
                     {
                         dataHelperObject.EndSessionForAllDB();
                         this.sharedMethods.ClearSessionManagement(nso);

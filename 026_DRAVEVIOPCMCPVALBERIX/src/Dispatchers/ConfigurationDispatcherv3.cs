@@ -882,7 +882,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                 if (!Convert.ToBoolean(IedNSO.Dso.GetPropertyValue("IsCommonRWEnabled")) || (IedNSO.Dso.HasProperty("IsIEDCompareStarted") && Convert.ToBoolean(IedNSO.Dso.GetPropertyValue("IsIEDCompareStarted"))))
                 {
                     appConfigFacade.CancelTransaction();
-                    if (dataHelperObject.IsIEDCommandSupported)
+                    if (dataHelperObject != null && dataHelperObject.IsIEDCommandSupported)
                     {
                         dataHelperObject.EndSessionForAllDB();
                         sharedMethods.ClearSessionManagement(IedNSO);
