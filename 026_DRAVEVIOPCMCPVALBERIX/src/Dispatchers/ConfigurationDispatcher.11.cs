@@ -154,9 +154,9 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                             }                           
                         }
                         DRAVEVIO.PCM.CP.Core.Classes.Log.Write("Checking the IEDVersion...", SeverityLevel.Info, this.iedCaption);
-                        // When the version check returns false, nothing is read and the connection
-                        // is not released on this path. In the first overload the result then
-                        // stays false.
+                        // When the version check returns false, nothing is read and only a
+                        // connection this method opened is released. In the first overload the
+                        // result then stays false.
                         if (this.sharedMethods.CheckIEDVersion(nso, appConfigFacade.Connection, dataHelperObject, false))
                         {
                             flag = CreateHousingConfiguration(nso, housing, false);
@@ -172,6 +172,14 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                     appConfigFacade.EndSession();
                                 }
                                 this.sharedMethods.UpdateIEDInteractionTimeStamp(nso, dataHelperObject.IsIEDCommandSupported, dataHelperObject.DefaultUid, "900865");
+                            }
+                        }
+                        else if (!Convert.ToBoolean(nso.Dso.GetPropertyValue("IsCommonRWEnabled")) && !(nso.Dso.HasProperty("IsIEDCompareStarted") && Convert.ToBoolean(nso.Dso.GetPropertyValue("IsIEDCompareStarted"))))
+                        {
+                            this.appConfigFacade.CancelTransaction();
+                            if (isEndSessionNeeded)
+                            {
+                                appConfigFacade.EndSession();
                             }
                         }
                     }
@@ -384,6 +392,14 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                 throw new Exception(this.langSupport.GetMessages("900678", this.cultureName));
                             }
                         }                       
+                        else if (!Convert.ToBoolean(nso.Dso.GetPropertyValue("IsCommonRWEnabled")) && !(nso.Dso.HasProperty("IsIEDCompareStarted") && Convert.ToBoolean(nso.Dso.GetPropertyValue("IsIEDCompareStarted"))))
+                        {
+                            this.appConfigFacade.CancelTransaction();
+                            if (isEndSessionNeeded)
+                            {
+                                appConfigFacade.EndSession();
+                            }
+                        }
                     }
                     else
                     {
