@@ -233,9 +233,23 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                                     }
                                                     List<string> strInstNums = new List<string>();
                                                     strInstNums.AddRange(strInstNumbers);
-                                                    // Dictionary.Add throws ArgumentException if this
-                                                    // key already exists.
-                                                    dictFilterInfoFlagValues.Add(strFSELValue + "*" + drow["AppID"].ToString() + "*" + FbNameandFBTypeIdMapping[drow["Name"].ToString()], strInstNums);
+                                                    // If this key already exists, this module's
+                                                    // instances are merged into the existing entry.
+                                                    string strFSELFlagKey = strFSELValue + "*" + drow["AppID"].ToString() + "*" + FbNameandFBTypeIdMapping[drow["Name"].ToString()];
+                                                    if (dictFilterInfoFlagValues.ContainsKey(strFSELFlagKey))
+                                                    {
+                                                        foreach (string strInst in strInstNums)
+                                                        {
+                                                            if (!dictFilterInfoFlagValues[strFSELFlagKey].Contains(strInst))
+                                                            {
+                                                                dictFilterInfoFlagValues[strFSELFlagKey].Add(strInst);
+                                                            }
+                                                        }
+                                                    }
+                                                    else
+                                                    {
+                                                        dictFilterInfoFlagValues.Add(strFSELFlagKey, strInstNums);
+                                                    }
                                                     
                                                 }
                                             }
