@@ -272,10 +272,9 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                 // If no worksheet is present on IED, create a worksheet with name ("MainApp")
                                 if (emptyApp.Worksheets.Length > 1)
                                 {
-                                    // The index moves forward while items are removed. Whether
-                                    // every worksheet is removed depends on RemoveWorksheet and on
-                                    // what Worksheets returns after each call.
-                                    for (int workSheetCount = 0; workSheetCount < emptyApp.Worksheets.Length; workSheetCount++)
+                                    // The index moves backward while items are removed, so every
+                                    // worksheet is removed whatever Worksheets returns after each call.
+                                    for (int workSheetCount = emptyApp.Worksheets.Length - 1; workSheetCount >= 0; workSheetCount--)
                                     {
                                         emptyApp.RemoveWorksheet(emptyApp.Worksheets[workSheetCount]);
                                     }
@@ -723,6 +722,14 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                            
 
                             isReadSuccess = true;
+                        }
+                        else if (!(Convert.ToBoolean(nso.Dso.GetPropertyValue("IsCommonRWEnabled")) == true) && (!(nso.Dso.HasProperty("IsIEDCompareStarted")) || !Convert.ToBoolean(nso.Dso.GetPropertyValue("IsIEDCompareStarted"))) && !isAuthorityConnectionUsed)
+                        {
+                            this.appConfigFacade.CancelTransaction();
+                            if (this.isEndSessionNeeded)
+                            {
+                                this.appConfigFacade.EndSession();
+                            }
                         }
                     }
                     else

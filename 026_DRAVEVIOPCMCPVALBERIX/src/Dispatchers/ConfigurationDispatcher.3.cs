@@ -137,8 +137,8 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                             }
                         }
 
-                        // When the version check is false, nothing is written and retVal stays
-                        // false.
+                        // When the version check is false, nothing is written, retVal stays false and
+                        // the transaction is cancelled.
                         if (sharedMethods.CheckIEDVersion(nso, appConfigFacade.Connection, dataHelperObject, false))
                         {
                             newfilterInfo = appConfigFacade.GetFilterInfo(location);
@@ -387,6 +387,14 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                             
                             Log.Write("Application configuration written successfully", SeverityLevel.Debug, iedCaption);
 
+                        }
+                        else if (!Convert.ToBoolean(nso.Dso.GetPropertyValue("IsCommonRWEnabled")))
+                        {
+                            appConfigFacade.CancelTransaction();
+                            if (isEndSessionNeeded)
+                            {
+                                appConfigFacade.EndSession();
+                            }
                         }
                     }
                     else

@@ -822,6 +822,16 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                             if (housingResult && displayResult)
                                 dSResult = true;
                          }
+                        else if (!Convert.ToBoolean(IedNSO.Dso.GetPropertyValue("IsCommonRWEnabled")) && (!IedNSO.Dso.HasProperty("IsIEDCompareStarted") || !Convert.ToBoolean(IedNSO.Dso.GetPropertyValue("IsIEDCompareStarted"))))
+                        {
+                            appConfigFacade.CancelTransaction();
+                            if (_isEndSessionNeeded)
+                                appConfigFacade.EndSession();
+
+                            _cpGDEFacade.CancelTransaction();
+                            if (_isEndSessionNeeded)
+                                _cpGDEFacade.EndSession();
+                        }
                     }
                     else
                         throw new Exception(langSupport.GetMessages("800587", cultureName));
