@@ -240,7 +240,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                 // This is the skip path. Connections and unconnected blocks
                                 // already match, so only user defined names, visibility and the
                                 // modification time are brought in line, and the method returns
-                                // true without committing.
+                                // true after committing.
                                 if (!vardataConnectionTemp)
                                 {
                                     //comparision of user defined names between PCM and  IED
@@ -326,11 +326,11 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                     {
                                         Log.Write("Application configuration written successfully", SeverityLevel.Debug, iedCaption);
                                     }
-                                    // On the skip path the session is ended without
-                                    // CommitTransaction, even when a transaction was begun on the
-                                    // vardata connection.
+                                    // On the skip path the transaction is committed before the
+                                    // session is ended, as on the full write path.
                                     if (!Convert.ToBoolean(nso.Dso.GetPropertyValue("IsCommonRWEnabled")))
                                     {
+                                        appConfigFacade.CommitTransaction();
                                         if (isEndSessionNeeded)
                                         {
                                             appConfigFacade.EndSession();
