@@ -200,12 +200,9 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                             }
                                             else
                                             {
-                                                // In the source fallback, the flag ends up true only
-                                                // if a signal or channel is found before the loop
-                                                // ends. A non-visible object seen first does not
-                                                // clear a later match, because the loop breaks on
-                                                // the first match.
-                                                IsVisibleObjConnected = false;
+                                                // In the source fallback, a non-visible object leaves
+                                                // the flag as it is, so a match found for an earlier
+                                                // input of this block is kept.
                                             }
                                         }
                                     }
@@ -253,9 +250,12 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                 {
                                     foreach (IConnectableObject obj in targetConnectedObjs)
                                     {
-                                        // The ISignal interface is looked up by name. Anything
+                                        // Only signals and channels carry a connection. The
+                                        // ISignal interface is looked up by name. Anything
                                         // that does not expose it is handled as a hardware
                                         // channel.
+                                        if (!(obj is ISignal) && !(obj is IChannel))
+                                            continue;
                                         connectedObjInterface = obj.GetType().GetInterface("ISignal");
                                         if (connectedObjInterface != null)
                                         {

@@ -438,9 +438,11 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                     foreach (IConnectableObject connectedObject in ConnectedObjArray)
                                     {
                                         bcOid = string.Empty;
-                                        // The interface is looked up by name, so any target not
-                                        // exposing ISignal is handled as an IChannel in the else
-                                        // branch. A cast there throws if the target is neither.
+                                        // Only signals and channels carry a connection. The
+                                        // interface is looked up by name; a target exposing no
+                                        // ISignal is a channel, handled in the else branch.
+                                        if (!(connectedObject is ISignal) && !(connectedObject is IChannel))
+                                            continue;
                                         type = connectedObject.GetType().GetInterface("ISignal");
                                         if (type != null)
                                         {
