@@ -131,12 +131,12 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                 }
 
                 connectable = workSheet2 as IConnectableObject;
-                // Row selection goes through the table of the first object row, so at least one
-                // worksheet object row must have been read; an empty object result makes wsRows[0]
-                // throw before any sheet is filled.
-                DataRow[] dataRows = wsRows[0].Table.Select("WorksheetId = " + workSheet2.WorksheetOrder.ToString());
+                // Row selection goes through the table of the first object row; when no worksheet
+                // object row was read, the sheet gets no rows.
+                DataRow[] dataRows = wsRows.Length > 0 ? wsRows[0].Table.Select("WorksheetId = " + workSheet2.WorksheetOrder.ToString()) : new DataRow[0];
 
-                foreach (DataRow dr in dataRows)
+                // A sheet without rows still gets one pass, so the default sheet receives its fixed functions.
+                foreach (DataRow dr in (dataRows.Length > 0 ? dataRows : new DataRow[] { null }))
                 {
                     foreach (IFunctionBlock finxtionblock in fbs)
                     {
@@ -211,10 +211,10 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                     }
                                 }
                             }
+                            // Set here as well, so the default-sheet pass is skipped for every later
+                            // row of the default sheet whether or not any block qualified.
+                            DHLClone = true;
                         }
-                        // Set here as well, so the default-sheet pass is skipped for every later
-                        // row whether or not any block qualified.
-                        DHLClone = true;
 
                         fbKey = GetAppID(finxtionblock.POU.Task.CycleTimeMs, finxtionblock.InstanceNumber, finxtionblock.GetTypeDescriptor().TypeObjectId, dataHelperObject);
                         FunctionBlock fb = (FunctionBlock)dataHelperObject.LookUpFunctionBlockTypeFromTypeData(finxtionblock.GetTypeDescriptor().Name);
@@ -233,7 +233,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                         // A row matches only when both the object key and the type index agree,
                         // compared ignoring case; the first matching block is connected and the
                         // search for this row stops.
-                        if (connectable != null &&
+                        if (connectable != null && dr != null &&
                             dr["ObjOid"].ToString().Equals(appId, StringComparison.InvariantCultureIgnoreCase) &&
                             dr["TypeIndex"].ToString().Equals(fb.Type.ToString(), StringComparison.InvariantCultureIgnoreCase))
                         {
