@@ -359,6 +359,11 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                     {
                         throw new Exception(langSupport.GetMessages("900680", cultureName));
                     }
+                    if (paramDetals.Length == 0)
+                    {
+                        // No parameter row for this installed module, so no placeholder is created.
+                        continue;
+                    }
                     string variant = paramDetals[0]["ParamValue"].ToString();
                     // The variant text is split on 'p', and the part after the first 'p' becomes
                     // the suffix. A variant with no 'p' throws an index exception here.
