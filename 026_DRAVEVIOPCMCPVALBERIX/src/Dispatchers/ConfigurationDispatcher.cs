@@ -187,6 +187,17 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                     appConfigFacade.EndSession();
                                 }
                             }
+                            else
+                            {
+                                if (dataHelperObject.CPDAAuthorityConnection != null)
+                                {
+                                    dataHelperObject.CPDAAuthorityConnection.Connection.CancelTransaction();
+                                }
+                                if (isEndSessionNeeded)
+                                {
+                                    appConfigFacade.EndSession();
+                                }
+                            }
                         }
                         else
                         {
