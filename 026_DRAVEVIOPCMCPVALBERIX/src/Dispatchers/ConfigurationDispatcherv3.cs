@@ -215,10 +215,20 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                                 }
                                                 List<string> fbList = new List<string>();
                                                 fbList.AddRange(instanceArray);
-                                                // Add throws if this flag key already exists. For
-                                                // example, this happens when two associated rows
-                                                // resolve to the same AppID and type.
-                                                FilterInfoWithFlagNames.Add(strFSELName + "*" + drFB["AppID"].ToString() + "*" + FBTypeIds[drFB["Name"].ToString()], fbList);
+                                                // An existing flag key gets the missing instances
+                                                // appended. For example, this happens when two
+                                                // associated rows resolve to the same AppID and type.
+                                                string fselFlgName = strFSELName + "*" + drFB["AppID"].ToString() + "*" + FBTypeIds[drFB["Name"].ToString()];
+                                                if (FilterInfoWithFlagNames.ContainsKey(fselFlgName))
+                                                {
+                                                    foreach (string inst in instanceArray)
+                                                    {
+                                                        if (!FilterInfoWithFlagNames[fselFlgName].Contains(inst))
+                                                            FilterInfoWithFlagNames[fselFlgName].Add(inst);
+                                                    }
+                                                }
+                                                else
+                                                    FilterInfoWithFlagNames.Add(fselFlgName, fbList);
                                             }
 
 
