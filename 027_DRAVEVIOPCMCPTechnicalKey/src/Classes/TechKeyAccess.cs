@@ -334,6 +334,10 @@ namespace DRAVEVIO.PCM.CP.TechnicalKey.Classes
                                     _dataObject.DefaultUid, "900896");
                             }
                         }
+                        else
+                        {
+                            throw new System.ApplicationException("Mismatch in IED Type\\Version\\Revision.");
+                        }
                     }
                     else
                     {
