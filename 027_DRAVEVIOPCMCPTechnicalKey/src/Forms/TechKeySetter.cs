@@ -248,6 +248,10 @@ namespace DRAVEVIO.PCM.CP.TechnicalKey.Forms
                                 throw;
                             }
                         }
+                        else
+                        {
+                            Field_Enable(true, true, true, true, true, true);
+                        }
 
                         DiableifDefTechkey();
                     }
@@ -360,6 +364,10 @@ namespace DRAVEVIO.PCM.CP.TechnicalKey.Forms
                                             Field_Enable(true, true, true, true, true, true);
                                             throw;
                                         }
+                                    }
+                                    else
+                                    {
+                                        Field_Enable(true, true, true, true, true, true);
                                     }
                                 }
                                 else
