@@ -319,8 +319,9 @@ namespace DRAVEVIO.PCM.CP.TypeData.Classes.PST
                         // The stored parameter with the same native name gets the network-address
                         // handler. It is recorded once per native name, in the ECT dictionary or
                         // the SNTP dictionary depending on the constructor flag;
-                        // UnsubscribeEventHandlers later reads the ECT entry.
+                        // UnsubscribeEventHandlers later reads these entries.
                         IParameter tmpParam = _parameterDataServer.GetParameter(_parameter.Owner, _nativeName);
+                        tmpParam.parameterChanged -= iParameter_parameterChanged;
                         tmpParam.parameterChanged += iParameter_parameterChanged;
                         if (!_isECTSCLParameter)
                         {
@@ -546,6 +547,10 @@ namespace DRAVEVIO.PCM.CP.TypeData.Classes.PST
                 {
                     // Failures are logged and shown as a tool message but not rethrown. _parameter
                     // is already assigned at this point.
+                    if (!cntrParamDict.ContainsKey(_caption))
+                    {
+                        DetachControllingParameters();
+                    }
                     Log.Write(exe.Message, SeverityLevel.Critical, _parameter.Owner.Caption);
                     new PCMToolMessage(_langSupport.GetMessages("900825", _langSupport.GetCurrentCulture(selectedObjectIedNso)) + " " + _parameter.Owner.Caption + ": " + _caption, DRAVEVIO.PCM.Utility.Logging.Category.Warning);
                 }
@@ -775,8 +780,10 @@ namespace DRAVEVIO.PCM.CP.TypeData.Classes.PST
             /// <returns></returns>
             public int Compare(CPParameterTypeData parameterTypeDataObject1, CPParameterTypeData parameterTypeDataObject2)
             {
-                // Always orders by display order; ComparisonMethod is not consulted here.
-                return parameterTypeDataObject1.CompareTo(parameterTypeDataObject2);
+                // Orders by the selected ComparisonMethod, and by display order where that finds
+                // no difference, as List.Sort does not keep the order of equal items.
+                int result = parameterTypeDataObject1.CompareTo(parameterTypeDataObject2, _comparisonType);
+                return result != 0 ? result : parameterTypeDataObject1.CompareTo(parameterTypeDataObject2);
             }
 
         }
@@ -849,7 +856,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Classes.PST
                     {
                         IParameter parameter = null;
                         parameter = _parameterDataServer.GetParameter(nso, cntrParamDict[_caption][i].Split('$')[0]);
-                        dict.Add(cntrParamDict[_caption][i].Split('$')[1], editedParameter.GetValue().ToString());
+                        dict.Add(cntrParamDict[_caption][i].Split('$')[1], parameter.GetValue().ToString());
                     }
                 }
             }
@@ -1013,6 +1020,25 @@ namespace DRAVEVIO.PCM.CP.TypeData.Classes.PST
                 }
             }
             return isSubscribed;
+        }
+
+        private void DetachControllingParameters()
+        {
+            foreach (var paramObjects in cntrPaDSParamObjectsDict.Values)
+            {
+                foreach (var item in paramObjects)
+                {
+                    if (item is IEditedParameter)
+                    {
+                        ((IEditedParameter)item).editedParameterChanged -= editedParameter_editedParameterChanged;
+                    }
+                    else if (item is IParameter)
+                    {
+                        ((IParameter)item).parameterChanged -= editedParameter_editedParameterChanged;
+                    }
+                }
+            }
+            cntrPaDSParamObjectsDict.Clear();
         }
 
         private IEditedParameter GetDepencyEditedParameter(IPCMNavigatorStructureObject funcNso, string paramName)
@@ -1659,7 +1685,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Classes.PST
         {
             // Detaches the visibility handler from every recorded controlling parameter, but only
             // when this caption has a control-parameter list. It also detaches the network-address
-            // handler from the ECT entry. Errors are logged, not rethrown.
+            // handler from the ECT or SNTP entry. Errors are logged, not rethrown.
             try
             {
                 if (cntrParamDict.ContainsKey(_caption))
@@ -1699,6 +1725,14 @@ namespace DRAVEVIO.PCM.CP.TypeData.Classes.PST
                     if (obj != null)
                     {
                         ((IParameter)obj).parameterChanged -= iParameter_parameterChanged;
+                    }
+                }
+                if (_sntpParamDictionary.ContainsKey(_nativeName))
+                {
+                    var sntpObj = _sntpParamDictionary[_nativeName];
+                    if (sntpObj != null)
+                    {
+                        sntpObj.parameterChanged -= iParameter_parameterChanged;
                     }
                 }
             }
