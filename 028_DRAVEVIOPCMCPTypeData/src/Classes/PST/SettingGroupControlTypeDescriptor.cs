@@ -74,7 +74,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Classes.PST
                         // Only when the fourth dot-separated part reads PARAM, in any case, is
                         // "Parameter" appended. The index-1 part used next is taken from the
                         // prefix, so this suffix never changes it.
-                        if (_activeSettingGroupParameter.Split(new char[] { '.' })[3].ToString().ToUpper() == "PARAM") _activeSettingGroupParameter += "Parameter";
+                        if (_activeSettingGroupParameter.Split(new char[] { '*' })[0].Split(new char[] { '.' })[3].ToString().ToUpper() == "PARAM") _activeSettingGroupParameter += "Parameter";
                         _activeSettingGroupParameter += "*";
                         // The second dot-separated part of the prefix names the function block
                         // whose Name attribute becomes the third '*' field. The result has the
@@ -118,7 +118,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Classes.PST
                         // Trims at the first '*' and closes the prefix with a single '*', as for
                         // the active group name.
                         _numberOfSettingGroupParameter = _numberOfSettingGroupParameter.Split(new char[] { '*' })[0] + "*";
-                        if (_numberOfSettingGroupParameter.Split(new char[] { '.' })[3].ToString().ToUpper() == "PARAM") _numberOfSettingGroupParameter += "Parameter";
+                        if (_numberOfSettingGroupParameter.Split(new char[] { '*' })[0].Split(new char[] { '.' })[3].ToString().ToUpper() == "PARAM") _numberOfSettingGroupParameter += "Parameter";
                         _numberOfSettingGroupParameter += "*";
                         // The function block is taken from the second dot-separated part of the
                         // prefix. The final form is prefix*[Parameter]*name*.
