@@ -1767,6 +1767,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Dispatchers
                             }
                         }
                         if (gooseFunctionTypeIdsHashtable.ContainsKey(fnBlockType.TypeObjectId) &&
+                            _typeIdAndISignalObject != null &&
                             !_typeIdAndISignalObject.ContainsKey(signal.TypeObjectId))
                         {
                             _typeIdAndISignalObject.Add(signal.TypeObjectId, signal);
