@@ -801,6 +801,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Dispatchers.PST
                                     _unit = parameter["Unit"].ToString();
                                 }
                             }
+                            _isLocked = false;
                             if (!string.IsNullOrEmpty(parameter["isLocked"].ToString()))
                             {
                                 _isLocked = Convert.ToBoolean(parameter["isLocked"].ToString());
