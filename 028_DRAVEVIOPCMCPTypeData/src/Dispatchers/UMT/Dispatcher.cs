@@ -546,8 +546,8 @@ namespace DRAVEVIO.PCM.CP.TypeData.Dispatchers.UMT
             string path = string.Empty;
             NativeLangSupport natLang = null;
             string currentCulture = string.Empty;
-            // Any exception in these steps is swallowed, so Initialize never throws. Fields not
-            // yet assigned keep their earlier values.
+            // Any exception in these steps is logged and not rethrown, so Initialize never throws.
+            // Fields not yet assigned keep their earlier values.
             try
             {
                 natLang = new NativeLangSupport();
@@ -580,8 +580,9 @@ namespace DRAVEVIO.PCM.CP.TypeData.Dispatchers.UMT
                 _dataHelper = _sharedMethods.InitializeDataHelper(selectedObject);
 
             }
-            catch
+            catch (Exception ex)
             {
+                Log.Write(ex, SeverityLevel.Error);
             }
             finally
             {
