@@ -74,7 +74,7 @@ namespace DRAVEVIO.PCM.CP.Utilities.Helper
                     pCMTool = (IPCMTool)nso.Kernel.GetServiceTool(xmlNode.Attributes["Name"].Value);
                     arrType = pCMTool.GetType().GetInterfaces();
 
-                    foreach (XmlNode interfaceXmlNode in xmlNodes)
+                    foreach (XmlNode interfaceXmlNode in new XmlNode[] { xmlNode })
                     {
                         foreach (Type temp in arrType)
                         {
