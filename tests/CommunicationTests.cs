@@ -18,7 +18,7 @@ using Xunit;
 namespace DRAVEVIO.PCM.CP.Tests
 {
     /// <summary>
-    /// The package's channels to the relay (003 FTP, 006 ODBC/AutoSQLGen/SPA, 017 connection status),
+    /// The package's channels to the relay (Common.FTPClient FTP, Communication ODBC/AutoSQLGen/SPA, IEDConnection connection status),
     /// run against the relay stand-in started by stubs/ied/start.sh (FTP 127.0.0.1:2121, DSN IEDMemDb_1,
     /// SPA 127.0.0.1:7001). Runs need MONO_IOMAP=all (the FTP session joins local paths with '\').
     /// </summary>
@@ -44,7 +44,7 @@ namespace DRAVEVIO.PCM.CP.Tests
             return ied;
         }
 
-        /// <summary>The connect string in the form 029 DataHelper.BuildDSNConnectString gives it.</summary>
+        /// <summary>The connect string in the form Utilities.Helper DataHelper.BuildDSNConnectString gives it.</summary>
         private static string ConnectString(string database)
         {
             return "DSN=IEDMemDb_1;DATABASE=" + database + ";SERVER=" + IP
@@ -142,7 +142,7 @@ namespace DRAVEVIO.PCM.CP.Tests
         public void OdbcChannel_SelectsAndRollsBackAnUpdate()
         {
             ICPCommunication odbc = new CPCommunicationFactory().GetPCMCPCommunication(ProtocolEnum.SqlNonNativeContinous);
-            // 010's facades take their raw-SQL branch when the channel's class name equals this name
+            // CPDataAccess's facades take their raw-SQL branch when the channel's class name equals this name
             Assert.Equal(ProtocolEnum.VDIDProtocol.ToString(), odbc.GetType().Name);
             Assert.Equal(ProtocolEnum.PCMCPParallelTrans.ToString(), odbc.GetType().Name);
             Assert.True(odbc.BeginSession(ConnectString("vardata")));

@@ -25,8 +25,8 @@ using Xunit;
 namespace DRAVEVIO.PCM.CP.Tests
 {
     /// <summary>
-    /// Jobs J15 (application configuration tool, 018), J19 (SCL files of the relay, 024) and J20
-    /// (application and hardware configuration, 026) through their entry classes, against the relay stand-in
+    /// Jobs J15 (application configuration tool, InstanceData), J19 (SCL files of the relay, SCLDS) and J20
+    /// (application and hardware configuration, VALBERIX) through their entry classes, against the relay stand-in
     /// (stubs/ied/start.sh, run once here). The IED object is made of the package's object type FDR_630 as
     /// the host makes it; its IP is 127.0.0.1.
     /// </summary>
@@ -378,7 +378,7 @@ namespace DRAVEVIO.PCM.CP.Tests
                 { "Sys.FLAGS.1.PARAM.1.Value*1*" + ocb, new List<string> { "1" } }
             };
             ied.Dso.SetPropertyValue("FilterInfoWithFlagNames", flags);
-            // The common read/write tool holds the relay session of the transaction (as 005 opens it).
+            // The common read/write tool holds the relay session of the transaction (as CommonRW.Dispatcher opens it).
             DRAVEVIO.PCM.CP.Utilities.Helper.DataHelper dataHelper = new DRAVEVIO.PCM.CP.Utilities.Helper.CommonHelper().InitializeDataHelper(ied);
             DRAVEVIO.PCM.CP.CPDataAccess.CPDACommonRWFacade session = new DRAVEVIO.PCM.CP.CPDataAccess.CPDACommonRWFacade();
             Assert.True(session.BeginSession(dataHelper.DSNMemdbVersion, IP, dataHelper.Uid, dataHelper.Pwd, dataHelper.IsIEDCommandSupported));

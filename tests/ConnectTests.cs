@@ -7,7 +7,7 @@ using Xunit;
 namespace DRAVEVIO.PCM.CP.Tests
 {
     /// <summary>
-    /// The package's connection to a relay (029 with the object type's DataHelper), against the relay stand-in
+    /// The package's connection to a relay (Utilities.Helper with the object type's DataHelper), against the relay stand-in
     /// started by stubs/ied/start.sh: relay type FDR 1.2 with technical key RLY_A1, default key TEMPLATE.
     /// </summary>
     public class ConnectTests

@@ -27,8 +27,8 @@ using Module = DRAVEVIO.PCM.PCMInterfaces.Tools.MonitoringInterfaces.Module;
 namespace DRAVEVIO.PCM.CP.Tests
 {
     /// <summary>
-    /// Jobs J11 (disturbance recordings, 012), J12 (IED compare, 014), J17 (signal monitoring and forcing,
-    /// 020) and J18 (event list, audit log, event-viewer settings, 020) through their proxies, against the
+    /// Jobs J11 (disturbance recordings, DR), J12 (IED compare, IEDCompare), J17 (signal monitoring and forcing,
+    /// MTEVT) and J18 (event list, audit log, event-viewer settings, MTEVT) through their proxies, against the
     /// relay stand-in (stubs/ied/start.sh, run once here). The IED object is made of the package's object
     /// type FDR_630 as the host makes it; its IP is 127.0.0.1.
     /// </summary>

@@ -17,7 +17,7 @@ using Xunit;
 namespace DRAVEVIO.PCM.CP.Tests
 {
     /// <summary>
-    /// The shared helpers (029) and subsystem facades (010): where an IED's files lie, the enum names
+    /// The shared helpers (Utilities.Helper) and subsystem facades (CPDataAccess): where an IED's files lie, the enum names
     /// the facades ask the factories with, the IEC 61850 facade against the relay stand-in
     /// (stubs/ied/start.sh: DSN IEDMemDb_1 on 127.0.0.1).
     /// </summary>

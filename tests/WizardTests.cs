@@ -20,7 +20,7 @@ using Xunit;
 namespace DRAVEVIO.PCM.CP.Tests
 {
     /// <summary>
-    /// Jobs J22 (configuration wizard of a new IED, 007 ConfigWizardMain) and J23 (licence update tool, 007
+    /// Jobs J22 (configuration wizard of a new IED, ConfigurationWizard ConfigWizardMain) and J23 (licence update tool, ConfigurationWizard
     /// LicenseUpdateToolMain): the wizard is opened in the host's wizard dialog as the host does, and its own pages
     /// are driven through the dialog's buttons and the pages' controls (run under Xvfb). The IED object is a new one
     /// of the package's object type FDR_630, IP 127.0.0.1.

@@ -1,5 +1,5 @@
 // Stand-in for the parts of the host's configuration data server (CDS) instance model that the configuration
-// dispatcher (026) reads and fills: signal and channel connections (source -> target), worksheets created and
+// dispatcher (VALBERIX) reads and fills: signal and channel connections (source -> target), worksheets created and
 // removed by name with their order, hardware modules created in a housing with their names, slot and module
 // identifier, the IED's local HMI display (pages, containers, symbol nodes, links, captions) and the type
 // lookups by name/id. Added as partial parts to the in-memory classes of ConfigurationDataServer.cs.

@@ -1,5 +1,5 @@
 // Stand-in for the host's graphical protection-setting tool (GPST) interfaces and enums that the package's
-// distance-protection setting holders (013) implement and name. Only the members used: the package uses the
+// distance-protection setting holders (GPST) implement and name. Only the members used: the package uses the
 // enums as dictionary keys and names no enum value, so they declare none; the interfaces declare only what
 // the host's part (HostExample's gpst verb) calls through them: the number of setting groups, and one raw
 // setting name list with the names per setting group the package expands from it.

@@ -1,4 +1,4 @@
-// Stand-in for the host members the SCL folder (024) uses beyond the SCL interfaces: the function blocks of a
+// Stand-in for the host members the SCL folder (SCLDS) uses beyond the SCL interfaces: the function blocks of a
 // POU, the navigator's structures (an object found by its CDS object id), tool descriptors by name, and the
 // lookup of a function-block type by its type id. Added to the in-memory host classes as partial parts.
 using System;

@@ -1,4 +1,4 @@
-// Stand-in for the part of the host's SCL data server that the package's parameter type data (028) uses when
+// Stand-in for the part of the host's SCL data server that the package's parameter type data (TypeData) uses when
 // an Ethernet parameter changes: the communication section of the project's SCL data (connected access
 // points, their P-elements, description and connection buses, stored back), and the short address of a
 // signal (CMT type broker). Adds these members to the scl branch's in-memory SCL data server

@@ -1,9 +1,9 @@
-// Stand-in for the host services the type-data folders (028, 025) call besides the parameter data server:
+// Stand-in for the host services the type-data folders (TypeData, SMTCapability) call besides the parameter data server:
 // the localizer (culture and terminology of an IED's configuration), the CDS type system lookup, the few
 // configuration-data-server and instance-data members they use, the SCL data server's communication section
 // and the host's object-type factory for protocol mapping object types. Only the members called.
 // The configuration data server and CDS instance data belong to the relay6 branch and the SCL data server to
-// the scl branch: the partial declarations here name only what 028 calls.
+// the scl branch: the partial declarations here name only what TypeData calls.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,4 +1,4 @@
-// Stand-in for the host's tool interfaces that the package's type-data folders (028, 025) implement or call:
+// Stand-in for the host's tool interfaces that the package's type-data folders (TypeData, SMTCapability) implement or call:
 // protocol mapping (CMT) type data, signal-matrix grid capability, IED user management type data and its
 // object factory, the localizer, the protocol object-type factory, and the few configuration-data-server,
 // SCL-data-server and IEC 61850 names they use. Only the members the package implements and calls.

@@ -1,5 +1,5 @@
-// Stand-in for the host engineering tool's interfaces that the package's shared helpers (029) and subsystem
-// facades (010) call: the localizer's IED configuration culture, the CDS type-data broker, the parameter data
+// Stand-in for the host engineering tool's interfaces that the package's shared helpers (Utilities.Helper) and subsystem
+// facades (CPDataAccess) call: the localizer's IED configuration culture, the CDS type-data broker, the parameter data
 // server's edited parameters, the SCL data server's communication section and the housing of an IED.
 // Only the members the package uses; no behaviour of its own.
 using System.Globalization;

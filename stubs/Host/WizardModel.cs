@@ -1,5 +1,5 @@
 // Stand-in for the parts of the host's configuration data server (CDS) instance model that the configuration
-// wizard (007) uses: an IED's housing and local HMI display created from, removed and replaced by their type,
+// wizard (ConfigurationWizard) uses: an IED's housing and local HMI display created from, removed and replaced by their type,
 // the housing, module and channel texts the licence update copies (the display is ConfigurationModel.cs's DisplayObject), the lock and disconnection of connectable
 // objects, the removal of a function block from its POU; the host's mapping service and dispatcher broker
 // interfaces, the localizer's v2 interface and the navigator's active tool and object deletion. Added as

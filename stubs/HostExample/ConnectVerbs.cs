@@ -1,5 +1,5 @@
 // Stand-in for the host engineering tool's part when it connects a project IED to its relay: the package's
-// shared helpers (029) initialize the IED's DataHelper through the object type, open a session to the relay,
+// shared helpers (Utilities.Helper) initialize the IED's DataHelper through the object type, open a session to the relay,
 // run the package's interface and version checks, and the host prints what the relay reported.
 using System;
 using DRAVEVIO.PCM.PCMInterfaces;

@@ -86,7 +86,7 @@ namespace HostExample
                 Console.WriteLine("  " + name + " = " + (ied.Dso.HasProperty(name) ? Convert.ToString(ied.Dso.GetPropertyValue(name)) : "(none)"));
         }
 
-        /// <summary>J14: is the relay reachable (017 ConnectionStatus, a ping to the IED's IP).</summary>
+        /// <summary>J14: is the relay reachable (IEDConnection ConnectionStatus, a ping to the IED's IP).</summary>
         [Verb("connstatus")]
         private static int ConnStatus(string[] args)
         {
@@ -159,7 +159,7 @@ namespace HostExample
         }
 
         /// <summary>
-        /// J24: the host's part in the graphical protection-setting tool (013): it fills a distance-protection
+        /// J24: the host's part in the graphical protection-setting tool (GPST): it fills a distance-protection
         /// setting holder with the number of setting groups (Groups=) and one raw setting name (Name=, none for an
         /// empty list), and reads the names per setting group that the package expands from it.
         /// </summary>
@@ -179,7 +179,7 @@ namespace HostExample
         }
 
         /// <summary>
-        /// J7: the common read/write transaction of the whole IED (005 ProxyDispatcher): Mode=read (default)
+        /// J7: the common read/write transaction of the whole IED (CommonRW.Dispatcher ProxyDispatcher): Mode=read (default)
         /// or write begins it and commits, Mode=cancel begins a read and cancels it.
         /// </summary>
         [Verb("rwtransaction")]
@@ -202,7 +202,7 @@ namespace HostExample
         }
 
         /// <summary>
-        /// J13: the configuration identifier (016 ConfigurationIdentifierForm, the verb handler the host calls):
+        /// J13: the configuration identifier (IEDConfigurationIdentifier ConfigurationIdentifierForm, the verb handler the host calls):
         /// reads the relay's identifier and shows it beside the project's; Id=new writes a generated one,
         /// Id=&lt;text&gt; writes that text, no Id only looks.
         /// </summary>
@@ -235,7 +235,7 @@ namespace HostExample
         }
 
         /// <summary>
-        /// J21: the technical key (027 IEDTechnicalKeySetter, the verb handler the host calls): reads the relay's
+        /// J21: the technical key (TechnicalKey IEDTechnicalKeySetter, the verb handler the host calls): reads the relay's
         /// key, then Use=ied puts it into the project, Use=project writes the project's key (SCLTechnicalKey) to
         /// the relay, Use=user with Key=... sets that key in both; no Use cancels the dialog.
         /// </summary>
@@ -340,7 +340,7 @@ namespace HostExample
         }
 
         /// <summary>
-        /// J9: IED configuration migration after a package upgrade (008 ProxyDispatcher): the IED's current and
+        /// J9: IED configuration migration after a package upgrade (ConfMigration.Dispatchers ProxyDispatcher): the IED's current and
         /// supported versions, the configuration update (SCL round trip through the SCL data server, fixed
         /// instances, IED properties, store), and To=&lt;version&gt; sets the IED's version.
         /// </summary>
@@ -435,7 +435,7 @@ namespace HostExample
         }
 
         /// <summary>
-        /// J8: the DNP3 point list (002 ProxyDispatcher): the initial masters, then the mapped output signals
+        /// J8: the DNP3 point list (CMT.Dispatcher ProxyDispatcher): the initial masters, then the mapped output signals
         /// written to the relay and read back into a fresh set of CMT objects. Modified=... gives the project a
         /// different time of last change than the relay's (the time-stamp check refuses then).
         /// </summary>

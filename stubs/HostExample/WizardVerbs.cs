@@ -97,7 +97,7 @@ namespace HostExample
                             Console.WriteLine("  " + application.Name + "/" + task.Name + "/" + pou.Name + ": " + block);
         }
 
-        /// <summary>J22: the configuration wizard on a new IED (007 ConfigWizardMain).</summary>
+        /// <summary>J22: the configuration wizard on a new IED (ConfigurationWizard ConfigWizardMain).</summary>
         [Verb("wizard")]
         private static int Wizard(string[] args)
         {
@@ -109,7 +109,7 @@ namespace HostExample
             return result == DialogResult.OK && !ied.Deleted ? 0 : 1;
         }
 
-        /// <summary>J23: the licence update tool (007 LicenseUpdateToolMain) on a new IED once the configuration wizard has set it up.</summary>
+        /// <summary>J23: the licence update tool (ConfigurationWizard LicenseUpdateToolMain) on a new IED once the configuration wizard has set it up.</summary>
         [Verb("lut")]
         private static int LicenseUpdate(string[] args)
         {

@@ -52,7 +52,7 @@ psql_as_postgres() {
     PGOPTIONS="-c client_min_messages=warning" runuser -u postgres -- psql -X -q -v ON_ERROR_STOP=1 -p "$PG_PORT" "$@"
 }
 
-# The package sends UID=[<base64 of user>];PWD=[<base64 of password>] (029 DataHelper.
+# The package sends UID=[<base64 of user>];PWD=[<base64 of password>] (Utilities.Helper DataHelper.
 # BuildDSNConnectString); the driver passes both on as they stand, brackets included, so the
 # role and its password are named exactly so.
 DB_ROLE="[$(printf '%s' "$DB_USER" | base64 -w 0)]"

@@ -40,9 +40,9 @@ namespace DRAVEVIO.PCM.CP.Core.Interfaces
         IEDSummary,
         CAMMode,
         ConfigurationManager,
-        // Tools named by the common read/write (005), configuration identifier (016) and technical key (027) folders.
+        // Tools named by the common read/write (CommonRW.Dispatcher), configuration identifier (IEDConfigurationIdentifier) and technical key (TechnicalKey) folders.
         OO_Offline, ConfigurationIdentifier, IEDConfigurator, ArgusConfigurator,
-        // The tool the SCL dispatcher (024) names for reading and writing the relay's SCL files.
+        // The tool the SCL dispatcher (SCLDS) names for reading and writing the relay's SCL files.
         SCL
     };
 

@@ -1,5 +1,5 @@
 -- Relay stand-in (stubs/ied): stands in for the relay's "actlog" database (user activity / audit
--- log). Columns as 010 CPDADebugFacade (SELECT * FROM SecurityLog) and 020 UAL
+-- log). Columns as CPDataAccess CPDADebugFacade (SELECT * FROM SecurityLog) and MTEVT UAL
 -- UALDispatcher.FillAuditLogEvents read them. Time is text whose first four characters the
 -- package drops before parsing the date.
 

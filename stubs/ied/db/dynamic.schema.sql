@@ -1,5 +1,5 @@
 -- Relay stand-in (stubs/ied): stands in for the relay's "dynamic" database (signal monitoring and
--- forcing, system events). Columns as 010 CPDADebugFacade uses them:
+-- forcing, system events). Columns as CPDataAccess CPDADebugFacade uses them:
 -- INSERT INTO ObjAttrMonitor (ClientKey,Object,Attribute,Action,UserTag[,ClientInfo]) ...;
 -- SELECT (Object+'~'+Attribute) as "Key",Result,Data FROM ObjAttrMonitor WHERE ClientKey=..
 -- A client key is reserved with a row (key,'0','0'); a second insert of it must fail.

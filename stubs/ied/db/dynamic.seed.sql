@@ -19,7 +19,7 @@ INSERT INTO LiveValues (Object, Attribute, Data) VALUES
     ('Sys.Event.1', 'PARAM.2.Value', '26-12-01 08.14;59.870 Time synchronisation error On'),
     ('Sys.Event.1', 'PARAM.3.Value', '26-12-01 08.16;02.004 Time synchronisation error Off');
 
--- Relay stand-in: present values of the signals the signal monitoring (020) asks for: object
+-- Relay stand-in: present values of the signals the signal monitoring (MTEVT) asks for: object
 -- <AppId>.<FuncOID>.<instance>, attribute = the signal's AttribOID of ConnPack/TypeDefinitions
 -- (function block OCB 1 of application 1; the IO8 card in slot 1).
 INSERT INTO LiveValues (Object, Attribute, Data) VALUES

@@ -1,5 +1,5 @@
 -- Relay stand-in (stubs/ied): stands in for the relay's "runtime" database (process event list).
--- Columns as 010 CPDADebugFacade and 020 EventViewer use them:
+-- Columns as CPDataAccess CPDADebugFacade and MTEVT EventViewer use them:
 -- SELECT * FROM EventList WHERE Channel <>-1; SELECT InputSignal,Value,Time FROM EventList WHERE
 -- "Key" between ..; SELECT * FROM EventListInfo (StartEventListKey, NextEventListKey).
 -- "Key" is quoted in the package's SQL, so it is created quoted. Time is text whose first four

@@ -1,7 +1,7 @@
 -- Relay stand-in (stubs/ied): stands in for the relay's "vardata" database (configuration and
 -- parameter data). Tables, columns and keys as the package uses them: keys from 006
 -- ProtocolTypes/IEDMetaData.cs, columns from the SQL text and AutoSQLGen row calls in 010
--- (CPDA*Facade, CPCMTFacade, CPCommonHelperFacade, ...), 002, 005, 018, 019, 020, 024, 026, 027.
+-- (CPDA*Facade, CPCMTFacade, CPCommonHelperFacade, ...), CMT.Dispatcher, CommonRW.Dispatcher, InstanceData, LCT, MTEVT, SCLDS, VALBERIX, 027.
 -- Names are unquoted (folded to lower case), so the package's mixed-case SQL finds them; result
 -- columns come back in the case declared here through db/case_proxy.py.
 -- Column order matters where the package inserts rows by position (InsertOneRow).
@@ -13,7 +13,7 @@ CREATE TABLE ObjParams (
     ParamValue  text
 );
 
--- Setting-group dependent parameters (010 CPDAPSTInstanceDataFacade)
+-- Setting-group dependent parameters (CPDataAccess CPDAPSTInstanceDataFacade)
 CREATE TABLE ObjSettings (
     ObjOid        text,
     SettingGroup  integer,
@@ -22,7 +22,7 @@ CREATE TABLE ObjSettings (
     PRIMARY KEY (ObjOid, SettingGroup, LineId)
 );
 
--- Application objects (010 CPDAInstanceFacade: INSERT INTO RTObjects(AppId,ObjType,InstId,ExecOrder))
+-- Application objects (CPDataAccess CPDAInstanceFacade: INSERT INTO RTObjects(AppId,ObjType,InstId,ExecOrder))
 CREATE TABLE RTObjects (
     AppId      text,
     ObjType    text,
@@ -31,7 +31,7 @@ CREATE TABLE RTObjects (
     PRIMARY KEY (AppId, ObjType, InstId)
 );
 
--- Signal connections (010 CPDAAppConfigFacade.WriteConnections(objOid, lineID, sourceID))
+-- Signal connections (CPDataAccess CPDAAppConfigFacade.WriteConnections(objOid, lineID, sourceID))
 CREATE TABLE RTConnections (
     ObjOid     text,
     LineId     integer,
@@ -71,7 +71,7 @@ CREATE TABLE WorksheetObjects (
     PRIMARY KEY (WorksheetId, ObjOid, TypeIndex)
 );
 
--- DNP3 point list (010 CPCMTFacade.AddSignalPointList: pointListKey, pointType, attribOID, 0)
+-- DNP3 point list (CPDataAccess CPCMTFacade.AddSignalPointList: pointListKey, pointType, attribOID, 0)
 CREATE TABLE Dnp3PointList (
     SignalKey         integer PRIMARY KEY,
     PointType         integer,
@@ -97,7 +97,7 @@ CREATE TABLE Dnp3MasterPointList (
     PRIMARY KEY (MasterId, PointListKey)
 );
 
--- Relay users (010 CPDAUMTInstanceDataFacade.WriteUsers: uid, account, fullname, description, password)
+-- Relay users (CPDataAccess CPDAUMTInstanceDataFacade.WriteUsers: uid, account, fullname, description, password)
 CREATE TABLE Users (
     UID          integer PRIMARY KEY,
     Account      text,
@@ -113,14 +113,14 @@ CREATE TABLE CategoriesPerUser (
     PRIMARY KEY (UID, CID)
 );
 
--- Privileges of each category (010 CPDAAuthorityFacade.GetCategoryDefinitions: CID, PID)
+-- Privileges of each category (CPDataAccess CPDAAuthorityFacade.GetCategoryDefinitions: CID, PID)
 CREATE TABLE CategoryDefinitions (
     CID  integer,
     PID  integer,
     PRIMARY KEY (CID, PID)
 );
 
--- Display (single-line diagram) pages and their parts (010 CPDAGDEFacade, read in 026)
+-- Display (single-line diagram) pages and their parts (CPDataAccess CPDAGDEFacade, read in VALBERIX)
 CREATE TABLE PageTab (
     PageId        bigint PRIMARY KEY,
     PageType      integer,
@@ -179,7 +179,7 @@ CREATE TABLE SldStringTab (
     Str     text
 );
 
--- Attribute groups of display symbols (026 reads attrGrpId, compOidStr, attrOidStr)
+-- Attribute groups of display symbols (VALBERIX reads attrGrpId, compOidStr, attrOidStr)
 CREATE TABLE AttrGrpTab (
     AttrGrpId   bigint,
     AttrIdx     bigint,
@@ -188,7 +188,7 @@ CREATE TABLE AttrGrpTab (
     PRIMARY KEY (AttrGrpId, AttrIdx)
 );
 
--- Commands to the relay (010 CPDADebugFacade: UPDATE IEDCommand SET Data = .. WHERE ObjOid = ..
+-- Commands to the relay (CPDataAccess CPDADebugFacade: UPDATE IEDCommand SET Data = .. WHERE ObjOid = ..
 -- AND AttrOid = ..; then polls Result until it reads 0). ObjOid/AttrOid are the first and last
 -- three parts of an //IEDCommands/IEDCommand/@AttrOID of the IED description file.
 CREATE TABLE IEDCommand (

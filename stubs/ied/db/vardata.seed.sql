@@ -21,7 +21,7 @@
 --   //IEDCommands/IEDCommand @AttrOID = <ObjOid>.<AttrOid> of an IEDCommand row below, e.g.
 --     DeleteRec  Sys.DRCmd.1.PARAM.1.Value   ClearLED   Sys.DRCmd.1.PARAM.2.Value
 --     ManualTrig Sys.DRCmd.1.PARAM.3.Value   ClearAllSystemEvents Sys.EvtCmd.1.PARAM.1.Value
--- The other OIDs below are fixed in the package's code (010 CPDALCTFacade, CPDAPSTInstanceData-
+-- The other OIDs below are fixed in the package's code (CPDataAccess CPDALCTFacade, CPDAPSTInstanceData-
 -- Facade, CPDAGDEFacade). OIDs are compared case-insensitively by the package's DataTable
 -- filters, so no two OIDs here may differ only in case.
 -- ============================================================================================
@@ -65,7 +65,7 @@ INSERT INTO ObjSettings (ObjOid, SettingGroup, LineId, SetValue) VALUES
 INSERT INTO WorksheetInfo (WorksheetId, WorksheetGuid, Name) VALUES
     (0, '00000000-0000-0000-0000-000000000001', 'Default');
 
--- Relay stand-in (application configuration, 026): the relay's application 1 places OCB 1 and 2 on
+-- Relay stand-in (application configuration, VALBERIX): the relay's application 1 places OCB 1 and 2 on
 -- the default worksheet, visible (POU 2); OCB 1's OP (OUT.1.Value) drives OCB 2's BLOCK input (line 1,
 -- IN.1.Source): RTConnections holds the receiving object and line, and the source's address.
 INSERT INTO WorksheetObjects (WorksheetId, ObjOid, TypeIndex) VALUES
@@ -93,14 +93,14 @@ INSERT INTO IEDCommand (ObjOid, AttrOid, Data, Result) VALUES
     ('Sys.DRCmd.1',  'PARAM.3.Value', '0', 0),
     ('Sys.EvtCmd.1', 'PARAM.1.Value', '0', 0);
 
--- Relay stand-in: forcing in test mode (020 monitoring): the value attribute and the force
+-- Relay stand-in: forcing in test mode (MTEVT monitoring): the value attribute and the force
 -- attribute (ForceAttribOID of ConnPack/TypeDefinitions) of the forceable signal OCB.OP of function
 -- block 1.OCB.1.
 INSERT INTO IEDCommand (ObjOid, AttrOid, Data, Result) VALUES
     ('1.OCB.1', 'OUT.1.Value', '0', 0),
     ('1.OCB.1', 'OCB.OP.Force', '0', 0);
 
--- Relay stand-in: licence flags of the relay (IED compare, 014): software flags Sys.FLAGS.* and
+-- Relay stand-in: licence flags of the relay (IED compare, IEDCompare): software flags Sys.FLAGS.* and
 -- installed hardware Sys.HWCFG.*.FSEL.* as the IED description's OrderOptions name them.
 INSERT INTO ObjParams (ObjAttrOid, ParamValue) VALUES
     ('Sys.FLAGS.1.PARAM.1.Value', '1'),
@@ -111,7 +111,7 @@ INSERT INTO ObjParams (ObjAttrOid, ParamValue) VALUES
     ('Sys.HWCFG.100.PARAM.0.Value', 'ap100'),
     ('Sys.HWCFG.100.CFG.1.LINK', 'IO8.V.100');
 
--- Relay stand-in (display configuration, 026): the local HMI's one page with one container holding a
+-- Relay stand-in (display configuration, VALBERIX): the local HMI's one page with one container holding a
 -- measurand symbol (OCB 1 output OP) linked by a line to a second symbol; captions in SldStringTab.
 INSERT INTO PageTab (PageId, PageType, CaptionStrId) VALUES (1, 0, 10);
 INSERT INTO ContTab (ContId, PageId, SortIdx, XPos, YPos, Width, Height, CaptionStrId) VALUES (1, 1, 0, 0, 0, 128, 64, 11);
