@@ -25,8 +25,8 @@ using Xunit;
 namespace DRAVEVIO.PCM.CP.Tests
 {
     /// <summary>
-    /// Jobs J15 (application configuration tool, InstanceData), J19 (SCL files of the relay, SCLDS) and J20
-    /// (application and hardware configuration, VALBERIX) through their entry classes, against the relay stand-in
+    /// The application configuration tool (InstanceData), the SCL files of the relay (SCLDS) and the application
+    /// and hardware configuration (VALBERIX) through their entry classes, against the relay stand-in
     /// (stubs/ied/start.sh, run once here). The IED object is made of the package's object type FDR_630 as
     /// the host makes it; its IP is 127.0.0.1.
     /// </summary>
@@ -101,7 +101,7 @@ namespace DRAVEVIO.PCM.CP.Tests
                 return BitConverter.ToString(md5.ComputeHash(stream)).Replace("-", string.Empty).ToLowerInvariant();
         }
 
-        // ------------------------------------------------------------------ J19 SCL files of the relay
+        // ------------------------------------------------------------------ SCL files of the relay
 
         private static ISCLDispatcher_v2 SCL()
         {
@@ -189,7 +189,7 @@ namespace DRAVEVIO.PCM.CP.Tests
             Assert.Equal("192.0.2.1", pads.GetParameter(ied, "Comm.LAN.1.PARAM.3.Value*Parameter*LANROUTE*").GetValue());
         }
 
-        // ------------------------------------------------------------------ J15 application configuration tool
+        // ------------------------------------------------------------------ application configuration tool
 
         private static IPCMACTDispatcher_v4 ACT(NavigatorObject ied)
         {
@@ -283,7 +283,7 @@ namespace DRAVEVIO.PCM.CP.Tests
             Assert.True(act.ForceOff(ied, op));
         }
 
-        // ------------------------------------------------------------------ J20 application and hardware configuration
+        // ------------------------------------------------------------------ application and hardware configuration
 
         private static IPCMConfigurationDispatcher_v3 Configuration()
         {

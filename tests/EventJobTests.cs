@@ -27,8 +27,8 @@ using Module = DRAVEVIO.PCM.PCMInterfaces.Tools.MonitoringInterfaces.Module;
 namespace DRAVEVIO.PCM.CP.Tests
 {
     /// <summary>
-    /// Jobs J11 (disturbance recordings, DR), J12 (IED compare, IEDCompare), J17 (signal monitoring and forcing,
-    /// MTEVT) and J18 (event list, audit log, event-viewer settings, MTEVT) through their proxies, against the
+    /// The disturbance recordings (DR), the IED compare (IEDCompare), the signal monitoring and forcing
+    /// (MTEVT) and the event list, audit log and event-viewer settings (MTEVT) through their proxies, against the
     /// relay stand-in (stubs/ied/start.sh, run once here). The IED object is made of the package's object
     /// type FDR_630 as the host makes it; its IP is 127.0.0.1.
     /// </summary>
@@ -88,7 +88,7 @@ namespace DRAVEVIO.PCM.CP.Tests
             return dr;
         }
 
-        // ------------------------------------------------------------------ J11
+        // ------------------------------------------------------------------ disturbance recordings
 
         [Fact]
         public void DisturbanceRecordings_AreListedUploadedAndDeleted()
@@ -172,7 +172,7 @@ namespace DRAVEVIO.PCM.CP.Tests
             Assert.Equal(new[] { CancelIEDCompleteStatus.Cancelled }, status.ToArray());
         }
 
-        // ------------------------------------------------------------------ J12
+        // ------------------------------------------------------------------ IED compare
 
         private static IPCMIEDCompareDispatcher Compare()
         {
@@ -206,7 +206,7 @@ namespace DRAVEVIO.PCM.CP.Tests
             Assert.Same(projectFlags, ied.Dso.GetPropertyValue("FilterInfoWithFlagNames"));
         }
 
-        // ------------------------------------------------------------------ J17
+        // ------------------------------------------------------------------ signal monitoring and forcing
 
         private static IPCMSignalMonitoringDispatcher_v20 Monitoring(NavigatorObject ied, out Page[] pages, out bool result)
         {
@@ -343,7 +343,7 @@ namespace DRAVEVIO.PCM.CP.Tests
             }
         }
 
-        // ------------------------------------------------------------------ J18
+        // ------------------------------------------------------------------ events, audit log, settings
 
         [Fact]
         public void EventList_AllAfterStartTimeSingleAndClear()

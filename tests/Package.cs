@@ -17,7 +17,7 @@ namespace DRAVEVIO.PCM.CP.Tests
     {
         static Package()
         {
-            // The factory's package path is relative to the root folder (see PLAN.md, Toolchain).
+            // The factory's package path is relative to the root folder.
             Directory.SetCurrentDirectory("/");
         }
 

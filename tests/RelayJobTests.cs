@@ -25,7 +25,7 @@ using Xunit;
 namespace DRAVEVIO.PCM.CP.Tests
 {
     /// <summary>
-    /// Relay jobs J7-J10, J13, J14, J16 and J21 through their proxies or entry classes, against the relay
+    /// The relay jobs through their proxies or entry classes, against the relay
     /// stand-in (stubs/ied/start.sh, started once here): relay type FDR 1.2, technical key RLY_A1, template
     /// identifier RLY_A_TEMPLATE_1, configuration last changed 2026-12-01 08:00:00.
     /// </summary>
@@ -75,10 +75,10 @@ namespace DRAVEVIO.PCM.CP.Tests
 
         private static ITransactionDispatcher Crw() { return new DRAVEVIO.PCM.CP.CommonRW.Dispatcher.ProxyDispatcher(); }
 
-        // ------------------------------------------------------------------ J7 common read/write
+        // ------------------------------------------------------------------ common read/write
 
         [Fact]
-        public void J7_ReadTransaction_ListsTheIEDsPartsAndCommitTakesTheRelaysTemplateIdentifier()
+        public void ReadTransaction_ListsTheIEDsPartsAndCommitTakesTheRelaysTemplateIdentifier()
         {
             NavigatorObject ied = CreateIed();
             ITransactionDispatcher crw = Crw();
@@ -92,7 +92,7 @@ namespace DRAVEVIO.PCM.CP.Tests
         }
 
         [Fact]
-        public void J7_WriteTransaction_RefusesATechnicalKeyLongerThan18Characters()
+        public void WriteTransaction_RefusesATechnicalKeyLongerThan18Characters()
         {
             NavigatorObject ied = CreateIed();
             ied.Dso.SetPropertyValue("SCLTechnicalKey", "KEY_LONGER_THAN_18_CHARS");
@@ -100,7 +100,7 @@ namespace DRAVEVIO.PCM.CP.Tests
         }
 
         [Fact]
-        public void J7_WriteTransaction_StopsOnATemplateIdentifierMismatch()
+        public void WriteTransaction_StopsOnATemplateIdentifierMismatch()
         {
             NavigatorObject ied = CreateIed();
             ied.Dso.SetPropertyValue("TemplateIdentifier", "OTHER_TEMPLATE");
@@ -108,7 +108,7 @@ namespace DRAVEVIO.PCM.CP.Tests
         }
 
         [Fact]
-        public void J7_WriteTransaction_WithTheRelaysIdentifierCommits()
+        public void WriteTransaction_WithTheRelaysIdentifierCommits()
         {
             NavigatorObject ied = CreateIed();
             ied.Dso.SetPropertyValue("TemplateIdentifier", RelayTemplate);
@@ -118,7 +118,7 @@ namespace DRAVEVIO.PCM.CP.Tests
         }
 
         [Fact]
-        public void J7_ReadAfterAWriteOnTheSameDispatcher_IsCommittedAsARead()
+        public void ReadAfterAWriteOnTheSameDispatcher_IsCommittedAsARead()
         {
             NavigatorObject ied = CreateIed();
             ied.Dso.SetPropertyValue("TemplateIdentifier", RelayTemplate);
@@ -132,7 +132,7 @@ namespace DRAVEVIO.PCM.CP.Tests
         }
 
         [Fact]
-        public void J7_ReadTransaction_StopsOnATechnicalKeyMismatch()
+        public void ReadTransaction_StopsOnATechnicalKeyMismatch()
         {
             NavigatorObject ied = CreateIed();
             ied.Dso.SetPropertyValue("SCLTechnicalKey", "OTHERKEY");
@@ -143,7 +143,7 @@ namespace DRAVEVIO.PCM.CP.Tests
         }
 
         [Fact]
-        public void J7_CancelledTransaction_EndsTheSharedSessionAndStopsTheToolsJob()
+        public void CancelledTransaction_EndsTheSharedSessionAndStopsTheToolsJob()
         {
             NavigatorObject ied = CreateIed();
             Configure(ied, RelayModified);
@@ -161,7 +161,7 @@ namespace DRAVEVIO.PCM.CP.Tests
             Assert.Contains("cancelled", ex.Message);
         }
 
-        // ------------------------------------------------------------------ J8 DNP3 point list
+        // ------------------------------------------------------------------ DNP3 point list
 
         private static CMTProtocolObjectType DnpPointType()
         {
@@ -190,7 +190,7 @@ namespace DRAVEVIO.PCM.CP.Tests
         }
 
         [Fact]
-        public void J8_PointList_WrittenToTheRelayIsReadBackToItsSignals()
+        public void PointList_WrittenToTheRelayIsReadBackToItsSignals()
         {
             NavigatorObject ied = CreateIed();
             IIED model = Configure(ied, RelayModified);
@@ -210,7 +210,7 @@ namespace DRAVEVIO.PCM.CP.Tests
         }
 
         [Fact]
-        public void J8_Read_RefusesWhenTheRelaysConfigurationChangedSinceTheProjectsLastWrite()
+        public void Read_RefusesWhenTheRelaysConfigurationChangedSinceTheProjectsLastWrite()
         {
             NavigatorObject ied = CreateIed();
             Configure(ied, RelayModified.AddDays(-1));
@@ -218,14 +218,14 @@ namespace DRAVEVIO.PCM.CP.Tests
             Assert.Throws<ConfigurationTimeStampMismatchException>(() => cmt.ReadProtocolConfigurationFromIed(ied, CMTProtocolEnum.DNP, null));
         }
 
-        // ------------------------------------------------------------------ J9 configuration migration
+        // ------------------------------------------------------------------ configuration migration
 
         [Fact]
-        public void J9_Migration_ReimportsTheSCLWithTheNewVersionsIEDAttributesAndMarksTheIED()
+        public void Migration_ReimportsTheSCLWithTheNewVersionsIEDAttributesAndMarksTheIED()
         {
             NavigatorObject ied = CreateIed();
             Configure(ied, RelayModified);
-            string project = Path.Combine(Path.GetTempPath(), "J9-" + ied.Dso.GuidValue + ".scd");
+            string project = Path.Combine(Path.GetTempPath(), "migration-" + ied.Dso.GuidValue + ".scd");
             File.WriteAllText(project, "<SCL xmlns=\"http://www.iec.ch/61850/2003/SCL\"><IED name=\"" + TechKey + "\" type=\"FDR\" manufacturer=\"DRAVEVIO\" configVersion=\"1.1\">"
                 + "<Services /><AccessPoint name=\"AP1\"><Server><Authentication none=\"false\" /></Server></AccessPoint></IED></SCL>");
             SCLDataServer scl = (SCLDataServer)ied.Kernel.GetServiceTool("SCLDataServer");
@@ -238,7 +238,7 @@ namespace DRAVEVIO.PCM.CP.Tests
 
             Assert.Equal("true", ied.Dso.GetPropertyValue("IsICMPerformed"));
             Assert.Equal("REx 630", ied.Dso.GetPropertyValue("Family"));
-            string export = Path.Combine(Path.GetTempPath(), "J9-" + ied.Dso.GuidValue + "-out.scd");
+            string export = Path.Combine(Path.GetTempPath(), "migration-" + ied.Dso.GuidValue + "-out.scd");
             scl.ExportSCL(ied, export, null);
             XmlDocument migrated = new XmlDocument();
             migrated.Load(export);
@@ -250,7 +250,7 @@ namespace DRAVEVIO.PCM.CP.Tests
         }
 
         [Fact]
-        public void J9_SetCurrentIEDVersion_TakesOnlyASupportedVersion()
+        public void SetCurrentIEDVersion_TakesOnlyASupportedVersion()
         {
             NavigatorObject ied = CreateIed();
             DRAVEVIO.PCM.Tools.ICMInterfaces.IIEDConfigurationMigration_V2 icm = new DRAVEVIO.PCM.CP.ConfMigration.Dispatchers.ProxyDispatcher();
@@ -261,10 +261,10 @@ namespace DRAVEVIO.PCM.CP.Tests
             Assert.Equal("0", ied.Dso.GetPropertyValue("IEDRevision"));
         }
 
-        // ------------------------------------------------------------------ J10 reboot / restart
+        // ------------------------------------------------------------------ reboot / restart
 
         [Fact]
-        public void J10_RebootIED_ThroughTheObjectTypesChangeSemanticsService()
+        public void RebootIED_ThroughTheObjectTypesChangeSemanticsService()
         {
             NavigatorObject ied = CreateIed();
             DataHelper dataHelper = new CommonHelper().InitializeDataHelper(ied);
@@ -273,10 +273,10 @@ namespace DRAVEVIO.PCM.CP.Tests
             Assert.False(service.DoChangeSemantic(ied, ChangeSemanticEnum.ApplicationSettings, new string[0]));
         }
 
-        // ------------------------------------------------------------------ J13 configuration identifier
+        // ------------------------------------------------------------------ configuration identifier
 
         [Fact]
-        public void J13_ConfigurationIdentifier_WrittenToTheRelayIsReadBack()
+        public void ConfigurationIdentifier_WrittenToTheRelayIsReadBack()
         {
             NavigatorObject ied = CreateIed();
             DRAVEVIO.PCM.CP.IEDConfigurationIdentifier.Classes.ProxyDispatcher identifier = new DRAVEVIO.PCM.CP.IEDConfigurationIdentifier.Classes.ProxyDispatcher();
@@ -292,10 +292,10 @@ namespace DRAVEVIO.PCM.CP.Tests
             }
         }
 
-        // ------------------------------------------------------------------ J14 connection status
+        // ------------------------------------------------------------------ connection status
 
         [Fact]
-        public void J14_ConnectionStatus_OnlineAtTheRelaysAddressOnlyWhenItIsValid()
+        public void ConnectionStatus_OnlineAtTheRelaysAddressOnlyWhenItIsValid()
         {
             NavigatorObject ied = CreateIed();
             DRAVEVIO.PCM.CP.IEDConnection.Dispatchers.ConnectionStatus status = new DRAVEVIO.PCM.CP.IEDConnection.Dispatchers.ConnectionStatus();
@@ -304,10 +304,10 @@ namespace DRAVEVIO.PCM.CP.Tests
             Assert.False(status.GetConnectionStatus(ied));
         }
 
-        // ------------------------------------------------------------------ J16 site information
+        // ------------------------------------------------------------------ site information
 
         [Fact]
-        public void J16_SiteInformation_IsWrittenAndReadBackAndAnInvalidAddressRefused()
+        public void SiteInformation_IsWrittenAndReadBackAndAnInvalidAddressRefused()
         {
             NavigatorObject ied = CreateIed();
             ILCTDispatcher lct = new DRAVEVIO.PCM.CP.LCT.LCTDispatcher();
@@ -324,10 +324,10 @@ namespace DRAVEVIO.PCM.CP.Tests
             Assert.Contains("IPAddress", ex.Message);
         }
 
-        // ------------------------------------------------------------------ J21 technical key
+        // ------------------------------------------------------------------ technical key
 
         [Fact]
-        public void J21_TechnicalKey_ReadFromTheRelayAndSetInIt()
+        public void TechnicalKey_ReadFromTheRelayAndSetInIt()
         {
             NavigatorObject ied = CreateIed();
             DRAVEVIO.PCM.CP.TechnicalKey.Classes.ProxyDispatcher keys = new DRAVEVIO.PCM.CP.TechnicalKey.Classes.ProxyDispatcher();
@@ -345,10 +345,10 @@ namespace DRAVEVIO.PCM.CP.Tests
             }
         }
 
-        // ------------------------------------------------------------------ J24 GPST setting data
+        // ------------------------------------------------------------------ GPST setting data
 
         [Fact]
-        public void J24_SettingNames_AreExpandedPerSettingGroup()
+        public void SettingNames_AreExpandedPerSettingGroup()
         {
             DRAVEVIO.PCM.PCMInterfaces.Tools.GPST.IDistanceProtectionSettingData_650 data = new DRAVEVIO.PCM.CP.GPST.Classes.DistanceProtectionSettingData_650();
             ((DRAVEVIO.PCM.PCMInterfaces.Tools.GPST.IDistanceProtectionSettingData)data).NumberOfSettingsGroups = 3;

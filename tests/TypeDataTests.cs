@@ -19,7 +19,7 @@ using Xunit;
 
 namespace DRAVEVIO.PCM.CP.Tests
 {
-    /// <summary>Jobs J1-J6: the type data of relay type FDR_630, reached through its object type as the host reaches it.</summary>
+    /// <summary>The type data of relay type FDR_630, reached through its object type as the host reaches it.</summary>
     public class TypeDataTests
     {
         private static IPCMCDSTypeData LoadTypeData(NavigatorObject ied)

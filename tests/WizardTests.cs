@@ -20,7 +20,7 @@ using Xunit;
 namespace DRAVEVIO.PCM.CP.Tests
 {
     /// <summary>
-    /// Jobs J22 (configuration wizard of a new IED, ConfigurationWizard ConfigWizardMain) and J23 (licence update tool, ConfigurationWizard
+    /// The configuration wizard of a new IED (ConfigurationWizard ConfigWizardMain) and the licence update tool (ConfigurationWizard
     /// LicenseUpdateToolMain): the wizard is opened in the host's wizard dialog as the host does, and its own pages
     /// are driven through the dialog's buttons and the pages' controls (run under Xvfb). The IED object is a new one
     /// of the package's object type FDR_630, IP 127.0.0.1.
@@ -184,7 +184,7 @@ namespace DRAVEVIO.PCM.CP.Tests
             return ((ConfigurationDataServer)ied.Kernel.GetServiceTool("ConfigurationDataServer")).GetRootIEDObject(ied);
         }
 
-        /// <summary>J22, REx 630 offline: the order code chosen on the package's pages becomes the IED's order code, housing, module and display in the configuration data server.</summary>
+        /// <summary>REx 630 offline: the order code chosen on the package's pages becomes the IED's order code, housing, module and display in the configuration data server.</summary>
         [Fact]
         public void ConfigurationWizard630OfflineSetsUpTheIedFromItsOrderCode()
         {
@@ -216,7 +216,7 @@ namespace DRAVEVIO.PCM.CP.Tests
             Assert.Contains("Configuration Wizard", ((ConfigurationDataServer)ied.Kernel.GetServiceTool("ConfigurationDataServer")).GetModel(ied).StoredBy);
         }
 
-        /// <summary>J22, REx 630 online: type, version and order code are read from the relay (stand-in: FDR 1.2, order code FDRA01S1LNNNNNNNNN) and set the IED up; the order code's card goes to its slot.</summary>
+        /// <summary>REx 630 online: type, version and order code are read from the relay (stand-in: FDR 1.2, order code FDRA01S1LNNNNNNNNN) and set the IED up; the order code's card goes to its slot.</summary>
         [Fact]
         public void ConfigurationWizard630OnlineSetsUpTheIedFromTheRelay()
         {
@@ -292,7 +292,7 @@ namespace DRAVEVIO.PCM.CP.Tests
             }
         }
 
-        /// <summary>J23, REx 630 offline: a new order code of the set-up IED becomes its order code and licensed functions; the host's licence validation is asked with the housing as it was.</summary>
+        /// <summary>REx 630 offline: a new order code of the set-up IED becomes its order code and licensed functions; the host's licence validation is asked with the housing as it was.</summary>
         [Fact]
         public void LicenseUpdateTool630OfflineUpdatesTheOrderCode()
         {
@@ -348,7 +348,7 @@ namespace DRAVEVIO.PCM.CP.Tests
             Assert.Equal("FDRA01S1LNNNNNNNNN", ied.Dso.GetPropertyValue("OrderCode"));
         }
 
-        /// <summary>J23, REx 650 online: the set-up IED (order options file: IO16 in slot 100) is updated from the relay, which reports IO8 there; the module is replaced.</summary>
+        /// <summary>REx 650 online: the set-up IED (order options file: IO16 in slot 100) is updated from the relay, which reports IO8 there; the module is replaced.</summary>
         [Fact]
         public void LicenseUpdateTool650OnlineReplacesTheHardwareTheRelayReports()
         {

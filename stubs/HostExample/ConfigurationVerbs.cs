@@ -1,6 +1,6 @@
-// Stand-in for the host engineering tool (its configuration tools): the verbs of jobs J15 (application
-// configuration tool: graphical data, forcing, online monitoring), J19 (SCL files of the relay, SCL type data
-// for the SCL data server, SCL P-elements) and J20 (application, display and hardware configuration). Each
+// Stand-in for the host engineering tool (its configuration tools): the verbs of the application
+// configuration tool (graphical data, forcing, online monitoring), of the SCL jobs (SCL files of the relay, SCL
+// type data for the SCL data server, SCL P-elements) and of the application, display and hardware configuration. Each
 // verb makes an IED object, reaches the job's entry class by its class name, calls it as the host's tool
 // would and prints what came back.
 using System;
@@ -29,7 +29,7 @@ namespace HostExample
         public const string ACTDispatcher = "DRAVEVIO.PCM.CP.InstanceData.Dispatchers.ProxyDispatcher, DRAVEVIO.PCM.CP.InstanceData";
         public const string SCLDispatcher = "DRAVEVIO.PCM.CP.SCLDS.Dispatchers.ProxyDispatcher, DRAVEVIO.PCM.CP.SCLDS";
 
-        // ------------------------------------------------------------------ J19 SCL files of the relay
+        // ------------------------------------------------------------------ SCL files of the relay
 
         /// <summary>Prints an SCL file: its name, size and the IP address of each connected access point.</summary>
         private static void PrintSCLFile(FileInfo file)
@@ -99,7 +99,7 @@ namespace HostExample
         }
 
         /// <summary>
-        /// J19 write: the host's SCL data server exports the IED's configured CID (here: the relay's CID read
+        /// Write: the host's SCL data server exports the IED's configured CID (here: the relay's CID read
         /// back, with the IED description Desc=... of the project) and its CCF, and hands both to the
         /// dispatcher, CCF first. Write61850=0 stands for the user declining the 61850 write in the common
         /// read/write tool.
@@ -142,7 +142,7 @@ namespace HostExample
         }
     
 
-        // ------------------------------------------------------------------ J15 application configuration tool
+        // ------------------------------------------------------------------ application configuration tool
 
         /// <summary>Creates the application configuration tool's dispatcher for the IED, by its class name, as the host does.</summary>
         private static IPCMACTDispatcher_v4 CreateACT(NavigatorObject ied)
@@ -176,7 +176,7 @@ namespace HostExample
         }
 
         /// <summary>
-        /// J15 write: the tool's graphical data (read from the relay, with a sheet Sheet=... added) is written
+        /// Write: the tool's graphical data (read from the relay, with a sheet Sheet=... added) is written
         /// back; the relay's checksum parameter decides whether anything is sent.
         /// </summary>
         [Verb("act-write")]
@@ -267,7 +267,7 @@ namespace HostExample
             return block;
         }
 
-        /// <summary>J15 forcing: forces signal Signal=... (default OP) of the block to Value=... and then off again.</summary>
+        /// <summary>Forcing: forces signal Signal=... (default OP) of the block to Value=... and then off again.</summary>
         [Verb("act-force")]
         private static int ACTForce(string[] args)
         {
@@ -290,7 +290,7 @@ namespace HostExample
         }
     
         /// <summary>
-        /// J15 online monitoring: the tool activates the block's signals, waits for the first values the
+        /// Online monitoring: the tool activates the block's signals, waits for the first values the
         /// package reports (at most Seconds=..., default 20) and stops monitoring.
         /// </summary>
         [Verb("act-monitor")]
@@ -320,7 +320,7 @@ namespace HostExample
             });
         }
     
-        // ------------------------------------------------------------------ J20 application, display and hardware configuration
+        // ------------------------------------------------------------------ application, display and hardware configuration
 
         /// <summary>The configuration dispatcher of the IED, through the object type's broker.</summary>
         private static IPCMConfigurationDispatcher_v3 CreateConfigurationDispatcher(NavigatorObject ied)
@@ -439,7 +439,7 @@ namespace HostExample
         }
     
         /// <summary>
-        /// J20 finalize: after the IED's options changed, the dispatcher recomputes the IED's filters from the
+        /// Finalize: after the IED's options changed, the dispatcher recomputes the IED's filters from the
         /// fitted hardware and display and has the CDS reload the type data.
         /// </summary>
         [Verb("cfg-finalize")]
@@ -469,12 +469,12 @@ namespace HostExample
             });
         }
     
-        // ------------------------------------------------------------------ J19 SCL type data and SCL parameters
+        // ------------------------------------------------------------------ SCL type data and SCL parameters
 
         public const string SCLTypeData = "DRAVEVIO.PCM.CP.SCLDS.Classes.CPSCLTypeData, DRAVEVIO.PCM.CP.SCLDS";
 
         /// <summary>
-        /// J19 type data: what the host's SCL data server asks the package for an IED: the IED's services
+        /// Type data: what the host's SCL data server asks the package for an IED: the IED's services
         /// (mini ICD), the mini ICD of the edition, and for the project's function block Block=... its LN
         /// definitions, data set definitions and the SCL of its LN types.
         /// </summary>
@@ -524,7 +524,7 @@ namespace HostExample
         }
 
         /// <summary>
-        /// J19 P-elements: the IED's addresses the SCL data server supervises, and a new IP address
+        /// P-elements: the IED's addresses the SCL data server supervises, and a new IP address
         /// IP-ELEMENT=... the data server hands back, which the package writes into the IED's parameter
         /// (Parameter=... its native name in the parameter data server).
         /// </summary>
@@ -552,7 +552,7 @@ namespace HostExample
         }
     
         /// <summary>
-        /// J20 application write: the project's application (here: the relay's application read back into the
+        /// Application write: the project's application (here: the relay's application read back into the
         /// project, last changed at Modified=...) is written to the relay; the relay refuses when its own
         /// configuration changed since.
         /// </summary>
@@ -595,7 +595,7 @@ namespace HostExample
             }
         }
 
-        /// <summary>J20 display read: the relay's local HMI display is read into the IED's display in the project.</summary>
+        /// <summary>Display read: the relay's local HMI display is read into the IED's display in the project.</summary>
         [Verb("cfg-display-read")]
         private static int ConfigurationDisplayRead(string[] args)
         {
@@ -615,7 +615,7 @@ namespace HostExample
         }
     
         /// <summary>
-        /// J20 display write: the display read from the relay gets the container caption Caption=... and is
+        /// Display write: the display read from the relay gets the container caption Caption=... and is
         /// written back (refused when the relay's configuration changed after Modified=...), then read again.
         /// </summary>
         [Verb("cfg-display-write")]

@@ -1,5 +1,5 @@
-// Stand-in for the host engineering tool (its relay tools): the verbs of jobs J11 (disturbance
-// recordings), J12 (IED compare), J17 (signal monitoring and forcing) and J18 (event list, audit log,
+// Stand-in for the host engineering tool (its relay tools): the verbs of the disturbance
+// recordings, the IED compare, the signal monitoring and forcing and the event jobs (event list, audit log,
 // event-viewer settings). Each verb makes an IED object, reaches the job's dispatcher by its class name
 // (an internal one by reflection), calls it as the host's tool would and prints what came back.
 using System;
@@ -89,7 +89,7 @@ namespace HostExample
             model.LastModification = lastModification;
         }
 
-        // ------------------------------------------------------------------ J11 disturbance recordings
+        // ------------------------------------------------------------------ disturbance recordings
 
         private static IPCMDRDispatcher_v3 CreateDR(NavigatorObject ied)
         {
@@ -213,7 +213,7 @@ namespace HostExample
             }
         }
 
-        // ------------------------------------------------------------------ J12 IED compare
+        // ------------------------------------------------------------------ IED compare
 
         /// <summary>
         /// Starts and finishes an IED compare. The project's licence is ProjectFlags=flag,flag (software
@@ -258,7 +258,7 @@ namespace HostExample
             }
         }
 
-        // ------------------------------------------------------------------ J17 signal monitoring and forcing
+        // ------------------------------------------------------------------ signal monitoring and forcing
 
         private static IPCMSignalMonitoringDispatcher_v20 CreateMonitoring(NavigatorObject ied, out Page[] pages)
         {
@@ -371,7 +371,7 @@ namespace HostExample
             return 0;
         }
 
-        // ------------------------------------------------------------------ J18 events, audit log, settings
+        // ------------------------------------------------------------------ events, audit log, settings
 
         private static void PrintEvents(string what, bool result, PCMEventListEntry[] events, bool more)
         {

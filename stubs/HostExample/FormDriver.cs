@@ -1,4 +1,4 @@
-// Stand-in for the user at the host's screen during the form jobs (J13, J21): while the package's forms are
+// Stand-in for the user at the host's screen during the form jobs (configuration identifier, technical key): while the package's forms are
 // open (under Xvfb), a timer on the UI thread prints each form that appears (its title and the texts of its
 // labels and boxes) and answers it as the script of the verb says: message boxes get the button asked for,
 // the package's dialogs get their fields filled and a button clicked, by the control names of the dialog.

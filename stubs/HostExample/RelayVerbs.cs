@@ -1,4 +1,4 @@
-// Stand-in for the host engineering tool's part in the relay jobs J7-J10, J13, J14, J16 and J21: it makes an
+// Stand-in for the host engineering tool's part in the relay jobs: it makes an
 // IED object of the package's object type (properties from the command line, e.g. IP=127.0.0.1), registers
 // the host's service tools (configuration data server, SCL data server), reaches each job's entry class by
 // its class name as the host does (by reflection, internal ones too), runs it and prints what came back.
@@ -86,7 +86,7 @@ namespace HostExample
                 Console.WriteLine("  " + name + " = " + (ied.Dso.HasProperty(name) ? Convert.ToString(ied.Dso.GetPropertyValue(name)) : "(none)"));
         }
 
-        /// <summary>J14: is the relay reachable (IEDConnection ConnectionStatus, a ping to the IED's IP).</summary>
+        /// <summary>Is the relay reachable (IEDConnection ConnectionStatus, a ping to the IED's IP).</summary>
         [Verb("connstatus")]
         private static int ConnStatus(string[] args)
         {
@@ -107,7 +107,7 @@ namespace HostExample
         }
 
         /// <summary>
-        /// J10: reboot the relay (What=reboot, SPA 10V43) or restart its applications (What=restart, 10V42)
+        /// Reboot the relay (What=reboot, SPA 10V43) or restart its applications (What=restart, 10V42)
         /// through the change-semantics service the object type loaded for the IED.
         /// </summary>
         [Verb("restart")]
@@ -125,7 +125,7 @@ namespace HostExample
         }
 
         /// <summary>
-        /// J16: life-cycle traceability: write the site information of the relay (Customer=, Street=, House=,
+        /// Life-cycle traceability: write the site information of the relay (Customer=, Street=, House=,
         /// Zip=, City=, Country=), read it back with the IED's identity, then ask what else the dispatcher offers.
         /// </summary>
         [Verb("siteinfo")]
@@ -159,7 +159,7 @@ namespace HostExample
         }
 
         /// <summary>
-        /// J24: the host's part in the graphical protection-setting tool (GPST): it fills a distance-protection
+        /// The host's part in the graphical protection-setting tool (GPST): it fills a distance-protection
         /// setting holder with the number of setting groups (Groups=) and one raw setting name (Name=, none for an
         /// empty list), and reads the names per setting group that the package expands from it.
         /// </summary>
@@ -179,7 +179,7 @@ namespace HostExample
         }
 
         /// <summary>
-        /// J7: the common read/write transaction of the whole IED (CommonRW.Dispatcher ProxyDispatcher): Mode=read (default)
+        /// The common read/write transaction of the whole IED (CommonRW.Dispatcher ProxyDispatcher): Mode=read (default)
         /// or write begins it and commits, Mode=cancel begins a read and cancels it.
         /// </summary>
         [Verb("rwtransaction")]
@@ -202,7 +202,7 @@ namespace HostExample
         }
 
         /// <summary>
-        /// J13: the configuration identifier (IEDConfigurationIdentifier ConfigurationIdentifierForm, the verb handler the host calls):
+        /// The configuration identifier (IEDConfigurationIdentifier ConfigurationIdentifierForm, the verb handler the host calls):
         /// reads the relay's identifier and shows it beside the project's; Id=new writes a generated one,
         /// Id=&lt;text&gt; writes that text, no Id only looks.
         /// </summary>
@@ -235,7 +235,7 @@ namespace HostExample
         }
 
         /// <summary>
-        /// J21: the technical key (TechnicalKey IEDTechnicalKeySetter, the verb handler the host calls): reads the relay's
+        /// The technical key (TechnicalKey IEDTechnicalKeySetter, the verb handler the host calls): reads the relay's
         /// key, then Use=ied puts it into the project, Use=project writes the project's key (SCLTechnicalKey) to
         /// the relay, Use=user with Key=... sets that key in both; no Use cancels the dialog.
         /// </summary>
@@ -340,7 +340,7 @@ namespace HostExample
         }
 
         /// <summary>
-        /// J9: IED configuration migration after a package upgrade (ConfMigration.Dispatchers ProxyDispatcher): the IED's current and
+        /// IED configuration migration after a package upgrade (ConfMigration.Dispatchers ProxyDispatcher): the IED's current and
         /// supported versions, the configuration update (SCL round trip through the SCL data server, fixed
         /// instances, IED properties, store), and To=&lt;version&gt; sets the IED's version.
         /// </summary>
@@ -435,7 +435,7 @@ namespace HostExample
         }
 
         /// <summary>
-        /// J8: the DNP3 point list (CMT.Dispatcher ProxyDispatcher): the initial masters, then the mapped output signals
+        /// The DNP3 point list (CMT.Dispatcher ProxyDispatcher): the initial masters, then the mapped output signals
         /// written to the relay and read back into a fresh set of CMT objects. Modified=... gives the project a
         /// different time of last change than the relay's (the time-stamp check refuses then).
         /// </summary>

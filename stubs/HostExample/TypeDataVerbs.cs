@@ -1,4 +1,4 @@
-// Stand-in for the host engineering tool's use of the package's type data (jobs J1-J6): it reaches the
+// Stand-in for the host engineering tool's use of the package's type data: it reaches the
 // dispatchers through the broker interfaces the object type implements, or by class name where the code
 // names no broker (user-management type data, protocol mapping rules, signal-matrix capability).
 using System;
@@ -53,7 +53,7 @@ namespace HostExample
             return Assembly.LoadFrom(Path.Combine(location, assembly + ".dll")).CreateInstance(type);
         }
 
-        /// <summary>Loads the IED's type system through the object type (J1).</summary>
+        /// <summary>Loads the IED's type system through the object type.</summary>
         public static IPCMCDSTypeData LoadTypeData(IPCMNavigatorStructureObject ied)
         {
             IPCMCDSTypeData typeData = ((IPCMCDSTypeDataBroker)ied.PCMObjectType).GetCDSTypeData(ied);

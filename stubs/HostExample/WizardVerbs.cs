@@ -1,5 +1,5 @@
-// Stand-in for the host engineering tool's part in the wizard jobs J22 (configuration wizard of a new IED)
-// and J23 (licence update tool): it makes a new IED object of the package's object type (properties from
+// Stand-in for the host engineering tool's part in the wizard jobs, the configuration wizard of a new IED
+// and the licence update tool: it makes a new IED object of the package's object type (properties from
 // the command line, e.g. IP=127.0.0.1), registers the host's service tools (configuration data server, SCL
 // data server, localizer, IED user management with the login given as User=/Password=) and its licence-
 // validation tool, creates the wizard's main class by its name as the host does (the licence update tool's
@@ -97,7 +97,7 @@ namespace HostExample
                             Console.WriteLine("  " + application.Name + "/" + task.Name + "/" + pou.Name + ": " + block);
         }
 
-        /// <summary>J22: the configuration wizard on a new IED (ConfigurationWizard ConfigWizardMain).</summary>
+        /// <summary>The configuration wizard on a new IED (ConfigurationWizard ConfigWizardMain).</summary>
         [Verb("wizard")]
         private static int Wizard(string[] args)
         {
@@ -109,7 +109,7 @@ namespace HostExample
             return result == DialogResult.OK && !ied.Deleted ? 0 : 1;
         }
 
-        /// <summary>J23: the licence update tool (ConfigurationWizard LicenseUpdateToolMain) on a new IED once the configuration wizard has set it up.</summary>
+        /// <summary>The licence update tool (ConfigurationWizard LicenseUpdateToolMain) on a new IED once the configuration wizard has set it up.</summary>
         [Verb("lut")]
         private static int LicenseUpdate(string[] args)
         {
