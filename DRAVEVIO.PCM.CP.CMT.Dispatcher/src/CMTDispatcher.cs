@@ -183,13 +183,13 @@ namespace DRAVEVIO.PCM.CP.CMT.Dispatcher
                                 // kept per master index, not per name.
                                 cmtSignalObject = new CMTSignalObject(signal.ObjectID, signal.Caption, signal.Description, masterObjects);
                                 cmtSignalObject.BaseSignal.PcmObjectTypeForThis = (signal as CMTSignalObject).BaseSignal.PcmObjectTypeForThis;
-                                (cmtSignalObject as CMTSignalObject).SignalStatus = (signal as CMTSignalObject).SignalStatus;
+                                cmtSignalObject.SignalStatus = (signal as CMTSignalObject).SignalStatus;
                                 foreach (ICMTMasterObject master in cmtSignalObject.MasterObjects)
                                 {
                                     string oldMasterName;
                                     if (dict.TryGetValue(master.Name, out oldMasterName))
                                     {
-                                        (cmtSignalObject as CMTSignalObject).SetInitialValues(master.Name, ((CMTSignalObject)signal).GetToolValues(oldMasterName));
+                                        cmtSignalObject.SetInitialValues(master.Name, ((CMTSignalObject)signal).GetToolValues(oldMasterName));
                                     }
 
                                     if (signal.IsMasterConnected(master.Index))
@@ -1147,20 +1147,20 @@ namespace DRAVEVIO.PCM.CP.CMT.Dispatcher
                 {
                     case CMTProtocolEnum.DNP:
                         // If the signal's protocol properties have no "Object" entry, the point is
-                        // written with object attribute 0.
-                        var objAttribOID = 0;
+                        // written with point type 0.
+                        var pointType = 0;
                         if (protocolParams.ContainsKey("Object"))
                         {
-                            objAttribOID = Convert.ToInt32(protocolParams["Object"]);
+                            pointType = Convert.ToInt32(protocolParams["Object"]);
                         }
-                        var strAPPID = GetFullOID(nso, cds, signalObject.ObjectID);
+                        var objAttrOid = GetFullOID(nso, cds, signalObject.ObjectID);
                         // An empty address is logged and still written, so the key slot stays in
                         // use and later keys do not shift.
-                        if (string.IsNullOrEmpty(strAPPID))
+                        if (string.IsNullOrEmpty(objAttrOid))
                         {
                             Log.Write("Unable to create ObjAttrOid for " + signalObject.Caption, SeverityLevel.Debug, this._iedCaption);
                         }
-                        _cmtFacade.AddSignalPointList(_pointListKey, objAttribOID, strAPPID);
+                        _cmtFacade.AddSignalPointList(_pointListKey, pointType, objAttrOid);
                         Log.Write(_cmtFacade.DebugMessage, SeverityLevel.Debug, _iedCaption);
                         if (iedPointListTable.Rows.Count != 0)
                         {
@@ -1368,7 +1368,7 @@ namespace DRAVEVIO.PCM.CP.CMT.Dispatcher
         private string GetFullOID(IPCMNavigatorStructureObject nso, IPCMConfigurationDataServer cds,
                                   Guid signalGuid)
         {
-            string strAPPID = string.Empty;
+            string fullOID = string.Empty;
             string instancesNumber = string.Empty;
             var signal = cds.LookupCDSObject(nso, signalGuid) as ISignal;
             try
@@ -1420,7 +1420,7 @@ namespace DRAVEVIO.PCM.CP.CMT.Dispatcher
                     var strFullAddress = new System.Text.StringBuilder(strApp);
                     strFullAddress.Append(".").Append(fBlockType.FuncOID).Append(".")
                     .Append(instancesNumber).Append(".").Append(signalOID);
-                    strAPPID = strFullAddress.ToString();
+                    fullOID = strFullAddress.ToString();
                 }
                 else
                 {
@@ -1459,7 +1459,7 @@ namespace DRAVEVIO.PCM.CP.CMT.Dispatcher
                         var strFullAddress = new System.Text.StringBuilder(strApp);
                         strFullAddress.Append(".").Append(cardOID).Append(".")
                         .Append(hwModule.SlotIdentifier).Append(".").Append(channelOID);
-                        strAPPID = strFullAddress.ToString();
+                        fullOID = strFullAddress.ToString();
                     }
                     else
                     {
@@ -1474,7 +1474,7 @@ namespace DRAVEVIO.PCM.CP.CMT.Dispatcher
                 Log.Write(excep, SeverityLevel.Low, _iedCaption);
                 throw new SignalNotFoundException(signalGuid);
             }
-            return strAPPID;
+            return fullOID;
         }
 
         /// <summary>
