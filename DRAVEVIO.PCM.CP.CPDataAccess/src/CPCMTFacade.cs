@@ -173,25 +173,25 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
         /// <summary>
         /// Function to delete point list Master for a specified MasterId and Point list key.
         /// </summary>
-        /// <param name="pointListKey">Point Key.</param>
+        /// <param name="keys">MasterId and point list key.</param>
         /// <returns>bool</returns>
-        public bool DeleteMasterPointList(params object[] pointListKey)
+        public bool DeleteMasterPointList(params object[] keys)
         {
             bool rowsDeleted = false;
             try
             {
                 // Takes exactly two keys in order: MasterId first, then PointListKey.
                 int rowsAffected = autoSQLGenODBCCommunication.DeleteRows("Dnp3MasterPointList",
-                    "MasterId=" + pointListKey[0].ToString()
+                    "MasterId=" + keys[0].ToString()
                     + " AND PointListKey="
-                    + pointListKey[1].ToString());
+                    + keys[1].ToString());
 
                 if (rowsAffected > 0)
                 {
                     rowsDeleted = true;
                 }
-                debugMessage = "DNP3MasterPointList -> Row Deleted -> MasterId = " + pointListKey[0].ToString()
-                    + " + PointListKey = " + pointListKey[1].ToString();
+                debugMessage = "DNP3MasterPointList -> Row Deleted -> MasterId = " + keys[0].ToString()
+                    + " + PointListKey = " + keys[1].ToString();
 
             }
             catch (Exception) { throw; }

@@ -690,8 +690,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
         {
             DataSet querySet = this.GetInnerXML(iedDescriptionFile, "IEDDescription//IEDType");
             // Uses the first DeviceType row; a missing table or row throws.
-            string deviceImageFile = querySet.Tables["DeviceType"].Rows[0]["IedBitmap"].ToString();
-            return deviceImageFile;
+            return querySet.Tables["DeviceType"].Rows[0]["IedBitmap"].ToString();
         }
 
         /// <summary>

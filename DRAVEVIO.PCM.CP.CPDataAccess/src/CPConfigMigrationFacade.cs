@@ -191,7 +191,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
         /// <param name="attributeName">Attribute name</param>
         public string GetAttributValue(string miniICDFilePath, string icdNode, string attributeName)
         {
-            string configVersion = string.Empty;
+            string attributeValue = string.Empty;
 
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
@@ -201,10 +201,10 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
             if (node != null)
             {
                 if (node.Attributes[attributeName] != null)
-                    configVersion = node.Attributes[attributeName].Value;
+                    attributeValue = node.Attributes[attributeName].Value;
             }
 
-            return configVersion;
+            return attributeValue;
         }
 
         /// <summary>
@@ -259,8 +259,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
             // XPath has no default namespace, so queries must use the DefaultNS prefix to reach
             // elements in the document's namespace.
             nameSpaceManager.AddNamespace("DefaultNS", xmlDoc.DocumentElement.NamespaceURI);
-            XmlNode node = xmlDoc.DocumentElement.SelectSingleNode(icdNode, nameSpaceManager);
-            return node;
+            return xmlDoc.DocumentElement.SelectSingleNode(icdNode, nameSpaceManager);
         }
 
         /// <summary>

@@ -438,11 +438,11 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                             // The list is joined and re-split on commas, so one element holding
                             // a,b adds a and b separately. Values already present are skipped.
                             var uniqueValues = string.Join(",", FilterInfoWithSwFlags[key]).Split(',');
-                            foreach (var a in uniqueValues)
+                            foreach (var instance in uniqueValues)
                             {
-                                if (!result[keyData[1].Trim() + "*" + keyData[2].Trim()].Contains(a))
+                                if (!result[keyData[1].Trim() + "*" + keyData[2].Trim()].Contains(instance))
                                 {
-                                    result[keyData[1].Trim() + "*" + keyData[2].Trim()].Add(a);
+                                    result[keyData[1].Trim() + "*" + keyData[2].Trim()].Add(instance);
                                 }
                             }
 
@@ -482,11 +482,11 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                                     if (result.ContainsKey(keyData[1].Trim() + "*" + keyData[2].Trim()))
                                     {
                                         var uniqueValues = string.Join(",", FilterInfoWithSwFlags[key]).Split(',');
-                                        foreach (var a in uniqueValues)
+                                        foreach (var instance in uniqueValues)
                                         {
-                                            if (!result[keyData[1].Trim() + "*" + keyData[2].Trim()].Contains(a))
+                                            if (!result[keyData[1].Trim() + "*" + keyData[2].Trim()].Contains(instance))
                                             {
-                                                result[keyData[1].Trim() + "*" + keyData[2].Trim()].Add(a);
+                                                result[keyData[1].Trim() + "*" + keyData[2].Trim()].Add(instance);
                                             }
                                         }
                                     }
@@ -739,9 +739,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
 
         public DataRow[] GetInstalledHWInfo(string hwcfgOid)
         {
-            DataRow[] hWName;
-            hWName = autoSQLGenODBCCommunication.SelectRows("ObjParams", "ObjAttrOid ='" + EscapeFilterValue(hwcfgOid) + "'");
-            return hWName;
+            return autoSQLGenODBCCommunication.SelectRows("ObjParams", "ObjAttrOid ='" + EscapeFilterValue(hwcfgOid) + "'");
         }
 
         /// <summary>
@@ -1038,7 +1036,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                 {
                     // Holds the file-name part of the entry. Entries that are directories give an
                     // empty string.
-                    string directoryName = Path.GetFileName(theEntry.Name);
+                    string entryFileName = Path.GetFileName(theEntry.Name);
                     string pathToStore = Path.Combine(unzipFileName, Path.GetDirectoryName(theEntry.Name));
                     // Entries such as ..\x that would resolve outside the target folder are
                     // rejected before anything is written.
@@ -1050,8 +1048,8 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                     {
                         Directory.CreateDirectory(pathToStore);
                     }
-                    string fileToStore = Path.Combine(pathToStore, directoryName);
-                    if (directoryName != string.Empty)
+                    string fileToStore = Path.Combine(pathToStore, entryFileName);
+                    if (entryFileName != string.Empty)
                     {
                         streamwriter = File.Create(fileToStore);
                         int size = 2048;
@@ -1450,15 +1448,15 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
         public string GetConnPackParamName(string fileName, string paramValue)
         {
             DataSet ds = new DataSet();
-            string xSafeFileCopyFileNameParameter = string.Empty;
+            string connPackParamName = string.Empty;
             try
             {
                 //pass the file path here
                 dataAccess.OpenConnection(fileName);
                 ds = dataAccess.ExecuteSelect("//ConnPack");
 
-                xSafeFileCopyFileNameParameter = ds.Tables["Element"].Select("Name='" + EscapeFilterValue(paramValue) + "'")[0]["Value"].ToString();
-                return xSafeFileCopyFileNameParameter;
+                connPackParamName = ds.Tables["Element"].Select("Name='" + EscapeFilterValue(paramValue) + "'")[0]["Value"].ToString();
+                return connPackParamName;
             }
             catch (Exception)
             {

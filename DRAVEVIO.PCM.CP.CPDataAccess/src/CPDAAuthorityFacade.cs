@@ -248,9 +248,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
         public DataRow[] GetCategoriesPerUser()
         {
             // query selects all data from table "CategoriesPerUser" which has the same UID
-            DataRow[] rows = communicationAutoSqlGen.SelectRows("CategoriesPerUser", "UID = " + uid);
-
-            return rows;
+            return communicationAutoSqlGen.SelectRows("CategoriesPerUser", "UID = " + uid);
         }
 
         /// <summary>
@@ -275,9 +273,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
         public DataRow[] GetCategoriesPerUser(string uid)
         {
             // query selects all data from table "CategoriesPerUser" which has the same UID
-            DataRow[] rows = communicationAutoSqlGen.SelectRows("CategoriesPerUser", "UID = '" + EscapeLiteral(uid) + "' ");
-
-            return rows;
+            return communicationAutoSqlGen.SelectRows("CategoriesPerUser", "UID = '" + EscapeLiteral(uid) + "' ");
         }
 
         /// <summary>
@@ -289,9 +285,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
         public DataRow[] GetCategoryDefinitions(string categoryID, string previligeID)
         {
             // query selects all data from table "CategoryDefinitions" which has the same CID and PID
-            DataRow[] rows = communicationAutoSqlGen.SelectRows("CategoryDefinitions", "CID = " + categoryID + " And PID = " + previligeID);
-
-            return rows;
+            return communicationAutoSqlGen.SelectRows("CategoryDefinitions", "CID = " + categoryID + " And PID = " + previligeID);
         }
 
         /// <summary>
@@ -305,7 +299,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
             bool isAdmin = false;
             DataSet umt = null;
             ArrayList privilegeIds = new ArrayList();
-            DataRow[] ctagetoryPerUserRows = null;
+            DataRow[] categoryPerUserRows = null;
             ArrayList operationIds = new ArrayList();
             string mUID = string.Empty;
             bool isUserHaveAllOperationsPerCategory = true;
@@ -334,9 +328,9 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                 mUID = GetUserUID(accountName);
 
                 //find categories per user
-                ctagetoryPerUserRows = GetCategoriesPerUser(mUID);
+                categoryPerUserRows = GetCategoriesPerUser(mUID);
 
-                foreach (DataRow drCatPerUser in ctagetoryPerUserRows)
+                foreach (DataRow drCatPerUser in categoryPerUserRows)
                 {
                     isUserHaveAllOperationsPerCategory = true;
                     // for each privilage
@@ -390,8 +384,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
         /// <returns>returns IEDversion number and IED Plant ID</returns>
         public DataRow[] GetIEDVersion()
         {
-            DataRow[] rows = communicationAutoSqlGen.SelectRows("ObjParams", "ObjAttrOid in ('Sys.ProdInfo.1.PARAM.3.Value','Sys.TermId.1.PARAM.1.Value',  'Sys.TermId.1.PARAM.9.Value' )");
-            return rows;
+            return communicationAutoSqlGen.SelectRows("ObjParams", "ObjAttrOid in ('Sys.ProdInfo.1.PARAM.3.Value','Sys.TermId.1.PARAM.1.Value',  'Sys.TermId.1.PARAM.9.Value' )");
         }
 
         #endregion
@@ -405,20 +398,20 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
         public string GetSPACode(string filename, string nodename)
         {
 
-            DataSet DScapsp = new DataSet();
+            DataSet dsSpaCode = new DataSet();
             string SPACode = string.Empty;
             try
             {
                 dataAccess.OpenConnection(filename);
-                DScapsp = dataAccess.ExecuteSelect("//" + nodename);
+                dsSpaCode = dataAccess.ExecuteSelect("//" + nodename);
                 dataAccess.CloseConnection();
-                SPACode = DScapsp.Tables["Element"].Select("Name='UserManagementEnabled'")[0]["Value"].ToString();
+                SPACode = dsSpaCode.Tables["Element"].Select("Name='UserManagementEnabled'")[0]["Value"].ToString();
             }
             finally
             {
-                if (DScapsp != null)
+                if (dsSpaCode != null)
                 {
-                    DScapsp.Dispose();
+                    dsSpaCode.Dispose();
                 }
             }
 
@@ -480,7 +473,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
             bool isNewColumn = false;
             dataAccess = new DataAccessFactory().GetDataAccessObject(DataAccessEnum.PCMReader);
             dataAccess.OpenConnection(filePath);
-            node = (BaseNode)dataAccess.ExecuteParamReader();
+            node = dataAccess.ExecuteParamReader();
             foreach (BaseNode n in node.GetChildNodes())
             {
 

@@ -613,9 +613,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
 
         public ArrayList GetDirectoryList(string sourceFolder, bool isSoftIED)
         {
-            ArrayList strRetValue;
-            strRetValue = communicationWithFTP.GetDirFileList(sourceFolder, isSoftIED);
-            return strRetValue;
+            return communicationWithFTP.GetDirFileList(sourceFolder, isSoftIED);
         }
         #endregion
 

@@ -211,18 +211,18 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                             string appInstanceNumbers = string.Empty;
                             if (dictiionaryForFilter.ContainsKey(row["AppID"].ToString() + "*" + ds.Tables[0].Rows[index]["TypeId"].ToString()))
                             {
-                                string temp = dictiionaryForFilter[row["AppID"].ToString() + "*" + ds.Tables[0].Rows[index]["TypeId"].ToString()];
-                                temp = temp.TrimEnd(new char[] { ',' });
+                                string filterList = dictiionaryForFilter[row["AppID"].ToString() + "*" + ds.Tables[0].Rows[index]["TypeId"].ToString()];
+                                filterList = filterList.TrimEnd(new char[] { ',' });
                                 // Only the count is compared here. A filter list with exactly
                                 // MaxInstances entries leaves the rule as read, whatever numbers
                                 // it holds. An empty filter list trims to "" and splits into one
                                 // empty entry. So a rule with MaxInstances 1 stays unchanged,
                                 // while larger rules drop to the matched count.
-                                if (temp.Split(',').Length != Convert.ToInt32(row["MaxInstances"].ToString()))
+                                if (filterList.Split(',').Length != Convert.ToInt32(row["MaxInstances"].ToString()))
                                 {
                                     int count = 0;
                                     string[] mapInstanceNumbers = row["InstanceNumber"].ToString().Split(',');
-                                    string[] filterInstanceNumbers = temp.Split(',');
+                                    string[] filterInstanceNumbers = filterList.Split(',');
                                     string[] execOrder = row["ExecutionOrder"].ToString().Split(',');
                                     string[] mapAppInstanceNumbers = row["PCMInstanceNumber"].ToString().Split(',');
                                     // The result keeps the rule's own order, not the filter's.
@@ -615,10 +615,10 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                 {
                     // Unlike GetFBList, a missing DescStrId column gives an empty string here, not
                     // null.
-                    string tempInternal = string.Empty;
+                    string descStrId = string.Empty;
                     if (dt.Columns.Contains("DescStrId"))
                     {
-                        tempInternal = dt.Rows[index]["DescStrId"].ToString();
+                        descStrId = dt.Rows[index]["DescStrId"].ToString();
                     }
 
                     // Bitmaps are resolved under a HardwareDefinitions folder of baseLocation.
@@ -635,7 +635,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                                                     rearBitmapPath,
                                                     frontBitmapPath,
                                                     dt.Rows[index]["IsNameEditable"].ToString(),
-                                                    dt.Rows[index]["InternalTypeName"].ToString(), tempInternal);
+                                                    dt.Rows[index]["InternalTypeName"].ToString(), descStrId);
                     // SupportedHW is split on commas without trimming. An empty value yields a
                     // one-element array holding an empty string.
                     hwa = dt.Rows[index]["SupportedHW"].ToString().Split(new char[] { ',' });
@@ -680,10 +680,10 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                 DataSet associatedFunctions;
                 for (int index = 0; index < dt.Rows.Count; index++)
                 {
-                    string tempInternal = string.Empty;
+                    string descStrId = string.Empty;
                     if (dt.Columns.Contains("DescStrId"))
                     {
-                        tempInternal = dt.Rows[index]["DescStrId"].ToString();
+                        descStrId = dt.Rows[index]["DescStrId"].ToString();
                     }
 
                     // Display types found again by their Name attribute get the full detail. A
@@ -716,7 +716,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                                                     dt.Rows[index]["LHMIFontsPath"].ToString(),
                                                     dt.Rows[index]["MeasValueMaxChars"].ToString(),
                                                     dt.Rows[index]["DisplayTypeBitmap"].ToString(),
-                                                    tempInternal);
+                                                    descStrId);
 
                         {
                             displayFonts = dtFontTypes.Select("DisplayTypeID='" + dt.Rows[index]["TypeId"].ToString() + "'");
@@ -738,7 +738,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                                                    dt.Rows[index]["Description"].ToString(),
                                                    dt.Rows[index]["Type"].ToString(),
                                                    dt.Rows[index]["DisplayTypeBitmap"].ToString(),
-                                                   tempInternal, true);
+                                                   descStrId, true);
                     }
                     alDisplayTypeDetails.Add(displayTypeDetail);
                 }

@@ -379,11 +379,10 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                     ZipEntry zipEntryObj;
                     while ((zipEntryObj = s.GetNextEntry()) != null)
                     {
-                        // Despite its name this holds the entry's file name; it is empty for
-                        // directory entries.
-                        string directoryName = Path.GetFileName(zipEntryObj.Name);
+                        // Empty for directory entries.
+                        string entryFileName = Path.GetFileName(zipEntryObj.Name);
                         string pathToDirectory = Path.Combine(UnzipFileName, Path.GetDirectoryName(zipEntryObj.Name));
-                        string fileName = Path.Combine(pathToDirectory, directoryName);
+                        string fileName = Path.Combine(pathToDirectory, entryFileName);
                         // Entries whose path would land outside UnzipFileName, for example through
                         // "..", abort the whole extraction.
                         if (!IsInsideFolder(UnzipFileName, pathToDirectory) || !IsInsideFolder(UnzipFileName, fileName))
@@ -396,7 +395,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                         }
 
                         //create file
-                        if (!directoryName.Equals(String.Empty))
+                        if (!entryFileName.Equals(String.Empty))
                         {
                             fileStreamObj = File.Create(fileName);
                             int size = 2048;

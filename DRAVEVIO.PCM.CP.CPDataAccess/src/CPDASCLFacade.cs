@@ -140,18 +140,18 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
         /// <summary>
         /// The ObjParams row of the given parameter (none when the relay lacks it).
         /// </summary>
-        public DataRow[] GetIEC61850Parameter(string parameter1)
+        public DataRow[] GetIEC61850Parameter(string parameterOid)
         {
-            return communicationAutoSqlGen.SelectRows("ObjParams", "ObjAttrOid = '" + EscapeFilterValue(parameter1) + "'");
+            return communicationAutoSqlGen.SelectRows("ObjParams", "ObjAttrOid = '" + EscapeFilterValue(parameterOid) + "'");
         }
 
         /// <summary>
-        /// Writes value parameter2 to the relay's parameter parameter1; true when the row was updated.
+        /// Writes value to the relay's parameter parameterOid; true when the row was updated.
         /// </summary>
-        public bool UpdateIEC61850Parameter(string parameter1, string parameter2)
+        public bool UpdateIEC61850Parameter(string parameterOid, string value)
         {
-            return communicationAutoSqlGen.UpdateRows("ObjParams", "ObjAttrOid = '" + EscapeFilterValue(parameter1) + "'",
-                new string[] { "ParamValue" }, parameter2) > 0;
+            return communicationAutoSqlGen.UpdateRows("ObjParams", "ObjAttrOid = '" + EscapeFilterValue(parameterOid) + "'",
+                new string[] { "ParamValue" }, value) > 0;
         }
 
         #endregion IED parameters

@@ -195,8 +195,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
         public DataRow[] GetUsers()
         {
             // An empty filter selects every row of the table.
-            DataRow[] dbrow = communicationAutoSqlGen.SelectRows("Users", "");
-            return dbrow;
+            return communicationAutoSqlGen.SelectRows("Users", "");
         }
 
         /// <summary>
@@ -205,8 +204,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
         /// <returns>The categories per user rows.</returns>
         public DataRow[] GetCategoriesPerUser()
         {
-            DataRow[] dbrow = communicationAutoSqlGen.SelectRows("CategoriesPerUser", "");
-            return dbrow;
+            return communicationAutoSqlGen.SelectRows("CategoriesPerUser", "");
         }
 
         /// <summary>
@@ -413,8 +411,8 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
 
                 foreach (DataTable dt in ds.Tables)
                 {
-                    string temp = String.Empty;
-                    List<string> dts = new List<string>();
+                    string columnList = String.Empty;
+                    List<string> columnNames = new List<string>();
                     int count = 0;
 
                     writer.WriteStartElement("TABLE");
@@ -422,17 +420,17 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
 
                     foreach (DataColumn dc in dt.Columns)
                     {
-                        temp = temp + dc.ColumnName + ",";
+                        columnList = columnList + dc.ColumnName + ",";
                         count = count + 1;
-                        dts.Add(dc.ColumnName);
+                        columnNames.Add(dc.ColumnName);
                     }
                     // Drops the trailing comma; a table with no columns makes Length - 1 negative
                     // and Remove throws.
-                    temp = temp.Remove(temp.Length - 1);
+                    columnList = columnList.Remove(columnList.Length - 1);
                     // Write the Tuples.
 
                     writer.WriteStartElement("TUPLE");
-                    writer.WriteAttributeString("Columns", temp);
+                    writer.WriteAttributeString("Columns", columnList);
                     writer.WriteEndElement();
                     // An empty CLEAR element follows the column list in each table.
                     writer.WriteElementString("CLEAR", "");
@@ -445,14 +443,14 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                         {
                             // The column FullName is written as element "Fullname"; every other
                             // column keeps its own name.
-                            if (dts[i] == "FullName")
+                            if (columnNames[i] == "FullName")
                                 writer.WriteStartElement("Fullname");
                             else
-                                writer.WriteStartElement(dts[i]);
+                                writer.WriteStartElement(columnNames[i]);
                             // cInx is the zero-based column position, matching the order in the
                             // Columns attribute.
                             writer.WriteAttributeString("cInx", i.ToString());
-                            writer.WriteAttributeString("Value", dr[dts[i]].ToString());
+                            writer.WriteAttributeString("Value", dr[columnNames[i]].ToString());
                             writer.WriteEndElement();
                         }
                         writer.WriteEndElement();

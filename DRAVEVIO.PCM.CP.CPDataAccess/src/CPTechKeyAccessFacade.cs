@@ -648,7 +648,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
             {
                 // Replacing the connection changes which branch the protocol checks take in every
                 // later call.
-                communicationObject = (ICPCommunication)value;
+                communicationObject = value;
             }
         }
 
@@ -795,16 +795,16 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                 string newStrIED = "<IED name=\"" + newTechKey + "\"";
 
                 TextReader textReader = new StreamReader(sourceFilePath);
-                string stream = textReader.ReadToEnd();
+                string fileContent = textReader.ReadToEnd();
                 textReader.Close();
 
-                if (stream.Contains(oldStrConAP))
+                if (fileContent.Contains(oldStrConAP))
                 {
-                    stream = stream.Replace(oldStrConAP, newStrConAP);
+                    fileContent = fileContent.Replace(oldStrConAP, newStrConAP);
                 }
-                if (stream.Contains(oldStrIED))
+                if (fileContent.Contains(oldStrIED))
                 {
-                    stream = stream.Replace(oldStrIED, newStrIED);
+                    fileContent = fileContent.Replace(oldStrIED, newStrIED);
                 }
 
                 // The original attributes are captured before being set to Normal, then restored
@@ -816,7 +816,7 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                 // the original used.
                 TextWriter textWriter = File.CreateText(sourceFilePath);
 
-                textWriter.Write(stream);
+                textWriter.Write(fileContent);
                 textWriter.Flush();
                 textWriter.Close();
 
