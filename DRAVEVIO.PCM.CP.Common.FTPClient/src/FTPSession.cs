@@ -61,7 +61,7 @@ namespace DRAVEVIO.PCM.CP.Common.FTPClient
 		/// Name of the file to be transferd
 		/// </summary>
 		public int DPort;
-		private string _filename;
+		private string _listing;
 		private int _filesize;
 		private DRAVEVIO.PCM.CP.Common.FTPClient.Collections.CommandCollection col;
 		private int m_count = 0;
@@ -766,9 +766,9 @@ namespace DRAVEVIO.PCM.CP.Common.FTPClient
 					try
 					{
 						
-						_filename = incoming_str.Trim();
+						_listing = incoming_str.Trim();
 						string[] filelist = System.Text.RegularExpressions.Regex.Split(
-							_filename,"\n",System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+							_listing,"\n",System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 						//parsing out the prompt from the output
 						foreach (string value in filelist)
 						{
@@ -864,9 +864,9 @@ namespace DRAVEVIO.PCM.CP.Common.FTPClient
 					try
 					{
 						
-						_filename = incoming_str.Trim();
+						_listing = incoming_str.Trim();
 						string[] filelist = System.Text.RegularExpressions.Regex.Split(
-							_filename,"\n",System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+							_listing,"\n",System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 						//parsing out the prompt from the output
 						foreach (string value in filelist)
 						{
@@ -1084,10 +1084,8 @@ namespace DRAVEVIO.PCM.CP.Common.FTPClient
 				length = end - start ;
 				//format the Response string
 				string dataPort = _result.Substring(start+1,length-1);
-				//store the data to a temp variable
-				string temp = dataPort;
 				//separate the comma seperated values
-				string[] port = temp.Split(',');
+				string[] port = dataPort.Split(',');
 				int p1,p2;
 				p1 = int.Parse(port[4]);
 				p2 = int.Parse(port[5]);
@@ -1105,9 +1103,8 @@ namespace DRAVEVIO.PCM.CP.Common.FTPClient
 		/// <param name="Response"></param>
 		public void SetCurrentResponse(string Response)
 		{
-			string resp = Response;
 			//split the response by newline
-			string[] result = resp.Split('\n');
+			string[] result = Response.Split('\n');
 			//get the last response
 			string lastResponse  = result[result.Length-2];
 			//initialize the _currentresponse tho 0
