@@ -669,7 +669,7 @@ namespace DRAVEVIO.PCM.CP.CommonRW.Dispatcher
                 if (iedNso.Dso.HasProperty("IsCancelOperation"))
                 {
                     iedNso.Dso.SetPropertyValue("IsCancelOperation", true);
-                    PCMToolMessage xMsg = new PCMToolMessage(langSupport.GetMessages("100485", cultureName), Category.Error, string.Empty, this.iedCaption);
+                    PCMToolMessage notReadMessage = new PCMToolMessage(langSupport.GetMessages("100485", cultureName), Category.Error, string.Empty, this.iedCaption);
                     if (dataHelperObject.CPDACommonRWObject != null)
                     {
                         // Cancel and cleanup the session established on the transaction module
@@ -940,8 +940,8 @@ namespace DRAVEVIO.PCM.CP.CommonRW.Dispatcher
         public bool IsvalidIp(string ip)
         {
             // Filters by shape only; IPAddress.Parse below decides the final result.
-            Regex r = new Regex("^\\d{1,3}.\\d{1,3}.\\d{1,3}.\\d{1,3}$");
-            if (r.IsMatch(ip))
+            Regex ipPattern = new Regex("^\\d{1,3}.\\d{1,3}.\\d{1,3}.\\d{1,3}$");
+            if (ipPattern.IsMatch(ip))
             {
                 try
                 {
