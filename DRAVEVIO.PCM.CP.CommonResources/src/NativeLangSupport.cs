@@ -89,18 +89,18 @@ namespace DRAVEVIO.PCM.CP.CommonResources
         public string UTFBytesToSting(string utfByteString)
         {
             char[] unicode;
-            string[] temp;
+            string[] pieces;
 
             //The string is seperated by '\' using 'split' as delimiter.
-            temp = utfByteString.Split(Path.DirectorySeparatorChar);
+            pieces = utfByteString.Split(Path.DirectorySeparatorChar);
             // Every piece before the first backslash is dropped, so "\x41\x42" gives three pieces
             // and a two-char buffer. Input must start with the separator.
-            unicode = new char[temp.Length - 1];
-            for (int i=1;i<temp.Length;i++)
+            unicode = new char[pieces.Length - 1];
+            for (int i=1;i<pieces.Length;i++)
             {
                 //The 'xnn' is replaced by nn, 
                 //nn is changed to the corresponding unicode character and added to a char buffer.
-                unicode[i-1] = (char)Convert.ToInt32(temp[i].Remove(0, 1), 16);
+                unicode[i-1] = (char)Convert.ToInt32(pieces[i].Remove(0, 1), 16);
             }
             
             //The buffer with the unicode charcacters are converted to string.
@@ -110,7 +110,7 @@ namespace DRAVEVIO.PCM.CP.CommonResources
         private string GetIEDInfo(IPCMNavigatorStructureObject nso)
         {
             // Throws if the Dso has no TerminalVersion value; the result is not used.
-            string TermialStartMode = ((object)nso.Dso.GetPropertyValue("TerminalVersion")).ToString();
+            string terminalVersion = nso.Dso.GetPropertyValue("TerminalVersion").ToString();
             PropertyDescriptorCollection props = nso.PCMObjectType.GetProperties(nso);
             return props["Name"].GetValue(nso.PCMObjectType).ToString();
         }
