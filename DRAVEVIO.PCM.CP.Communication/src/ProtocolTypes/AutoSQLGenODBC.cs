@@ -133,8 +133,7 @@ namespace DRAVEVIO.PCM.CP.Communication.ProtocolTypes
         /// </summary>
         public int DeleteRows(string iedTableName, string filterExpression)
         {
-            int deletedRowCount = currentIEDDataBase.DeleteRows(iedTableName, filterExpression);
-            return deletedRowCount;
+            return currentIEDDataBase.DeleteRows(iedTableName, filterExpression);
         }
 
         /// <summary>
@@ -143,8 +142,7 @@ namespace DRAVEVIO.PCM.CP.Communication.ProtocolTypes
         /// </summary>
         public DataRow[] SelectRows(string iedTableName, string filterExpression)
         {
-            DataRow[] queryResults = currentIEDDataBase.SelectRows(iedTableName, filterExpression);
-            return queryResults;
+            return currentIEDDataBase.SelectRows(iedTableName, filterExpression);
         }
 
         /// <summary>
@@ -161,8 +159,7 @@ namespace DRAVEVIO.PCM.CP.Communication.ProtocolTypes
         /// </summary>
         public int UpdateRows(string iedTableName, string filterExpression, string[] columnNames, params object[] newRowMemberValues)
         {
-            int updatedRowCount = currentIEDDataBase.UpdateRows(iedTableName, filterExpression, columnNames, newRowMemberValues);
-            return updatedRowCount;
+            return currentIEDDataBase.UpdateRows(iedTableName, filterExpression, columnNames, newRowMemberValues);
         }
 
         public System.Data.DataSet ExecuteSelect(string query)
@@ -328,10 +325,9 @@ namespace DRAVEVIO.PCM.CP.Communication.ProtocolTypes
                     // the loop.
                     for (int i = 0; i < dbs.Length; i++)
                     {
-                        string dDB = dbs[i];
                         // A DATABASE part with no '=' makes index 1 fall outside the array and
                         // throws.
-                        iedDataBaseName = dDB.Split('=')[1];
+                        iedDataBaseName = dbs[i].Split('=')[1];
                         break;
                     }
                     break;

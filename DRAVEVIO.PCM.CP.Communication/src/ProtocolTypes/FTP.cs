@@ -105,12 +105,12 @@ namespace DRAVEVIO.PCM.CP.Communication.ProtocolTypes
         public virtual ArrayList GetDirFileList(string SourceFolder,bool IsSoftIED)
         {
             // Callers get the entry names, as from NativeFTP
-            ArrayList FTPFileList = new ArrayList();
+            ArrayList names = new ArrayList();
             foreach (FTPFile file in _ftpSession.GetDirFileList(SourceFolder, IsSoftIED))
             {
-                FTPFileList.Add(file.Name);
+                names.Add(file.Name);
             }
-            return FTPFileList;
+            return names;
         }
 
 
@@ -252,8 +252,7 @@ namespace DRAVEVIO.PCM.CP.Communication.ProtocolTypes
         /// <returns>Resultset</returns>
         public DataSet ExecuteSelect(String query)
         {
-            DataSet resultSet = new DataSet();
-            return resultSet;
+            return new DataSet();
         }
 
         /// <summary>

@@ -67,8 +67,7 @@ namespace DRAVEVIO.PCM.CP.Communication.ProtocolTypes
 
         public bool ChangeWorkDir(string TargetFolder)
         {
-            bool rValue = false;
-            return rValue;
+            return false;
         }
 
         /// <summary>
@@ -77,8 +76,7 @@ namespace DRAVEVIO.PCM.CP.Communication.ProtocolTypes
         /// </summary>
         public System.Collections.ArrayList GetDirFileList(string SourceFolder, bool IsSoftIED)
         {
-            System.Collections.ArrayList dirFileList = null;
-            return dirFileList;
+            return null;
         }
 
         public System.Collections.ArrayList GetDirFileList(string SourceFolder)
@@ -88,14 +86,12 @@ namespace DRAVEVIO.PCM.CP.Communication.ProtocolTypes
 
         public bool GetFile(string FileName, string TargetFolder, int FileSize)
         {
-            bool isfilegot = false;
-            return isfilegot;
+            return false;
         }
 
         public bool GetFile(string FileName, string SourceFolder, string TargetFolder, int FileSize)
         {
-            bool isfilegot = false;
-            return isfilegot;
+            return false;
         }
 
         /// <summary>
@@ -103,32 +99,27 @@ namespace DRAVEVIO.PCM.CP.Communication.ProtocolTypes
         /// </summary>
         public System.Collections.ArrayList GetFileList()
         {
-            System.Collections.ArrayList files = new System.Collections.ArrayList();
-            return files;
+            return new System.Collections.ArrayList();
         }
 
         public System.Collections.ArrayList GetFileList(string SourceFolder)
         {
-            System.Collections.ArrayList files = new System.Collections.ArrayList();
-            return files;
+            return new System.Collections.ArrayList();
         }
 
         public bool GetFileSize(string response)
         {
-            bool retVal = false;
-            return retVal;
+            return false;
         }
 
         public bool DeleteFiles(string FileName, string SourceFolder)
         {
-            bool isDeleted = false;
-            return isDeleted;
+            return false;
         }
 
         public bool PutFile(string FileName, string SourceFolder, string TargetFolder)
         {
-            bool isFilePut = false;
-            return isFilePut;
+            return false;
         }
 
         public void StartWriteJob(object[] description, object jobControl)
@@ -160,8 +151,7 @@ namespace DRAVEVIO.PCM.CP.Communication.ProtocolTypes
         /// </summary>
         public DataSet ExecuteSelect(string query)
         {
-            System.Data.DataSet dataset = new System.Data.DataSet();
-            return dataset;
+            return new System.Data.DataSet();
         }
 
         /// <summary>
@@ -193,8 +183,7 @@ namespace DRAVEVIO.PCM.CP.Communication.ProtocolTypes
         /// </summary>
         public int UpdateQuery(string query)
         {
-            int rowsupdated = 0;
-            return rowsupdated;
+            return 0;
         }
 
         public void EndSession()
@@ -207,26 +196,22 @@ namespace DRAVEVIO.PCM.CP.Communication.ProtocolTypes
 
         public object ReadParameter(object parameter)
         {
-            object param = null;
-            return param;
+            return null;
         }
 
         public object ReadParam(object[] parameter)
         {
-            object params1 = null;
-            return params1;
+            return null;
         }
 
         public object WriteParameter(object parameter)
         {
-            object status = null;
-            return status;
+            return null;
         }
 
         public object WriteParameter(object parameter, int delay, int retry)
         {
-            object status = null;
-            return status;
+            return null;
         }
 
         #endregion Read/Write Parameter
