@@ -255,23 +255,23 @@ namespace DRAVEVIO.PCM.CP.ConfMigration.Dispatchers
                 {
                     return iedVersion;
                 }
-                IWorksheet[] worksheet = cds.GetRootIEDObject(nso).Applications[0].Worksheets;
+                IWorksheet[] worksheets = cds.GetRootIEDObject(nso).Applications[0].Worksheets;
                 IApplication app = cds.GetRootIEDObject(nso).Applications[0];
                 IFunctionBlock[] functions = cds.GetRootIEDObject(nso).GetFunctions(app);
 
                 List<string> blocksNameList;
 
-                foreach (IWorksheet worksheet1 in worksheet)
+                foreach (IWorksheet worksheet in worksheets)
                 {
-                    if (worksheet1.IsDefault)
+                    if (worksheet.IsDefault)
                     {
-                        IFunctionBlock[] instancesOnWs = worksheet1.FunctionBlocks;
+                        IFunctionBlock[] instancesOnWs = worksheet.FunctionBlocks;
                         blocksNameList = new List<string>();
-                        foreach (IFunctionBlock instancesOnWs1 in instancesOnWs)
+                        foreach (IFunctionBlock instanceOnWs in instancesOnWs)
                         {
                             // Keys are "Name-InstanceNumber", for example "MMXU-2", and must match
                             // the format checked below.
-                            blocksNameList.Add(instancesOnWs1.Name + "-" + instancesOnWs1.InstanceNumber);
+                            blocksNameList.Add(instanceOnWs.Name + "-" + instanceOnWs.InstanceNumber);
                         }
 
                         foreach (IFunctionBlock function in functions)
@@ -292,7 +292,7 @@ namespace DRAVEVIO.PCM.CP.ConfMigration.Dispatchers
                                                 IConnectableObject pObj, obj;
                                                 // Above for loop is added to relate the system function block to respective cycletime and worksheet because, in old CAPS instance element was not having
                                                 // any visibility property and cyletime property, so after migration you wont find the instance block on diagram, which was existing in old CAPS.
-                                                pObj = worksheet1 as IConnectableObject;
+                                                pObj = worksheet as IConnectableObject;
                                                 obj = function as IConnectableObject;
                                                 pObj.Connect(obj);
                                                 foreach (ITask task in app.Tasks)
@@ -306,7 +306,7 @@ namespace DRAVEVIO.PCM.CP.ConfMigration.Dispatchers
                                                         break;
                                                     }
                                                 }
-                                                Log.Write(function.Name + " - has been related with Worksheet: " + worksheet1.Name, SeverityLevel.Debug, nso.Caption);
+                                                Log.Write(function.Name + " - has been related with Worksheet: " + worksheet.Name, SeverityLevel.Debug, nso.Caption);
                                             }
                                         }
                                     }
