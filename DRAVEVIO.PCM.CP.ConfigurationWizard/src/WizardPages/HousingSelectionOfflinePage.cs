@@ -199,15 +199,15 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                 }              
 
                 string fileName = string.Empty;
-                string fwsFile = string.Empty;
+                string resourceFile = string.Empty;
 
                 fileName = _sharedMethods.GetLocation(_nsoObject, CPFileType.FWS);
-                fwsFile = _sharedMethods.GetResourceFile(_nsoObject);
+                resourceFile = _sharedMethods.GetResourceFile(_nsoObject);
 
                 // Display descriptions are localized from the resource file's own base name and
                 // folder, not from the general language support. The path is split because the
                 // constructor takes the name and the directory separately.
-                _fileBasedSupport = new NativeLangSupport(Path.GetFileNameWithoutExtension(fwsFile), Path.GetDirectoryName(fwsFile));
+                _fileBasedSupport = new NativeLangSupport(Path.GetFileNameWithoutExtension(resourceFile), Path.GetDirectoryName(resourceFile));
 
                 //if ied command file exists 
                 bool isIEDCommandSupported = false;
@@ -299,7 +299,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                         string selectedHousingObj = comboBoxHSOffPHousing.Text;
                         // Both texts are captured before Clear. After Clear they would be empty,
                         // and the earlier choice could not be restored.
-                        string selectedObj = comboBoxHSOffPDisplay.Text;
+                        string selectedDisplayObj = comboBoxHSOffPDisplay.Text;
 
                         comboBoxHSOffPHousing.Items.Clear();
                         comboBoxHSOffPDisplay.Items.Clear();
@@ -351,9 +351,9 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                         {
                             // The display is matched by its shown text, which may be localized,
                             // not by its "Name" value.
-                            if (comboBoxHSOffPDisplay.Items.Contains(selectedObj))
+                            if (comboBoxHSOffPDisplay.Items.Contains(selectedDisplayObj))
                             {
-                                comboBoxHSOffPDisplay.SelectedItem = selectedObj;
+                                comboBoxHSOffPDisplay.SelectedItem = selectedDisplayObj;
                             }
                             else
                             {

@@ -164,7 +164,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages {
 				((Form)this.AssociatedCPWizardPage.AssociatedWizardMediator.AssociatedWizardDialog).Size = new Size(440, 450);
 
 				string resourcePath = string.Empty;
-				string filePath = string.Empty;
+				string descriptionText = string.Empty;
 				resourcePath = _sharedMethods.GetResourceFile(_nsoObject);
 				_fileBasedSupport = new DRAVEVIO.PCM.CP.CommonResources.NativeLangSupport(System.IO.Path.GetFileNameWithoutExtension(resourcePath), System.IO.Path.GetDirectoryName(resourcePath));
 			
@@ -228,12 +228,12 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages {
 											}
 											else 
 											{
-												filePath = _fileBasedSupport.GetResourceString(toCheck["DescStrId"].ToString());
-												if (string.IsNullOrEmpty(filePath)) 
+												descriptionText = _fileBasedSupport.GetResourceString(toCheck["DescStrId"].ToString());
+												if (string.IsNullOrEmpty(descriptionText)) 
 												{
-													filePath = toCheck["Description"].ToString();
+													descriptionText = toCheck["Description"].ToString();
 												}
-												display_text = filePath;
+												display_text = descriptionText;
 											}
 										}
 										else 

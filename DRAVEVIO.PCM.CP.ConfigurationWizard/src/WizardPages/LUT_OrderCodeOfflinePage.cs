@@ -527,12 +527,12 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                     // integer division. For example, a width of 400 gives 300, so a 59-character
                     // text (5 * 59 + 6 = 301) turns scrolling on. Every "desc" label is checked,
                     // not only this slot's, so one long description anywhere keeps the scroll bar.
-                    int name_length = tableLayoutPanel2.Width * 3 / 4;
+                    int maxTextWidth = tableLayoutPanel2.Width * 3 / 4;
                     foreach (Control c in tableLayoutPanel2.Controls)
                     {
                         if (c.Name.StartsWith("desc"))
                         {
-                            if (c.Text.Length * 5 + 6 > name_length)
+                            if (c.Text.Length * 5 + 6 > maxTextWidth)
                             {
                                 isOperable = true;
                             }

@@ -824,18 +824,18 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                 {
                     DataSet ftpData = this.configWizardFacade.GetFTPData(iedDescriptionFile);
                     // Assumes the FTPInfo table has at least one row. Only the first row is used.
-                    DataRow user = ftpData.Tables["FTPInfo"].Rows[0];
-                    uId = this.sharedMethods.Decrypt(user["UserId"].ToString(), "UID");
+                    DataRow ftpInfoRow = ftpData.Tables["FTPInfo"].Rows[0];
+                    uId = this.sharedMethods.Decrypt(ftpInfoRow["UserId"].ToString(), "UID");
                     // defaultUID keeps the stored user even after a dialog login replaces
                     // currentUid.
-                    defaultUID = this.sharedMethods.Decrypt(user["UserId"].ToString(), "UID");
-                    pwd = this.sharedMethods.Decrypt(user["Password"].ToString(), "PWD");
+                    defaultUID = this.sharedMethods.Decrypt(ftpInfoRow["UserId"].ToString(), "UID");
+                    pwd = this.sharedMethods.Decrypt(ftpInfoRow["Password"].ToString(), "PWD");
                     // The defaults are the session credentials until the login dialog supplies
                     // others.
                     currentUid = uId;
                     currentPwd = pwd;                    
                     // Kept as text and converted to an integer only during the scan.
-                    port = user["Port"].ToString();
+                    port = ftpInfoRow["Port"].ToString();
                     dSNMemdbVersion = this.GetMemdbVersion();
                     // Starting value of the command mode, which ValidateUser may flip on retry.
                     isIEDCommandSupported = this.sharedMethods.CheckIEDCommandsExists(iedDescriptionFile);
@@ -1341,7 +1341,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
             bool setFSEls = false;
             string buffIP = string.Empty;
             string tempUserCode = string.Empty;
-            string tempActualOrderCode = string.Empty;
+            string orderCodeOid = string.Empty;
             string tempHardwareCode = string.Empty;
 
             // resourceFile is assigned only in LoadOrderCodeNames, so that method must have run
@@ -1356,8 +1356,8 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
 
             // The variant list's order code is handed to the IED read. An empty result throws
             // below and ends the scan.
-            tempActualOrderCode = this.configWizardFacade.GetOrderCode(this.varientListPath);
-            tempUserCode = this.configWizardFacade.GetOrderCodeFromIED(tempActualOrderCode);         
+            orderCodeOid = this.configWizardFacade.GetOrderCode(this.varientListPath);
+            tempUserCode = this.configWizardFacade.GetOrderCodeFromIED(orderCodeOid);         
             this.hwFselParam = this.configWizardFacade.GetHWConfiguration();
             this.displayFlagPair = this.configWizardFacade.GetDisplayInformation(iedDescriptionFile);
 
@@ -1725,7 +1725,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
         /// </summary>
         private void MapOrderCodeToTypeData()
         {
-            string flagAssignedTypes = string.Empty;
+            string flagId = string.Empty;
             string tempSclPath = string.Empty;
             DataRow tempRow = null;
             string displayName = string.Empty;
@@ -1742,7 +1742,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
             {
                 if (this.plusCode != null)
                 {
-                    string hardType = string.Empty;
+                    string housingName = string.Empty;
                     DataRow[] names;
                     // AddPropertyToList skips empty strings and empty dictionaries. Entries from
                     // an earlier scan are therefore removed first. Otherwise a code with no
@@ -1762,12 +1762,12 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                         names = hardWareId.Tables["Housing"].Select("Code='" + plusCodeVal + "'");
                         if (names != null && names.Length != 0)
                         {
-                            hardType = names[0]["Name"].ToString();
+                            housingName = names[0]["Name"].ToString();
                             break;
                         }
                     }
 
-                    this.AddPropertyToList("HousingOption", hardType);
+                    this.AddPropertyToList("HousingOption", housingName);
 
                     // Hardware Option 
                     string hardware = string.Empty;
@@ -1832,8 +1832,8 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                             // The flag is matched by name in the IED description's Flag table.
                             // [0][0] takes the first column of the first match and assumes one
                             // exists.
-                            flagAssignedTypes = iedDescriptionData.Tables["Flag"].Select("Name='" + flagRow["Name"] + "'")[0][0].ToString();
-                            DataRow[] fbNameRows = iedDescriptionData.Tables["FBName"].Select("Flag_Id='" + flagAssignedTypes + "'");
+                            flagId = iedDescriptionData.Tables["Flag"].Select("Name='" + flagRow["Name"] + "'")[0][0].ToString();
+                            DataRow[] fbNameRows = iedDescriptionData.Tables["FBName"].Select("Flag_Id='" + flagId + "'");
 
                             foreach (DataRow fbName in fbNameRows)
                             {
@@ -2257,7 +2257,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
             // bitness.
             DataTable elementTable;
             DataRow[] memDbVersion = null;
-            DataRow[] dsnVersion = null;
+            DataRow[] dsnNameRows = null;
             string connectivityPackPath = string.Empty;
 
             connectivityPackPath = this.associatedCPWizardPage.AssociatedWizardMediator.SharedMethods.GetLocation(this.nsoObject, DRAVEVIO.PCM.CP.Utilities.Helper.CPFileType.ConnectivityPackage);
@@ -2269,22 +2269,22 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                 if (System.Environment.Is64BitProcess)
                 {
                     memDbVersion = elementTable.Select("Name='64BitMemDbDriver.Version'");
-                    dsnVersion = elementTable.Select("Name='64BitDSN Name'");
+                    dsnNameRows = elementTable.Select("Name='64BitDSN Name'");
                     Log.Write("64-Bit ODBC driver is being used for IED communication.", SeverityLevel.Information, this.nsoObject.Caption);
                 }
                 else
                 {                    
                     memDbVersion = elementTable.Select("Name='MemDbDriver.Version'");
-                    dsnVersion = elementTable.Select("Name='DSN Name'");
+                    dsnNameRows = elementTable.Select("Name='DSN Name'");
                     Log.Write("32-Bit ODBC driver is being used for IED communication.", SeverityLevel.Information, this.nsoObject.Caption);
                 }
 
                 // If either element is missing, the field keeps its earlier value, which is empty
                 // on first use.
-                if (memDbVersion.Length != 0 && dsnVersion.Length != 0)
+                if (memDbVersion.Length != 0 && dsnNameRows.Length != 0)
                 {
                     string driverVersion = memDbVersion[0]["Value"].ToString();
-                    string dsn = dsnVersion[0]["Value"].ToString();
+                    string dsn = dsnNameRows[0]["Value"].ToString();
                     this.dSNMemdbVersion = dsn + "_" + driverVersion;
                 }
 

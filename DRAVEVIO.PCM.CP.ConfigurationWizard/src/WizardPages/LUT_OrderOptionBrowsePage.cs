@@ -230,7 +230,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                         if (orderOptionIEDName == this._nsoObject.Dso.GetPropertyValue("Name").ToString() &&
                             orderOptionTerminalVersion == this._nsoObject.Dso.GetPropertyValue("TerminalVersion").ToString())
                         {
-                            var termiNumber = 0;
+                            var terminalFileCount = 0;
                             // Matches files named "<IEDNameForConnPack>_<TerminalVersion>*.xml" in
                             // the user-defined location. A three-letter extension in the pattern
                             // also matches longer extensions that begin with "xml".
@@ -243,14 +243,14 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                                 // itself shifts this count.
                                 if (Path.GetFileNameWithoutExtension(fileName).Split('_').Length == 4)
                                 {
-                                    termiNumber++;
+                                    terminalFileCount++;
                                 }
                             }
 
                             // The revision is compared only when more than one such file exists
                             // and the IED has a non-empty IEDRevision. Otherwise a file with any
                             // revision is accepted if name and version match.
-                            if (termiNumber > 1)
+                            if (terminalFileCount > 1)
                             {
                                 if (this._nsoObject.Dso.HasProperty("IEDRevision"))
                                 {

@@ -547,17 +547,17 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                     // The two can differ after a retry has flipped the page field.
                     if (_dataHelperObject.IsIEDCommandSupported)
                     {
-                        bool u = false;
-                        FTPClient ftpUpload = new FTPClient(_nsoObject);
+                        bool isDUserValid = false;
+                        FTPClient ftpClient = new FTPClient(_nsoObject);
                         tempUserID = _dummyUserName;
                         try
                         {
                             // Probe login with _dummyUserName and _dummyPassword over a secure FTP
                             // session. Success means the existing session management can be reused
                             // without prompting.
-                            if (ftpUpload.InitialiseFTPSession(Convert.ToString(_nsoObject.Dso.GetPropertyValue("IP")), Convert.ToInt32(_port), tempUserID, _dummyPassword, SecurityMode.Secure, true))
+                            if (ftpClient.InitialiseFTPSession(Convert.ToString(_nsoObject.Dso.GetPropertyValue("IP")), Convert.ToInt32(_port), tempUserID, _dummyPassword, SecurityMode.Secure, true))
                             {
-                                u = true;
+                                isDUserValid = true;
                             }
                         }
                         catch (DRAVEVIO.PCM.Communication.ICommunicationManager.ConnectionException e)
@@ -568,7 +568,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                             if (e.ExceptionType == DRAVEVIO.PCM.Communication.ICommunicationManager.ConnectionException.Type.WrongPassword)
                             {
                                 Log.Write("Connection Exception happened for DUser: " + e.Message + "\r\n" + e.StackTrace, SeverityLevel.Info);
-                                u = false;
+                                isDUserValid = false;
                             }
                             else
                             {
@@ -584,14 +584,14 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                         {
                             // The probe connection is always closed, whether the probe succeeds,
                             // reports a wrong password or throws.
-                            if (ftpUpload != null)
+                            if (ftpClient != null)
                             {
-                                ftpUpload.Disconnect();
-                                ftpUpload = null;
+                                ftpClient.Disconnect();
+                                ftpClient = null;
                             }
                         }
 
-                        if (u)
+                        if (isDUserValid)
                         {
                             // Connection order: the CPDA authority connection first, then an
                             // existing vardata connection. Only when neither exists is a new
@@ -773,7 +773,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                 }
 
                 // The dialog is shown only when no cached login is usable. _user is filled by ref
-                // and read at 718 and 784.
+                // and read below.
                 if (!isValidSession)
                 {
                     result = iedUMServiceTool.GetUser(_nsoObject.Dso.GuidValue, LoginType.NotFilegroup, ref _user, false);
@@ -1072,9 +1072,9 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                     foreach (DataRow name in _displayFlagPair)
                     {
                         flagId = order.Tables["Flag"].Select("Name='" + name["Name"] + "'")[0]["Flag_Id"].ToString();
-                        DataRow[] displayName1 = order.Tables["DisplayName"].Select("Flag_Id='" + flagId + "'");
+                        DataRow[] displayNameRows = order.Tables["DisplayName"].Select("Flag_Id='" + flagId + "'");
 
-                        foreach (DataRow namedisplay in displayName1)
+                        foreach (DataRow namedisplay in displayNameRows)
                         {
                             if (namedisplay["Value"].ToString() == name["Value"].ToString())
                             {
@@ -1106,7 +1106,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
 
                 if (_hwFselParam != null)
                 {
-                    string hwNameId = string.Empty;
+                    string fselId = string.Empty;
                     string value = string.Empty;
 
                     foreach (DataRow fselParam in _hwFselParam)
@@ -1114,8 +1114,8 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
 
                         if (!fselParam["Name"].ToString().Equals(nameOfDisplayFlag, StringComparison.InvariantCultureIgnoreCase))
                         {
-                            hwNameId = order.Tables["FSEL"].Select("Name='" + fselParam["Name"] + "'")[0]["FSEL_Id"].ToString();
-                            DataRow[] hwFound = order.Tables["HWName"].Select("FSEL_Id='" + hwNameId + "'");
+                            fselId = order.Tables["FSEL"].Select("Name='" + fselParam["Name"] + "'")[0]["FSEL_Id"].ToString();
+                            DataRow[] hwFound = order.Tables["HWName"].Select("FSEL_Id='" + fselId + "'");
 
                             foreach (DataRow hw in hwFound)
                             {
@@ -1137,14 +1137,14 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                                     // Only the first HWName row with this name supplies the
                                     // HWName_Id, so FBs linked to a second row with the same name
                                     // are not collected.
-                                    DataRow[] fbName = order.Tables["HWName"].Select("Name='" + hw["Name"] + "'");
-                                    if (fbName != null && fbName.Length != 0)
+                                    DataRow[] hwNameRows = order.Tables["HWName"].Select("Name='" + hw["Name"] + "'");
+                                    if (hwNameRows != null && hwNameRows.Length != 0)
                                     {
                                         // Without an HWName_Id column in FBName, hardware
                                         // contributes to HardwareOption but to no filter.
                                         if (order.Tables["FBName"].Columns.Contains("HWName_Id"))
                                         {
-                                            DataRow[] result = order.Tables["FBName"].Select("HWName_Id='" + fbName[0]["HWName_Id"] + "'");
+                                            DataRow[] result = order.Tables["FBName"].Select("HWName_Id='" + hwNameRows[0]["HWName_Id"] + "'");
                                             foreach (DataRow fb in result)
                                             {
                                                 if (fbTypeIds.ContainsKey(fb["Name"].ToString()))

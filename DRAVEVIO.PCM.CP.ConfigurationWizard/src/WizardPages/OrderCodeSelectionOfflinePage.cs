@@ -1446,7 +1446,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
         /// </summary>
         private void MapOrderCodeToTypeData()
         {
-            string typeNameList;
+            string flagId;
             string hardwareSoftwareList = string.Empty;
             DataRow displayHardwareRow = null;
             string displayName = string.Empty;
@@ -1552,12 +1552,12 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                             // The flag is found by name in the description file, and its first
                             // column is used as the `Flag_Id`. If the description file has no such
                             // flag, `[0]` throws and the whole mapping is abandoned.
-                            typeNameList =
+                            flagId =
                                     descriptionFileValues.Tables["Flag"].
                                         Select("Name='" + hardwaremappedSoftware["Name"] + "'")[0][0].ToString();
                             DataRow[] swmappedfunctions =
                                   descriptionFileValues.Tables["FBName"].
-                                      Select("Flag_Id='" + typeNameList + "'");
+                                      Select("Flag_Id='" + flagId + "'");
                             foreach (DataRow hardwareFunctionMapping in swmappedfunctions)
                             {
                                 // Function blocks without a type id in the description file are

@@ -563,9 +563,9 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                 {
                     ResetCulture();
                 }
-                string errorMessageString = String.Empty;
-                errorMessageString = configWizardFacade.GetFileName(iedDescriptionFilePath, "Release.LangResourceFile");
-                fileBasedSupport = new NativeLangSupport(errorMessageString, resourceFile);
+                string langResourceFile = String.Empty;
+                langResourceFile = configWizardFacade.GetFileName(iedDescriptionFilePath, "Release.LangResourceFile");
+                fileBasedSupport = new NativeLangSupport(langResourceFile, resourceFile);
                 cultureName = langSupport.GetCurrentCulture(nsoObject);
                 if (nsoObject.Dso.HasProperty("IP"))
                 {
@@ -577,8 +577,8 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                 {
                     try
                     {
-                        string varientFilePath = configWizardFacade.GetOrderCode(varientListPath);
-                        orderCode = configWizardFacade.GetOrderCodeFromIED(varientFilePath);
+                        string orderCodeOid = configWizardFacade.GetOrderCode(varientListPath);
+                        orderCode = configWizardFacade.GetOrderCodeFromIED(orderCodeOid);
                         hwFselParam = configWizardFacade.GetHWConfiguration();
                         displayFlagPair = configWizardFacade.GetDisplayInformation(iedDescriptionFilePath);
                     }
@@ -672,11 +672,11 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
         /// <param name="digit"></param>
         private void SetLabelForUserCode(Label userCodeLabel, string basicCode, string userCode, string digit)
         {
-            DataSet software = configWizardFacade.GetInnerXML(varientListPath, "VarientList/CodeDetails");
+            DataSet codeDetails = configWizardFacade.GetInnerXML(varientListPath, "VarientList/CodeDetails");
             // The filter is built by joining the raw strings, so a value containing a quote breaks
             // the expression. When no row matches, the label keeps its earlier text and
             // visibility.
-            DataRow[] CodeDetailsData = software.Tables["CodeDetail"].Select("BasicCode='" + basicCode + "' and Code='" + userCode + "'and Digit='" + digit + "'");
+            DataRow[] CodeDetailsData = codeDetails.Tables["CodeDetail"].Select("BasicCode='" + basicCode + "' and Code='" + userCode + "'and Digit='" + digit + "'");
             if ((CodeDetailsData != null) && (CodeDetailsData.Length != 0))
             {
                 if (String.IsNullOrEmpty(CodeDetailsData[0]["DescriptionId"].ToString()))
@@ -741,8 +741,8 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
             string finalOrdercode = string.Empty;
             // The order code is read again on leave and is not taken from the text boxes, so the
             // stored OrderOption is the device's current value.
-            string varientFilePath = configWizardFacade.GetOrderCode(varientListPath);
-            finalOrdercode = configWizardFacade.GetOrderCodeFromIED(varientFilePath);
+            string orderCodeOid = configWizardFacade.GetOrderCode(varientListPath);
+            finalOrdercode = configWizardFacade.GetOrderCodeFromIED(orderCodeOid);
             // The property is only written when the object already defines it. The wizard property
             // list always gets the value, unless it is empty.
             if (nsoObject.Dso.HasProperty("OrderCode"))
@@ -1016,7 +1016,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
         /// </summary>
         private void MapOrderCodeToTypeData()
         {
-            string softwareId;
+            string flagId;
             string configuredFunctionBlockName = string.Empty;
             DataRow fselRow = null;
             string displayName = string.Empty;
@@ -1111,8 +1111,8 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                             // Flags are matched by name between the variant list and the IED
                             // description. [0][0] takes the first column, the flag's id, and
                             // throws if the IED has no flag with that name.
-                            softwareId = IEDOrderOptionSet.Tables["Flag"].Select("Name='" + flagRow["Name"] + "'")[0][0].ToString();
-                            DataRow[] functionBlockRows = IEDOrderOptionSet.Tables["FBName"].Select("Flag_Id='" + softwareId + "'");
+                            flagId = IEDOrderOptionSet.Tables["Flag"].Select("Name='" + flagRow["Name"] + "'")[0][0].ToString();
+                            DataRow[] functionBlockRows = IEDOrderOptionSet.Tables["FBName"].Select("Flag_Id='" + flagId + "'");
                             foreach (DataRow fbRow in functionBlockRows)
                             {
                                 if (functionBlockTypeIds.ContainsKey(fbRow["Name"].ToString()))
@@ -1499,7 +1499,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
             DataSet configDataSet = new DataSet(); //Initialising config dataset as empty
             DataTable configurationDataTable = null;
             DataRow[] elementRows = null;
-            DataRow[] elementRows2 = null;
+            DataRow[] dsnNameRows = null;
             string configFilePath = string.Empty;
             configFilePath = AssociatedCPWizardPage.AssociatedWizardMediator.SharedMethods.GetLocation(nsoObject, CPFileType.ConnPack_Configuration);
             using (DataSet tempDataSet = configDataSet = configWizardFacade.GetConnPackConfig(configFilePath))
@@ -1511,21 +1511,21 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                 if (Environment.Is64BitProcess)
                 {
                     elementRows = configurationDataTable.Select("Name='64BitMemDbDriver.Version'");
-                    elementRows2 = configurationDataTable.Select("Name='64BitDSN Name'");
+                    dsnNameRows = configurationDataTable.Select("Name='64BitDSN Name'");
                     Log.Write("64-Bit ODBC driver is being used for IED communication.",SeverityLevel.Info , nsoObject.Caption);
                 }
                 else
                 {
                     elementRows = configurationDataTable.Select("Name='MemDbDriver.Version'");
-                    elementRows2 = configurationDataTable.Select("Name='DSN Name'");
+                    dsnNameRows = configurationDataTable.Select("Name='DSN Name'");
                     Log.Write("32-Bit ODBC driver is being used for IED communication.", SeverityLevel.Info, nsoObject.Caption);
                 }
 
 
-                if (elementRows.Length != 0 && elementRows2.Length != 0)
+                if (elementRows.Length != 0 && dsnNameRows.Length != 0)
                 {
                     string tmpVersion = elementRows[0]["Value"].ToString();
-                    string tmpDSN = elementRows2[0]["Value"].ToString();
+                    string tmpDSN = dsnNameRows[0]["Value"].ToString();
 
                     // The session key has the form "DSN_Version".
                     dsnMemdbVersion = tmpDSN + "_" + tmpVersion;

@@ -421,7 +421,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
 
                 if (nsoObject.Dso.HasProperty("IEDSerialNumber"))
                 {
-                    ///Bug Id  96311 Non fixed Selection from Product Browser
+                    // Fix for a non-fixed selection from the Product Browser.
                     if (this.AssociatedCPWizardPage.AssociatedWizardMediator.ConfigWizardPropertyList.ContainsKey("IEDSerialNumber"))
                     {
                         var iedserialNumber = this.AssociatedCPWizardPage.AssociatedWizardMediator.ConfigWizardPropertyList["IEDSerialNumber"].ToString();
@@ -765,17 +765,17 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                     }
                 }
 
-                bool iSDisplayTypeV3Available = false;
+                bool isNoDisplay = false;
                 if (this.sharedMethods.FindPCMInterface("IDisplayType_v3", "DRAVEVIO.PCM.PCMInterfaces.Data.CDSInterfaces"))
                 {
                     // The v3 display interface is used only when FindPCMInterface reports it is
                     // present, so the cast in GetNoDisplayStatus is reached only in that case.
-                    iSDisplayTypeV3Available = this.GetNoDisplayStatus(true);
+                    isNoDisplay = this.GetNoDisplayStatus(true);
                 }
 
                 // The non-short-circuit '|' evaluates both operands. A missing display and a
                 // display type marked IsNoDisplay lead to the same warnings.
-                if (this.ied.LHMIDisplay == null | iSDisplayTypeV3Available)
+                if (this.ied.LHMIDisplay == null | isNoDisplay)
                 {
                     this.nsoObject.Dso.SetPropertyValue("DisplayInfoAvailable", false);
                     new DRAVEVIO.PCM.Utility.Exceptions.PCMToolMessage(
@@ -967,7 +967,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                                 IHardwareModule newhardware = currentHousing.CreateHardwareModule(hardwareModuleType);
                                 newhardware.SlotIdentifier = Convert.ToInt32(internalTypeName);
 
-                                // Bug Id : 98768 [DRAVEVIO_PCM600_Trend]PCM600-Module's Name is not case sensitive
+                                // Fix for module names that were not case sensitive.
                                 newhardware.ModuleIdentifier = hardwareModuleType.Name + " " + internalTypeName;
                                 if (hwLongName == hardwareModuleType.VariantName)
                                 {
@@ -1291,10 +1291,10 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                 ////we won't have more than 1 task conataining the same cycletime
                 if (createnewtask)
                 {
-                    ITask task1 = app.CreateTask(creationRule.CycleTimeMs.ToString());
-                    task1.CycleTimeMs = creationRule.CycleTimeMs;
-                    IProgramOrganizationalUnit pou1 = task1.CreatePOU("Default");
-                    currenttask = task1;
+                    ITask newTask = app.CreateTask(creationRule.CycleTimeMs.ToString());
+                    newTask.CycleTimeMs = creationRule.CycleTimeMs;
+                    IProgramOrganizationalUnit newPou = newTask.CreatePOU("Default");
+                    currenttask = newTask;
                 }
 
                 int checkvisibility = Convert.ToInt32(PCMDataVisibility.Read);

@@ -315,7 +315,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
       private bool ValidateUser()
       {
 
-         bool b = false;
+         bool isValidated = false;
 
          bool session = false;
          string ip = string.Empty;
@@ -425,11 +425,11 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                     }
 
                 // A transaction is begun only when a session was opened. When login is still
-                // needed, b stays false until the block below succeeds.
+                // needed, isValidated stays false until the block below succeeds.
                 if (session)
                 {
                     configWizardFacade.BeginTransaction();
-                    b = true;
+                    isValidated = true;
                 }
             }
             catch (AccessdeniedException)
@@ -535,7 +535,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                            // transaction has begun.
                            uid = user.Name;
                            pwd = user.Password.PasswordValue;
-                           b = true;
+                           isValidated = true;
                        }
                        catch (Exception expSession)
                        {
@@ -570,7 +570,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
                        System.Windows.Forms.MessageBox.Show(langSupport.GetMessages("100503", cultureName), langSupport.GetMessages("100180", cultureName), MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                        DRAVEVIO.PCM.CP.Core.Classes.Log.Write(langSupport.GetMessages("100503", cultureName), DRAVEVIO.PCM.CP.Core.Classes.SeverityLevel.Warning, nsoObject.Caption);
-                       b = false;
+                       isValidated = false;
                    }
                }
                else if (iedumDialogresult == IEDUMDialogResult.Cancel)
@@ -582,7 +582,7 @@ namespace DRAVEVIO.PCM.CP.ConfigurationWizard.WizardPages
          }
 
          // True only when a session and a transaction are both open.
-         return b;
+         return isValidated;
       }
       /// <summary>
       /// Retrieve the versions of ODBC driver. 
