@@ -17,7 +17,7 @@ namespace DRAVEVIO.PCM.CP.Core.Enums
         SLDDatabase = 9,
         SLDTable = 10,
         SLDDATA = 11,
-        // Names the readers of 011 use for the same node kinds.
+        // Names the DataAccess readers use for the same node kinds.
         ParameterListRoot = Root,
         Parameters = ParameterGroup,
         MenuData = Menu,

@@ -9,20 +9,16 @@ namespace DRAVEVIO.PCM.CP.Core.Loader
 	{
 		#region Public methods
 
-        public ICPSubsystemFacadeFactory SelectSubSystemFacadeFactory(string className, string namespaceName, string Version, string PublicKeyToken, string Culture)
+        public ICPSubsystemFacadeFactory SelectSubSystemFacadeFactory(string assemblyName, string typeName, string Version, string PublicKeyToken, string Culture)
 		{
-			ICPSubsystemFacadeFactory facadeFactory = null;
-
 			Type instanceType = typeof(ICPSubsystemFacadeFactory);
-			Assembly facadeAssembly = Assembly.Load(className + ",Version="+Version+",Culture="+Culture+",PublicKeyToken=" + PublicKeyToken);
+			Assembly facadeAssembly = Assembly.Load(assemblyName + ",Version="+Version+",Culture="+Culture+",PublicKeyToken=" + PublicKeyToken);
 
-			// CreateInstance takes a full type name; despite its name, namespaceName must name the
-			// class, and a wrong name gives null here.
-			object factoryObject = facadeAssembly.CreateInstance(namespaceName);
+			// CreateInstance takes a full type name; a wrong name gives null here.
+			object factoryObject = facadeAssembly.CreateInstance(typeName);
 			// A type that does not implement ICPSubsystemFacadeFactory throws
 			// InvalidCastException; a null instance passes through as null.
-			facadeFactory = (ICPSubsystemFacadeFactory)factoryObject;
-			return facadeFactory;
+			return (ICPSubsystemFacadeFactory)factoryObject;
 		}
 
 		#endregion Public methods

@@ -45,7 +45,7 @@ namespace DRAVEVIO.PCM.CP.Core.SubSystemFacades.Interfaces
         /// calls commnad SM0086
         /// Force signals without undo
         /// </summary>
-        object ForceSignal(Object obj1, Object obj2);
+        object ForceSignal(Object nso, Object param);
 
         /// <summary>
         /// Returns the function list from the file.

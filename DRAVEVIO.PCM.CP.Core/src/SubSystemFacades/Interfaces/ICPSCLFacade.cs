@@ -26,8 +26,8 @@ namespace DRAVEVIO.PCM.CP.Core.SubSystemFacades.Interfaces
         bool BeginTransaction();
         bool CommitTransaction();
         DataRow[] GetIEDVersion(string filepath);
-        DataRow[] GetIEC61850Parameter(string parameter1);
-        bool UpdateIEC61850Parameter(string parameter1, string parameter2);
+        DataRow[] GetIEC61850Parameter(string parameterOid);
+        bool UpdateIEC61850Parameter(string parameterOid, string value);
         /// <summary>
         /// The isSoftIED flag on the transfer methods lets one contract cover software relays as
         /// well as hardware ones.
