@@ -116,7 +116,7 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
         /// <summary>
         /// Variable declaration to assign attribute name for map file 
         /// </summary>
-        private string name = "MapFileName";
+        private string mapFileTagName = "MapFileName";
         /// <summary>
         /// Variable declaration to read communication protocol for data providers
         /// </summary>
@@ -1489,12 +1489,12 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
                                 // To get latest SPA AddressValue(DesOID,strValue, DataType)
                                 cpDRFacade.GetSPAAddressValue(iedDesFilePath, "DisturbanceTime", ref strAttrDesOid, ref strValue);
                                 PCMParameterDescription parmTriggerIED = new PCMParameterDescription(strAttrDesOid, strValue);
-                                object valueWritten = ((PCMParameterDescription)cpDRFacade.CommunicationReadJob(nso, parmTriggerIED)).Value;
-                                if (parmTriggerIED.Status == PCMInterfaces.Communication.ParameterJobStatus.Success && valueWritten != null)
+                                object valueRead = ((PCMParameterDescription)cpDRFacade.CommunicationReadJob(nso, parmTriggerIED)).Value;
+                                if (parmTriggerIED.Status == PCMInterfaces.Communication.ParameterJobStatus.Success && valueRead != null)
                                 {
                                     // strFirstRec holds the time of the newest disturbance before
                                     // triggering.
-                                    strFirstRec = valueWritten.ToString();
+                                    strFirstRec = valueRead.ToString();
                                 }
                                 else
                                 {
@@ -1538,12 +1538,12 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
                                     {
                                         cpDRFacade.GetSPAAddressValue(iedDesFilePath, "DisturbanceTime", ref strAttrDesOid, ref strValue);
                                         PCMParameterDescription parmNewTrigger = new PCMParameterDescription(strAttrDesOid, strValue);
-                                        object valWritten = ((PCMParameterDescription)cpDRFacade.CommunicationReadJob(nso, parmNewTrigger)).Value;
-                                        if (parmNewTrigger.Status == PCMInterfaces.Communication.ParameterJobStatus.Success && valWritten != null)
+                                        object newValueRead = ((PCMParameterDescription)cpDRFacade.CommunicationReadJob(nso, parmNewTrigger)).Value;
+                                        if (parmNewTrigger.Status == PCMInterfaces.Communication.ParameterJobStatus.Success && newValueRead != null)
                                         {
                                             // strSecondRec is overwritten with the newest
                                             // disturbance time after the trigger.
-                                            strSecondRec = valWritten.ToString();
+                                            strSecondRec = newValueRead.ToString();
                                         }
                                         else
                                         {
@@ -2452,7 +2452,7 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
             string strValue = string.Empty;
             string mapFilePath = string.Empty;
             string defaultMapFile = string.Empty;
-            string defaultMapFilepath = string.Empty;
+            string tempFolderPath = string.Empty;
             string toolDefinitionLocation = string.Empty;
             DirectoryInfo objDirectoryInfo = null;
             string strScldKey = string.Empty;
@@ -2497,7 +2497,7 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
                 //Read the MAP file inorder to read the DR Record data              
                 toolDefinitionLocation = sharedMethods.GetLocation(nso, CPFileType.ToolDefinition);
                 // The map file name comes from the same "MapFileName" column that GetMapFile uses.
-                defaultMapFile = drPossibilityTable.Rows[0][name].ToString();
+                defaultMapFile = drPossibilityTable.Rows[0][mapFileTagName].ToString();
                 if (Directory.Exists(toolDefinitionLocation + "\\ToolDefinitions\\DR"))
                 {
                     mapFilePath = toolDefinitionLocation + "\\ToolDefinitions\\DR\\" + defaultMapFile;
@@ -2508,17 +2508,17 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
                 }
 
                 //Assign a variable for location for extracting the zip files
-                defaultMapFilepath = sharedMethods.GetTempFolder();
+                tempFolderPath = sharedMethods.GetTempFolder();
 
                 //Raise With the Event wit 50% Completion
                 if (this.ReadRecordingsStatusEvent != null)
                     this.ReadRecordingsStatusEvent(this, new ReadRecordingsStatusEventArgs(50, ReadRecordingsStatus.Running, langSupport.GetMessages("900750", cultureName)));
-                ExtractZIPFilesAndRename(defaultMapFilepath, true, strScldKey);
+                ExtractZIPFilesAndRename(tempFolderPath, true, strScldKey);
                 //Raise the event with 80% completion...
                 if (this.ReadRecordingsStatusEvent != null)
                     this.ReadRecordingsStatusEvent(this, new ReadRecordingsStatusEventArgs(80, ReadRecordingsStatus.Running, langSupport.GetMessages("900751", cultureName)));
                 drHeaderInfo = new DRHeaderInfo(mapFilePath);
-                objDirectoryInfo = new DirectoryInfo(defaultMapFilepath);
+                objDirectoryInfo = new DirectoryInfo(tempFolderPath);
                 if (objDirectoryInfo.Exists)
                 {
                     //extracts *.hdr files from the location...
@@ -2548,7 +2548,7 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
             }
             finally
             {
-                sharedMethods.DeleteTempFolder(defaultMapFilepath);
+                sharedMethods.DeleteTempFolder(tempFolderPath);
             }
         }
 
@@ -2564,7 +2564,7 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
             string toolDefinitionLocation = string.Empty;
             string mapFilePath = string.Empty;
             string defaultMapFile = string.Empty;
-            string defaultMapFilepath = string.Empty;
+            string tempFolderPath = string.Empty;
             DirectoryInfo objDirectoryInfo = null;
             bool isSoftIED = false;
             string strScldKey = string.Empty;
@@ -2591,7 +2591,7 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
 
                     //Read the MAP file inorder to read the DR Record data              
                     toolDefinitionLocation = sharedMethods.GetLocation(nso, CPFileType.ToolDefinition);
-                    defaultMapFile = drPossibilityTable.Rows[0][name].ToString();
+                    defaultMapFile = drPossibilityTable.Rows[0][mapFileTagName].ToString();
                     if (Directory.Exists(toolDefinitionLocation + "\\ToolDefinitions\\DR"))
                     {
                         mapFilePath = toolDefinitionLocation + "\\ToolDefinitions\\DR\\" + defaultMapFile;
@@ -2602,7 +2602,7 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
                     }
 
                     //Assign a variable for location for extracting the zip files
-                    defaultMapFilepath = sharedMethods.GetTempFolder();
+                    tempFolderPath = sharedMethods.GetTempFolder();
 
                     // Headers are downloaded only if this listing opened an FTP session; otherwise
                     // the call fails with the FTP session message.
@@ -2618,7 +2618,7 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
                             try
                             {
                                 strFileName = drHeaderFileArray[count].ToString();
-                                newFTP.GetFile(strFileName, strSource, defaultMapFilepath);
+                                newFTP.GetFile(strFileName, strSource, tempFolderPath);
                             }
                             catch (Exception ex)
                             {
@@ -2647,12 +2647,12 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
                     //Raise With the Event wit 50% Completion
                     if (this.ReadRecordingsStatusEvent != null)
                         this.ReadRecordingsStatusEvent(this, new ReadRecordingsStatusEventArgs(50, ReadRecordingsStatus.Running, langSupport.GetMessages("900750", cultureName)));
-                    ExtractZIPFilesAndRename(defaultMapFilepath, true, strScldKey);
+                    ExtractZIPFilesAndRename(tempFolderPath, true, strScldKey);
                     //Raise the event with 80% completion...
                     if (this.ReadRecordingsStatusEvent != null)
                         this.ReadRecordingsStatusEvent(this, new ReadRecordingsStatusEventArgs(80, ReadRecordingsStatus.Running, langSupport.GetMessages("900751", cultureName)));
                     drHeaderInfo = new DRHeaderInfo(mapFilePath);
-                    objDirectoryInfo = new DirectoryInfo(defaultMapFilepath);
+                    objDirectoryInfo = new DirectoryInfo(tempFolderPath);
                     if (objDirectoryInfo.Exists)
                     {
                         //extracts *.hdr files from the location...
@@ -2686,7 +2686,7 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
                     this.newFTP = null;
                     ftpSession = false;
                 }
-                sharedMethods.DeleteTempFolder(defaultMapFilepath);
+                sharedMethods.DeleteTempFolder(tempFolderPath);
             }
         }
 
@@ -3214,8 +3214,7 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
         {
             // Math.Pow(2, n) cast to int gives the single-bit mask for bit n, for example 16 for n
             // = 4.
-            bool boolValue = (intAsciival & (int)(Math.Pow(2, iCounter))) != 0; ;
-            return boolValue;
+            return (intAsciival & (int)(Math.Pow(2, iCounter))) != 0;
         }
 
         /// <summary>
@@ -3280,13 +3279,13 @@ namespace DRAVEVIO.PCM.CP.DR.Dispatchers
             try
             {
                 cpDRFacade.GetSPAAddressValue(iedDesFilePath, jobName, ref strAttrDesOid, ref strValue);
-                PCMParameterDescription parmDRRead = new PCMParameterDescription(strAttrDesOid, strValue);
+                PCMParameterDescription parmDRSelect = new PCMParameterDescription(strAttrDesOid, strValue);
                 // Selecting a disturbance is a write job; the returned value only shows that the
                 // IED accepted it.
-                object valWrite = ((PCMParameterDescription)cpDRFacade.CommunicationWriteJob(nso, parmDRRead)).Value;               
+                object valWrite = ((PCMParameterDescription)cpDRFacade.CommunicationWriteJob(nso, parmDRSelect)).Value;               
                 // A failed select always throws, so this method only ever returns true; callers
                 // that ignore its result still stop on a failed select.
-                if (parmDRRead.Status == PCMInterfaces.Communication.ParameterJobStatus.Success && valWrite != null)
+                if (parmDRSelect.Status == PCMInterfaces.Communication.ParameterJobStatus.Success && valWrite != null)
                 {
                     boolStatus = true;
                 }
