@@ -6,6 +6,7 @@ using DRAVEVIO.PCM.CP.Core.NodeElements;
 using DRAVEVIO.PCM.CP.Core.Classes;
 using DRAVEVIO.PCM.CP.CommonResources;
 using DRAVEVIO.PCM.CP.Core.Enums;
+using DRAVEVIO.PCM.CP.Core.Constants;
 
 namespace DRAVEVIO.PCM.CP.DataAccess
 {
@@ -455,51 +456,51 @@ namespace DRAVEVIO.PCM.CP.DataAccess
             // Only the first error in the collection decides the mapping.
             switch (ex.Errors[0].NativeError)
             {
-                case -1000:                    
+                case ErrorCode.FAILED_CONNECT:                    
                     throw new IedOfflineException(langSupport.GetMessages("900888", cultureName), SeverityLevel.Warning);
 
-                case -1001:
+                case ErrorCode.FAILED_HANDSHAKE:
                     throw new HandshakeFailureException(langSupport.GetMessages("900889", cultureName), SeverityLevel.Warning);
 
-                case -1002:
+                case ErrorCode.FAILED_CONNLOST:
                     throw new IEDDeadException(langSupport.GetMessages("900906", cultureName), SeverityLevel.Warning);
 
-                case -1003:
+                case ErrorCode.FAILED_DATATRANSFER:
                     throw new IedOfflineException(langSupport.GetMessages("900961", cultureName), SeverityLevel.Warning);
 
-                case -11:
+                case ErrorCode.E_DENY:
                     throw new AccessdeniedException(langSupport.GetMessages("100503", cultureName), SeverityLevel.Warning);
 
-                case -7:
+                case ErrorCode.E_DUP_KEY:
                     // This message joins two localized texts with a slash.
                     message = langSupport.GetMessages("100801", cultureName) + "/" + langSupport.GetMessages("100806", cultureName);
                     break;
 
-                case -100:
+                case ErrorCode.E_CHANGELOCK_ACTIVE:
                     throw new MultiTransFailureException(langSupport.GetMessages("900561", cultureName), SeverityLevel.Warning);
 
-                case -101:
+                case ErrorCode.E_MANY_TRANS:
                     throw new MultiTransFailureException(langSupport.GetMessages("900561", cultureName), SeverityLevel.Warning);
 
-                case -102:
+                case ErrorCode.E_SRV_BUSY:
                     throw new IEDBusyException(langSupport.GetMessages("900564", cultureName), SeverityLevel.Warning);
 
-                case -103:
+                case ErrorCode.E_SRV_DEAD:
                     throw new IEDDeadException(langSupport.GetMessages("900562", cultureName), SeverityLevel.Warning);
 
-                case -104:
+                case ErrorCode.E_CONNECTION_CLOSED:
                     throw new IEDDeadException(langSupport.GetMessages("900906", cultureName), SeverityLevel.Warning);
 
-                case -1050:
+                case ErrorCode.FAILED_AUTHENTICATE:
                     throw new AccessdeniedException(langSupport.GetMessages("100110", cultureName), SeverityLevel.Warning);
 
-                case -1051:
+                case ErrorCode.FAILED_ACCESS:
                     throw new AccessdeniedException(langSupport.GetMessages("100826", cultureName), SeverityLevel.Warning);
 
-                case -1060:
+                case ErrorCode.FAILED_OPENDB:
                     message = langSupport.GetMessages("100822", cultureName);
                     break;
-                case -1070:
+                case ErrorCode.FAILED_OPENTABLE:
                     message = langSupport.GetMessages("100834", cultureName);
                     break;
                 default:

@@ -56,8 +56,7 @@ namespace DRAVEVIO.PCM.CP.DataAccess
         /// </summary>
         public DataSet ExecuteSelect(string query)
         {
-            DataSet data = null;
-            return data;
+            return null;
         }
 
 

@@ -44,9 +44,7 @@ namespace DRAVEVIO.PCM.CP.DataAccess
         /// <returns>Always null</returns>
         public DataSet ExecuteSelect(string query)
         {
-            DataSet ds = null;
-
-            return ds;
+            return null;
         }
 
         /// <summary>
@@ -93,8 +91,7 @@ namespace DRAVEVIO.PCM.CP.DataAccess
         /// <returns>Always 0</returns>
         public int UpdateQuery(string query)
         {
-            int rowsAffected = 0;
-            return rowsAffected;
+            return 0;
         }
 
         /// <summary>
