@@ -230,8 +230,7 @@ namespace DRAVEVIO.PCM.CP.GPST.Classes
         {
             get
             {
-                DistanceProtectionSettingData_650_PhaseSelection obj = new DistanceProtectionSettingData_650_PhaseSelection(this);
-                return obj;
+                return new DistanceProtectionSettingData_650_PhaseSelection(this);
             }
         }
 
@@ -239,8 +238,7 @@ namespace DRAVEVIO.PCM.CP.GPST.Classes
         {
             get
             {
-                DistanceProtectionSettingData_650_DirectionalImpedance obj = new DistanceProtectionSettingData_650_DirectionalImpedance(this);
-                return obj;
+                return new DistanceProtectionSettingData_650_DirectionalImpedance(this);
             }
         }
 
@@ -248,8 +246,7 @@ namespace DRAVEVIO.PCM.CP.GPST.Classes
         {
             get
             {
-                DistanceProtectionSettingData_650_PowerSwingDetection obj = new DistanceProtectionSettingData_650_PowerSwingDetection(this);
-                return obj;
+                return new DistanceProtectionSettingData_650_PowerSwingDetection(this);
             }
         }
 
@@ -263,7 +260,7 @@ namespace DRAVEVIO.PCM.CP.GPST.Classes
             get
             {
                 List<IDistanceProtectionSettingData_650_Zone> ZoneList = new List<IDistanceProtectionSettingData_650_Zone>();
-                for (int i = 0; i < 5; i++)
+                for (int i = 0; i < (int)GPSTSettings.ZoneSetting; i++)
                 {
                     DistanceProtectionSettingData_650_Zone obj = new DistanceProtectionSettingData_650_Zone(this);
                     obj.selectedZone = i;

@@ -195,17 +195,17 @@ namespace DRAVEVIO.PCM.CP.GPST.Classes
         /// </summary>
         public IDistanceProtectionSettingData_650_PhaseSelection PhaseSel
         {
-            get { DistanceProtectionSettingData_650_PhaseSelection obj = new DistanceProtectionSettingData_650_PhaseSelection(this); return obj; }
+            get { return new DistanceProtectionSettingData_650_PhaseSelection(this); }
         }
 
         public IDistanceProtectionSettingData_650_DirectionalImpedance DirImpedance
         {
-            get { DistanceProtectionSettingData_650_DirectionalImpedance obj = new DistanceProtectionSettingData_650_DirectionalImpedance(this); return obj; }
+            get { return new DistanceProtectionSettingData_650_DirectionalImpedance(this); }
         }
 
         public IDistanceProtectionSettingData_650_PowerSwingDetection PowerSwingDetection
         {
-            get { DistanceProtectionSettingData_650_PowerSwingDetection obj = new DistanceProtectionSettingData_650_PowerSwingDetection(this); return obj; }
+            get { return new DistanceProtectionSettingData_650_PowerSwingDetection(this); }
         }
 
         /// <summary>
@@ -216,7 +216,7 @@ namespace DRAVEVIO.PCM.CP.GPST.Classes
             get
             {
                 List<IDistanceProtectionSettingData_650_B_Zone> ZoneList = new List<IDistanceProtectionSettingData_650_B_Zone>();
-                for (int i = 0; i < 5; i++)
+                for (int i = 0; i < (int)GPSTSettings.ZoneSetting; i++)
                 {
                     DistanceProtectionSettingData_650_B_Zone obj = new DistanceProtectionSettingData_650_B_Zone(this);
                     obj.selectedZone = i;

@@ -14,8 +14,7 @@ namespace DRAVEVIO.PCM.CP.GPST.Classes._630Classes
         /// </summary>
         public PCMInterfaces.Tools.GPST.IDistanceProtectionSettingData_630_GFC GFC { get 
             {
-                DistanceProtectionSettingData_630_GFC gfc = new DistanceProtectionSettingData_630_GFC(this);
-                return gfc;
+                return new DistanceProtectionSettingData_630_GFC(this);
             } }
     
         public string ImpedanceChrGndZn { get => ImpedanceChrGndZnValue; }
