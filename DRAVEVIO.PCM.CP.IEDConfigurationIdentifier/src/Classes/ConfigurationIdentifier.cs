@@ -8,7 +8,7 @@ using CPSR = DRAVEVIO.PCM.CP.CommonResources;
 using CPLDR = DRAVEVIO.PCM.CP.Core.Loader;
 using SF = DRAVEVIO.PCM.CP.Core.SubSystemFacades.Interfaces;
 using CPCF = DRAVEVIO.PCM.CP.Core.Interfaces;
-using HEX =DRAVEVIO.PCM.CP.Core.Helper;
+using CPHLP =DRAVEVIO.PCM.CP.Core.Helper;
 
 namespace DRAVEVIO.PCM.CP.IEDConfigurationIdentifier.Classes
 {
@@ -44,9 +44,9 @@ namespace DRAVEVIO.PCM.CP.IEDConfigurationIdentifier.Classes
             
             // At least five entries are required, since the first five are passed to the factory
             // selector.
-            string[] className = HEX.CoreHelper.GetClassAndAssemblyDetails($"SubSystemFacade");
+            string[] classInformation = CPHLP.CoreHelper.GetClassAndAssemblyDetails($"SubSystemFacade");
 
-            CPCF.ICPSubsystemFacadeFactory facadeFactory = new CPLDR.SubSystemFacade().SelectSubSystemFacadeFactory(className[0], className[1], className[2], className[3],className[4]);
+            CPCF.ICPSubsystemFacadeFactory facadeFactory = new CPLDR.SubSystemFacade().SelectSubSystemFacadeFactory(classInformation[0], classInformation[1], classInformation[2], classInformation[3],classInformation[4]);
             this._configIdentifierFacade = facadeFactory.GetCPConfigIdentifierFacade();
         }
       
