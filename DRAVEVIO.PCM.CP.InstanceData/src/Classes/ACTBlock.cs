@@ -191,11 +191,9 @@ namespace DRAVEVIO.PCM.CP.InstanceData.Classes
         /// <returns>An array of input signal types from this block.</returns>
         public IACTSignal[] GetInputSignals()
         {
-            IACTSignal[] _iACTSignal;
             // ToArray copies the list, so changing the returned array does not change the block.
             // The ACTSignal objects inside are still shared references.
-            _iACTSignal = _inputSignalTypes.ToArray();
-            return _iACTSignal;
+            return _inputSignalTypes.ToArray();
         }
 
         /// <summary>
@@ -213,9 +211,7 @@ namespace DRAVEVIO.PCM.CP.InstanceData.Classes
         /// <returns>An array of output signal types from this block.</returns>
         public IACTSignal[] GetOutPutSignals()
         {
-            IACTSignal[] _iACTSignal;
-            _iACTSignal = _outputSignalTypes.ToArray();
-            return _iACTSignal;
+            return _outputSignalTypes.ToArray();
         }
 
         /// <summary>

@@ -141,7 +141,7 @@ namespace DRAVEVIO.PCM.CP.InstanceData.Dispatchers
         {
             bool boolReadSuccess = false;
             int port;
-            bool isCoreIED;
+            bool isSoftIED;
             string pwd = string.Empty;
             string uid = string.Empty;
             string iedLocation = string.Empty;
@@ -269,7 +269,7 @@ namespace DRAVEVIO.PCM.CP.InstanceData.Dispatchers
                         pwd = dataObject.Pwd;
                         port = this.dataObject.FTPPort;
                         iedZipFilepath = this.sharedMethods.GetTempFolder(nso);
-                        isCoreIED = this.appConfigFacade.IsSoftIED(iedLocation);
+                        isSoftIED = this.appConfigFacade.IsSoftIED(iedLocation);
                         Log.Write("Reading Graphical data Via FTP...", SeverityLevel.info, iedCaption);
                         string graphicalFile = iedZipFilepath + @"\ACTGraphical.xml";
                         // A file already unpacked in the temp folder takes the place of the FTP
@@ -430,7 +430,7 @@ namespace DRAVEVIO.PCM.CP.InstanceData.Dispatchers
         {
             int port;
             bool boolWriteSuccess = false;
-            bool isCoreIED = false;
+            bool isSoftIED = false;
             string pwd = string.Empty;
             string uid = string.Empty;
             string iedLocation = string.Empty;
@@ -554,7 +554,7 @@ namespace DRAVEVIO.PCM.CP.InstanceData.Dispatchers
                         // upload is skipped.
                         if (_safeFileCopyValue != _newCheckSum)
                         {
-                            isCoreIED = appConfigFacade.IsSoftIED(iedLocation);
+                            isSoftIED = appConfigFacade.IsSoftIED(iedLocation);
 
                             this.SentStatus(70, this.langSupport.GetMessages("100044", this.cultureName));
 
@@ -746,7 +746,7 @@ namespace DRAVEVIO.PCM.CP.InstanceData.Dispatchers
                                 foreach (ISignalType iSig in myFB.SignalTypeDescriptors)
                                 {
                                     Signal mySig = (Signal)iSig;
-                                    string SignalId = Convert.ToString(mySig.TypeObjectId.ToString());
+                                    string SignalId = mySig.TypeObjectId.ToString();
                                     if (SignalId.Equals(signal.TypeID.ToString()))
                                     {
                                         valueFuncOID = myFB.FuncOID;
@@ -1487,12 +1487,12 @@ namespace DRAVEVIO.PCM.CP.InstanceData.Dispatchers
                             continue;
                         }
 
-                        attrOID = Id[0];
-                        funcOID = Id[1];
+                        funcOID = Id[0];
+                        attrOID = Id[1];
                         // The action "R" re-activates a row already registered under the current
                         // client key. A result of 0 means no row was touched, and control falls
                         // through to resolve the OIDs and insert the signal afresh.
-                        result = this.commonDebugFacade.UpdateActionsInDebugTable(this.newClientKey, attrOID, funcOID, this.userTag, "R");
+                        result = this.commonDebugFacade.UpdateActionsInDebugTable(this.newClientKey, funcOID, attrOID, this.userTag, "R");
                     }
 
                     // A non-zero result means the existing row was re-activated. The signal then
@@ -1744,17 +1744,17 @@ namespace DRAVEVIO.PCM.CP.InstanceData.Dispatchers
                             continue;
                         }
                         Id = instKey.Split('~');
-                        attrOID = Id[0];
-                        funcOID = Id[1];
-                        this.commonDebugFacade.UpdateActionsInDebugTable(this.newClientKey, attrOID, funcOID, this.userTag, "I");
+                        funcOID = Id[0];
+                        attrOID = Id[1];
+                        this.commonDebugFacade.UpdateActionsInDebugTable(this.newClientKey, funcOID, attrOID, this.userTag, "I");
                         retv = true;
 
                         // This records the pair in the same funcOID~attrOID form used as instKey
                         // in UpdateActiveSignalsInDebugTable, so that the re-activation check
                         // there can find it.
-                        if (!inActiveSignalOIDHashTable.ContainsKey(attrOID + "~" + funcOID))
+                        if (!inActiveSignalOIDHashTable.ContainsKey(funcOID + "~" + attrOID))
                         {
-                            inActiveSignalOIDHashTable.Add(attrOID + "~" + funcOID, true);
+                            inActiveSignalOIDHashTable.Add(funcOID + "~" + attrOID, true);
                         }
                     }
                     else
@@ -1794,7 +1794,7 @@ namespace DRAVEVIO.PCM.CP.InstanceData.Dispatchers
 
             Log.Write("ACT:GetMonitoredValuesFromIED:Begin GetMonitoredValues: " + isSignalValueReadInProgress.ToString(), SeverityLevel.info);
             bool result = false;
-            PCM.Tools.ACTInterfaces.SignalValuesChangedEventArgs e1 = null;
+            PCM.Tools.ACTInterfaces.SignalValuesChangedEventArgs signalValuesArgs = null;
             ArrayList monitoredSignals = new ArrayList();
 
             try
@@ -1811,9 +1811,9 @@ namespace DRAVEVIO.PCM.CP.InstanceData.Dispatchers
                     // produced a result.
                     if (SignalValueChangeEvent != null && result)
                     {
-                        e1 = new PCM.Tools.ACTInterfaces.SignalValuesChangedEventArgs(monitoredSignals);
+                        signalValuesArgs = new PCM.Tools.ACTInterfaces.SignalValuesChangedEventArgs(monitoredSignals);
                         new PCMToolMessage(langSupport.GetMessages("100048", cultureName), Category.information);
-                        SignalValueChangeEvent(this, e1);
+                        SignalValueChangeEvent(this, signalValuesArgs);
                     }
                     else
                     {
@@ -2078,20 +2078,19 @@ namespace DRAVEVIO.PCM.CP.InstanceData.Dispatchers
         /// </summary>
         private string GetForcingSpaCodesFileName(IPCMNavigatorStructureObject nso)
         {
-            string Cpdavalue;
-            Cpdavalue = nso.Dso.GetPropertyValue("CPLocation").ToString();
+            string cpLocation;
+            cpLocation = nso.Dso.GetPropertyValue("CPLocation").ToString();
 
-            if (((ICPObjectType)nso.PCMObjectType).oldConnPackLocation != string.Empty && !Directory.Exists(Cpdavalue))
+            if (((ICPObjectType)nso.PCMObjectType).oldConnPackLocation != string.Empty && !Directory.Exists(cpLocation))
             {
-                Cpdavalue = ((ICPObjectType)nso.PCMObjectType).oldConnPackLocation;
+                cpLocation = ((ICPObjectType)nso.PCMObjectType).oldConnPackLocation;
             }
 
-            string tempString = Cpdavalue 
+            return cpLocation 
                                 + @"\" + nso.Dso.GetPropertyValue("IEDNameForConnPack").ToString()
                                 + "_" + nso.Dso.GetPropertyValue("TerminalVersion").ToString()
                                 + "_" + nso.Dso.GetPropertyValue("IEDRevision").ToString()
                                 + "_ForcingCodes.xml";
-            return tempString;
         }
 
         /// <summary>

@@ -48,8 +48,7 @@ namespace DRAVEVIO.PCM.CP.InstanceData.Dispatchers
         {
             get
             {
-                // Same pattern as above: a null cast result surfaces as NullReferenceException.
-                return (dispatcher as IPCMACTDispatcher_v4).IsEasyGOOOSESupported;
+                return dispatcher.IsEasyGOOOSESupported;
             }
         }
         #endregion
