@@ -339,7 +339,7 @@ namespace DRAVEVIO.PCM.CP.LCT
             {
                 // Errors during lookup or initialization become a message and are rethrown to the
                 // caller.
-                var m = new PCMToolMessage(ex.Message, Category.Error);
+                new PCMToolMessage(ex.Message, Category.Error);
                 throw;
             }
         }
