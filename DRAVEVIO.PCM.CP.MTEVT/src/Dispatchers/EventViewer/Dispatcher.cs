@@ -253,7 +253,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
                 }
                 else
                 {
-                    if (!_eventFacade.SPABeginSession((object)nso))
+                    if (!_eventFacade.SPABeginSession(nso))
                     {
                         Log.Write("IED Offline/SPA Communication with IED failed", SeverityLevel.Minor, _iedCaption);
                         new PCMToolMessage(_langSupport.GetMessages("100141", _cultureName), Category.Critical, string.Empty, _iedCaption);
@@ -264,7 +264,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
                     // Success requires status Done and a non-null returned value.
                     create_password_result = _eventFacade.GetSPAAddressValue(_iedDescFile);
                     PCMParameterDescription param = new PCMParameterDescription(create_password_result,
-                                                                         (int)1,
+                                                                         1,
                                                                          ParameterJobStatus.NotSet);
 
 
@@ -1170,7 +1170,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
                 }
                 _empSysEvents.Clear();
                 _iedCaption = nso.Caption;
-                if (!_eventFacade.SPABeginSession((object)nso))
+                if (!_eventFacade.SPABeginSession(nso))
                 {
                     Log.Write("IED Offline/SPA Communication with  IED failed", SeverityLevel.Error, _iedCaption);
                     new PCMToolMessage(_langSupport.GetMessages("100141", _cultureName), Category.Critical, string.Empty, _iedCaption);
@@ -1198,7 +1198,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
                     {
                         parameterDescriptions[i] = new PCMParameterDescription(
                             sysEventsTable.Rows[i]["SPA"].ToString(),
-                            (int)1,
+                            1,
                             ParameterJobStatus.NotSet);
                     }
                 }
@@ -1754,13 +1754,13 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
         /// hex digits, which is a format the Guid(string) constructor accepts. Non-ASCII characters
         /// are encoded as '?', so names that differ only in such characters get the same GUID.
         /// </summary>
-        private Guid GetUniqueGUID(string strvalve)
+        private Guid GetUniqueGUID(string signalName)
         {
             byte[] result;
             MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
             try
             {
-                result = md5.ComputeHash(Encoding.ASCII.GetBytes(strvalve));
+                result = md5.ComputeHash(Encoding.ASCII.GetBytes(signalName));
 
 
                 StringBuilder sb = new StringBuilder();

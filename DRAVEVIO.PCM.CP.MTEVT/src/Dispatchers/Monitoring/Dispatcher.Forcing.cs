@@ -416,7 +416,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                 iedNso = nso;
                 while (!iedNso.PCMObjectType.Type.Equals(DataStructureObjectType.Root))
                 {
-                    iedNso = (IPCMNavigatorStructureObject)iedNso.GetParent();
+                    iedNso = iedNso.GetParent();
                 }
             }
             catch (Exception)

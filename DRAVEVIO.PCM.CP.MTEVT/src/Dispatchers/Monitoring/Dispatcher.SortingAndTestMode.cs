@@ -182,8 +182,8 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                 // "NoFBSortOrder". SortkeyOfHashtable returns only the int keys, so this loop
                 // walks the structured groups in ascending parent order and never touches the
                 // unsorted group.
-                ArrayList instaneNoAndFbList = SortkeyOfHashtable(instanceNoAndFBList); 
-                foreach (int parentOder in instaneNoAndFbList)
+                ArrayList parentOrders = SortkeyOfHashtable(instanceNoAndFBList); 
+                foreach (int parentOder in parentOrders)
                 {
                     Hashtable fbLists = (Hashtable)instanceNoAndFBList[parentOder];
                     ArrayList childOrders = SortkeyOfHashtable(fbLists);
@@ -365,7 +365,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
         }
         #endregion
 
-        #region "For Magt5.5,13.12,13.14 regintration of IED"
+        #region "Test mode of the IED"
         /// <summary>
         /// To set IED in test or not
         /// </summary>

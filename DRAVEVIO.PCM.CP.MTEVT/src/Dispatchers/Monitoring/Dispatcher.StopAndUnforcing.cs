@@ -139,9 +139,9 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
             // Returns true only when a monitoring client key was active and its stop went through;
             // otherwise false, including after a caught exception.
             bool retVal = false;
-            string attributeOID = string.Empty;
+            string objectOID = string.Empty;
             string forceAttributeOID = string.Empty;
-            string lastsetvalue = string.Empty;
+            string attributeOID = string.Empty;
             bool isSuccessfull = false;
             bool isStarted = false;
 
@@ -167,18 +167,18 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                 _dataObject.IsDefaultPage = false;
                 if (_dataObject.IsIEDCommandSupported)
                 {
-                    bool isSessionActive = false;
+                    bool isFacadeBeginSessionNeeded = false;
                     // An empty IEDInteractionTimeStamp with no open vardata ODBC connection means
                     // no shared session exists yet, so one has to be opened and later closed here.
                     if (nso.Dso.HasProperty("IEDInteractionTimeStamp") && nso.Dso.GetPropertyValue("IEDInteractionTimeStamp").ToString() == string.Empty && _dataObject.VardataDBConnectionODBC == null)
                     {
-                        isSessionActive = true;
+                        isFacadeBeginSessionNeeded = true;
                     }
 
                     // Forced signals are released only during a forcing session on a device still
                     // in test mode and with a loaded module list; otherwise this whole block is
                     // skipped.
-                    if (_isForcingSession && IsDeviceInTestMode("TestMode",isSessionActive) && _ModuleList != null && _ModuleList.Length > 0)
+                    if (_isForcingSession && IsDeviceInTestMode("TestMode",isFacadeBeginSessionNeeded) && _ModuleList != null && _ModuleList.Length > 0)
                     {
                         // Always true here because the enclosing block already checked it, so the
                         // else branch below cannot run.
@@ -236,11 +236,11 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                                         if (signal.IsForcingPossible)
                                         {
 
-                                            attributeOID = string.Empty;
+                                            objectOID = string.Empty;
                                             forceAttributeOID = string.Empty;
-                                            lastsetvalue = string.Empty;
-                                            GetForceAttributeOIDAndAttributeOID(signal, ref attributeOID, ref forceAttributeOID, ref lastsetvalue);
-                                            isSuccessfull = ((CPDADebugFacade)_commonDebugFacade).UpdateCommandsInIEDCommandTable(attributeOID, forceAttributeOID, "0");
+                                            attributeOID = string.Empty;
+                                            GetForceAttributeOIDAndAttributeOID(signal, ref objectOID, ref forceAttributeOID, ref attributeOID);
+                                            isSuccessfull = ((CPDADebugFacade)_commonDebugFacade).UpdateCommandsInIEDCommandTable(objectOID, forceAttributeOID, "0");
                                             allUpdated = allUpdated && isSuccessfull;
                                             unforcedSignals.Add(signal);
                                         }
@@ -481,10 +481,10 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
         public bool UnForceSignalValue(ref Signal signal)
         {
             bool retVal = false;
-            bool isSessionActive = false;
-            string attributeOID = string.Empty;
+            bool isTestMode = false;
+            string objectOID = string.Empty;
             string forceAttributeOID = string.Empty;
-            string lastSetValue = string.Empty;
+            string attributeOID = string.Empty;
             bool isSuccessful = false;
             bool isStarted = false;
 
@@ -497,9 +497,9 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                 }
                 // Test mode is required before any vardata session is opened; the second argument
                 // is false because no shared session is known here.
-                isSessionActive = IsDeviceInTestMode("TestMode",false);
+                isTestMode = IsDeviceInTestMode("TestMode",false);
                 _isEndSessionNeeded = true;
-                if (isSessionActive)
+                if (isTestMode)
                 {
                     if (_dataObject.IsIEDCommandSupported)
                     {
@@ -531,11 +531,11 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                         // returns false.
                         if (signal.IsForcingPossible && signal.IsForced)
                         {
-                            attributeOID = string.Empty;
+                            objectOID = string.Empty;
                             forceAttributeOID = string.Empty;
-                            lastSetValue = string.Empty;
-                            GetForceAttributeOIDAndAttributeOID(signal, ref attributeOID, ref forceAttributeOID, ref lastSetValue);
-                            isSuccessful = ((CPDADebugFacade)_commonDebugFacade).UpdateCommandsInIEDCommandTable(attributeOID, forceAttributeOID, "0");
+                            attributeOID = string.Empty;
+                            GetForceAttributeOIDAndAttributeOID(signal, ref objectOID, ref forceAttributeOID, ref attributeOID);
+                            isSuccessful = ((CPDADebugFacade)_commonDebugFacade).UpdateCommandsInIEDCommandTable(objectOID, forceAttributeOID, "0");
                         }
                         if (isSuccessful)
                         {
@@ -609,9 +609,9 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
         /// </summary>
         public bool BeginForcingTransaction(IPCMNavigatorStructureObject nso)
         {
-            // The variables set from here on, including attributeOID, the dataset and the path,
+            // The variables set from here on, including ipAddress, the dataset and the path,
             // have no effect on the result; only the test-mode check matters.
-            string attributeOID = string.Empty;
+            string ipAddress = string.Empty;
             string forceAttributeOID = string.Empty;
             string lastSetValue = string.Empty;
             bool isSuccessfull = false;
@@ -631,7 +631,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                 {
                     _cultureName = _langSupport.GetCurrentCulture(nso);
                 }
-                attributeOID = nso.Dso.GetPropertyValue("IP").ToString();
+                ipAddress = nso.Dso.GetPropertyValue("IP").ToString();
                 // A forcing session is marked active only when the device reports test mode;
                 // StopSignalMonitoringHandling releases forced values only while this flag is set.
                 isSuccessfull = IsDeviceInTestMode("TestMode",false);

@@ -734,7 +734,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                     }
                     if (dbBeginSession)
                     {
-                        //RQ_14_Check IEDInterfaces 
+                        //Check IEDInterfaces 
                         if (_sharedMethods.CheckIEDInterfaces(nso, _dataObject))
                         {
                             //checking the IED version In between DRAVEVIO Station Automation UMs and IED
@@ -799,7 +799,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
             IApplication[] iedApplications = null;
             IFunctionBlock[] iedFnbs = null;
             IHardwareModule[] iedHwms = null;
-            List<Module> ho1300ValuesToBeUpdated = new List<Module>();
+            List<Module> allModules = new List<Module>();
             List<Page> pages = new List<Page>();
             List<IFunctionBlock> allFnbs = new List<IFunctionBlock>();
             ArrayList fnbandHwm = new ArrayList();
@@ -868,10 +868,10 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                     {
                         foreach (Module module in page.Modules)
                         {
-                            ho1300ValuesToBeUpdated.Add(module);
+                            allModules.Add(module);
                         }
                     }
-                    valuesToBeUpdated = ho1300ValuesToBeUpdated.ToArray();
+                    valuesToBeUpdated = allModules.ToArray();
                     // _ModuleList keeps every module from every page. The same array is filled in
                     // place by the first read below.
                     _ModuleList = valuesToBeUpdated;

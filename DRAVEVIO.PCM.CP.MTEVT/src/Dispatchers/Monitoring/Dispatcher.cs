@@ -759,10 +759,10 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                 // Expects a "RateBoundary" table with one MIN row and one MAX row. If either row
                 // is missing, Select returns an empty array and indexing it throws. The error is
                 // caught and false is returned.
-                using (DataSet IEDType = _monitoringFacade.GetValues(this._iedDescFile, "MT//RateBoundaries"))
+                using (DataSet rateBoundaries = _monitoringFacade.GetValues(this._iedDescFile, "MT//RateBoundaries"))
                 {
-                    minRateInMillisecond = Convert.ToDouble(IEDType.Tables["RateBoundary"].Select("ValueType='MIN'")[0]["Value"]);
-                    maxRateInMillisecond = Convert.ToDouble(IEDType.Tables["RateBoundary"].Select("ValueType='MAX'")[0]["Value"]);
+                    minRateInMillisecond = Convert.ToDouble(rateBoundaries.Tables["RateBoundary"].Select("ValueType='MIN'")[0]["Value"]);
+                    maxRateInMillisecond = Convert.ToDouble(rateBoundaries.Tables["RateBoundary"].Select("ValueType='MAX'")[0]["Value"]);
                 }
                 status = true;                
             }
@@ -1026,10 +1026,10 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                     ResetCulture();
                 }
 
-                using (DataSet IEDType = _monitoringFacade.GetValues(this._iedDescFile, "MT//RateBoundaries"))
+                using (DataSet rateBoundaries = _monitoringFacade.GetValues(this._iedDescFile, "MT//RateBoundaries"))
                 {
-                    minRate = Convert.ToDouble(IEDType.Tables["RateBoundary"].Select("ValueType='MIN'")[0]["Value"]);
-                    maxRate = Convert.ToDouble(IEDType.Tables["RateBoundary"].Select("ValueType='MAX'")[0]["Value"]);
+                    minRate = Convert.ToDouble(rateBoundaries.Tables["RateBoundary"].Select("ValueType='MIN'")[0]["Value"]);
+                    maxRate = Convert.ToDouble(rateBoundaries.Tables["RateBoundary"].Select("ValueType='MAX'")[0]["Value"]);
                 }
 
                 // Both bounds are inclusive. With MIN 500 and MAX 10000, 500 and 10000 are

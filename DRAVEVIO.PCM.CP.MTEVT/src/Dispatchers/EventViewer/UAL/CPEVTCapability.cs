@@ -14,8 +14,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer.UAL
         public IPCMEVTGUISettings GetEVTGUISettings(IPCMNavigatorStructureObject NSO)
         {
             _dataHelper = _sharedMethods.InitializeDataHelper(NSO);
-            PCMEVTGUISettings guiSettings = new PCMEVTGUISettings(_dataHelper.IsCSASupported);
-            return guiSettings;
+            return new PCMEVTGUISettings(_dataHelper.IsCSASupported);
         }
     }
 

@@ -88,7 +88,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer.UAL
             //Initialization
             bool bSuccess = false;
             moreEventsAvailable = false;
-            List<PCMAuditLogEventListEntry> Aux = new List<PCMAuditLogEventListEntry>();
+            List<PCMAuditLogEventListEntry> readEvents = new List<PCMAuditLogEventListEntry>();
             // The flag is cleared here so that a cancel from the previous read does not stop this
             // one.
             _isUserCancelledAuditLogEventReading = false;
@@ -126,12 +126,12 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer.UAL
                             // This overload returns an empty list on a failed connection or a
                             // handshake failure. Other exceptions are rethrown after the shared
                             // sessions are cleared.
-                            Aux = GetAuditLogEventsViaODBC(nso, _iedDescFile);   //Storing Event in Collection
-                            if(Aux != null && Aux.Count > 0)
+                            readEvents = GetAuditLogEventsViaODBC(nso, _iedDescFile);   //Storing Event in Collection
+                            if(readEvents != null && readEvents.Count > 0)
                             {
-                                foreach(PCMAuditLogEventListEntry event1 in Aux)
+                                foreach(PCMAuditLogEventListEntry readEvent in readEvents)
                                 {
-                                    auditLogEvents.Add(event1);
+                                    auditLogEvents.Add(readEvent);
                                 }
                             }
 
@@ -670,15 +670,13 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer.UAL
         {
             //Initializing required varibale
             DataSet dataSet = new DataSet();
-            string ualEventFilePath = string.Empty;
             try
             {
                 _accessXMLData.OpenConnection(filePath);
                 dataSet = _accessXMLData.ExecuteSelect("//CSA");
                 // This throws if the description file has no UALEventMappingFile row. The finally
                 // block still closes the XML connection.
-                ualEventFilePath = dataSet.Tables["UALEventMappingFile"].Rows[0]["Path"].ToString();
-                return ualEventFilePath;
+                return dataSet.Tables["UALEventMappingFile"].Rows[0]["Path"].ToString();
             }
             catch (Exception)
             {
@@ -807,8 +805,8 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer.UAL
                             // The value is written only when it reads 0. After the commit the
                             // session is ended and then reopened by the retry loop. Any other
                             // value just rolls the read transaction back.
-                            int iTAG = Convert.ToInt32(_eventFacade.ReadSPAActivateValue(_spaActivateParam));
-                            if (iTAG == 0)
+                            int spaActivateValue = Convert.ToInt32(_eventFacade.ReadSPAActivateValue(_spaActivateParam));
+                            if (spaActivateValue == 0)
                             {
                                 _eventFacade.WriteSPAActivateValue(_spaActivateParam, 1);
                                 _eventFacade.CommitTransaction();
