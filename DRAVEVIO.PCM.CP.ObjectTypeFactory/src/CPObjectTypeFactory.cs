@@ -51,13 +51,12 @@ namespace DRAVEVIO.PCM.CP.ObjectTypeFactory
         /// </summary>
         protected virtual string GetTypeLocation()
         {
-            string typeLocation = "";
-            return typeLocation;
+            return "";
         }
         
         public virtual IPCMObjectType[] GetObjectTypes()
         {
-            List<IPCMObjectType> ihs = new List<IPCMObjectType>();
+            List<IPCMObjectType> objectTypes = new List<IPCMObjectType>();
             
             
             DataSet connpackData;
@@ -77,7 +76,6 @@ namespace DRAVEVIO.PCM.CP.ObjectTypeFactory
                 System.IO.DirectoryInfo dir = new System.IO.DirectoryInfo(path);
                 connpackLocation = dir.Parent.Parent.FullName;
                 dataAccess = new DRAVEVIO.PCM.CP.DataAccess.DataAccessFactory().GetDataAccessObject(DataAccessEnum.XMLDataAccess);
-                string family = iedFamily;
                 dataAccess.OpenConnection(connpackLocation + System.IO.Path.DirectorySeparatorChar + "ConnPackConfigV13.xml");
                 // Reading the log settings is best effort. A missing section or row, or a
                 // non-numeric value, is swallowed and logging stays uninitialized.
@@ -98,7 +96,7 @@ namespace DRAVEVIO.PCM.CP.ObjectTypeFactory
                 }
                 connpackData = dataAccess.ExecuteSelect("//ObjectTypes");
                 DataRow[] drs = connpackData.Tables["AssemblyDetails"].Select("Name='ObjectType'");
-                DataRow[] drs1;
+                DataRow[] objectTypeRows;
                 // The AssemblyName value holds two comma-separated parts: the assembly name before
                 // the first comma and the type to create after it. Only the first matching row is
                 // used, and if no row matches, IndexOutOfRangeException leaves this method.
@@ -106,8 +104,8 @@ namespace DRAVEVIO.PCM.CP.ObjectTypeFactory
                 assemblyVersion = drs[0]["AssemblyVersion"].ToString();
                 assemblyPublicKeyToken = drs[0]["PublicKeyToken"].ToString();
                 assemblyCulture = drs[0]["Culture"].ToString();
-                drs1 = connpackData.Tables["ObjectType"].Select();
-                iedFamily = drs1[0]["IEDFamily"].ToString();
+                objectTypeRows = connpackData.Tables["ObjectType"].Select();
+                iedFamily = objectTypeRows[0]["IEDFamily"].ToString();
                 // Must be set before GetSupportedIEDs and the file selection, which read
                 // cultureName for messages and for the resource lookup.
                 cultureName = Thread.CurrentThread.CurrentUICulture.Name;
@@ -139,14 +137,14 @@ namespace DRAVEVIO.PCM.CP.ObjectTypeFactory
                     // The constructor is chosen by matching the eight arguments above, so their
                     // count and order must fit the created type.
                     IPCMObjectType objType = (IPCMObjectType)dll.CreateInstance(drs[0]["AssemblyName"].ToString().Split(',')[1], false, BindingFlags.Default, null, args, null, null);
-                    ihs.Add(objType);
+                    objectTypes.Add(objType);
                 }
             }
             finally
             {
                 Thread.CurrentThread.CurrentCulture = origCulture;
             }
-            return ihs.ToArray();
+            return objectTypes.ToArray();
             }
         
         private string FindLatestIEDDescFileWithLangSupport(System.Collections.Hashtable iedDescfileList)
@@ -197,12 +195,12 @@ namespace DRAVEVIO.PCM.CP.ObjectTypeFactory
                         string resourceLocation = connpackLocation + System.IO.Path.DirectorySeparatorChar + "LanguageSupport";
                         if (this.FoundResourceFile(resourceLocation, resourceFile, this.cultureName, stringId, searchLevel))
                         {
-                            return (string)iedDesFile;
+                            return iedDesFile;
                         }
                         resourceLocation = Directory.GetParent(iedDesFile).FullName + System.IO.Path.DirectorySeparatorChar + "LanguageSupport";
                         if (this.FoundResourceFile(resourceLocation, resourceFile, this.cultureName, stringId, searchLevel))
                         {
-                            return (string)iedDesFile;
+                            return iedDesFile;
                         }
                     }
                 }
@@ -270,7 +268,7 @@ namespace DRAVEVIO.PCM.CP.ObjectTypeFactory
        private Dictionary<string, Hashtable> GetSupportedIEDs(IDataAccess dataAccess)
         {
             string path = "";
-            string path1 = "";
+            string module670RegistryPath = "";
             Dictionary<string, Hashtable> supportedIEDs = new Dictionary<string, Hashtable>();
             // Locations are scanned in a fixed order: the package folder, the two registry-listed
             // older packages, then the add-on modules. IdentifyIEDTypes keeps the first path for a
@@ -454,12 +452,12 @@ namespace DRAVEVIO.PCM.CP.ObjectTypeFactory
                 {
                     if (data.Tables["IEDModule"].Select("Name='IEDModule670RegistryLocation'").Length > 0)
                     {
-                        path1 = data.Tables["IEDModule"].Select("Name='IEDModule670RegistryLocation'")[0]["Value"].ToString();
+                        module670RegistryPath = data.Tables["IEDModule"].Select("Name='IEDModule670RegistryLocation'")[0]["Value"].ToString();
                     }
-                    if (!string.IsNullOrEmpty(path1))
+                    if (!string.IsNullOrEmpty(module670RegistryPath))
                     {
                         RegistryKey usersKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-                        RegistryKey usersKey2 = usersKey.OpenSubKey(path1);
+                        RegistryKey usersKey2 = usersKey.OpenSubKey(module670RegistryPath);
                         if (usersKey2 != null)
                         {
                             /******for future if new IED module is added *********************
@@ -629,13 +627,11 @@ namespace DRAVEVIO.PCM.CP.ObjectTypeFactory
             DataSet data = new DataSet();
             try
             {
-                string paramName = string.Empty;
                 dataAccess.OpenConnection(fileName);
                 data = dataAccess.ExecuteSelect("//ConnPack");
                 // Uses the first Element whose Name matches; if none exists,
                 // IndexOutOfRangeException reaches the caller.
-                paramName = data.Tables["Element"].Select("Name='" + paramValue + "'")[0]["Value"].ToString();
-                return paramName;
+                return data.Tables["Element"].Select("Name='" + paramValue + "'")[0]["Value"].ToString();
             }
             finally
             {
