@@ -17,8 +17,7 @@ namespace DRAVEVIO.PCM.CP.ObjectTypeFactory.RE_650
             // so types resolve beside the plug-in.
             string codebase = Assembly.GetExecutingAssembly().CodeBase;
             // The result still carries the URI scheme prefix.
-            string result = Path.GetDirectoryName(codebase);
-            return result;
+            return Path.GetDirectoryName(codebase);
         }
 
         #endregion
