@@ -148,14 +148,12 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
         /// </summary>
         private List<string> GetTimeServersFromSCLDS(IPCMNavigatorStructureObject iedNso)
         {
-            List<string> timeservers = null;
             try
             {
                 IPCMSCLDataServer sclData = iedNso.Kernel.GetServiceTool("SCLDataServer") as IPCMSCLDataServer;
                 // The cast throws if the data server does not also implement IPCMSCLData, and that
                 // error is logged and rethrown.
-                timeservers = ((IPCMSCLData)sclData).GetTimeServers();
-                return timeservers;
+                return ((IPCMSCLData)sclData).GetTimeServers();
             }
             catch (Exception ex)
             {

@@ -155,8 +155,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
                                 // place, so without this a second call would keep adding suffixes.
                                 // For example, "CTRL_3" with InstanceNumber 2 becomes "CTRL_2",
                                 // not "CTRL_3_2".
-                                string strLDName = logicalDevice.Inst.Remove(logicalDevice.Inst.LastIndexOf("_"));
-                                logicalDevice.Inst = strLDName;
+                                logicalDevice.Inst = logicalDevice.Inst.Remove(logicalDevice.Inst.LastIndexOf("_"));
                             }
                             logicalDevice.Inst = logicalDevice.Inst + "_" + function.InstanceNumber.ToString();
                             ldeviceDefinition.Inst = logicalDevice.Inst;
@@ -1104,7 +1103,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
             List<LogicalNode>.Enumerator enumerator = logicalnodes.GetEnumerator();
             while (enumerator.MoveNext())
             {
-                LogicalNode current = (LogicalNode)enumerator.Current;
+                LogicalNode current = enumerator.Current;
                 lnTyp = current.LNType;
                 foundLLN0 = lnTyp.Contains("LLN0");
                 if (foundLLN0)
@@ -1404,7 +1403,6 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
         /// This method will read the miniicd file pass in the parameter,
         /// item marked as it updates NodeId and Address attribute value with
         /// IP address used from connectivity server.
-        /// Requirement: as per requirement ticket-IEC61850bugs-18
         /// </summary>
         /// <param name="miniicd"></param>
         /// <param name="ipadr"></param>
@@ -1426,7 +1424,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
                 {
                     ipNode.InnerText = ipadr;
                 }
-                //As part of PCM600-2169, updating the IED desc in mini icd file 
+                //Updating the IED desc in mini icd file 
                 //with actual device name in PCM IED
                 XmlNode iedNode = doc.DocumentElement.SelectSingleNode("//DefaultNS:IED", ns);
                 // The IED desc is overwritten only when the attribute already exists; it is never
@@ -1535,15 +1533,15 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
                         {
                             foreach (DataRow dr in autoConnectdataset.Tables["DAValue"].Rows)
                             {
-                                foreach (DataRow bType in autoConnectdataset.Tables["DAEntry"].Rows)
+                                foreach (DataRow daEntryRow in autoConnectdataset.Tables["DAEntry"].Rows)
                                 {
                                     // The first DAEntry row under a DAValue of this CDC whose
                                     // first column equals the basic type is taken.
-                                    if (bType[0].ToString().Equals(basicType.ToString()) && autoConnectDataRow[1].ToString() == cdc
+                                    if (daEntryRow[0].ToString().Equals(basicType.ToString()) && autoConnectDataRow[1].ToString() == cdc
                                         && dr["CDC_Id"].ToString() == autoConnectDataRow["CDC_Id"].ToString()
-                                        && bType["DAValue_Id"].ToString() == dr["DAValue_Id"].ToString())
+                                        && daEntryRow["DAValue_Id"].ToString() == dr["DAValue_Id"].ToString())
                                     {
-                                        daiName = bType["DMCDQualifier"].ToString();
+                                        daiName = daEntryRow["DMCDQualifier"].ToString();
                                         break;
                                     }
                                 }
@@ -1676,7 +1674,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
         private string FindEnumValueFromTypeDataFile(string LNFileName, int mappedAttributeIDValue, string element, IPCMNavigatorStructureObject nso)
         {
             DataSet datasetObj = null;
-            string enumValTyp_Id = string.Empty;
+            string enumValText = string.Empty;
             string enumVal_EnumType_Id = string.Empty;
             //Reading Enumeration values from LN TypeDefinition file
             //Reading the ENUM value corresponding to the Ordinality that is being mapped for the data attribute under process.
@@ -1685,7 +1683,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
                               dataObject.LNTypeFileList[LNFileName].ToString();
             datasetObj = sclFacade.ReadXMLFile(filePath, "DataTypeTemplates");
 
-            enumValTyp_Id = string.Empty;
+            enumValText = string.Empty;
             enumVal_EnumType_Id = string.Empty;
 
             // The enum type is found by id. Its value is then picked where "ord" equals the mapped
@@ -1705,11 +1703,11 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
                 if (dataRow["EnumType_Id"].ToString().Equals((enumVal_EnumType_Id.ToString()), StringComparison.InvariantCultureIgnoreCase))
                     if (dataRow["ord"].ToString().Equals((mappedAttributeIDValue.ToString()), StringComparison.InvariantCultureIgnoreCase))
                     {
-                        enumValTyp_Id = dataRow["EnumVal_Text"].ToString();
+                        enumValText = dataRow["EnumVal_Text"].ToString();
                         break;
                     }
             }
-            return enumValTyp_Id;
+            return enumValText;
         }
 
 
@@ -1732,7 +1730,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
         }
 
 
-        #region Changes for PCM600-901
+        #region AutoConnect file and time mapping helpers
         /// <summary>
         /// Method to return the full file name (with full path) of the AutoConnect xml file
         /// </summary>
@@ -1850,7 +1848,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
 
         string ISCLTypeData_v4.GetInternalAddress(IPCMNavigatorStructureObject nso, IConnectableObject conn,string gooseInfo)
         {
-            return GetInternalAddress(nso, conn as ISignal,gooseInfo) as string;
+            return GetInternalAddress(nso, conn as ISignal,gooseInfo);
         }
 
         bool ISCLTypeData_v4.HasInternalAddress(IConnectableObject conn)
@@ -1870,7 +1868,6 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
         string ISCLTypeData_v5.GetInternalAddress(IPCMNavigatorStructureObject nso, ISignal signal, IEC61850DataType basicType, string cdc, string daName)
         {
             InitializeDataHelper(nso);
-            string retVal = string.Empty;
 
             FunctionBlock functionBlock =
                 (FunctionBlock)dataObject.LookUpFunctionBlockTypeFromTypeData(signal.FBlock.GetTypeDescriptor().Name);
@@ -1922,8 +1919,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
                 }
             }
 
-            retVal = signalAttribRelation.ToString() + dchgData + "," + daiName;
-            return retVal;
+            return signalAttribRelation.ToString() + dchgData + "," + daiName;
         }
 
         private IPCMNavigatorStructureObject GetIedNso(IPCMNavigatorStructureObject nso)
@@ -1963,10 +1959,10 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
             string[] splitArrForSdaIAddress = sDAIShortAddress.Split(',');
             //To extract only the ParameterOID and discard the old INDEX part, which would be modified by the app engg.
 
-            string[] temp_array = splitArrForSdaIAddress[0].Split('.');
+            string[] addressParts = splitArrForSdaIAddress[0].Split('.');
             // The parameter OID is dot segments 3 to 5 of the address before the first comma.
             // "A1.F7.2.1.4.9,x" gives "1.4.9".
-            string attribOID = temp_array[3] + "." + temp_array[4] + "." + temp_array[5];
+            string attribOID = addressParts[3] + "." + addressParts[4] + "." + addressParts[5];
 
             FunctionBlock functionBlock = (FunctionBlock)dataObject.LookUpFunctionBlockTypeFromTypeData(funtionBlockName);
             //This dictionary will contain both the mapped signals and mapped parameters
@@ -2040,7 +2036,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
             char[] totalasciichar = null;
             string functionBlockName = string.Empty;
             IPCMNavigatorStructureObject iedNso = null;
-            #region Changes For PCM600-901
+            #region Time mapping declarations
             //Changes for retrieving timeMapping from AutoConnectXML file
             IList<string> listOfDAIs = new List<string>();
             string autoConnectFileName = string.Empty;
@@ -2151,7 +2147,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
                                         {
                                             sDAIDesc = doDASignal.Desc;
                                             isIEDSignalMatched = true;
-                                            #region Changes for PCM600-901
+                                            #region Short address of the matched data attribute
                                             //DAI(data attribute node's sAddr should have the signal.DMCDR part of it) will be modified only if 
                                             //there exists a signal that is present 
                                             if (!doDASignal.SAddress.Equals(string.Empty))
@@ -2185,7 +2181,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
                 if (!isIEDSignalMatched)
                     sDAIsAddr = sDAAddr + sSAddr;
 
-                #region Changes for PCM600-901
+                #region Timestamp OID in the short address
                 bool updateOfSAddrReq = CheckIfUpdateOfSAddressRequired(sCDC, autoConnectFileName, listOfDAIs);
 
                 //if CheckIfListOfDAIsHasDataAttribute returns true, means this data attribute matches one of the 
@@ -2768,8 +2764,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
                             // so it compares against the base LD name from the config pack.
                             if (createdLDevice.Inst.Contains("_"))
                             {
-                                string strLDName = createdLDevice.Inst.Remove(pcmLDevice.Inst.LastIndexOf("_"));
-                                createdLDevice.Inst = strLDName;
+                                createdLDevice.Inst = createdLDevice.Inst.Remove(pcmLDevice.Inst.LastIndexOf("_"));
                             }
                                 
                             if(createdLDevice.Inst.Equals(ldInstName))

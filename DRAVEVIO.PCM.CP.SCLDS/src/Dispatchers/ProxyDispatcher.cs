@@ -60,9 +60,8 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
                     // runs. Writes have no such exemption.
                     if (!nso.Dso.HasProperty("IsIEDCompareStarted") || !Convert.ToBoolean(nso.Dso.GetPropertyValue("IsIEDCompareStarted")))
                     {
-                        // Casting through object makes this compile whatever the property's
-                        // declared type is. If the cast result is null, no check runs.
-                        _authorityService = (IAuthorityService)(object)_dataHelperObject.AuthorityHandlingService;
+                        // If the service is null, no check runs.
+                        _authorityService = (IAuthorityService)_dataHelperObject.AuthorityHandlingService;
                         if (_authorityService != null)
                         {
                             DoAuthorityServices(nso, Tool.SCL, Operation.Read);
@@ -88,7 +87,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
 
                 if (!Convert.ToBoolean(nso.Dso.GetPropertyValue("IsCommonRWEnabled")))
                 {
-                    _authorityService = (IAuthorityService)(object)_dataHelperObject.AuthorityHandlingService;
+                    _authorityService = (IAuthorityService)_dataHelperObject.AuthorityHandlingService;
                     if (_authorityService != null)
                     {
                         DoAuthorityServices(nso, Tool.SCL, Operation.Write);
@@ -129,7 +128,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
                 {
                     if (!nso.Dso.HasProperty("IsIEDCompareStarted") || !Convert.ToBoolean(nso.Dso.GetPropertyValue("IsIEDCompareStarted")))
                     {
-                        _authorityService = (IAuthorityService)(object)_dataHelperObject.AuthorityHandlingService;
+                        _authorityService = (IAuthorityService)_dataHelperObject.AuthorityHandlingService;
                         if (_authorityService != null)
                         {
                             DoAuthorityServices(nso, Tool.SCL, Operation.Read);
@@ -153,7 +152,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
 
                 if (!Convert.ToBoolean(nso.Dso.GetPropertyValue("IsCommonRWEnabled")))
                 {
-                    _authorityService = (IAuthorityService)(object)_dataHelperObject.AuthorityHandlingService;
+                    _authorityService = (IAuthorityService)_dataHelperObject.AuthorityHandlingService;
                     if (_authorityService != null)
                     {
                         DoAuthorityServices(nso, Tool.SCL, Operation.Write);

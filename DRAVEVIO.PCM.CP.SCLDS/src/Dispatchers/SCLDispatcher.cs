@@ -136,7 +136,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
                {
                   Log.Write("Connecting to IED...", SeverityLevel.Info, iedCaption);
                   // In common read/write or IED compare mode, the shared connection is reused and
-                  // no transaction is started here. The matching cancel and end at 287 are skipped
+                  // no transaction is started here. The matching cancel and end below are skipped
                   // under the same condition.
                   if (Convert.ToBoolean(nso.Dso.GetPropertyValue("IsCommonRWEnabled")) ||
                       (nso.Dso.HasProperty("IsIEDCompareStarted") && Convert.ToBoolean(nso.Dso.GetPropertyValue("IsIEDCompareStarted"))))
@@ -211,7 +211,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
                      fileLocation = fileLocation + @"\" + nso.Dso.GuidValue.ToString();
 
                      // The upload folder is emptied first, so a .cid left from an earlier read
-                     // cannot be picked up by the scan at 271.
+                     // cannot be picked up by the .cid scan below.
                      if (System.IO.Directory.Exists(fileLocation))
                      {
                         System.IO.Directory.Delete(fileLocation, true);
@@ -252,8 +252,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
                            secMode = ICommunicationManager.SecurityMode.Normal;
                         if (newFTP.InitialiseFTPSession(iedIpAddress, dataObject.FTPPort, dataObject.Uid, dataObject.Pwd, secMode))
                         {
-                           bool getPhysicalFile =  newFTP.GetFile("IEC61850.zip", "iec61850", fileLocation);
-                           if (getPhysicalFile)
+                           if (newFTP.GetFile("IEC61850.zip", "iec61850", fileLocation))
                            {
                               try
                               {
@@ -452,15 +451,13 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
       /// <returns>IEDSCLfileType</returns>
       public IEDSCLFileType[] GetFileTypes()
       {
-         IEDSCLFileType[] fileType = null;
          try
          {
-            fileType = new IEDSCLFileType[]
+            return new IEDSCLFileType[]
                       {
                          IEDSCLFileType.SCLFile,
                          IEDSCLFileType.CCFFile
                       };
-            return fileType;
          }
          catch (Exception)
          {
@@ -842,7 +839,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
                   {
                      if (dataObject.IsIEDCommandSupported)
                      {
-                        // Same ownership rule: with IED commands, EndSession at 1094 is not
+                        // Same ownership rule: with IED commands, EndSession after the write is not
                         // called.
                         isEndSessionNeeded = false;
                         if (dataObject.CPDAAuthorityConnection != null)
@@ -989,8 +986,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
                            }
                            else
                            {
-                              FileInfo sclFile = sclFiles[1];
-                              string PCMCIDFileName = sclFile.FullName;
+                              string PCMCIDFileName = sclFiles[1].FullName;
                               FileInfo ccfFile = null;
                               FileInfo IEDCIDFileName = null;
                               iedModelLocation = sharedMethods.GetLocation(nso, CPFileType.IEDModel);
@@ -998,7 +994,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
                               string IEDcidFileName = IEDCIDFileName != null ? IEDCIDFileName.FullName : string.Empty;
                               string ccfFileName = ccfFile != null ? ccfFile.FullName : string.Empty;
                               // When the IED archive held no cid file, the PCM path is used
-                              // instead. The comparison at 952 is then skipped,
+                              // instead. The comparison below is then skipped,
                               // CiDCCFFileComparison stays false, and the write path is taken.
                               if (string.IsNullOrEmpty(IEDcidFileName))
                               {
@@ -1045,7 +1041,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
                                        proceedToWrite = false;
                                        Log.Write("IEC 61850 configuration is not written to the IED,since Write61850ToIED selection in CRW tool is : " + Write61850ToIED.ToString(), SeverityLevel.Info, iedCaption);
                                        new PCMToolMessage(langSupport.GetMessages("901064", cultureName), Category.Information, "", iedCaption);
-                                       // Returns before the session-end step near 1090, so the
+                                       // Returns before the session-end step below, so the
                                        // transaction and session are closed here. The
                                        // finally block still restores the culture, deletes the
                                        // temp folder and disconnects FTP.
@@ -1091,7 +1087,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
                                           }
                                        }
                                        // In this method sclFiles[0] is used as the ccf file and
-                                       // sclFiles[1] as the cid file. The checksum at 870 is
+                                       // sclFiles[1] as the cid file. The checksum above is
                                        // therefore taken over the ccf file.
                                        pcmCcfFile = sclFiles[0];
                                        pcmCidFile = sclFiles[1];
@@ -1109,8 +1105,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
 
                                        if (status)
                                        {
-                                          bool UpdateCheckSumStatus = objSCLFacade.UpdateIEC61850Parameter(paramNameCheckSum, MD5SumCalculated);
-                                          if (UpdateCheckSumStatus)
+                                          if (objSCLFacade.UpdateIEC61850Parameter(paramNameCheckSum, MD5SumCalculated))
                                           {
                                              Log.Write("Successfully updated the checksum", SeverityLevel.Info, iedCaption);
 
@@ -1474,8 +1469,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
                   byte[] buffer = new byte[fileStream.Length];
                   fileStream.Read(buffer, 0, buffer.Length);
                   // Entries carry only the file name, so the archive has no folders.
-                  ZipEntry entry = new ZipEntry(Path.GetFileName(fileToZip));
-                  strmOut.PutNextEntry(entry);
+                  strmOut.PutNextEntry(new ZipEntry(Path.GetFileName(fileToZip)));
                   strmOut.Write(buffer, 0, buffer.Length);
                   fileStream.Close();
                }
@@ -1554,7 +1548,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
       /// <returns></returns>
       private FileInfo ExportCCFFromSCLModel(IPCMNavigatorStructureObject nso, SCLModelClass sclModel, string tempFolderForSCL)
       {
-         FileInfo cidFileInfo = null;
+         FileInfo ccfFileInfo = null;
          string ccfFilePath = string.Empty;
          SCLExportClass exportObj = null;
 
@@ -1573,7 +1567,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
             }
 
             ccfFilePath = @tempFolderForSCL + "\\" + pcmIEDKey + ".ccf";
-            cidFileInfo = new FileInfo(ccfFilePath);
+            ccfFileInfo = new FileInfo(ccfFilePath);
 
             exportObj = new SCLExportClass();
             exportObj.model = (SCLModel)sclModel;
@@ -1593,7 +1587,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
                Marshal.ReleaseComObject(exportObj);
             }
          }
-         return cidFileInfo;
+         return ccfFileInfo;
       }
 
       /// <summary>
@@ -1832,7 +1826,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
                                     string lnPrefix = pcmIED.get_LDevice(LDName).get_LN(sourceLN.Name).Prefix;
                                     string sLNClass = pcmIED.get_LDevice(LDName).get_LN(sourceLN.Name).Class;
                                     // This key is class + inst + prefix, the same concatenation
-                                    // order RemoveDataSetsofLNs builds at 1217. For example "PTOC"
+                                    // order RemoveDataSetsofLNs builds. For example "PTOC"
                                     // + "1" + "" gives "PTOC1". Both places must use the same
                                     // order or the lookup never matches.
                                     string lrefLNToDataSet = sLNClass + lnInst + lnPrefix;
@@ -2197,10 +2191,10 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
          {
             if (searchLogicalDeviceInIED.AccessPoints.get_AccessPoint(i).IsServer)
             {
-               SCLAccessPoint accCast = (SCLAccessPoint)searchLogicalDeviceInIED.AccessPoints.get_AccessPoint(i);
-               for (int j = 1; j <= accCast.LDevices.Count; j++)
+               SCLAccessPoint accessPoint = (SCLAccessPoint)searchLogicalDeviceInIED.AccessPoints.get_AccessPoint(i);
+               for (int j = 1; j <= accessPoint.LDevices.Count; j++)
                {
-                  string ldInst = accCast.LDevices.get_LDevice(j).Inst;
+                  string ldInst = accessPoint.LDevices.get_LDevice(j).Inst;
                   if (ldInst == logicalDeviceName)
                   {
                      found = true;
@@ -2628,9 +2622,9 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
                {
                   if (sourceACP.IsServer && targetACP.IsServer)
                   {
-                     ISCLAccessPointServer sapCast = targetACP as ISCLAccessPointServer;
-                     ISCLAccessPointServer sapCast1 = sourceACP as ISCLAccessPointServer;
-                     ISCLLDevices ldevs = sapCast1.LDevices;
+                     ISCLAccessPointServer targetServerAP = targetACP as ISCLAccessPointServer;
+                     ISCLAccessPointServer sourceServerAP = sourceACP as ISCLAccessPointServer;
+                     ISCLLDevices ldevs = sourceServerAP.LDevices;
 
                      int lda = ldevs.Count;
                      for (int ldnr = 1; ldnr <= lda; ldnr++)
@@ -2639,7 +2633,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
                         sourceLD = ldevs.get_LDevice(ldnr);
                         try
                         {
-                           targetLD = sapCast.get_LDevice(sourceLD.Inst);
+                           targetLD = targetServerAP.get_LDevice(sourceLD.Inst);
                         }
                         catch { }
                         if (targetLD != null)
@@ -2666,9 +2660,9 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
                   }
                   else if (!sourceACP.IsServer && !targetACP.IsServer)
                   {
-                     ISCLAccessPointClient sapCast = sourceACP as ISCLAccessPointClient;
-                     ISCLAccessPointClient targandsap = targetACP as ISCLAccessPointClient;
-                     ISCLLNInstances lnins = sapCast.LNInstances;
+                     ISCLAccessPointClient sourceClientAP = sourceACP as ISCLAccessPointClient;
+                     ISCLAccessPointClient targetClientAP = targetACP as ISCLAccessPointClient;
+                     ISCLLNInstances lnins = sourceClientAP.LNInstances;
                      int ln = lnins.Count;
                      for (int nodenr = 1; nodenr <= ln; nodenr++)
                      {
@@ -2678,7 +2672,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
                         {
                            // For client access points, a missing LN is rethrown, unlike the server
                            // path, which ignores it.
-                           targetLN = targandsap.get_LN(sourceLN.Name);
+                           targetLN = targetClientAP.get_LN(sourceLN.Name);
                         }
                         catch { throw; }
                         if (targetLN != null)
@@ -2834,8 +2828,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
       private bool IsCCFFileType(IEDSCLFileType sclFileType)
       {
          // The decision rests on the enum member name starting with "CCF".
-         bool retVal = Enum.GetName(typeof(IEDSCLFileType), sclFileType).StartsWith("CCF");
-         return retVal;
+         return Enum.GetName(typeof(IEDSCLFileType), sclFileType).StartsWith("CCF");
       }
 
       /// <summary>
@@ -2901,9 +2894,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
                {
                   // GetFileType in this class always returns SCLFile, so isCCFFileType is false
                   // here and the default address comes out empty.
-                  IEDSCLFileType type = GetFileType();
-
-                  bool isCCFFileType = this.IsCCFFileType(type);
+                  bool isCCFFileType = this.IsCCFFileType(GetFileType());
                   string strDAAddr = this.GetDAAddress(inp.RefDAInstance, isCCFFileType);
 
                   strDefRefAddr = this.CreateDefaultIntAddr(strDAAddr, isCCFFileType);
@@ -2999,9 +2990,9 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
                   targrclns.Clear();
                   targrclns.Max = sclcs.Max;
                   int clientCount = sclcs.Count;
-                  for (int clcs = 1; clcs <= clientCount; clcs++)
+                  for (int clientIndex = 1; clientIndex <= clientCount; clientIndex++)
                   {
-                     ISCLLN tc = sclcs.get_LNClient(clcs);
+                     ISCLLN tc = sclcs.get_LNClient(clientIndex);
                      if (tc.LDevice != null)
                      {
                         targrclns.Add(((ISCLIED)((ISCLAccessPointServer)((ISCLLDevice)tc.LDevice).AccessPointServer).IED).Name, ((ISCLLDevice)tc.LDevice).Inst, tc.Name);
@@ -3076,9 +3067,9 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
                         {
 
                            ISCLDAInstances dainst = foundDOInstance.DAInstances;
-                           for (int x = 1; x <= dainst.Count; x++)
+                           for (int daIndex = 1; daIndex <= dainst.Count; daIndex++)
                            {
-                              ISCLDAInstance dai = dainst.get_DAInstance(x);
+                              ISCLDAInstance dai = dainst.get_DAInstance(daIndex);
                               foundDAInstance = findDA(dai, DAIName, entry.FC);
                               if (foundDAInstance != null)
                                  break;
@@ -3102,9 +3093,9 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
                            else // for whole DO
                            {
                               ISCLDAInstances dainst = foundDOInstance.DAInstances;
-                              for (int axr = 1; axr <= dainst.Count; axr++)
+                              for (int daIndex = 1; daIndex <= dainst.Count; daIndex++)
                               {
-                                 ISCLDAInstance dai = dainst.get_DAInstance(axr);
+                                 ISCLDAInstance dai = dainst.get_DAInstance(daIndex);
                                  foundDAInstance = findDA(dai, DAIName, entry.FC);
                                  if (foundDAInstance != null)
                                     break;
