@@ -58,8 +58,8 @@ namespace DRAVEVIO.PCM.CP.TechnicalKey.Forms
         /// </summary>
         public TechKeySetter(IPCMNavigatorStructureObject nso, string techKeyFromIED)
         {
-            string[] param1 = CoreHelper.GetClassAndAssemblyDetails("SubSystemFacade");
-            ICPSubsystemFacadeFactory factory = new SubSystemFacade().SelectSubSystemFacadeFactory(param1[0], param1[1], param1[2], param1[3], param1[4]);
+            string[] facadeDetails = CoreHelper.GetClassAndAssemblyDetails("SubSystemFacade");
+            ICPSubsystemFacadeFactory factory = new SubSystemFacade().SelectSubSystemFacadeFactory(facadeDetails[0], facadeDetails[1], facadeDetails[2], facadeDetails[3], facadeDetails[4]);
             _techkeyaccessfacade = factory.GetCPTechKeyAccessFacade();
             _techKeyFromIED = techKeyFromIED;
 
@@ -301,14 +301,14 @@ namespace DRAVEVIO.PCM.CP.TechnicalKey.Forms
                                             // Records whether the project key and device key
                                             // differ. It is used to restore the two key radios
                                             // only when choosing them would still make a change.
-                                            bool chkTemp;
+                                            bool keysDiffer;
                                             if (_pcmNametxt.Text != _customNametxt.Text)
                                             {
-                                                chkTemp = true;
+                                                keysDiffer = true;
                                             }
                                             else
                                             {
-                                                chkTemp = false;
+                                                keysDiffer = false;
                                             }
                                             // The device's default key cannot be chosen as a user
                                             // key. Together with DiableifDefTechkey, this keeps
@@ -336,7 +336,7 @@ namespace DRAVEVIO.PCM.CP.TechnicalKey.Forms
                                                 else
                                                 {
                                                     checkvalue = false;
-                                                    Field_Enable(chkTemp, chkTemp, true, true, true, true);
+                                                    Field_Enable(keysDiffer, keysDiffer, true, true, true, true);
                                                 }
                                             }
                                             else
