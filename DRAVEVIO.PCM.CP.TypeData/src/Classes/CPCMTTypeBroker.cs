@@ -266,7 +266,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Brokers.CMT
             string fromLNClass = string.Empty;
 
             FunctionBlock funBlockType = null;
-            string LNInst = string.Empty;
+            string fbTypeName = string.Empty;
             try
             {
                 if (Thread.CurrentThread.CurrentCulture.Name != string.Empty)
@@ -280,9 +280,9 @@ namespace DRAVEVIO.PCM.CP.TypeData.Brokers.CMT
                 // "<project root guid>$<device guid>".
                 if (_dataObject == null)
                 {
-                    string objectTypeNameKey = nso.Kernel.ProjectDataServer.GetRoot().GuidValue.ToString() + "$" + nso.Dso.GuidValue.ToString();
+                    string dataObjectKey = nso.Kernel.ProjectDataServer.GetRoot().GuidValue.ToString() + "$" + nso.Dso.GuidValue.ToString();
                     _dataObjectList = (Hashtable)((ICPObjectType)nso.PCMObjectType).GetDataObjectList();
-                    _dataObject = (DataHelper)_dataObjectList[objectTypeNameKey];
+                    _dataObject = (DataHelper)_dataObjectList[dataObjectKey];
                 }
 
                 // The interface check result is stored on the shared DataHelper, so it runs only
@@ -337,9 +337,9 @@ namespace DRAVEVIO.PCM.CP.TypeData.Brokers.CMT
                             // The mapped value is split on '.': field 1 names the function block
                             // type and field 2 is the instance number. For example, "x.FB1.4"
                             // gives type "FB1" and instance 4.
-                            LNInst = _dataObject.GetPCMInstanceNumber[iecLDName + "." + fromLNClass + "." + protocolInstanceNo].ToString().Split('.')[1].ToString();
+                            fbTypeName = _dataObject.GetPCMInstanceNumber[iecLDName + "." + fromLNClass + "." + protocolInstanceNo].ToString().Split('.')[1].ToString();
                             instanceNumber = Convert.ToInt32(_dataObject.GetPCMInstanceNumber[iecLDName + "." + fromLNClass + "." + protocolInstanceNo].ToString().Split('.')[2]);
-                            funBlockType = (FunctionBlock)_dataObject.LookUpFunctionBlockTypeFromTypeData(LNInst.ToString());
+                            funBlockType = (FunctionBlock)_dataObject.LookUpFunctionBlockTypeFromTypeData(fbTypeName.ToString());
                         }
                         else
                         {
@@ -546,22 +546,22 @@ namespace DRAVEVIO.PCM.CP.TypeData.Brokers.CMT
         /// </summary>
         private void InitializeDataHelper(IPCMNavigatorStructureObject iedNso)
         {
-            string objectTypeNameKey = iedNso.Kernel.ProjectDataServer.GetRoot().GuidValue.ToString() + "$" + iedNso.Dso.GuidValue.ToString();
+            string dataObjectKey = iedNso.Kernel.ProjectDataServer.GetRoot().GuidValue.ToString() + "$" + iedNso.Dso.GuidValue.ToString();
             _dataObjectList = (Hashtable)((ICPObjectType)iedNso.PCMObjectType).GetDataObjectList();
-            _dataObject = (DataHelper)_dataObjectList[objectTypeNameKey];
+            _dataObject = (DataHelper)_dataObjectList[dataObjectKey];
             if (_dataObject == null)
             {
                 IPCMCDSTypeData cdsTypeData = ((DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS.IPCMCDSTypeDataBroker)iedNso.PCMObjectType).
                                                           GetCDSTypeData(iedNso);
                 cdsTypeData.InitializeTypeData(iedNso);
-                _dataObject = (DataHelper)_dataObjectList[objectTypeNameKey];
+                _dataObject = (DataHelper)_dataObjectList[dataObjectKey];
             }
             else if (!(_dataObject.IsTypeDataLoaded))
             {
                 IPCMCDSTypeData cdsTypeData = ((DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS.IPCMCDSTypeDataBroker)iedNso.PCMObjectType).
                                                          GetCDSTypeData(iedNso);
                 cdsTypeData.InitializeTypeData(iedNso);
-                _dataObject = (DataHelper)_dataObjectList[objectTypeNameKey];
+                _dataObject = (DataHelper)_dataObjectList[dataObjectKey];
             }
         }
 
@@ -739,7 +739,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Brokers.CMT
                         // rows of this node, using the first column of each.
                         if (hasFCTable)
                         {
-                            DataRow[] dataRow = (DataRow[])dr.GetChildRows("FunctionalContraints_FC");
+                            DataRow[] dataRow = dr.GetChildRows("FunctionalContraints_FC");
                             arrFC = new string[dataRow.Length];
 
                             for (int iLoop = 0; iLoop < dataRow.Length; iLoop++)
@@ -782,9 +782,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Brokers.CMT
         {
             // First value of Rule Type
             int intRuleStyleVal = Convert.ToInt32(drRuleStyle["value"]);
-            RuleStyleEnum ruleStyleEnum = (RuleStyleEnum)(intRuleStyleVal);
-
-            return ruleStyleEnum;
+            return (RuleStyleEnum)(intRuleStyleVal);
         }
 
         /// <summary>

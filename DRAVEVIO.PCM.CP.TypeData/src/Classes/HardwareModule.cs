@@ -127,8 +127,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Classes
                 // AssociatedFunctionBlocks.
                 if(_associatedFbBlocks.Count > 0)
                 {
-                    IFunctionBlockType[] tempArray = _associatedFbBlocks.ToArray();
-                    return tempArray[0];
+                    return _associatedFbBlocks[0];
                 }
                 else
                 {

@@ -236,9 +236,9 @@ namespace DRAVEVIO.PCM.CP.TypeData.Classes
             _allowedInputDataTypesList.Add(inputDataType);
         }
 
-        public void AddForceValueOIDs(string strDataType)
+        public void AddForceValueOIDs(string forceValueOID)
         {
-            _forceValueOIDList.Add(strDataType);
+            _forceValueOIDList.Add(forceValueOID);
         }  
 
         public void AddFBEnumList(string value, FBEnumStruct fbEnumStruct)

@@ -985,9 +985,9 @@ namespace DRAVEVIO.PCM.CP.TypeData.Dispatchers
             string name = string.Empty;
             string typeId = string.Empty;
             string fileName = string.Empty;
-            string sourcePlant = string.Empty;
-            string targetPlant = string.Empty;
-            string sourceState = string.Empty;
+            string sourceSignal = string.Empty;
+            string targetSignal = string.Empty;
+            string appId = string.Empty;
             string[] instanceNumbers = null;
             string[] executionOrders = null;
             DataSet set = new DataSet();
@@ -1030,14 +1030,14 @@ namespace DRAVEVIO.PCM.CP.TypeData.Dispatchers
                     _executionOrders = row["ExecutionOrder"].ToString();
                     instanceNumbers = _instanceNumbers.Split(',');
                     executionOrders = _executionOrders.Split(',');
-                    sourceState = row["AppID"].ToString();
+                    appId = row["AppID"].ToString();
                     typeId = row["TypeId"].ToString();
                     cycleTime = Convert.ToDouble(row["CycleTime"]);
                     for (count = 0; count < instanceNumbers.Length; count++)
                     {
                         instanceNumber = int.Parse(instanceNumbers[count]);
                         executionOrder = int.Parse(executionOrders[count]);
-                        basicFun = new BasicFunction(typeId, name, instanceNumber, executionOrder, sourceState, cycleTime);
+                        basicFun = new BasicFunction(typeId, name, instanceNumber, executionOrder, appId, cycleTime);
                         basicFuns.Add(basicFun);
                     }
                 }
@@ -1045,9 +1045,9 @@ namespace DRAVEVIO.PCM.CP.TypeData.Dispatchers
                 for (int i = 0; i < set.Tables["BasicConnection"].Rows.Count; i++)
                 {
                     row = set.Tables["BasicConnection"].Rows[i];
-                    sourcePlant = row["Source"].ToString();
-                    targetPlant = row["Target"].ToString();
-                    basicConnection = new BasicConnection(sourcePlant, targetPlant);
+                    sourceSignal = row["Source"].ToString();
+                    targetSignal = row["Target"].ToString();
+                    basicConnection = new BasicConnection(sourceSignal, targetSignal);
                     basicConns.Add(basicConnection);
                 }
                 basicConnections = basicConns.ToArray();
@@ -2845,8 +2845,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Dispatchers
                 // Reads the first Debug row. IsRestart is stored as a number, and any nonzero
                 // value means true.
                 DataRow row = ds.Tables["Debug"].Rows[0];
-                bool isRestart = Convert.ToBoolean(Convert.ToInt16(row["IsRestart"].ToString()));
-                return isRestart;
+                return Convert.ToBoolean(Convert.ToInt16(row["IsRestart"].ToString()));
             }
         }
         #endregion

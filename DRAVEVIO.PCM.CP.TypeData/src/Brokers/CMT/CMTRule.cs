@@ -51,8 +51,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Brokers.CMT
                 // The same array is returned through array covariance, not a copy, so callers
                 // share the stored entries. Storing an element that is not a RuleStructEx into it
                 // throws ArrayTypeMismatchException.
-                RuleStruct[] cs = _ruleStructEx;
-                return cs;
+                return _ruleStructEx;
             }
         }
         /// <summary>

@@ -1700,18 +1700,18 @@ namespace DRAVEVIO.PCM.CP.TypeData.Classes.PST
                                 // MakeParameterSubscription attached for edited parameters.
                                 if (item is IEditedParameter)
                                 {
-                                    var x = item as IEditedParameter;
-                                    if (x != null)
+                                    var editedParameter = item as IEditedParameter;
+                                    if (editedParameter != null)
                                     {
-                                        x.editedParameterChanged -= editedParameter_editedParameterChanged;
+                                        editedParameter.editedParameterChanged -= editedParameter_editedParameterChanged;
                                     }
                                 }
                                 else if (item is IParameter)
                                 {
-                                    var x = item as IParameter;
-                                    if (x != null)
+                                    var parameter = item as IParameter;
+                                    if (parameter != null)
                                     {
-                                        x.parameterChanged -= editedParameter_editedParameterChanged;
+                                        parameter.parameterChanged -= editedParameter_editedParameterChanged;
                                     }
                                 }
                             }
@@ -1721,10 +1721,10 @@ namespace DRAVEVIO.PCM.CP.TypeData.Classes.PST
                 }
                 if (_ectParamDictionary.ContainsKey(_nativeName))
                 {
-                    var obj = _ectParamDictionary[_nativeName];
-                    if (obj != null)
+                    var ectObj = _ectParamDictionary[_nativeName];
+                    if (ectObj != null)
                     {
-                        ((IParameter)obj).parameterChanged -= iParameter_parameterChanged;
+                        ectObj.parameterChanged -= iParameter_parameterChanged;
                     }
                 }
                 if (_sntpParamDictionary.ContainsKey(_nativeName))
@@ -1736,9 +1736,9 @@ namespace DRAVEVIO.PCM.CP.TypeData.Classes.PST
                     }
                 }
             }
-            catch (Exception x)
+            catch (Exception ex)
             {
-                DRAVEVIO.PCM.CP.Core.Classes.Log.Write("Exception happend at IParameterTypeData.UnsubscribeEventHandlers() " + x.Message + "\r\n" + x.StackTrace, DRAVEVIO.PCM.CP.Core.Classes.SeverityLevel.Critical);
+                DRAVEVIO.PCM.CP.Core.Classes.Log.Write("Exception happend at IParameterTypeData.UnsubscribeEventHandlers() " + ex.Message + "\r\n" + ex.StackTrace, DRAVEVIO.PCM.CP.Core.Classes.SeverityLevel.Critical);
             }
             finally
             {

@@ -71,8 +71,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Classes.PST
             get
             {
                 // A new array is built on each call, so changes to it do not reach the child list.
-                IParameterMenu[] Menus = _paramMenus.ToArray();
-                return Menus;
+                return _paramMenus.ToArray();
             }
         }
 

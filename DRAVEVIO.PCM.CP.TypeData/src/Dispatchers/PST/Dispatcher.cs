@@ -668,7 +668,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Dispatchers.PST
             DataRow parameter;
             DataRow[] enumRows;
             List<ListElement> enumList;
-            string captionStrId = string.Empty;
+            string resourceFile = string.Empty;
             string enumCaption = string.Empty;
             int visibility = 0;
             try
@@ -686,13 +686,13 @@ namespace DRAVEVIO.PCM.CP.TypeData.Dispatchers.PST
                         _pds = _iedNso.Kernel.GetServiceTool("ParameterDataServer") as IParameterDataServer;
                     }
                     Parameter parameterObj = new Parameter(nso, _pds);
-                    captionStrId = _sharedMethods.GetResourceFile(_iedNso);
+                    resourceFile = _sharedMethods.GetResourceFile(_iedNso);
                     // The file-based resource loader is rebuilt only when the IED's resource file
                     // path changes.
-                    if (_fileBasedLangSupport == null || _resourceFile != captionStrId)
+                    if (_fileBasedLangSupport == null || _resourceFile != resourceFile)
                     {
-                        _fileBasedLangSupport = new NativeLangSupport(Path.GetFileNameWithoutExtension(captionStrId), Path.GetDirectoryName(captionStrId));
-                        _resourceFile = captionStrId;
+                        _fileBasedLangSupport = new NativeLangSupport(Path.GetFileNameWithoutExtension(resourceFile), Path.GetDirectoryName(resourceFile));
+                        _resourceFile = resourceFile;
                     }
                     //Iterate through parameters in .fbdx file
                     for (int count = 0; count < fbParams.Tables[type].Rows.Count; count++)
@@ -895,11 +895,11 @@ namespace DRAVEVIO.PCM.CP.TypeData.Dispatchers.PST
 
                                     for (int tempCount = 0; tempCount < enumId.Length; tempCount++)
                                     {
-                                        string translatedText = enumId[tempCount];
+                                        string currentEnumId = enumId[tempCount];
 
-                                        if (fbParams.Tables["Enum"] != null && !string.IsNullOrEmpty(translatedText))
+                                        if (fbParams.Tables["Enum"] != null && !string.IsNullOrEmpty(currentEnumId))
                                         {
-                                            enumRows = fbParams.Tables["Enum"].Select("EnumId='" + translatedText + "'");
+                                            enumRows = fbParams.Tables["Enum"].Select("EnumId='" + currentEnumId + "'");
                                             if (enumRows.Length != 0)
                                             {
                                                 enumCaption = _fileBasedLangSupport.GetResourceString(enumRows[0]["EnumStrId"].ToString());
@@ -967,7 +967,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Dispatchers.PST
                 // is used.
                 while (!iedNso.PCMObjectType.Type.Equals(DataStructureObjectType.Ied))
                 {
-                    iedNso = (IPCMNavigatorStructureObject)iedNso.GetParent();
+                    iedNso = iedNso.GetParent();
                 }
             }
             catch (Exception)
@@ -1207,8 +1207,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Dispatchers.PST
         /// </summary>
         public IPCMSettingGroupTypeData GetSettingGroupTypeData(IPCMNavigatorStructureObject nso)
         {
-            SettingGroupTypeData settingGroupTypedata = new SettingGroupTypeData(nso);
-            return settingGroupTypedata;
+            return new SettingGroupTypeData(nso);
         }
     }
 }

@@ -246,10 +246,10 @@ namespace DRAVEVIO.PCM.CP.TypeData.Dispatchers.UMT
         /// <summary>
         /// Returns the first group whose Name equals groupName exactly, or null if none matches.
         /// </summary>
-        private Group GetGroup(string groupName, DRAVEVIO.PCM.Tools.IEDUM.BusinessObjects.IEDUMObjectFactory facr)
+        private Group GetGroup(string groupName, DRAVEVIO.PCM.Tools.IEDUM.BusinessObjects.IEDUMObjectFactory factory)
         {
             Group grp = null;
-            foreach (Group g in facr.IEDUMObjects.Groups)
+            foreach (Group g in factory.IEDUMObjects.Groups)
             {
                 if (g.Name == groupName)
                 {
