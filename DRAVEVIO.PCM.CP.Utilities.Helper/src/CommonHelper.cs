@@ -76,9 +76,9 @@ namespace DRAVEVIO.PCM.CP.Utilities.Helper
 
                     foreach (XmlNode interfaceXmlNode in new XmlNode[] { xmlNode })
                     {
-                        foreach (Type temp in arrType)
+                        foreach (Type interfaceType in arrType)
                         {
-                            if (interfaceXmlNode.Attributes["InterfaceName"].Value == temp.FullName)
+                            if (interfaceXmlNode.Attributes["InterfaceName"].Value == interfaceType.FullName)
                             {
                                 isInterfacePresent = true;
                             }
@@ -312,7 +312,7 @@ namespace DRAVEVIO.PCM.CP.Utilities.Helper
 
             if (nso.Dso.HasProperty("IsCommonRWEnabled"))
             {
-                string iedSerialNum = GetLocation(nso, CPFileType.IEDDescriptionFile);
+                string descriptionFile = GetLocation(nso, CPFileType.IEDDescriptionFile);
                 if (!Convert.ToBoolean(nso.Dso.GetPropertyValue("IsCommonRWEnabled")))
                 {
                     IEDName = dataHelperObject.IEDNameAndVersion[0];
@@ -339,9 +339,9 @@ namespace DRAVEVIO.PCM.CP.Utilities.Helper
                         nso.Dso.SetPropertyValue("IEDSerialNumber", string.Empty);
                     }
 
-                    if (!string.IsNullOrEmpty(iedSerialNum))
+                    if (!string.IsNullOrEmpty(descriptionFile))
                     {
-                        iedserialnumber = ReadSerialNumberFromIED(iedSerialNum, communicationObject);
+                        iedserialnumber = ReadSerialNumberFromIED(descriptionFile, communicationObject);
                         nso.Dso.SetPropertyValue("IEDSerialNumber", iedserialnumber);
                     }
                 }
@@ -957,11 +957,11 @@ namespace DRAVEVIO.PCM.CP.Utilities.Helper
         /// - return false, if the given PCM interface is not available in the installed PCM tool.
         public bool FindPCMInterface(string interfaceName, string assemblyName)
         {
-            foreach (System.Reflection.Assembly temp in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
-                if (temp.GetName().Name.Equals(assemblyName, StringComparison.InvariantCultureIgnoreCase))
+                if (assembly.GetName().Name.Equals(assemblyName, StringComparison.InvariantCultureIgnoreCase))
                 {
-                    foreach (Type t in temp.GetTypes())
+                    foreach (Type t in assembly.GetTypes())
                     {
                         if (t.Name.Equals(interfaceName, StringComparison.InvariantCultureIgnoreCase))
                         {
@@ -1333,8 +1333,7 @@ namespace DRAVEVIO.PCM.CP.Utilities.Helper
             {
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.Load(filename);
-                XmlNodeList xmlNode = xmlDoc.SelectNodes(node);
-                xmlNodes = xmlNode;
+                xmlNodes = xmlDoc.SelectNodes(node);
             }
             catch (Exception)
             {

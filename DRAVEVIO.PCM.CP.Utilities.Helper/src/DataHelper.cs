@@ -370,9 +370,8 @@ namespace DRAVEVIO.PCM.CP.Utilities.Helper
         {
             // Looks up function names whose instance data pairs the given OID with this cycle time
             // and instance number. Returns every fnName found, in row order.
-            string[] funOIDs = null;
             DataRow[] foundRows;
-            DataTable svntDataTable = lookUpDataTable;
+            DataTable lookUpTable = lookUpDataTable;
             string instanceNumber;
             string[] iedInstNumbDetails;
             string[] blockInstNumber;
@@ -384,8 +383,8 @@ namespace DRAVEVIO.PCM.CP.Utilities.Helper
 
             // Quotes in the OID are doubled first so a value such as "A'B" stays inside the filter
             // literal instead of ending it. The lookup table must be set through
-            // SetLookUpDataTable before this call, or svntDataTable is null and Select throws.
-            foundRows = svntDataTable.Select("funcOid='" + EscapeFilterValue(blockOid) + "'");
+            // SetLookUpDataTable before this call, or lookUpTable is null and Select throws.
+            foundRows = lookUpTable.Select("funcOid='" + EscapeFilterValue(blockOid) + "'");
 
             if (foundRows.Length != 0)
             {
@@ -434,8 +433,7 @@ namespace DRAVEVIO.PCM.CP.Utilities.Helper
             }
 
             // No match, or no row for the OID, gives an empty array, never null.
-            funOIDs = lstBlock.ToArray();
-            return funOIDs;
+            return lstBlock.ToArray();
         }       
 
         /// <summary>
@@ -446,12 +444,12 @@ namespace DRAVEVIO.PCM.CP.Utilities.Helper
         public string[] LookUpFunOIds(string fnName)
         {
             string[] funOIDs;
-            DataTable svntDataTable = lookUpDataTable;
+            DataTable lookUpTable = lookUpDataTable;
             DataRow[] foundRows;
 
             // Single quotes in the name are doubled so that the name cannot end the filter literal
             // early.
-            foundRows = svntDataTable.Select("fnName='" + EscapeFilterValue(fnName) + "'");
+            foundRows = lookUpTable.Select("fnName='" + EscapeFilterValue(fnName) + "'");
 
             // One OID per matching row, in Select order. A name with no rows gives an empty array.
             funOIDs = new string[foundRows.Length];
@@ -1683,17 +1681,17 @@ namespace DRAVEVIO.PCM.CP.Utilities.Helper
         private string EncodeBase64(string textToBeEncoded)
         {
             string encodedText = string.Empty;
-            byte[] An_Array = null;
+            byte[] textBytes = null;
 
             try
             {
-                System.Text.UTF8Encoding Byte_Coder = new System.Text.UTF8Encoding();
+                System.Text.UTF8Encoding encoder = new System.Text.UTF8Encoding();
 
                 // A null input throws ArgumentNullException from GetBytes, and the catch rethrows
                 // it unchanged.
-                An_Array = Byte_Coder.GetBytes(textToBeEncoded);
+                textBytes = encoder.GetBytes(textToBeEncoded);
 
-                encodedText = System.Convert.ToBase64String(An_Array);
+                encodedText = System.Convert.ToBase64String(textBytes);
             }
             catch (Exception)
             {
