@@ -56,8 +56,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Classes
         public IDisplayNode CreateNode(IDisplayNodeType nodeType)
         {
             DisplayNode dispNode = new DisplayNode(nodeType);
-            DisplayCaption caption = new DisplayCaption();
-            dispNode.Caption = caption;
+            dispNode.Caption = new DisplayCaption();
             DisplayCaption formatCaption = new DisplayCaption();
             DisplayCaption unitCaption = new DisplayCaption();
             dispNode.FormatCaption = formatCaption;

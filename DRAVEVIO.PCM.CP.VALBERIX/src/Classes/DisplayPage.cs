@@ -51,8 +51,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Classes
         public IDisplayContainer CreateContainer()
         {
             DisplayContainer dispCont = new DisplayContainer();
-            DisplayCaption caption = new DisplayCaption();
-            dispCont.Caption = caption;
+            dispCont.Caption = new DisplayCaption();
             _containers.Add(dispCont);
             return dispCont;
         }

@@ -244,7 +244,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                 if (!vardataConnectionTemp)
                                 {
                                     //comparision of user defined names between PCM and  IED
-                                    bool isUdnWritten = false;
+                                    bool isVisibilityWritten = false;
                                     bool compareUDN = false;
 
                                     // A true result means the names differ. In that case the names
@@ -254,43 +254,43 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                     if (compareUDN == true)
                                         WriteUserDefinedNamesToTargetIED(nso, cds, currentIED);
 
-                                    DataTable geometry = GetPCMVisibility(appl);
+                                    DataTable pcmVisibility = GetPCMVisibility(appl);
                                     // Visibility is rewritten whenever the device has no rows, the
                                     // row counts differ, or any Oid, FlagBits and TypeIndex triple
                                     // is missing on the device.
                                     if (visibleInfo != null && visibleInfo.Length != 0)
                                     {
-                                        if (visibleInfo.Length == geometry.Rows.Count)
+                                        if (visibleInfo.Length == pcmVisibility.Rows.Count)
                                         {
 
-                                            foreach (DataRow dr in geometry.Rows)
+                                            foreach (DataRow dr in pcmVisibility.Rows)
                                             {
                                                 DataRow[] drmem = visibleInfo[0].Table.Select("Oid = '" + dr["Oid"] +
                                                     "' AND FlagBits = '" + dr["FlagBits"] + "' AND TypeIndex = '" + dr["TypeIndex"] + "'");
 
                                                 if (drmem.Length == 0)
                                                 {
-                                                    isUdnWritten = true;
+                                                    isVisibilityWritten = true;
                                                     break;
                                                 }
                                             }
                                         }
                                         else
                                         {
-                                            isUdnWritten = true;
+                                            isVisibilityWritten = true;
                                         }
                                     }
                                     else
                                     {
-                                        isUdnWritten = true;
+                                        isVisibilityWritten = true;
                                     }
-                                    if (isUdnWritten)
+                                    if (isVisibilityWritten)
                                     {
 
                                         // Existing visibility rows are cleared first, so the
                                         // project rows replace them instead of adding to them.
                                         appConfigFacade.ClearVisibilityInfo();
-                                        foreach (DataRow dr in geometry.Rows)
+                                        foreach (DataRow dr in pcmVisibility.Rows)
                                         {
                                             appConfigFacade.WriteVisibility(dr["Oid"].ToString(), Convert.ToInt32(dr["FlagBits"].ToString()), Convert.ToInt32(dr["TypeIndex"].ToString()));
                                         }
@@ -317,7 +317,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                     // the success message is always logged.
                                     if ((Convert.ToBoolean(nso.Dso.GetPropertyValue("IsCommonRWEnabled"))) &&
                                         (!compareUDN) &&
-                                        (!isUdnWritten) &&
+                                        (!isVisibilityWritten) &&
                                         (!isWriteCCT))
                                     {
                                         Log.Write("No change in Application configuration", SeverityLevel.Debug, iedCaption);
@@ -604,10 +604,10 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
 
                             foreach (PCMInterfaces.CDSInterfaces.InstanceData.ISignal signal in fb.GetSignals(PCMInterfaces.CDSInterfaces.TypeData.Direction.Out))
                             {
-                                if (((PCMInterfaces.CDSInterfaces.InstanceData.IConnectableObject)signal).IsConnected())
+                                if (signal.IsConnected())
                                 {
-                                    //INC000004058089-Program - not considering case sensetive function block , Connection will miss in memdb
-                                    PCMInterfaces.CDSInterfaces.InstanceData.IConnectableObject[] targetObjs = ((PCMInterfaces.CDSInterfaces.InstanceData.IConnectableObject)signal).GetTargetObjects();//Ticket 7-1522527/7-1423246
+                                    //Program - not considering case sensetive function block , Connection will miss in memdb
+                                    PCMInterfaces.CDSInterfaces.InstanceData.IConnectableObject[] targetObjs = signal.GetTargetObjects();
                                     if (targetObjs != null)
                                     {
                                         foreach (PCMInterfaces.CDSInterfaces.InstanceData.IConnectableObject t in targetObjs)
@@ -621,8 +621,8 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                     }
                                     else
                                     {
-                                        //INC000004668796-Program-Input-Change not reflecting in AR600-PFP
-                                        targetObjs = ((PCMInterfaces.CDSInterfaces.InstanceData.IConnectableObject)signal).GetSourceObjects();
+                                        // Source objects are checked as well, so that a program input change is reflected in AR600-PFP.
+                                        targetObjs = signal.GetSourceObjects();
                                         if (targetObjs != null)
                                         {
                                             foreach (PCMInterfaces.CDSInterfaces.InstanceData.IConnectableObject t in targetObjs)
@@ -718,7 +718,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
         private void CreateNotConnectedBlock(DataRow[] pouInfo, PCMInterfaces.CDSInterfaces.InstanceData.IApplication emptyApp, IPCMNavigatorStructureObject nso, List<string> objOid, Dictionary<double, string> taskPOUList)
         {
             string pouName = string.Empty;
-            //INC000005703520 - Engineering Toolset Unhandled Exception due to access violation when trying to write the IED via Program (syste tem firmware related)
+            //Engineering Toolset Unhandled Exception due to access violation when trying to write the IED via Program (syste tem firmware related)
             string ObjOidElement = string.Empty;
             PCMInterfaces.CDSInterfaces.TypeData.IFunctionBlockType fbt = null;
             string typeIndex = string.Empty;
@@ -739,7 +739,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
 
             if ((pouInfo != null) && (pouInfo.Length > 0))
             {
-                // pouID is 2 here, so only those POU rows are selected. The check at 679 is
+                // pouID is 2 here, so only those POU rows are selected. The pouID == 2 check below is
                 // therefore always true inside this loop.
                 DataRow[] IEDPOUInfo = pouInfo[0].Table.Select("POUId='" + pouID + "'");
 
@@ -856,9 +856,9 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
 
                     PCMInterfaces.CDSInterfaces.InstanceData.IFunctionBlock fb = pou.CreateFunctionBlock(fbt);
 
-                    fb.InstanceNumber = Convert.ToInt32(instNo);
+                    fb.InstanceNumber = instNo;
 
-                    fb.ExecutionOrder = GetExecutionOrder(fbt, Convert.ToInt32(instNo), dVal);
+                    fb.ExecutionOrder = GetExecutionOrder(fbt, instNo, dVal);
 
                     fb.Name = fbt.Name;
                     //this is done to resolve conflict install format AF&AR PM/PMR

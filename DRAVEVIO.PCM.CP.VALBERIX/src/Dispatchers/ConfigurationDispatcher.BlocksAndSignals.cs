@@ -421,10 +421,10 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                     isPouCreate = false;
                 }
                 IFunctionBlock newFunctionBlock = newPOU.CreateFunctionBlock(fBType);
-                newFunctionBlock.InstanceNumber = Convert.ToInt32(instId);
+                newFunctionBlock.InstanceNumber = instId;
                 // Execution order is derived from the type, the instance and the requested cycle
                 // time. The app ID below uses the task's own cycle time.
-                newFunctionBlock.ExecutionOrder = GetExecutionOrder(fBType, Convert.ToInt32(instId), cycleTime);
+                newFunctionBlock.ExecutionOrder = GetExecutionOrder(fBType, instId, cycleTime);
                 newFunctionBlock.Name = fBType.Name;
                 IFBCreationRule[] creationRules = fBType.GetCreationRules();
                 foreach (IFBCreationRule rule in creationRules)
@@ -436,17 +436,17 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                         if (pidFn.FixedInstance)
                         {
                             int headerProMan = Convert.ToInt32(PCMDataVisibility.Headertreatment);
-                            int block1 = Convert.ToInt32(fBType.Visibility);
+                            int visibilityValue = Convert.ToInt32(fBType.Visibility);
                             // When the lowest visibility bit is set, the Headertreatment value is
                             // subtracted from the type's visibility. Otherwise the type visibility
                             // is copied unchanged.
                             if (((int)fBType.Visibility) != 0)
                                 if ((((int)fBType.Visibility) & 1) == 1)
                                 {
-                                    block1 = Convert.ToInt32(fBType.Visibility);
-                                    block1 = block1 - headerProMan;
+                                    visibilityValue = Convert.ToInt32(fBType.Visibility);
+                                    visibilityValue = visibilityValue - headerProMan;
                                 }
-                            newFunctionBlock.Visibility = (PCMDataVisibility)(block1);
+                            newFunctionBlock.Visibility = (PCMDataVisibility)(visibilityValue);
                         }
                     }
                 }

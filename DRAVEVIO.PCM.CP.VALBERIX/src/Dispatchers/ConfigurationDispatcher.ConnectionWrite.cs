@@ -171,9 +171,9 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                         foreach (ISignal signals in funcBlk.GetSignals(Direction.INPUT))
                         {
                             //To check if input signal is connected and also other signal connected to it is a visible object
-                            if (((IConnectableObject)signals).IsConnected())
+                            if (signals.IsConnected())
                             {
-                                targetConnectedObjs = ((IConnectableObject)signals).GetTargetObjects();
+                                targetConnectedObjs = signals.GetTargetObjects();
 
                                 if (targetConnectedObjs != null)
                                 {
@@ -188,7 +188,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                 }
                                 else
                                 {
-                                    targetConnectedObjs = ((IConnectableObject)signals).GetSourceObjects();
+                                    targetConnectedObjs = signals.GetSourceObjects();
                                     if (targetConnectedObjs != null)
                                     {
                                         foreach (IConnectableObject obj in targetConnectedObjs)
@@ -245,7 +245,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                 // Connections are written only from target objects. Inputs whose
                                 // links appear only among source objects get the filter and
                                 // visibility records but no connection.
-                                targetConnectedObjs = ((IConnectableObject)signals).GetTargetObjects();
+                                targetConnectedObjs = signals.GetTargetObjects();
                                 if (targetConnectedObjs != null)
                                 {
                                     foreach (IConnectableObject obj in targetConnectedObjs)
@@ -373,7 +373,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                             // set.
                             if (!IsVisibleObjConnected)
                             {
-                                targetConnectedObjs = ((IConnectableObject)signals).GetTargetObjects();
+                                targetConnectedObjs = signals.GetTargetObjects();
 
                                 if (targetConnectedObjs != null)
                                 {
@@ -388,7 +388,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                 }
                                 else
                                 {
-                                    targetConnectedObjs = ((IConnectableObject)signals).GetSourceObjects();
+                                    targetConnectedObjs = signals.GetSourceObjects();
                                     if (targetConnectedObjs != null)
                                     {
                                         foreach (IConnectableObject obj in targetConnectedObjs)

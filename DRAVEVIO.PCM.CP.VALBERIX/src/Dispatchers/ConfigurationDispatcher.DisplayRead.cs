@@ -26,7 +26,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
         public virtual bool ReadDisplayConfigurationFromIED(IPCMNavigatorStructureObject nso, IDisplay display, IIED currentIED)
         {
             #region Variable Declaration
-            long iagibcount = 0;
+            long attrGrpId = 0;
             DataRow[] tempODBCValues = null;
             DataRow[] attributeGroupDataAttributes = null;
             DataRow[] containerValues = null;
@@ -309,8 +309,8 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                         // call SetConnectableObject only if functionArray contains something
                                         if (functionArray.Length != 0)
                                         {
-                                            // iagibcount is passed as 0 for every symbol.
-                                            SetConnectableObject(attributeGroupDataAttributes, functionArray, symbolArray[k], iagibcount);
+                                            // attrGrpId is passed as 0 for every symbol.
+                                            SetConnectableObject(attributeGroupDataAttributes, functionArray, symbolArray[k], attrGrpId);
                                         }
 
                                         #region Read Measurand attributes
@@ -347,7 +347,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                         #endregion
 
                                         // Hashtable will contain unique list which will be used to link the symbols
-                                        if (!symbolsHashtable.ContainsKey((int)symbolArray[k].NodeId))
+                                        if (!symbolsHashtable.ContainsKey(symbolArray[k].NodeId))
                                         {
                                             symbolsHashtable.Add(symbolArray[k].NodeId, symbolArray[k]);
                                         }
@@ -442,7 +442,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                 // TechKeyMismatchException by type.
                 throw;
             }
-            catch (IEDVersionMismatchException ircEX)
+            catch (IEDVersionMismatchException versionMismatchEx)
             {
                 if (!Convert.ToBoolean(nso.Dso.GetPropertyValue("IsCommonRWEnabled")))
                 {
@@ -457,8 +457,8 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                         sharedMethods.ClearSessionManagement(nso);
                     }
                 }
-                Log.Write(ircEX, SeverityLevel.ERROR, iedCaption);
-                new PCMToolMessage(ircEX.Message, Category.WARNING, string.Empty, iedCaption);
+                Log.Write(versionMismatchEx, SeverityLevel.ERROR, iedCaption);
+                new PCMToolMessage(versionMismatchEx.Message, Category.WARNING, string.Empty, iedCaption);
                 // The original exception is logged and then replaced by a generic message, so
                 // callers no longer see IEDVersionMismatchException.
                 throw new Exception(langSupport.GetMessages("800584", cultureName));

@@ -53,7 +53,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
             //To Check Status and send/Failed message to CMT
             string IPStr = string.Empty;
             string configDataLocation = string.Empty;
-            string SCL = string.Empty;
+            string symbolLibraryValue = string.Empty;
             long attrgrpId = 0;
             // Attribute group numbering starts again at 1 for each write.
             _attrGrpCount = 1;
@@ -246,12 +246,12 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
 
                             // The symbol library parameter as the display read takes it: "0" is ANSI, else IEC.
                             if (cdsDisplay.SymbolLibrary == LHMISymbolLibrary.IEC)
-                                SCL = "1";
+                                symbolLibraryValue = "1";
                             else
-                                SCL = "0";
+                                symbolLibraryValue = "0";
 
                             // Write the symbol library to the IED.
-                            _cpGDEFacade.WriteSymbolLibraryAttributesUsingODBC("Conf.HMI.1.Param.14.Value", Constants.UI8, SCL, 0, 18);
+                            _cpGDEFacade.WriteSymbolLibraryAttributesUsingODBC("Conf.HMI.1.Param.14.Value", Constants.UI8, symbolLibraryValue, 0, 18);
 
                             // These three tables are cleared once for the whole display, so rows
                             // are added to them across all pages. The page, symbol and attribute
@@ -490,7 +490,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
 
             IConnectableObject[] connectableTargets = null;
 
-            connectableObject = (IConnectableObject)displayNode;
+            connectableObject = displayNode;
 
             // An unconnected node writes no attribute group and gets 0.
             if (connectableObject.IsConnected())
@@ -620,16 +620,16 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                         {
                             monitoringSignalAttributeOid = GetSignalAttrOID(item.GetTypeDescriptor().TypeObjectId, monitoringFunctionBlock);
 
-                            //Adding new filter CdsNodeId along with signalAttributeGuid - fix for defect 318775
+                            //Filters on CdsNodeId along with signalAttributeGuid
                             if (monitoringSignalAttributeOid.ToString().Equals(attrGrp["attrOidStr"].ToString(), StringComparison.InvariantCultureIgnoreCase) &&
                                 attrGrp["attrGrpId"].ToString().Equals(displayNode.NodeId.ToString(),StringComparison.InvariantCultureIgnoreCase))
                             {
                                 //Connect SSa Signals to LHMi Display.
 
-                                IConnectableObject pCndConnectableObject = (IConnectableObject)displayNode;
+                                IConnectableObject pCndConnectableObject = displayNode;
 
                                 //get the monitoring Signals.
-                                pCndConnectableObject.Connect((IConnectableObject)item);
+                                pCndConnectableObject.Connect(item);
 
                                 // Only the first matching output signal is connected, and then the
                                 // method returns straight away. connectionResult is never set, so

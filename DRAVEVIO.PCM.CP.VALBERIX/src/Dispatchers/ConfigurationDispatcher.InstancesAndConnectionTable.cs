@@ -274,14 +274,14 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
         {
             ITask task = null;
             bool createTask = true;
-            string TaskName = string.Empty;
+            string pouName = string.Empty;
 
             // The POU is named after the cycle time's entry in taskPOUList. A cycle time without
             // an entry goes into a POU named "Default".
             if (taskPOUList.ContainsKey(creationRule.CycleTimeMs))
-                TaskName = taskPOUList[creationRule.CycleTimeMs];
+                pouName = taskPOUList[creationRule.CycleTimeMs];
             else
-                TaskName = "Default";
+                pouName = "Default";
 
             // Tasks are matched by cycle time alone. The first task with the same cycle time is
             // reused, and a new task is named after the cycle time.
@@ -299,7 +299,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                 // The new task takes the rule's cycle time and gets the POU named above.
                 ITask newTask = app.CreateTask(creationRule.CycleTimeMs.ToString());
                 newTask.CycleTimeMs = creationRule.CycleTimeMs;
-                IProgramOrganizationalUnit newPOU = newTask.CreatePOU(TaskName);
+                IProgramOrganizationalUnit newPOU = newTask.CreatePOU(pouName);
                  task = newTask;
             }
             else
@@ -308,22 +308,22 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                 // when no POU of that name exists yet, ignoring case.
                 if (task.POUs.Length < 1)
                 {
-                    task.CreatePOU(TaskName);
+                    task.CreatePOU(pouName);
                 }
                 else
                 {
-                    bool taskAlreadyPresent = false;
+                    bool pouAlreadyPresent = false;
                     foreach (DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.InstanceData.IProgramOrganizationalUnit iPOUCheck in task.POUs)
                     {
-                        if (iPOUCheck.Name.Equals(TaskName, StringComparison.InvariantCultureIgnoreCase))
+                        if (iPOUCheck.Name.Equals(pouName, StringComparison.InvariantCultureIgnoreCase))
                         {
-                            taskAlreadyPresent = true;
+                            pouAlreadyPresent = true;
                             break;
                         }
                     }
-                    if (!taskAlreadyPresent)
+                    if (!pouAlreadyPresent)
                     {
-                        task.CreatePOU(TaskName);
+                        task.CreatePOU(pouName);
                     }
                 }
 
@@ -331,7 +331,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
             foreach (IProgramOrganizationalUnit pou in task.POUs)
             {
                 // This match is case-sensitive, unlike the existence check above.
-                if(pou.Name.Equals(TaskName))
+                if(pou.Name.Equals(pouName))
                 {
                     // The block takes its instance number and execution order from the creation
                     // rule entry and is named after its type.
@@ -514,9 +514,9 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                 // application.
                 foreach (IHardwareModule hardwareModuleInApp in appl.IED.Housing.HardwareModules)
                 {
-                    foreach (IChannel chainputBooleanInput in hardwareModuleInApp.GetChannels(Direction.Output))
+                    foreach (IChannel outputChannel in hardwareModuleInApp.GetChannels(Direction.Output))
                     {
-                        if (chainputBooleanInput.IsConnected())
+                        if (outputChannel.IsConnected())
                         {
                             cycleTime = GetCycleTimeFromHwModule(hardwareModuleInApp);
                             FunBlockInstanceOid = GetAppID(cycleTime, hardwareModuleInApp.SlotIdentifier, hardwareModuleInApp.GetTypeDescriptor().TypeObjectId, dataHelperObject);
@@ -526,7 +526,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                 // Several function OIDs for one module type are resolved by the
                                 // channel type id. A single entry is used directly, and an empty
                                 // array throws at funOIDs[0].
-                                funOid = LookUpActualFunOIDAndFilterOid(funOIDs, hardwareModuleInApp.GetTypeDescriptor().Name,chainputBooleanInput.GetTypeDescriptor().TypeObjectId.ToString(),out bcOid);//MULTI-FB
+                                funOid = LookUpActualFunOIDAndFilterOid(funOIDs, hardwareModuleInApp.GetTypeDescriptor().Name,outputChannel.GetTypeDescriptor().TypeObjectId.ToString(),out bcOid);//MULTI-FB
                                 
                             }
                             else
@@ -534,10 +534,10 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                 funOid = funOIDs[0];
                             }
                             instanceNumber = hardwareModuleInApp.SlotIdentifier;
-                            attOutputOid = GetAttrbOidFromTypeData(hardwareModuleInApp.GetTypeDescriptor().Name, chainputBooleanInput.GetTypeDescriptor().TypeObjectId, Direction.Output, true);
+                            attOutputOid = GetAttrbOidFromTypeData(hardwareModuleInApp.GetTypeDescriptor().Name, outputChannel.GetTypeDescriptor().TypeObjectId, Direction.Output, true);
 
                             sourceOid = FunBlockInstanceOid + "." + funOid + "." + instanceNumber + "." + attOutputOid;
-                            ConnectedObjArray = chainputBooleanInput.GetTargetObjects();
+                            ConnectedObjArray = outputChannel.GetTargetObjects();
                             foreach (IConnectableObject connectedObject in ConnectedObjArray)
                             {
                                 bool isFCHWConnection = false;

@@ -63,7 +63,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                         appOID = GetAppID(task.CycleTimeMs, fb.InstanceNumber, fb.GetTypeDescriptor().TypeObjectId, dataHelperObject);
                         FunctionBlock fbTypeData = (FunctionBlock) dataHelperObject.LookUpFunctionBlockTypeFromTypeData(fb.GetTypeDescriptor().Name);
 
-                        //SeeCR07: For FB to check whether instance number has
+                        //For FB to check whether instance number has
                         //been changed in the config dispatcher section
                         if (dataHelperObject.GetIEDInstanceNumber.Contains(appOID + "." + fb.GetTypeDescriptor().Name + "." + fb.InstanceNumber))
                         {
@@ -519,11 +519,11 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
 
         private void ReadCFBInstanceDataFromIED(IPCMNavigatorStructureObject nso, string tempFolder, IApplication emptyApp)
         {
-            string isFileExistinIED = string.Empty;
+            string instanceDataFile = string.Empty;
 
             // This is the file unzipped from the device archive. It is also the file deleted in
             // the finally block.
-            isFileExistinIED = tempFolder + Path.DirectorySeparatorChar + "CFBInstanceData.xml";
+            instanceDataFile = tempFolder + Path.DirectorySeparatorChar + "CFBInstanceData.xml";
 
             DataSet dsACTTask = null;
             DataTable tableACTTask = null;
@@ -534,7 +534,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                 // fetched or unzipped, and nothing is read without an application.
                 if (emptyApp != null && CheckFileExistanceinIED(nso, tempFolder, "actgraphical.zip"))
                 {
-                    dsACTTask = GetACTGraphicalInfo(isFileExistinIED, "CFBConfiguration");
+                    dsACTTask = GetACTGraphicalInfo(instanceDataFile, "CFBConfiguration");
 
                     if (dsACTTask != null)
                     {
@@ -628,9 +628,9 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
             {
                 // The extracted file is removed on every path, so a later read never picks up
                 // stale data.
-                if (File.Exists(isFileExistinIED))
+                if (File.Exists(instanceDataFile))
                 {
-                    File.Delete(isFileExistinIED);
+                    File.Delete(instanceDataFile);
                 }
 
                 if (worksheetList != null)
@@ -689,7 +689,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                 }
                 return ds;
             }// end of try block
-            catch (Exception)//SCR#7171 for handling the exceptions
+            catch (Exception)
             {
                 // A parse error returns whatever was read before it, instead of throwing.
                 return ds;
@@ -833,7 +833,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                     string cfbTypeId = string.Empty;
                     string cfbName = string.Empty;
                     string cfbInstanceId = String.Empty;
-                    string GetWorksheetOrderredName = String.Empty;
+                    string worksheetName = String.Empty;
                     string worksheetOrder = string.Empty;
                     //For each of the cfb in the application
                     foreach (ICompositeFunctionBlock_v2 cfb in appl.CFBs)
@@ -841,7 +841,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                         cfbTypeId = ((ICompositeFunctionBlock)cfb).CompositeFunctionBlockTypeId;
                         cfbName = ((ICDSObject)cfb).Name;
                         cfbInstanceId = cfb.InstanceId.ToString();
-                        GetWorksheetOrderredName = String.Empty;
+                        worksheetName = String.Empty;
                         worksheetOrder = String.Empty;
 
                         // If several worksheets are sources, the last one wins. With none, the
@@ -852,11 +852,11 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                             if (sourceObject is IWorksheet_v2)
                             {
                                 IWorksheet_v2 ws = (IWorksheet_v2)sourceObject;
-                                GetWorksheetOrderredName = ((ICDSObject)ws).Name;
+                                worksheetName = ((ICDSObject)ws).Name;
                                 worksheetOrder = ws.WorksheetOrder.ToString();
                             }
                         }
-                        ((CPDAAppConfigFacade)appConfigFacade).CreateCFBInstanceData(nso, tempFolder, cfbTypeId, cfbInstanceId, cfbName, Convert.ToInt32(((ICompositeFunctionBlock)cfb).Visibility), GetWorksheetOrderredName, worksheetOrder);
+                        ((CPDAAppConfigFacade)appConfigFacade).CreateCFBInstanceData(nso, tempFolder, cfbTypeId, cfbInstanceId, cfbName, Convert.ToInt32(((ICompositeFunctionBlock)cfb).Visibility), worksheetName, worksheetOrder);
 
                         foreach (KeyValuePair<Guid, string> keyVal in ((ICompositeFunctionBlock)cfb).Elements)
                         {

@@ -30,7 +30,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
         private bool WriteWorkSheetInfo(IApplication appl)
         {
             bool returnFlag = false;
-            int fbKey;
+            int iedInstanceNumber;
             string iedKey = string.Empty;
             string fbkey = string.Empty;
 
@@ -58,14 +58,14 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                     // one, otherwise the project's instance number is used.
                     if (dataHelperObject.GetIEDInstanceNumber.Contains(iedKey + "." + fb.GetTypeDescriptor().Name + "." + fb.InstanceNumber))
                     {
-                        fbKey = Convert.ToInt32(dataHelperObject.GetIEDInstanceNumber[iedKey + "." + fb.GetTypeDescriptor().Name + "." + fb.InstanceNumber].ToString());
+                        iedInstanceNumber = Convert.ToInt32(dataHelperObject.GetIEDInstanceNumber[iedKey + "." + fb.GetTypeDescriptor().Name + "." + fb.InstanceNumber].ToString());
                     }
                     else
                     {
-                        fbKey = fb.InstanceNumber;
+                        iedInstanceNumber = fb.InstanceNumber;
                     }
 
-                    fbkey = iedKey + "." + functionblock.FuncOID + "." + fbKey;
+                    fbkey = iedKey + "." + functionblock.FuncOID + "." + iedInstanceNumber;
                     appConfigFacade.WriteWorkSheetObject(worksheet.WorksheetOrder, fbkey, functionblock.Type);
                 }
             }
@@ -82,7 +82,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
             bool returnFlag = false;
             DataRow[] wsdRows = null;
             DataRow[] wsRows = null;
-            int b;
+            int iedInstanceNumber;
             string fbKey = string.Empty;
             string appId = string.Empty;
             IFunctionBlock matchedfb = null;
@@ -100,7 +100,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
             bool defaultWSConnect = false;
 
             IFunctionBlock[] fbs = cds.GetRootIEDObject(nso).GetFunctions(appl);
-            bool DHLClone = false;
+            bool isDefaultSheetPassDone = false;
             // The relay's sheet list is rebuilt from scratch, so the first existing worksheet is
             // removed before any sheet is recreated; this assumes the application holds at least
             // one worksheet, otherwise indexing Worksheets[0] throws.
@@ -138,14 +138,14 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                 // A sheet without rows still gets one pass, so the default sheet receives its fixed functions.
                 foreach (DataRow dr in (dataRows.Length > 0 ? dataRows : new DataRow[] { null }))
                 {
-                    foreach (IFunctionBlock finxtionblock in fbs)
+                    foreach (IFunctionBlock fbInApp in fbs)
                     {
                         if (workSheet2.WorksheetOrder == 0)
                         {
-                            // DHLClone is set to true after the first object row is processed, so
+                            // isDefaultSheetPassDone becomes true after the first object row is processed, so
                             // this block that connects fixed system functions to sheet 0 runs at
                             // most once per read, even if sheet 0 has many object rows.
-                            if (!DHLClone)
+                            if (!isDefaultSheetPassDone)
                             {
                                 foreach (IFunctionBlock fbdefault in fbs)
                                 {
@@ -164,18 +164,18 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
 
                                                 if (dataHelperObject.GetIEDInstanceNumber.Contains(fbKey + "." + fbdefault.GetTypeDescriptor().Name + "." + fbdefault.InstanceNumber))
                                                 {
-                                                    b = Convert.ToInt32(dataHelperObject.GetIEDInstanceNumber[fbKey + "." + fbdefault.GetTypeDescriptor().Name + "." + fbdefault.InstanceNumber].ToString());
+                                                    iedInstanceNumber = Convert.ToInt32(dataHelperObject.GetIEDInstanceNumber[fbKey + "." + fbdefault.GetTypeDescriptor().Name + "." + fbdefault.InstanceNumber].ToString());
                                                 }
                                                 else
                                                 {
-                                                    b = fbdefault.InstanceNumber;
+                                                    iedInstanceNumber = fbdefault.InstanceNumber;
                                                 }
 
                                                 // The key has the same shape as the one written by
                                                 // WriteWorkSheetInfo, application id, FuncOID and
                                                 // instance, for example "A.F.3", so that it can be
                                                 // compared with the stored ObjOid text.
-                                                appId = (fbKey + "." + functionblock.FuncOID + "." + (b));
+                                                appId = (fbKey + "." + functionblock.FuncOID + "." + (iedInstanceNumber));
                                                 defaultWSConnect = false;
 
                                                 // A block already listed for sheet 0 is left for the
@@ -204,7 +204,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                                             fbdefault.Move(task.POUs[0]);
                                                         }
                                                     }
-                                                    DHLClone = true;
+                                                    isDefaultSheetPassDone = true;
                                                 }
                                             }
                                         }
@@ -213,22 +213,22 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                             }
                             // Set here as well, so the default-sheet pass is skipped for every later
                             // row of the default sheet whether or not any block qualified.
-                            DHLClone = true;
+                            isDefaultSheetPassDone = true;
                         }
 
-                        fbKey = GetAppID(finxtionblock.POU.Task.CycleTimeMs, finxtionblock.InstanceNumber, finxtionblock.GetTypeDescriptor().TypeObjectId, dataHelperObject);
-                        FunctionBlock fb = (FunctionBlock)dataHelperObject.LookUpFunctionBlockTypeFromTypeData(finxtionblock.GetTypeDescriptor().Name);
+                        fbKey = GetAppID(fbInApp.POU.Task.CycleTimeMs, fbInApp.InstanceNumber, fbInApp.GetTypeDescriptor().TypeObjectId, dataHelperObject);
+                        FunctionBlock fb = (FunctionBlock)dataHelperObject.LookUpFunctionBlockTypeFromTypeData(fbInApp.GetTypeDescriptor().Name);
 
-                        if (dataHelperObject.GetIEDInstanceNumber.Contains(fbKey + "." + finxtionblock.GetTypeDescriptor().Name + "." + finxtionblock.InstanceNumber))
+                        if (dataHelperObject.GetIEDInstanceNumber.Contains(fbKey + "." + fbInApp.GetTypeDescriptor().Name + "." + fbInApp.InstanceNumber))
                         {
-                            b = Convert.ToInt32(dataHelperObject.GetIEDInstanceNumber[fbKey + "." + finxtionblock.GetTypeDescriptor().Name + "." + finxtionblock.InstanceNumber].ToString());
+                            iedInstanceNumber = Convert.ToInt32(dataHelperObject.GetIEDInstanceNumber[fbKey + "." + fbInApp.GetTypeDescriptor().Name + "." + fbInApp.InstanceNumber].ToString());
                         }
                         else
                         {
-                            b = finxtionblock.InstanceNumber;
+                            iedInstanceNumber = fbInApp.InstanceNumber;
                         }
 
-                        appId = (fbKey + "." + fb.FuncOID + "." + (b));
+                        appId = (fbKey + "." + fb.FuncOID + "." + (iedInstanceNumber));
 
                         // A row matches only when both the object key and the type index agree,
                         // compared ignoring case; the first matching block is connected and the
@@ -237,7 +237,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                             dr["ObjOid"].ToString().Equals(appId, StringComparison.InvariantCultureIgnoreCase) &&
                             dr["TypeIndex"].ToString().Equals(fb.Type.ToString(), StringComparison.InvariantCultureIgnoreCase))
                         {
-                            matchedfb = finxtionblock;
+                            matchedfb = fbInApp;
                             IConnectableObject function = matchedfb as IConnectableObject;
                             connectable.Connect(function);
 
@@ -248,9 +248,9 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                             {
                                 if (!isBasicSheetPresent)
                                 {
-                                    if (finxtionblock.GetTypeDescriptor().IsSystemFunction)
+                                    if (fbInApp.GetTypeDescriptor().IsSystemFunction)
                                     {
-                                        if (!((eCDSObjectVisibility.vExternal) == (finxtionblock.GetTypeDescriptor().Visibility & eCDSObjectVisibility.vExternal)))
+                                        if (!((eCDSObjectVisibility.vExternal) == (fbInApp.GetTypeDescriptor().Visibility & eCDSObjectVisibility.vExternal)))
                                         {
                                             workSheet2.IsDefault = true;
                                             workSheet2.WorksheetOrder = 0;

@@ -955,7 +955,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
             string attributeObj = string.Empty;
             string signalAttributeObj = string.Empty;
             Direction signalDirection = Direction.InputAndOutput;
-            bool revisionStatus = false;
+            bool isHardwareModule = false;
             double cycleTimes;
             bool taskExists = false;
             bool POUexits = false;
@@ -1033,8 +1033,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                         // and direction decide which one is meant. A single name is used directly.
                         if (fnNames.Length > 1)
                         {
-                            Dictionary<string, bool> attrSignalNamesHash = new Dictionary<string, bool>();
-                            funcName = GetActualFbName(attributeObj, fnNames, signalDirection, appl, ref revisionStatus, iedInstNo, attrSignalNamesHash);
+                            funcName = GetActualFbName(attributeObj, fnNames, signalDirection, appl, ref isHardwareModule, iedInstNo, new Dictionary<string, bool>());
                         }
                         else
                             funcName = fnNames[0];
@@ -1044,8 +1043,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                         //To set instance number based on function module instance numbering logic when instance number corrections are been done
                         if (dataHelperObject.GetPCMInstanceNumber.Contains(cObj + "." + fnObj + "." + iedInstNo))
                         {
-                            DataTable setLookUpDataTable = dataHelperObject.SetLookUpDataTable;
-                            DataRow[] lookupRowForInstanceNumb = setLookUpDataTable.Select("funcOid='" + fnObj + "' AND fnName='" + funcName + "'");
+                            DataRow[] lookupRowForInstanceNumb = dataHelperObject.SetLookUpDataTable.Select("funcOid='" + fnObj + "' AND fnName='" + funcName + "'");
                             bool instNumbFound = false;
                             if (lookupRowForInstanceNumb != null && lookupRowForInstanceNumb.Length > 0)
                             {
@@ -1099,7 +1097,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                             {
                                 ISignal retFBSig = (FbSignal)sig;
                                 IConnectableObject obj = (ConnectableObject)displayNode;
-                                obj.Connect((IConnectableObject)retFBSig);
+                                obj.Connect(retFBSig);
                                 return true;
                             }
                         }
