@@ -83,8 +83,8 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
             DataRow[] wsdRows = null;
             DataRow[] wsRows = null;
             int iedInstanceNumber;
-            string fbKey = string.Empty;
             string appId = string.Empty;
+            string objOid = string.Empty;
             IFunctionBlock matchedfb = null;
             IWorksheet_v2 workSheet2 = null;
             IConnectableObject connectable = null;
@@ -159,12 +159,12 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                             // row for them.
                                             if (pIDFnInstance.FixedInstance && fbdefault.GetTypeDescriptor().IsSystemFunction && !((eCDSObjectVisibility.vExternal) == (fbdefault.GetTypeDescriptor().Visibility & eCDSObjectVisibility.vExternal)))
                                             {
-                                                fbKey = GetAppID(fbdefault.POU.Task.CycleTimeMs, fbdefault.InstanceNumber, fbdefault.GetTypeDescriptor().TypeObjectId, dataHelperObject);
+                                                appId = GetAppID(fbdefault.POU.Task.CycleTimeMs, fbdefault.InstanceNumber, fbdefault.GetTypeDescriptor().TypeObjectId, dataHelperObject);
                                                 FunctionBlock functionblock = (FunctionBlock)dataHelperObject.LookUpFunctionBlockTypeFromTypeData(fbdefault.GetTypeDescriptor().Name);
 
-                                                if (dataHelperObject.GetIEDInstanceNumber.Contains(fbKey + "." + fbdefault.GetTypeDescriptor().Name + "." + fbdefault.InstanceNumber))
+                                                if (dataHelperObject.GetIEDInstanceNumber.Contains(appId + "." + fbdefault.GetTypeDescriptor().Name + "." + fbdefault.InstanceNumber))
                                                 {
-                                                    iedInstanceNumber = Convert.ToInt32(dataHelperObject.GetIEDInstanceNumber[fbKey + "." + fbdefault.GetTypeDescriptor().Name + "." + fbdefault.InstanceNumber].ToString());
+                                                    iedInstanceNumber = Convert.ToInt32(dataHelperObject.GetIEDInstanceNumber[appId + "." + fbdefault.GetTypeDescriptor().Name + "." + fbdefault.InstanceNumber].ToString());
                                                 }
                                                 else
                                                 {
@@ -175,7 +175,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                                 // WriteWorkSheetInfo, application id, FuncOID and
                                                 // instance, for example "A.F.3", so that it can be
                                                 // compared with the stored ObjOid text.
-                                                appId = (fbKey + "." + functionblock.FuncOID + "." + (iedInstanceNumber));
+                                                objOid = (appId + "." + functionblock.FuncOID + "." + (iedInstanceNumber));
                                                 defaultWSConnect = false;
 
                                                 // A block already listed for sheet 0 is left for the
@@ -183,7 +183,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                                                 // being connected twice.
                                                 foreach (DataRow dr1 in dataRows)
                                                 {
-                                                    if (dr1["ObjOid"].ToString().Equals(appId, StringComparison.InvariantCultureIgnoreCase))
+                                                    if (dr1["ObjOid"].ToString().Equals(objOid, StringComparison.InvariantCultureIgnoreCase))
                                                     {
                                                         defaultWSConnect = true;
                                                         break;
@@ -216,25 +216,25 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                             isDefaultSheetPassDone = true;
                         }
 
-                        fbKey = GetAppID(fbInApp.POU.Task.CycleTimeMs, fbInApp.InstanceNumber, fbInApp.GetTypeDescriptor().TypeObjectId, dataHelperObject);
+                        appId = GetAppID(fbInApp.POU.Task.CycleTimeMs, fbInApp.InstanceNumber, fbInApp.GetTypeDescriptor().TypeObjectId, dataHelperObject);
                         FunctionBlock fb = (FunctionBlock)dataHelperObject.LookUpFunctionBlockTypeFromTypeData(fbInApp.GetTypeDescriptor().Name);
 
-                        if (dataHelperObject.GetIEDInstanceNumber.Contains(fbKey + "." + fbInApp.GetTypeDescriptor().Name + "." + fbInApp.InstanceNumber))
+                        if (dataHelperObject.GetIEDInstanceNumber.Contains(appId + "." + fbInApp.GetTypeDescriptor().Name + "." + fbInApp.InstanceNumber))
                         {
-                            iedInstanceNumber = Convert.ToInt32(dataHelperObject.GetIEDInstanceNumber[fbKey + "." + fbInApp.GetTypeDescriptor().Name + "." + fbInApp.InstanceNumber].ToString());
+                            iedInstanceNumber = Convert.ToInt32(dataHelperObject.GetIEDInstanceNumber[appId + "." + fbInApp.GetTypeDescriptor().Name + "." + fbInApp.InstanceNumber].ToString());
                         }
                         else
                         {
                             iedInstanceNumber = fbInApp.InstanceNumber;
                         }
 
-                        appId = (fbKey + "." + fb.FuncOID + "." + (iedInstanceNumber));
+                        objOid = (appId + "." + fb.FuncOID + "." + (iedInstanceNumber));
 
                         // A row matches only when both the object key and the type index agree,
                         // compared ignoring case; the first matching block is connected and the
                         // search for this row stops.
                         if (connectable != null && dr != null &&
-                            dr["ObjOid"].ToString().Equals(appId, StringComparison.InvariantCultureIgnoreCase) &&
+                            dr["ObjOid"].ToString().Equals(objOid, StringComparison.InvariantCultureIgnoreCase) &&
                             dr["TypeIndex"].ToString().Equals(fb.Type.ToString(), StringComparison.InvariantCultureIgnoreCase))
                         {
                             matchedfb = fbInApp;

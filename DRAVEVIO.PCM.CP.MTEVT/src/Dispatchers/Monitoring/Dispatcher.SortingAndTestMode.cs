@@ -671,10 +671,10 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
         {
             try
             {
-                string appID = string.Empty;
+                string funcOID = string.Empty;
                 Guid fnTypeGuid;
                 string fbInstance = string.Empty;
-                string fbType = string.Empty;
+                string appID = string.Empty;
                 string devicePrefix = string.Empty;
                 bool isHwModule = false;
                 double hwCycletime = 0;
@@ -710,7 +710,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                                 {
                                     {
                                         isHwModule = true;
-                                        appID = functionBlockTypeForHW.FuncOID;
+                                        funcOID = functionBlockTypeForHW.FuncOID;
                                         attrOid = tempSignalOfHW.SignalObjOid;
                                         forceAttrOid = tempSignalOfHW.ForceAttribOID;
                                         fbGuid = functionBlockTypeForHW.TypeObjectId.ToString();
@@ -728,7 +728,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                     else
                     {
                         fnBlock = (FunctionBlock)_dataObject.LookUpFunctionBlockTypeFromTypeData(((CPMTModule)signal.Parent.Parent).TypeName);
-                        appID = fnBlock.FuncOID;
+                        funcOID = fnBlock.FuncOID;
                         foreach (ISignalType sig in fnBlock.SignalTypeDescriptors)
                         {
                             DRAVEVIO.PCM.CP.TypeData.Classes.Signal tempSignal = (DRAVEVIO.PCM.CP.TypeData.Classes.Signal)sig;
@@ -756,16 +756,16 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.Monitoring
                     }
 
                     // The instance number must parse as an int, otherwise Convert.ToInt32 throws.
-                    fbType = GetAPPID(hwCycletime, Convert.ToInt32(fbInstance), Guid.Parse(fbGuid), isHwModule);
+                    appID = GetAPPID(hwCycletime, Convert.ToInt32(fbInstance), Guid.Parse(fbGuid), isHwModule);
                     // The key has the form "appid.type.instance". A matching entry replaces the
                     // instance number with the one taken from the device description.
-                    if (_dataObject.GetIEDInstanceNumber.Contains(fbType + "." + devicePrefix + "." + fbInstance))
+                    if (_dataObject.GetIEDInstanceNumber.Contains(appID + "." + devicePrefix + "." + fbInstance))
                     {
                         //Modified for support subobjects in Protection & control IED , to get correct instance number from IED description file
-                        fbInstance = _dataObject.GetIEDInstanceNumber[fbType + "." + devicePrefix + "." + fbInstance].ToString();
+                        fbInstance = _dataObject.GetIEDInstanceNumber[appID + "." + devicePrefix + "." + fbInstance].ToString();
                     }
                     // The object OID has the form "appid from GetAPPID.function OID.instance".
-                    oid = fbType + "." + appID + "." + fbInstance;
+                    oid = appID + "." + funcOID + "." + fbInstance;
                 }
 
             }
