@@ -697,8 +697,8 @@ namespace DRAVEVIO.PCM.CP.IEDCompare.Dispatcher
             string timeStamp = string.Empty;
             string IEDTimeStamp = string.Empty;
             string projFilePath = string.Empty;
-            Dictionary<string, List<string>> flagNamesWithInstancesFullMap = null;
             Dictionary<string, List<string>> FBNamesWithInstancesFullMap = null;
+            Dictionary<string, List<string>> flagNamesWithInstancesFullMap = null;
             System.Data.DataSet orderOptions = null;
             System.Data.DataRow[] rowHW = null;
             System.Data.DataRow[] rowHWName = null;
@@ -711,9 +711,9 @@ namespace DRAVEVIO.PCM.CP.IEDCompare.Dispatcher
             try
             {
                 projFilePath = _sharedMethods.GetLocation(nso, CPFileType.SS);
-                flagNamesWithInstancesFullMap = new Dictionary<string, List<string>>();
-                /*Defect 3828: To compare FB with different software for multiple software variants*/
                 FBNamesWithInstancesFullMap = new Dictionary<string, List<string>>();
+                /*Defect 3828: To compare FB with different software for multiple software variants*/
+                flagNamesWithInstancesFullMap = new Dictionary<string, List<string>>();
                 // Function blocks whose type name is missing from the IED description are logged
                 // and skipped. All keys use the type id from this map.
                 Dictionary<string, string> fbTypeNamesWithIDs = _cpdaCommonRWObject.GetFBTypeIds(projFilePath);
@@ -755,14 +755,14 @@ namespace DRAVEVIO.PCM.CP.IEDCompare.Dispatcher
                                                     // FilterInfo is keyed as AppID*typeId and merges
                                                     // instances across all options. For example, AppID
                                                     // "2" with type "17" gives "2*17".
-                                                    if (flagNamesWithInstancesFullMap.ContainsKey(rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]))
+                                                    if (FBNamesWithInstancesFullMap.ContainsKey(rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]))
                                                     {
                                                         string[] instNumbers = rBN["InstanceNumber"].ToString().Trim().Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                                         foreach (string temp in instNumbers)
                                                         {
-                                                            if (!flagNamesWithInstancesFullMap[rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]].Contains(temp))
+                                                            if (!FBNamesWithInstancesFullMap[rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]].Contains(temp))
                                                             {
-                                                                flagNamesWithInstancesFullMap[rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]].Add(temp);
+                                                                FBNamesWithInstancesFullMap[rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]].Add(temp);
                                                             }
                                                         }
                                                     }
@@ -770,17 +770,17 @@ namespace DRAVEVIO.PCM.CP.IEDCompare.Dispatcher
                                                     {
                                                         List<string> instNumbers = new List<string>();
                                                         instNumbers.AddRange(rBN["InstanceNumber"].ToString().Trim().Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
-                                                        flagNamesWithInstancesFullMap.Add(rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()], instNumbers);
+                                                        FBNamesWithInstancesFullMap.Add(rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()], instNumbers);
                                                     }
                                                     /*Defect 3828: To compare FB with different software for multiple software variants*/
-                                                    if (FBNamesWithInstancesFullMap.ContainsKey(rHW["Name"].ToString() + "*" + rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]))
+                                                    if (flagNamesWithInstancesFullMap.ContainsKey(rHW["Name"].ToString() + "*" + rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]))
                                                     {
                                                         string[] instNumbers = rBN["InstanceNumber"].ToString().Trim().Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                                         foreach (string temp in instNumbers)
                                                         {
-                                                            if (!FBNamesWithInstancesFullMap[rHW["Name"].ToString() + "*" + rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]].Contains(temp))
+                                                            if (!flagNamesWithInstancesFullMap[rHW["Name"].ToString() + "*" + rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]].Contains(temp))
                                                             {
-                                                                FBNamesWithInstancesFullMap[rHW["Name"].ToString() + "*" + rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]].Add(temp);
+                                                                flagNamesWithInstancesFullMap[rHW["Name"].ToString() + "*" + rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]].Add(temp);
                                                             }
                                                         }
                                                     }
@@ -788,7 +788,7 @@ namespace DRAVEVIO.PCM.CP.IEDCompare.Dispatcher
                                                     {
                                                         List<string> instNumbers = new List<string>();
                                                         instNumbers.AddRange(rBN["InstanceNumber"].ToString().Trim().Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
-                                                        FBNamesWithInstancesFullMap.Add(rHW["Name"].ToString() + "*" + rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()], instNumbers);
+                                                        flagNamesWithInstancesFullMap.Add(rHW["Name"].ToString() + "*" + rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()], instNumbers);
                                                     }
                                                     /*Defect 3828: To compare FB with different software for multiple software variants*/
                                                 }
@@ -818,14 +818,14 @@ namespace DRAVEVIO.PCM.CP.IEDCompare.Dispatcher
                             {
                                 if (fbTypeNamesWithIDs.ContainsKey(rBN["Name"].ToString()))
                                 {
-                                    if (flagNamesWithInstancesFullMap.ContainsKey(rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]))
+                                    if (FBNamesWithInstancesFullMap.ContainsKey(rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]))
                                     {
                                         string[] instNumbers = rBN["InstanceNumber"].ToString().Trim().Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                         foreach (string temp in instNumbers)
                                         {
-                                            if (!flagNamesWithInstancesFullMap[rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]].Contains(temp))
+                                            if (!FBNamesWithInstancesFullMap[rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]].Contains(temp))
                                             {
-                                                flagNamesWithInstancesFullMap[rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]].Add(temp);
+                                                FBNamesWithInstancesFullMap[rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]].Add(temp);
                                             }
                                         }
                                     }
@@ -833,17 +833,17 @@ namespace DRAVEVIO.PCM.CP.IEDCompare.Dispatcher
                                     {
                                         List<string> instNumbers = new List<string>();
                                         instNumbers.AddRange(rBN["InstanceNumber"].ToString().Trim().Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
-                                        flagNamesWithInstancesFullMap.Add(rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()], instNumbers);
+                                        FBNamesWithInstancesFullMap.Add(rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()], instNumbers);
                                     }
                                     /*Defect 3828: To compare FB with different software for multiple software variants*/
-                                    if (FBNamesWithInstancesFullMap.ContainsKey(flgSW["Name"].ToString() + "*" + rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]))
+                                    if (flagNamesWithInstancesFullMap.ContainsKey(flgSW["Name"].ToString() + "*" + rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]))
                                     {
                                         string[] instNumbers = rBN["InstanceNumber"].ToString().Trim().Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                         foreach (string temp in instNumbers)
                                         {
-                                            if (!FBNamesWithInstancesFullMap[flgSW["Name"].ToString() + "*" + rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]].Contains(temp))
+                                            if (!flagNamesWithInstancesFullMap[flgSW["Name"].ToString() + "*" + rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]].Contains(temp))
                                             {
-                                                FBNamesWithInstancesFullMap[flgSW["Name"].ToString() + "*" + rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]].Add(temp);
+                                                flagNamesWithInstancesFullMap[flgSW["Name"].ToString() + "*" + rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]].Add(temp);
                                             }
                                         }
                                     }
@@ -851,7 +851,7 @@ namespace DRAVEVIO.PCM.CP.IEDCompare.Dispatcher
                                     {
                                         List<string> instNumbers = new List<string>();
                                         instNumbers.AddRange(rBN["InstanceNumber"].ToString().Trim().Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
-                                        FBNamesWithInstancesFullMap.Add(flgSW["Name"].ToString() + "*" + rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()], instNumbers);
+                                        flagNamesWithInstancesFullMap.Add(flgSW["Name"].ToString() + "*" + rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()], instNumbers);
                                     }
                                     /*Defect 3828: To compare FB with different software for multiple software variants*/
                                 }
@@ -884,14 +884,14 @@ namespace DRAVEVIO.PCM.CP.IEDCompare.Dispatcher
 
                                         if (fbTypeNamesWithIDs.ContainsKey(rBN["Name"].ToString()))
                                         {
-                                            if (flagNamesWithInstancesFullMap.ContainsKey(rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]))
+                                            if (FBNamesWithInstancesFullMap.ContainsKey(rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]))
                                             {
                                                 string[] instNumbers = rBN["InstanceNumber"].ToString().Trim().Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                                 foreach (string temp in instNumbers)
                                                 {
-                                                    if (!flagNamesWithInstancesFullMap[rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]].Contains(temp))
+                                                    if (!FBNamesWithInstancesFullMap[rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]].Contains(temp))
                                                     {
-                                                        flagNamesWithInstancesFullMap[rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]].Add(temp);
+                                                        FBNamesWithInstancesFullMap[rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]].Add(temp);
                                                     }
                                                 }
                                             }
@@ -899,17 +899,17 @@ namespace DRAVEVIO.PCM.CP.IEDCompare.Dispatcher
                                             {
                                                 List<string> instNumbers = new List<string>();
                                                 instNumbers.AddRange(rBN["InstanceNumber"].ToString().Trim().Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
-                                                flagNamesWithInstancesFullMap.Add(rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()], instNumbers);
+                                                FBNamesWithInstancesFullMap.Add(rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()], instNumbers);
                                             }
                                             /*Defect 3828: To compare FB with different software for multiple software variants*/
-                                            if (FBNamesWithInstancesFullMap.ContainsKey(rDF["Name"].ToString() + "*" + rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]))
+                                            if (flagNamesWithInstancesFullMap.ContainsKey(rDF["Name"].ToString() + "*" + rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]))
                                             {
                                                 string[] instNumbers = rBN["InstanceNumber"].ToString().Trim().Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                                 foreach (string temp in instNumbers)
                                                 {
-                                                    if (!FBNamesWithInstancesFullMap[rDF["Name"].ToString() + "*" + rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]].Contains(temp))
+                                                    if (!flagNamesWithInstancesFullMap[rDF["Name"].ToString() + "*" + rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]].Contains(temp))
                                                     {
-                                                        FBNamesWithInstancesFullMap[rDF["Name"].ToString() + "*" + rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]].Add(temp);
+                                                        flagNamesWithInstancesFullMap[rDF["Name"].ToString() + "*" + rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()]].Add(temp);
                                                     }
                                                 }
                                             }
@@ -917,7 +917,7 @@ namespace DRAVEVIO.PCM.CP.IEDCompare.Dispatcher
                                             {
                                                 List<string> instNumbers = new List<string>();
                                                 instNumbers.AddRange(rBN["InstanceNumber"].ToString().Trim().Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
-                                                FBNamesWithInstancesFullMap.Add(rDF["Name"].ToString() + "*" + rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()], instNumbers);
+                                                flagNamesWithInstancesFullMap.Add(rDF["Name"].ToString() + "*" + rBN["AppID"].ToString() + "*" + fbTypeNamesWithIDs[rBN["Name"].ToString()], instNumbers);
                                             }
                                             /*Defect 3828: To compare FB with different software for multiple software variants*/
                                         }
@@ -934,12 +934,12 @@ namespace DRAVEVIO.PCM.CP.IEDCompare.Dispatcher
 
                 /***********End Defect 2287***************/
 
-                if (flagNamesWithInstancesFullMap != null && flagNamesWithInstancesFullMap.Count > 0
-                    && FBNamesWithInstancesFullMap != null && FBNamesWithInstancesFullMap.Count > 0)
+                if (FBNamesWithInstancesFullMap != null && FBNamesWithInstancesFullMap.Count > 0
+                    && flagNamesWithInstancesFullMap != null && flagNamesWithInstancesFullMap.Count > 0)
                 {
-                    nso.Dso.SetPropertyValue("FilterInfo", flagNamesWithInstancesFullMap);
+                    nso.Dso.SetPropertyValue("FilterInfo", FBNamesWithInstancesFullMap);
                     //filter information with flag names.
-                    nso.Dso.SetPropertyValue("FilterInfoWithFlagNames", FBNamesWithInstancesFullMap);
+                    nso.Dso.SetPropertyValue("FilterInfoWithFlagNames", flagNamesWithInstancesFullMap);
                     result = true;
                 }
 
