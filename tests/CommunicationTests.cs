@@ -2,7 +2,10 @@ using System;
 using System.Collections;
 using System.Data;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading.Tasks;
 using System.Xml;
 using DRAVEVIO.PCM.Communication.ICommunicationManager;
 using DRAVEVIO.PCM.CP.Common.FTPClient;
@@ -128,6 +131,46 @@ namespace DRAVEVIO.PCM.CP.Tests
             }
         }
 
+        /// <summary>
+        /// A server whose greeting and log-in replies fill more than one 512-byte read: the reply read last
+        /// ("230", split over two reads) decides the log-in; a reply without a line end is read as it is.
+        /// </summary>
+        [Fact]
+        public void FtpSession_LogInReadsRepliesSplitOverReads()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Task.Run(() =>
+            {
+                using (TcpClient connection = listener.AcceptTcpClient())
+                {
+                    NetworkStream stream = connection.GetStream();
+                    StreamReader commands = new StreamReader(stream, Encoding.ASCII);
+                    // 497 bytes of greeting and 8 of the user reply: "230 logged in" starts at byte 505.
+                    foreach (string reply in new[] { "220-" + new string('x', 480) + "\r\n220 ready\r\n", "331 ok\r\n", "230 logged in\r\n" })
+                    {
+                        if (!reply.StartsWith("220")) commands.ReadLine();
+                        byte[] bytes = Encoding.ASCII.GetBytes(reply);
+                        stream.Write(bytes, 0, bytes.Length);
+                    }
+                    commands.ReadLine();
+                }
+            });
+            FTPSession session = new FTPSession(IP, ((IPEndPoint)listener.LocalEndpoint).Port);
+            try
+            {
+                Assert.True(session.Initialize());
+                Assert.True(session.LogIn(User, Password));
+                session.SetCurrentResponse("226 Transfer complete");
+                Assert.Equal(DRAVEVIO.PCM.CP.Common.FTPClient.Enums.FTPResponses.TransferComplete, session.CurrentResponse);
+            }
+            finally
+            {
+                session.Dispose();
+                listener.Stop();
+            }
+        }
+
         [Fact]
         public void FtpClient_RefusedLoginRaisesWrongPassword()
         {
@@ -235,6 +278,12 @@ namespace DRAVEVIO.PCM.CP.Tests
             {
                 spa.EndSession();
             }
+
+            // The parameter facade reads the active settings once and then hands back what it read.
+            DRAVEVIO.PCM.CP.CPDataAccess.CPDAPSTInstanceDataFacade parameters = new DRAVEVIO.PCM.CP.CPDataAccess.CPDAPSTInstanceDataFacade();
+            object active = parameters.GetActiveSettings(Ied(IP), new PCMParameterDescription("5V17", null, ParameterJobStatus.NotSet));
+            Assert.Equal(ParameterJobStatus.Done, ((PCMParameterDescription)active).Status);
+            Assert.Same(active, parameters.GetActiveSettings(Ied(IP), new PCMParameterDescription("5V17", null, ParameterJobStatus.NotSet)));
         }
 
         [Fact]

@@ -370,6 +370,41 @@ namespace DRAVEVIO.PCM.CP.Tests
             Assert.True(events.StopEventListHandling(ied));
         }
 
+        /// <summary>User management that lets the user read events of one device only.</summary>
+        private class EventRights : DRAVEVIO.PCM.CP.Core.Interfaces.IAuthorityService
+        {
+            private readonly NavigatorObject _allowed;
+            public EventRights(NavigatorObject allowed) { _allowed = allowed; }
+            public bool IsUserManagementEnabled(object nso) { return true; }
+            public bool IsValidUser(object nso, DRAVEVIO.PCM.CP.Core.Interfaces.Tool tool, DRAVEVIO.PCM.CP.Core.Interfaces.Operation operation) { return nso == _allowed; }
+            public bool IsValidUser(object nso, DRAVEVIO.PCM.CP.Core.Interfaces.Tool tool, DRAVEVIO.PCM.CP.Core.Interfaces.Operation operation, string accountName) { throw new NotSupportedException(); }
+            public bool IsValidUser(object nso, ArrayList toolList, DRAVEVIO.PCM.CP.Core.Interfaces.Operation operation) { throw new NotSupportedException(); }
+            public bool HasRights(object nso, string uid, string pwd, DRAVEVIO.PCM.CP.Core.Interfaces.Tool tool) { throw new NotSupportedException(); }
+            public bool LogonUser(object nso, bool authenticate) { throw new NotSupportedException(); }
+            public bool LogoffUser(object nso) { throw new NotSupportedException(); }
+        }
+
+        /// <summary>A device without IED commands has its rights checked on its first cyclic read, even after a read of another device.</summary>
+        [Fact]
+        public void EventList_CyclicReadChecksTheRightsOfEachDevice()
+        {
+            NavigatorObject allowed = Ied();
+            NavigatorObject refused = Ied();
+            IPCMEventListDispatcher events = new DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer.ProxyDispatcher();
+            foreach (NavigatorObject ied in new[] { allowed, refused })
+            {
+                int capabilities;
+                Assert.True(events.InitEventListHandling(ied, out capabilities));
+                DRAVEVIO.PCM.CP.Utilities.Helper.DataHelper dataHelper = new DRAVEVIO.PCM.CP.Utilities.Helper.CommonHelper().InitializeDataHelper(ied);
+                dataHelper.IsIEDCommandSupported = ied == allowed;
+                dataHelper.AuthorityHandlingService = new EventRights(allowed);
+            }
+            PCMEventListEntry[] list;
+            bool more;
+            Assert.True(events.GetAllEventsFromIED(allowed, out list, out more));
+            Assert.Throws<UnauthorizedAccessException>(() => events.GetEventsAfterStartTimeFromIED(refused, PCMEventType.ProcessEvent, DateTime.MinValue, out list, out more));
+        }
+
         [Fact]
         public void AuditLog_ReadsTheRelaysSecurityLogWithItsTexts()
         {

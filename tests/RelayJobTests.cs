@@ -311,11 +311,11 @@ namespace DRAVEVIO.PCM.CP.Tests
         {
             NavigatorObject ied = CreateIed();
             ILCTDispatcher lct = new DRAVEVIO.PCM.CP.LCT.LCTDispatcher();
-            SiteInformation site = new SiteInformation { CustomerName = "Utility", Street = "Grid Road", HouseNumber = "7", ZipCode = "99999", City = "Town", Country = "Land" };
+            SiteInformation site = new SiteInformation { CustomerName = "Utility", Street = "Grid Road", HouseNumber = "7", ZipCode = "99999", City = "Town", State = "Region", Country = "Land" };
             Assert.True(lct.WriteLCTSiteInfo(ied, site));
             ISiteInformation back;
             Assert.True(lct.ReadLCTSiteInfo(ied, out back));
-            Assert.Equal(new[] { "Utility", "Grid Road", "7", "99999", "Town", "Land" }, new[] { back.CustomerName, back.Street, back.HouseNumber, back.ZipCode, back.City, back.Country });
+            Assert.Equal(new[] { "Utility", "Grid Road", "7", "99999", "Town", "Region", "Land" }, new[] { back.CustomerName, back.Street, back.HouseNumber, back.ZipCode, back.City, back.State, back.Country });
             IIEDInformation iedInfo;
             Assert.True(lct.ReadLCTIEDInfo(ied, out iedInfo));
             Assert.Equal(new[] { "FDR", "1.2", "1000001", "FDRA01S1LNNNNNNNNN" }, new[] { iedInfo.IEDType, iedInfo.SWVersion, iedInfo.SerialNumber, iedInfo.OrderNumber });

@@ -180,6 +180,15 @@ namespace DRAVEVIO.PCM.CP.Tests
             folder = TempFolder();
             new CPDAAppConfigFacade().UnZipSingleFile(folder, ZipWithFolderEntry(folder));
             Assert.Equal("<SCL />", File.ReadAllText(Path.Combine(folder, "scl", "IED1.cid")));
+
+            // Named files take the zip's entries in order.
+            folder = TempFolder();
+            File.WriteAllText(Path.Combine(folder, "a.xml"), "<A />");
+            File.WriteAllText(Path.Combine(folder, "b.xml"), "<B />");
+            new CPDAAppConfigFacade().ZipMultipleFiles(new[] { Path.Combine(folder, "a.xml"), Path.Combine(folder, "b.xml") }, Path.Combine(folder, "ab.zip"));
+            new CPDAAppConfigFacade().UnZipMultipleFiles(folder, new[] { "a.xml", "b.xml" }, "ab.zip");
+            Assert.Equal("<A />", File.ReadAllText(Path.Combine(folder, "a.xml")));
+            Assert.Equal("<B />", File.ReadAllText(Path.Combine(folder, "b.xml")));
         }
     }
 }

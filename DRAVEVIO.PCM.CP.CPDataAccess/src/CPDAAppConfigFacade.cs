@@ -1671,10 +1671,11 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
                 try
                 {
 
-                    // The names are written in the given order, each taking bytes from the same
-                    // stream in sequence.
+                    // The names are written in the given order, each taking the next entry of the
+                    // zip in sequence.
                     foreach (string fileName in fileNames)
                     {
+                        ZipStream.GetNextEntry();
                         string filePath = tempFolder + @"\" + fileName;
                         string pathToStore = filePath;
 

@@ -1126,14 +1126,14 @@ namespace DRAVEVIO.PCM.CP.CPDataAccess
         public object GetActiveSettings(object nso, object param)
         {
             // Only the first call reads over the serial link. Once a response is stored, every
-            // later call returns null.
+            // later call returns it.
             if (spaResponse == null)
             {
                 return CommunicationSynchro(nso, param);
             }
             else
             {
-                return null;
+                return spaResponse;
             }
         }
         /// <summary>

@@ -1105,8 +1105,8 @@ namespace DRAVEVIO.PCM.CP.Common.FTPClient
 		{
 			//split the response by newline
 			string[] result = Response.Split('\n');
-			//get the last response
-			string lastResponse  = result[result.Length-2];
+			//get the last complete response, or the text itself when it holds no newline
+			string lastResponse  = result[Math.Max(result.Length-2, 0)];
 			//initialize the _currentresponse tho 0
 			int response = 0;
 			//validate wether the response is greater than 3 characters
@@ -1152,7 +1152,7 @@ namespace DRAVEVIO.PCM.CP.Common.FTPClient
 						if(startTime >= System.DateTime.Now)
 						{
 							intOut = _controlSocket.Receive(blockoutgoing, blockoutgoing.Length,System.Net.Sockets.SocketFlags.None);
-							Response = System.Text.Encoding.ASCII.GetString(blockoutgoing,0,intOut);
+							Response += System.Text.Encoding.ASCII.GetString(blockoutgoing,0,intOut);
 							Debug.WriteLine(Response.ToString());
 						}
 						else

@@ -203,7 +203,7 @@ namespace DRAVEVIO.PCM.CP.LCT
                 string customerName, street, houseNumber, zipCode, city, state, country;
                 if (_objLCTFacade.GetSiteInfo(out customerName, out street, out houseNumber, out zipCode, out city, out state, out country))
                 {
-                    siteInfo = new SiteInformation { CustomerName = customerName, Street = street, HouseNumber = houseNumber, ZipCode = zipCode, City = city, Country = country };
+                    siteInfo = new SiteInformation { CustomerName = customerName, Street = street, HouseNumber = houseNumber, ZipCode = zipCode, City = city, State = state, Country = country };
                     retVal = true;
                 }
                 _objLCTFacade.EndSession();
@@ -232,7 +232,7 @@ namespace DRAVEVIO.PCM.CP.LCT
                 _objLCTFacade.BeginSession(_dataObject.DSNMemdbVersion, _IPAddress, _dataObject.Uid, _dataObject.Pwd, _dataObject.IsIEDCommandSupported);
                 _objLCTFacade.BeginTransaction();
                 if (_objLCTFacade.UpdateSiteInfo(siteInfo.CustomerName, siteInfo.Street, siteInfo.HouseNumber,
-                              siteInfo.ZipCode, siteInfo.City, siteInfo.Street, siteInfo.Country))
+                              siteInfo.ZipCode, siteInfo.City, siteInfo.State, siteInfo.Country))
                 {
                     _objLCTFacade.CommitTransaction();
                     retVal = true;

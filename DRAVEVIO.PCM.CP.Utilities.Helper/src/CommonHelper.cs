@@ -2090,6 +2090,14 @@ namespace DRAVEVIO.PCM.CP.Utilities.Helper
                 {
                     tempPcmConnPkgVersionVariableArray[2] = GetConnPackAttribute(iedDescriptionFile, "IED.ConnPackVersion"); //ConnPack version
                 }
+                // The description file names the IED's variables; their values are read from the IED.
+                for (int index = 0; index < tempPcmConnPkgVersionVariableArray.Length; index++)
+                {
+                    if (!string.IsNullOrEmpty(tempPcmConnPkgVersionVariableArray[index]))
+                    {
+                        pcmConnPkgVersionArray[index] = commonHelperFacade.ReadIEDFirmwareVersion(tempPcmConnPkgVersionVariableArray[index]);
+                    }
+                }
             }
             catch (Exception ex)
             {

@@ -86,6 +86,7 @@ namespace DRAVEVIO.PCM.Tools.LCT
         string HouseNumber { get; }
         string ZipCode { get; }
         string City { get; }
+        string State { get; }
         string Country { get; }
     }
 
@@ -97,6 +98,7 @@ namespace DRAVEVIO.PCM.Tools.LCT
         public string HouseNumber { get; set; }
         public string ZipCode { get; set; }
         public string City { get; set; }
+        public string State { get; set; }
         public string Country { get; set; }
     }
 

@@ -126,7 +126,7 @@ namespace HostExample
 
         /// <summary>
         /// Life-cycle traceability: write the site information of the relay (Customer=, Street=, House=,
-        /// Zip=, City=, Country=), read it back with the IED's identity, then ask what else the dispatcher offers.
+        /// Zip=, City=, State=, Country=), read it back with the IED's identity, then ask what else the dispatcher offers.
         /// </summary>
         [Verb("siteinfo")]
         private static int SiteInfo(string[] args)
@@ -141,13 +141,14 @@ namespace HostExample
                 HouseNumber = Arg(args, "House", "1"),
                 ZipCode = Arg(args, "Zip", "12345"),
                 City = Arg(args, "City", "Springfield"),
+                State = Arg(args, "State", "Central"),
                 Country = Arg(args, "Country", "Nowhere"),
             };
             bool written = lct.WriteLCTSiteInfo(ied, site);
             Console.WriteLine("WriteLCTSiteInfo: " + written);
             DRAVEVIO.PCM.Tools.LCT.ISiteInformation readSite;
             Console.WriteLine("ReadLCTSiteInfo: " + lct.ReadLCTSiteInfo(ied, out readSite) + ", site " + (readSite == null ? "(none)" : string.Join(", ",
-                readSite.CustomerName, readSite.Street, readSite.HouseNumber, readSite.ZipCode, readSite.City, readSite.Country)));
+                readSite.CustomerName, readSite.Street, readSite.HouseNumber, readSite.ZipCode, readSite.City, readSite.State, readSite.Country)));
             DRAVEVIO.PCM.Tools.LCT.IIEDInformation iedInfo;
             Console.WriteLine("ReadLCTIEDInfo: " + lct.ReadLCTIEDInfo(ied, out iedInfo) + ", IED " + (iedInfo == null ? "(none)" : string.Join(", ",
                 iedInfo.IEDType, iedInfo.HWRevision, iedInfo.SWVersion, iedInfo.SWRevision, iedInfo.SWBuildDate, iedInfo.SerialNumber, iedInfo.ProductionDate, iedInfo.OrderNumber)));

@@ -11,8 +11,8 @@ namespace DRAVEVIO.PCM.CP.Common.FTPClient.FTPCommands
 	{
         public NListFilesCommand(string FileFilter)
         {
-            // The filter is appended exactly as given, and no separator is added here.
-            Command = "NLST" +  FileFilter;
+            // The filter is appended exactly as given, after the separating space.
+            Command = "NLST " +  FileFilter;
             CommandText = "Lists all the Files of the Server with Filter";
         }
 	}

@@ -2775,7 +2775,7 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Classes
                                     ldInstName = createdLDevice.Inst;
                                     break;    
                                 }
-                                else if (!createdLDevice.Inst.Equals("BBS") || !createdLDevice.Inst.Equals("BBT"))
+                                else if (!createdLDevice.Inst.Equals("BBS") && !createdLDevice.Inst.Equals("BBT"))
                                     ldInstName = createdLDevice.Inst + "_" + functionInstance;
                                 else
                                     ldInstName = createdLDevice.Inst;

@@ -1765,8 +1765,8 @@ namespace DRAVEVIO.PCM.CP.SCLDS.Dispatchers
 
          for (int iedIndex = 1; iedIndex <= sclModel.IEDs.Count; iedIndex++)
          {
-            // The body runs only for target indexes at or beyond the PCM model's IED count.
-            if (!(((SCLModel)pcmIED.Model).IEDs.Count > iedIndex))
+            // The body runs for every target index within the target model's IED count.
+            if (!(sclModel.IEDs.Count < iedIndex))
             {
                if (pcmIED.Name == sclModel.IEDs.get_IED(iedIndex).Name)
                {

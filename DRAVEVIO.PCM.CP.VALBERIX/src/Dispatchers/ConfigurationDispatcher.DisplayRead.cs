@@ -43,7 +43,7 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
             Hashtable symbolsHashtable = new Hashtable();
             IDisplayNodeType nodeType;
             IDisplay requiredDisplay = null;
-            IFunctionBlock[] functionArray = null;
+            IFunctionBlock[] functionArray = new IFunctionBlock[0];
             bool isConfigRead = false;
             string attributeLocation;
             IPCMConfigurationDataServer configurationServer = null;

@@ -510,8 +510,12 @@ namespace DRAVEVIO.PCM.CP.VALBERIX.Dispatchers
                     }
                 }
 
-                // This loop sits inside the task loop, so it runs once for every task in the
-                // application.
+                // This loop sits inside the task loop; the hardware connections belong to no task,
+                // so they are added with the first task only.
+                if (!task.Equals(appl.Tasks[0]))
+                {
+                    continue;
+                }
                 foreach (IHardwareModule hardwareModuleInApp in appl.IED.Housing.HardwareModules)
                 {
                     foreach (IChannel outputChannel in hardwareModuleInApp.GetChannels(Direction.Output))

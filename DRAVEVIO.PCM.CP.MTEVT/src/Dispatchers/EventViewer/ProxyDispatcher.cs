@@ -35,6 +35,11 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
         /// it.
         /// </summary>
         bool _timerMCalled = false;
+        /// <summary>
+        /// The device that the two flags above were set for. A cyclic read on another device is
+        /// checked again.
+        /// </summary>
+        IPCMNavigatorStructureObject _checkedNso = null;
 
         protected DataHelper _dataHelperObject = null;
         #endregion Variables
@@ -116,6 +121,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
                     // Marks the tool as initialized so later cyclic time-based reads skip the
                     // check.
                     _toolInitialized = true;
+                    _checkedNso = nso;
                 }
                 returnValue = _dispatcher.GetAllEventsFromIED(nso, eventType, out events, out moreEventsAvailable);
             }
@@ -146,6 +152,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
                 {
                     DoAuthorityServices(nso, Tool.EVT, Operation.Read);
                     _toolInitialized = true;
+                    _checkedNso = nso;
                 }
                 returnValue = _dispatcher.GetAllEventsFromIED(nso, out events, out moreEventsAvailable);
             }
@@ -174,7 +181,7 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
                 _dataHelperObject = _sharedMethods.InitializeDataHelper(nso);
 
                 // Devices with command support are checked on every call. Others are checked at
-                // most once, because this method is polled cyclically.
+                // most once per device, because this method is polled cyclically.
                 if (_dataHelperObject.IsIEDCommandSupported)
                 {
                     _authorityService = (IAuthorityService)_dataHelperObject.AuthorityHandlingService;
@@ -187,13 +194,14 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
                 else
                 {
                     // Authority handling for cyclic event reading. 
-                    if (!_toolInitialized && !_timerMCalled)
+                    if ((!_toolInitialized && !_timerMCalled) || _checkedNso != nso)
                     {
                         _authorityService = (IAuthorityService)_dataHelperObject.AuthorityHandlingService;
                         if (_authorityService != null)
                         {
                             DoAuthorityServices(nso, Tool.EVT, Operation.Read);
                             _timerMCalled = true;
+                            _checkedNso = nso;
                         }
                     }
                     return _dispatcher.GetEventsAfterStartTimeFromIED(nso, eventType, afterTime, out events, out moreEventsAvailable);
@@ -234,13 +242,14 @@ namespace DRAVEVIO.PCM.CP.MTEVT.Dispatchers.EventViewer
                 else
                 {
                     // Authority handling for cyclic event reading. 
-                    if (!_toolInitialized && !_timerMCalled)
+                    if ((!_toolInitialized && !_timerMCalled) || _checkedNso != nso)
                     {
                         _authorityService = (IAuthorityService)_dataHelperObject.AuthorityHandlingService;
                         if (_authorityService != null)
                         {
                             DoAuthorityServices(nso, Tool.EVT, Operation.Read);
                             _timerMCalled = true;
+                            _checkedNso = nso;
 
                         }
                     }

@@ -1229,9 +1229,8 @@ namespace DRAVEVIO.PCM.CP.TypeData.Classes.PST
 
         private bool SetPElementValueinSCL(IPCMSCLDataServer sclDataSerever, string iedName, SCLDatabase sclDataBaseType, string pelementType, string newValue, string apName = "")
         {
-            // Only access points of the given IED are updated, matched case-insensitively, and
-            // only in the branch for an empty apName. With a non-empty apName nothing is written
-            // and false is returned.
+            // Only access points of the given IED are updated, matched case-insensitively. With a
+            // non-empty apName the access point must also have that name.
             bool isValueSet = false;
             try
             {
@@ -1243,7 +1242,7 @@ namespace DRAVEVIO.PCM.CP.TypeData.Classes.PST
                     {
                         foreach (IPCMSCLConnectedAccessPoint connectedAP in subNetwork.ConnectedAPs)
                         {
-                            if (String.IsNullOrEmpty(apName))
+                            if (String.IsNullOrEmpty(apName) || connectedAP.APName.Equals(apName, StringComparison.InvariantCultureIgnoreCase))
                             {
                                 if (connectedAP.IEDName.Equals(iedName, StringComparison.InvariantCultureIgnoreCase))
                                 {
